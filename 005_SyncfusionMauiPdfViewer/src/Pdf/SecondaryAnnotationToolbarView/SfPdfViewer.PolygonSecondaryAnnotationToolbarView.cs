@@ -1,0 +1,29 @@
+using System.Linq;
+using Syncfusion.Maui.Toolbar;
+
+namespace Syncfusion.Maui.PdfViewer
+{
+    /// <summary>
+    /// Represents a view for the polygon secondary annotation toolbar in the PDF viewer.
+    /// </summary>
+    internal class PolygonSecondaryAnnotationToolbarView : SecondaryAnnotationToolbarView
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PolygonSecondaryAnnotationToolbarView"/> class.
+        /// </summary>
+        /// <param name="pdfviewer">The PDF viewer instance.</param>
+        public PolygonSecondaryAnnotationToolbarView(SfPdfViewer pdfviewer) :base(pdfviewer, "PolygonAnnotationEditToolbar")
+        {
+            var fillColorView = this.ScrollableToolbar?.Items?.OfType<SfToolbarItem>().FirstOrDefault(i => i.Name == "FillColor")?.View;
+            if (fillColorView != null)
+            {
+                fillColorView.IsVisible = true;
+            }
+            var annotationTypeView = this.ScrollableToolbar?.Items?.OfType<SfToolbarItem>().FirstOrDefault(i => i.Name == "AnnotationType")?.View;
+            if (annotationTypeView != null)
+            {
+                annotationTypeView.IsVisible = true;
+            }
+        }
+    }
+}

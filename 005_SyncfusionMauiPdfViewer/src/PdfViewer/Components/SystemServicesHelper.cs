@@ -1,0 +1,22 @@
+using System;
+
+namespace Syncfusion.Maui.PdfViewer
+{
+    internal class SystemServicesHelper
+    {
+        internal static bool IsScreenReaderOn()
+        {
+            try
+            {
+                bool isScreenReaderOn = false;
+                isScreenReaderOn = Microsoft.UI.Xaml.Automation.Peers.AutomationPeer.ListenerExists(Microsoft.UI.Xaml.Automation.Peers.AutomationEvents.PropertyChanged);
+                return isScreenReaderOn;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Syncfusion.Maui.Scheduler
+{
+    internal interface ITimelineScrollTo : IScrollYPosition
+    {
+        void ScrollTo(Rect bounds);
+    }
+}
