@@ -28,21 +28,21 @@ namespace Syncfusion.Maui.ProgressBar
         /// Identifies the <see cref="CompletedStepSettings"/> bindable property.
         /// </summary>
         public static readonly BindableProperty CompletedStepSettingsProperty =
-            BindableProperty.Create(nameof(CompletedStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnCompletedStepSettingsChanged, defaultValueCreator: (bindable) => new()
+            BindableProperty.Create(nameof(CompletedStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnCompletedStepSettingsChanged, defaultValueCreator: (bindable) => new StepSettings()
             {ContentFillColor = Color.FromArgb("#FFFBFE"), ContentType = StepContentType.Tick, Background = new SolidColorBrush(Color.FromArgb("#205107")), Stroke = Color.FromArgb("#205107"), TextStyle = new StepTextStyle(){TextColor = Color.FromArgb("#205107")}});
 
         /// <summary>
         /// Identifies the <see cref="InProgressStepSettings"/> bindable property.
         /// </summary>
         public static readonly BindableProperty InProgressStepSettingsProperty =
-            BindableProperty.Create(nameof(InProgressStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnInProgressStepSettingsChanged, defaultValueCreator: (bindable) => new()
+            BindableProperty.Create(nameof(InProgressStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnInProgressStepSettingsChanged, defaultValueCreator: (bindable) => new StepSettings()
             {ContentFillColor = Color.FromArgb("#FFFFFF"), ContentType = StepContentType.None, Background = new SolidColorBrush(Color.FromArgb("#6750A4")), Stroke = Color.FromArgb("#6750A4"), TextStyle = new StepTextStyle(){TextColor = Color.FromArgb("#1C1B1F")}});
 
         /// <summary>
         /// Identifies the <see cref="NotStartedStepSettings"/> bindable property.
         /// </summary>
         public static readonly BindableProperty NotStartedStepSettingsProperty =
-             BindableProperty.Create(nameof(NotStartedStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnNotStartedStepSettingsChanged, defaultValueCreator: (bindable) => new()
+             BindableProperty.Create(nameof(NotStartedStepSettings), typeof(StepSettings), typeof(SfStepProgressBar), null, BindingMode.OneWay, propertyChanged: OnNotStartedStepSettingsChanged, defaultValueCreator: (bindable) => new StepSettings()
              {ContentFillColor = Color.FromArgb("#F3EDF7"), ContentType = StepContentType.Dot, Background = new SolidColorBrush(Color.FromArgb("#F3EDF7")), Stroke = Color.FromArgb("#F3EDF7"), TextStyle = new StepTextStyle(){TextColor = Color.FromArgb("#1C1B1F")}});
 
         /// <summary>

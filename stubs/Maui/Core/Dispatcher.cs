@@ -1,0 +1,157 @@
+// Stand-in for .NET MAUI's Microsoft.Maui.Dispatching: a dispatcher queue that the host runs. Time on it is
+// virtual: delayed work and timers run when the host's run reaches their due time.
+namespace Microsoft.Maui.Dispatching
+{
+    /// <summary>Queues work for the UI thread.</summary>
+    public interface IDispatcher
+    {
+        bool IsDispatchRequired { get; }
+
+        bool Dispatch(Action action);
+
+        bool DispatchDelayed(TimeSpan delay, Action action);
+
+        IDispatcherTimer CreateTimer();
+    }
+
+    /// <summary>A repeating timer on a dispatcher.</summary>
+    public interface IDispatcherTimer
+    {
+        TimeSpan Interval { get; set; }
+
+        bool IsRepeating { get; set; }
+
+        bool IsRunning { get; }
+
+        event EventHandler Tick;
+
+        void Start();
+
+        void Stop();
+    }
+
+    /// <summary>The dispatcher of one thread; the host runs it.</summary>
+    public sealed class Dispatcher : IDispatcher
+    {
+        [ThreadStatic]
+        private static Dispatcher? current;
+
+        private readonly List<(TimeSpan Due, long Order, Action Action)> queue = new List<(TimeSpan, long, Action)>();
+        private long order;
+
+        /// <summary>Gets the virtual time of the dispatcher.</summary>
+        public TimeSpan Now { get; private set; }
+
+        /// <inheritdoc/>
+        public bool IsDispatchRequired => false;
+
+        /// <summary>Gets the dispatcher of the calling thread.</summary>
+        public static IDispatcher? GetForCurrentThread()
+        {
+            return current ??= new Dispatcher();
+        }
+
+        /// <inheritdoc/>
+        public bool Dispatch(Action action)
+        {
+            return this.DispatchDelayed(TimeSpan.Zero, action);
+        }
+
+        /// <inheritdoc/>
+        public bool DispatchDelayed(TimeSpan delay, Action action)
+        {
+            this.queue.Add((this.Now + delay, this.order++, action));
+            return true;
+        }
+
+        /// <inheritdoc/>
+        public IDispatcherTimer CreateTimer()
+        {
+            return new DispatcherTimer(this);
+        }
+
+        /// <summary>Runs the queued work, moving virtual time on, until nothing is left or the time limit is reached.</summary>
+        /// <returns>The number of work items that ran.</returns>
+        public int Run(TimeSpan? limit = null)
+        {
+            TimeSpan end = this.Now + (limit ?? TimeSpan.FromMinutes(10));
+            int count = 0;
+            while (this.queue.Count > 0)
+            {
+                var next = this.queue.OrderBy(item => item.Due).ThenBy(item => item.Order).First();
+                if (next.Due > end)
+                {
+                    break;
+                }
+
+                this.queue.Remove(next);
+                if (next.Due > this.Now)
+                {
+                    this.Now = next.Due;
+                }
+
+                next.Action();
+                count++;
+            }
+
+            if (limit != null && this.Now < end)
+            {
+                this.Now = end;
+            }
+
+            return count;
+        }
+
+        private sealed class DispatcherTimer : IDispatcherTimer
+        {
+            private readonly Dispatcher dispatcher;
+            private int generation;
+
+            public DispatcherTimer(Dispatcher dispatcher)
+            {
+                this.dispatcher = dispatcher;
+            }
+
+            public event EventHandler? Tick;
+
+            public TimeSpan Interval { get; set; } = TimeSpan.FromMilliseconds(16);
+
+            public bool IsRepeating { get; set; } = true;
+
+            public bool IsRunning { get; private set; }
+
+            public void Start()
+            {
+                this.IsRunning = true;
+                this.Schedule(++this.generation);
+            }
+
+            public void Stop()
+            {
+                this.IsRunning = false;
+                this.generation++;
+            }
+
+            private void Schedule(int run)
+            {
+                this.dispatcher.DispatchDelayed(this.Interval, () =>
+                {
+                    if (!this.IsRunning || run != this.generation)
+                    {
+                        return;
+                    }
+
+                    this.Tick?.Invoke(this, EventArgs.Empty);
+                    if (this.IsRepeating && this.IsRunning && run == this.generation)
+                    {
+                        this.Schedule(run);
+                    }
+                    else if (!this.IsRepeating)
+                    {
+                        this.IsRunning = false;
+                    }
+                });
+            }
+        }
+    }
+}

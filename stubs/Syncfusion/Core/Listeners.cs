@@ -1,0 +1,111 @@
+// Stand-in for Syncfusion.Maui.Core.Internals' touch and gesture detection (the maker's input layer). A view
+// registers its listeners; the host calls the listener interfaces with the input, as a platform would.
+using System.Runtime.CompilerServices;
+
+namespace Syncfusion.Maui.Core.Internals
+{
+    /// <summary>The kind of a pointer event.</summary>
+    public enum PointerActions
+    {
+        Pressed,
+        Moved,
+        Released,
+        Cancelled,
+        Exited,
+        Entered,
+    }
+
+    /// <summary>The device of a pointer event.</summary>
+    public enum PointerDeviceType
+    {
+        Touch,
+        Mouse,
+        Stylus,
+    }
+
+    /// <summary>Event data of a pointer event.</summary>
+    public class PointerEventArgs
+    {
+        public PointerEventArgs(long id, PointerActions action, Point touchPoint)
+            : this(id, action, PointerDeviceType.Touch, touchPoint)
+        {
+        }
+
+        public PointerEventArgs(long id, PointerActions action, PointerDeviceType deviceType, Point touchPoint)
+        {
+            this.Id = id;
+            this.Action = action;
+            this.PointerDeviceType = deviceType;
+            this.TouchPoint = touchPoint;
+        }
+
+        public long Id { get; }
+
+        public PointerActions Action { get; }
+
+        public PointerDeviceType PointerDeviceType { get; }
+
+        public Point TouchPoint { get; }
+    }
+
+    /// <summary>Event data of a tap.</summary>
+    public class TapEventArgs
+    {
+        public TapEventArgs(Point touchPoint, int noOfTapCount)
+        {
+            this.TapPoint = touchPoint;
+            this.NoOfTapCount = noOfTapCount;
+        }
+
+        public Point TapPoint { get; }
+
+        public int NoOfTapCount { get; }
+    }
+
+    /// <summary>Receives pointer events.</summary>
+    public interface ITouchListener
+    {
+        void OnTouch(PointerEventArgs e);
+    }
+
+    /// <summary>Receives gestures.</summary>
+    public interface IGestureListener
+    {
+    }
+
+    /// <summary>Receives taps.</summary>
+    public interface ITapGestureListener : IGestureListener
+    {
+        void OnTap(TapEventArgs e);
+    }
+
+    /// <summary>Registers listeners on views.</summary>
+    public static class GestureDetectorExtensions
+    {
+        private static readonly ConditionalWeakTable<View, List<object>> Listeners = new ConditionalWeakTable<View, List<object>>();
+
+        /// <summary>Registers a touch listener.</summary>
+        public static void AddTouchListener(this View view, ITouchListener listener) => Add(view, listener);
+
+        /// <summary>Removes a touch listener.</summary>
+        public static void RemoveTouchListener(this View view, ITouchListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
+
+        /// <summary>Registers a gesture listener.</summary>
+        public static void AddGestureListener(this View view, IGestureListener listener) => Add(view, listener);
+
+        /// <summary>Removes a gesture listener.</summary>
+        public static void RemoveGestureListener(this View view, IGestureListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
+
+        /// <summary>Gets the listeners of a view, for the host that sends input.</summary>
+        public static IReadOnlyList<T> GetListeners<T>(this View view) => Listeners.GetOrCreateValue(view).OfType<T>().ToList();
+
+        private static void Add(View view, object listener)
+        {
+            List<object> list = Listeners.GetOrCreateValue(view);
+            if (!list.Contains(listener))
+            {
+                list.Add(listener);
+            }
+        }
+    }
+}
