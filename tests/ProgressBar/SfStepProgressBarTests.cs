@@ -69,6 +69,18 @@ public class SfStepProgressBarTests
     }
 
     [Fact]
+    public void MovingTheActiveStepBackResetsTheLaterSteps()
+    {
+        var bar = new SfStepProgressBar { ItemsSource = Items(4), ActiveStepIndex = 3, ActiveStepProgressValue = 50 };
+        Host.Show(bar);
+        bar.ActiveStepIndex = 1;
+        Host.Run();
+        List<StepView> steps = Steps(bar);
+        Assert.Equal(new[] { StepStatus.Completed, StepStatus.InProgress, StepStatus.NotStarted, StepStatus.NotStarted }, steps.Select(step => step.StepProgressBarItem.Status));
+        Assert.Equal(new double[] { 50, 0, 0 }, steps.Take(3).Select(step => step.ProgressBar!.ActualProgress));
+    }
+
+    [Fact]
     public void StepStatusChangedIsRaisedAsStatusesChange()
     {
         var bar = new SfStepProgressBar { ItemsSource = Items(3), ActiveStepIndex = 1, ActiveStepProgressValue = 40 };
