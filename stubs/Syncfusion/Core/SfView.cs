@@ -75,6 +75,24 @@ namespace Syncfusion.Maui.Core
             return this.GetSemanticsNodesCore(width, height);
         }
 
+        /// <summary>Adds a child; returns whether it was added.</summary>
+        public bool Add(View view)
+        {
+            if (this.children.Contains(view))
+            {
+                return false;
+            }
+
+            this.children.Add(view);
+            return true;
+        }
+
+        /// <summary>Removes every child.</summary>
+        public void Clear()
+        {
+            this.children.Clear();
+        }
+
         /// <summary>Releases the children.</summary>
         public virtual void Dispose()
         {

@@ -59,11 +59,13 @@ namespace Syncfusion.Maui.Toolbar
         protected override void OnHandlerChanged()
         {
             base.OnHandlerChanged();
+#if WINDOWS
             if (Handler != null && Handler!.PlatformView != null && Handler.PlatformView is Microsoft.UI.Xaml.UIElement elem)
             {
                 elem.IsTabStop = true;
                 elem.UseSystemFocusVisuals = true;
             }
+#endif
         }
     }
 }

@@ -1,4 +1,3 @@
-using Microsoft.Maui.Graphics.Internals;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Graphics.Internals;
