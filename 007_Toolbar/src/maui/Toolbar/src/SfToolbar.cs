@@ -523,34 +523,21 @@ namespace Syncfusion.Maui.Toolbar
 
         void IToolbar.BackwardButtonOnEnterClick()
         {
+            // Brings the last item hidden before the visible part to the end of the bar.
             double offset = this.GetScrollOffset();
-            double target = 0;
-            foreach (var slot in this.ToolbarLayout.GetItemSlots())
-            {
-                if (slot.Start < offset - 0.5)
-                {
-                    target = Math.Max(target, slot.Start);
-                }
-            }
-
-            this.ScrollToOffset(target);
+            double viewport = this.Orientation == ToolbarOrientation.Horizontal ? this.ScrollView.Width : this.ScrollView.Height;
+            var slot = this.ToolbarLayout.GetItemSlots().Where(slot => slot.Start < offset - 0.5).OrderBy(slot => slot.Start).LastOrDefault();
+            double end = slot.Start + slot.Length;
+            this.ScrollToOffset(slot.View == null ? 0 : end - viewport < offset - 0.5 ? end - viewport : slot.Start);
         }
 
         void IToolbar.ForwardButtonOnEnterClick()
         {
+            // Brings the first item hidden after the visible part to the start of the bar.
             double offset = this.GetScrollOffset();
             double viewport = this.Orientation == ToolbarOrientation.Horizontal ? this.ScrollView.Width : this.ScrollView.Height;
-            double target = offset + viewport;
-            foreach (var slot in this.ToolbarLayout.GetItemSlots().OrderBy(slot => slot.Start))
-            {
-                if (slot.Start + slot.Length > offset + viewport + 0.5)
-                {
-                    target = Math.Max(slot.Start + slot.Length - viewport, slot.Start > offset + 0.5 ? Math.Min(slot.Start, offset + viewport) : offset + viewport);
-                    break;
-                }
-            }
-
-            this.ScrollToOffset(target);
+            var slot = this.ToolbarLayout.GetItemSlots().Where(slot => slot.Start + slot.Length > offset + viewport + 0.5).OrderBy(slot => slot.Start).FirstOrDefault();
+            this.ScrollToOffset(slot.View == null ? offset + viewport : slot.Start > offset + 0.5 ? slot.Start : slot.Start + slot.Length - viewport);
         }
 
         void IToolbar.OverlayButtonOnEnterClick()
@@ -636,7 +623,7 @@ namespace Syncfusion.Maui.Toolbar
                 return;
             }
 
-            if (e.PropertyName == nameof(SfToolbarItem.View) || e.PropertyName == nameof(SfToolbarItem.Icon) || e.PropertyName == nameof(SfToolbarItem.OverlayToolbar))
+            if (e.PropertyName == nameof(SfToolbarItem.View) || e.PropertyName == nameof(SfToolbarItem.Icon) || e.PropertyName == nameof(SfToolbarItem.IconSize) || e.PropertyName == nameof(SfToolbarItem.OverlayToolbar))
             {
                 this.ReleaseItemView(item, item.DefaultView);
                 this.UpdateItemViews(false);
@@ -646,7 +633,7 @@ namespace Syncfusion.Maui.Toolbar
                 view.UpdateTextAndIconPosition();
                 this.InvalidateMeasure();
             }
-            else if (e.PropertyName == nameof(BaseToolbarItem.Alignment) || e.PropertyName == nameof(SfToolbarItem.Size) || e.PropertyName == nameof(SfToolbarItem.IconSize) || e.PropertyName == nameof(SfToolbarItem.Text))
+            else if (e.PropertyName == nameof(BaseToolbarItem.Alignment) || e.PropertyName == nameof(SfToolbarItem.Size) || e.PropertyName == nameof(SfToolbarItem.Text))
             {
                 item.DefaultView.InvalidateMeasure();
                 this.InvalidateMeasure();
