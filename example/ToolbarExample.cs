@@ -64,6 +64,17 @@ internal static class ToolbarExample
         Console.WriteLine($"  selected: {string.Join(", ", toolbar.Items.OfType<SfToolbarItem>().Where(item => item.DefaultView is DefaultToolbarItemView { IsSelected: true }).Select(item => item.Name))}");
         Console.WriteLine($"  semantics: {string.Join(", ", toolbar.ToolbarLayout.Children.OfType<SfView>().SelectMany(view => view.GetSemanticsNodes(view.Width, view.Height) ?? new List<SemanticsNode>()).Select(node => node.Text))}");
 
+        Console.WriteLine("item look and state:");
+        var separator = (SeparatorToolbarItem)toolbar.Items[2];
+        cut.Icon = new FontImageSource { Glyph = "X", Color = Colors.Green };
+        cut.IconSize = 24;
+        separator.Stroke = Colors.Red;
+        separator.StrokeThickness = 3;
+        separator.Size = 20;
+        Program.RunDispatcher();
+        Label cutIcon = ((SfView)cut.DefaultView!).Children.OfType<Label>().Single();
+        Console.WriteLine($"  Cut icon \"{cutIcon.Text}\" {cutIcon.FontSize} {cutIcon.TextColor.ToArgbHex()}; separator {separator.DefaultView!.Bounds.Size} {((BoxView)separator.DefaultView).Color.ToArgbHex()}; Paste enabled {toolbar.Items[5].DefaultView!.IsEnabled}");
+
         Console.WriteLine("overlay toolbar:");
         Tap(toolbar, (SfToolbarItem)toolbar.Items[3]);
         Program.RunDispatcher();
@@ -92,7 +103,11 @@ internal static class ToolbarExample
         Console.WriteLine("overflow into the more button's popup:");
         toolbar.OverflowMode = ToolbarItemOverflowMode.MoreButton;
         Program.RunDispatcher();
-        PressButton(toolbar.MoreButton!);
+        foreach (IKeyboardListener listener in toolbar.MoreButton!.GetListeners<IKeyboardListener>())
+        {
+            listener.OnKeyDown(new KeyEventArgs(KeyboardKey.Return));
+        }
+
         MoreItemsLayout more = toolbar.MoreItemsLayout!;
         Console.WriteLine($"  shown: {string.Join(", ", toolbar.ToolbarLayout.Children.Select(view => Describe(toolbar.GetItem(view)!)))}; popup open {toolbar.MoreItemsPopup!.IsOpen} at {toolbar.MoreItemsPopup.Bounds} with {string.Join(", ", toolbar.Items.Where(item => item.MoreItemView != null).Select(item => Describe(item)))}");
         SfToolbarItem lastInPopup = toolbar.Items.OfType<SfToolbarItem>().Last(item => item.MoreItemView != null && item.IsEnabled);
