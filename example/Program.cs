@@ -17,9 +17,11 @@ internal static class Program
                 return ProgressBarExample.Run(rest);
             case "pdftoimage":
                 return PdfToImageExample.Run(rest);
+            case "treeview":
+                return TreeViewExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], treeview");
                 return 2;
         }
     }

@@ -52,6 +52,8 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty LineBreakModeProperty = BindableProperty.Create(nameof(LineBreakMode), typeof(LineBreakMode), typeof(Label), LineBreakMode.WordWrap, propertyChanged: OnTextChanged);
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Label), Thickness.Zero, propertyChanged: OnTextChanged);
         public static readonly BindableProperty MaxLinesProperty = BindableProperty.Create(nameof(MaxLines), typeof(int), typeof(Label), -1, propertyChanged: OnTextChanged);
+        public static readonly BindableProperty LineHeightProperty = BindableProperty.Create(nameof(LineHeight), typeof(double), typeof(Label), -1d);
+        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(Label), 0d);
 
         public string Text { get => (string)this.GetValue(TextProperty); set => this.SetValue(TextProperty, value); }
 
@@ -76,6 +78,10 @@ namespace Microsoft.Maui.Controls
         public Thickness Padding { get => (Thickness)this.GetValue(PaddingProperty); set => this.SetValue(PaddingProperty, value); }
 
         public int MaxLines { get => (int)this.GetValue(MaxLinesProperty); set => this.SetValue(MaxLinesProperty, value); }
+
+        public double LineHeight { get => (double)this.GetValue(LineHeightProperty); set => this.SetValue(LineHeightProperty, value); }
+
+        public double CharacterSpacing { get => (double)this.GetValue(CharacterSpacingProperty); set => this.SetValue(CharacterSpacingProperty, value); }
 
         /// <inheritdoc/>
         protected override Size MeasureOverride(double widthConstraint, double heightConstraint)

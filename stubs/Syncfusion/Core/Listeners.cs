@@ -96,6 +96,9 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>Removes a gesture listener.</summary>
         public static void RemoveGestureListener(this View view, IGestureListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
 
+        /// <summary>Registers a keyboard listener.</summary>
+        public static void AddKeyboardListener(this View view, IKeyboardListener listener) => Add(view, listener);
+
         /// <summary>Gets the listeners of a view, for the host that sends input.</summary>
         public static IReadOnlyList<T> GetListeners<T>(this View view) => Listeners.GetOrCreateValue(view).OfType<T>().ToList();
 

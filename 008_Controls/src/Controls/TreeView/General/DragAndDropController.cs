@@ -5,9 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using Syncfusion.Maui.Core;
-using Syncfusion.Maui.GridCommon;
 using Syncfusion.Maui.GridCommon.ScrollAxis;
-using Syncfusion.Maui.TreeView.Internal;
 using Syncfusion.TreeView.Engine;
 
 
@@ -898,7 +896,7 @@ namespace Syncfusion.Maui.TreeView
                             this.ResetLevel(dragNode);
                             if (treeViewNode != null)
                             {
-                                treeViewNode.ChildNodes.Insert(insertIndex, dragNode);
+                                treeViewNode.ChildNodes.Insert(insertIndex++, dragNode);
                             }
                         }
                     }
@@ -909,11 +907,11 @@ namespace Syncfusion.Maui.TreeView
                         this.ResetLevel(dragNode);
                         if (parentNode != null && parentNode.ChildNodes != null)
                         {
-                            parentNode.ChildNodes.Insert(insertIndex, dragNode);
+                            parentNode.ChildNodes.Insert(insertIndex++, dragNode);
                         }
                         else if (view != null)
                         {
-                            view.Insert(insertIndex, dragNode);
+                            view.Insert(insertIndex++, dragNode);
                         }
                     }
                 }
@@ -1108,7 +1106,7 @@ namespace Syncfusion.Maui.TreeView
 
                                             if (view.RootNode != null)
                                             {
-                                                view.RootNode.Insert(insertIndex, dragNode);
+                                                view.RootNode.Insert(insertIndex++, dragNode);
                                             }
                                         }
                                     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Graphics.Internals;
 #if __MAUI__
-using Syncfusion.Maui.TreeView.Internals;
 #endif
 using Syncfusion.TreeView.Engine;
 

@@ -8,7 +8,6 @@ using Syncfusion.TreeView.Engine;
 using Syncfusion.Maui.Graphics;
 using Syncfusion.Maui.Graphics.Internals;
 #if __MAUI__
-using Syncfusion.Maui.TreeView.Internals;
 #endif
 namespace Syncfusion.Maui.TreeView
 {

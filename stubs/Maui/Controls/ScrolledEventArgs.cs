@@ -1,0 +1,19 @@
+// Stand-in for .NET MAUI's Microsoft.Maui.Controls.ScrolledEventArgs.
+namespace Microsoft.Maui.Controls
+{
+    /// <summary>Event data of a scroll.</summary>
+    public class ScrolledEventArgs : EventArgs
+    {
+        public ScrolledEventArgs(double x, double y)
+        {
+            this.ScrollX = x;
+            this.ScrollY = y;
+        }
+
+        /// <summary>Gets the horizontal scroll position.</summary>
+        public double ScrollX { get; }
+
+        /// <summary>Gets the vertical scroll position.</summary>
+        public double ScrollY { get; }
+    }
+}
