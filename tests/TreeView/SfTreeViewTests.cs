@@ -83,6 +83,19 @@ public class SfTreeViewTests
     private static void Touch(SfTreeView tree, PointerActions action, double y, PointerDeviceType device = PointerDeviceType.Touch) =>
         ((ITouchListener)tree).OnTouch(new Syncfusion.Maui.Core.Internals.PointerEventArgs(1, action, device, new Point(100, y)));
 
+    private static void Hold(SfTreeView tree, double y)
+    {
+        Touch(tree, PointerActions.Pressed, y);
+        Host.Run(TimeSpan.FromMilliseconds(600));
+    }
+
+    private static void Drop(SfTreeView tree, double y)
+    {
+        Touch(tree, PointerActions.Moved, y);
+        Touch(tree, PointerActions.Released, y);
+        Host.Run();
+    }
+
     private static void Key(SfTreeView tree, KeyboardKey key) => ((IKeyboardListener)tree).OnKeyDown(new KeyEventArgs(key));
 
     private static RecordingCanvas Draw(TreeViewItemInfoBase row)
@@ -237,8 +250,7 @@ public class SfTreeViewTests
         tree.ItemDragging += (s, e) => actions.Add($"{e.Action}:{e.DropPosition}:{e.TargetNode}");
         Host.Show(tree);
 
-        Touch(tree, PointerActions.Pressed, 60);
-        Host.Run(TimeSpan.FromMilliseconds(600));
+        Hold(tree, 60);
         DragView popup = Assert.Single(tree.Children.OfType<DragView>());
         Touch(tree, PointerActions.Moved, 62);
         Assert.True(popup.InvalidDropLabel!.IsVisible);
@@ -265,19 +277,13 @@ public class SfTreeViewTests
         tree.DragStartMode = TreeViewDragStartMode.OnHold;
         Host.Show(tree);
 
-        Touch(tree, PointerActions.Pressed, 100);
-        Host.Run(TimeSpan.FromMilliseconds(600));
-        Touch(tree, PointerActions.Moved, 35);
-        Touch(tree, PointerActions.Released, 35);
-        Host.Run();
+        Hold(tree, 100);
+        Drop(tree, 35);
         Assert.Equal(new[] { "Docs", "Music", "Pictures" }, folders.Select(folder => folder.Name));
         Assert.Equal(new[] { "Docs", "Music", "Pictures" }, Rows(tree).Select(Text));
 
-        Touch(tree, PointerActions.Pressed, 60);
-        Host.Run(TimeSpan.FromMilliseconds(600));
-        Touch(tree, PointerActions.Moved, 20);
-        Touch(tree, PointerActions.Released, 20);
-        Host.Run();
+        Hold(tree, 60);
+        Drop(tree, 20);
         Assert.Same(music, Assert.Single(folders[0].Items));
         Assert.Equal(new[] { "Docs", "Pictures" }, Rows(tree).Select(Text));
         Assert.Equal(Collapsed, Glyph(Rows(tree)[0]));
@@ -292,8 +298,7 @@ public class SfTreeViewTests
         tree.DragAndDropController!.AutoExpandDelay = TimeSpan.FromSeconds(1);
         Host.Show(tree, 300, 400);
 
-        Touch(tree, PointerActions.Pressed, 20);
-        Host.Run(TimeSpan.FromMilliseconds(600));
+        Hold(tree, 20);
         Touch(tree, PointerActions.Moved, 395);
         Host.Run(TimeSpan.FromMilliseconds(500));
         Assert.InRange(tree.ScrollView.ScrollY, 50, 150);
@@ -324,19 +329,14 @@ public class SfTreeViewTests
         Tap(Row(tree, a).TreeNodeView.ContentView);
         Tap(Row(tree, b).TreeNodeView.ContentView);
 
-        Touch(tree, PointerActions.Pressed, 20);
-        Host.Run(TimeSpan.FromMilliseconds(600));
+        Hold(tree, 20);
         Assert.Equal("2", Assert.Single(tree.Children.OfType<DragView>()).DraggingItemsCountLabel!.Text);
-        Touch(tree, PointerActions.Moved, 100);
-        Touch(tree, PointerActions.Released, 100);
+        Drop(tree, 100);
         Assert.Equal(new[] { "A", "B", "C" }, tree.Nodes.Select(node => node.Content));
 
         cancel = false;
-        Touch(tree, PointerActions.Pressed, 20);
-        Host.Run(TimeSpan.FromMilliseconds(600));
-        Touch(tree, PointerActions.Moved, 100);
-        Touch(tree, PointerActions.Released, 100);
-        Host.Run();
+        Hold(tree, 20);
+        Drop(tree, 100);
         Assert.Equal(new[] { "C" }, tree.Nodes.Select(node => node.Content));
         Assert.Equal(new[] { "C1", "A", "B" }, c.ChildNodes.Select(node => node.Content));
     }
@@ -349,13 +349,11 @@ public class SfTreeViewTests
         SfTreeView tree = Unbound(parent);
         tree.DragStartMode = TreeViewDragStartMode.OnHold;
         Host.Show(tree);
-        Touch(tree, PointerActions.Pressed, 20);
-        Host.Run(TimeSpan.FromMilliseconds(600));
+        Hold(tree, 20);
         Touch(tree, PointerActions.Moved, 60);
         Assert.Equal(DropPosition.None, tree.DragAndDropController!.ItemDropPosition);
         Assert.True(tree.DragAndDropController.DragView!.InvalidDropLabel!.IsVisible);
-        Touch(tree, PointerActions.Released, 60);
-        Host.Run();
+        Drop(tree, 60);
         Assert.Equal(new[] { "Parent", "Child" }, Rows(tree).Select(Text));
     }
 
