@@ -388,12 +388,12 @@ namespace Syncfusion.Maui.TreeView
             if (info.AnimationType == AnimationType.FadeIn)
             {
                 element.Opacity = 0;
-                element.Animate("NodeInAnimation", value => element.Opacity = value, length: AnimationLength);
+                element.Animate("FadeIn", value => element.Opacity = value, length: AnimationLength);
             }
             else if (info.AnimationType == AnimationType.Transform)
             {
                 element.TranslationY = -height;
-                element.Animate("NodeInAnimation", value => element.TranslationY = -height * (1 - value), length: AnimationLength);
+                element.Animate("Transform", value => element.TranslationY = -height * (1 - value), length: AnimationLength);
             }
 
             info.AnimationType = AnimationType.None;
