@@ -19,9 +19,11 @@ internal static class Program
                 return PdfToImageExample.Run(rest);
             case "toolbar":
                 return ToolbarExample.Run(rest);
+            case "treeview":
+                return TreeViewExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview");
                 return 2;
         }
     }

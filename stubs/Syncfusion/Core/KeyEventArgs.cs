@@ -11,5 +11,8 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>Gets the key.</summary>
         public KeyboardKey Key { get; }
+
+        /// <summary>Gets or sets a value indicating whether the key was handled.</summary>
+        public bool Handled { get; set; }
     }
 }

@@ -1,13 +1,31 @@
 // Stand-in for Syncfusion.Maui.Core.Internals' keyboard keys (the maker's input layer).
 namespace Syncfusion.Maui.Core.Internals
 {
-    /// <summary>A key of the keyboard.</summary>
+    /// <summary>The keys of a keyboard.</summary>
     public enum KeyboardKey
     {
+        /// <summary>No key.</summary>
+        None,
+
         /// <summary>The Enter key.</summary>
         Enter,
 
         /// <summary>The Return key, the same key as Enter.</summary>
         Return = Enter,
+
+        /// <summary>The space bar.</summary>
+        Space,
+
+        /// <summary>The left arrow.</summary>
+        Left,
+
+        /// <summary>The up arrow.</summary>
+        Up,
+
+        /// <summary>The right arrow.</summary>
+        Right,
+
+        /// <summary>The down arrow.</summary>
+        Down,
     }
 }
