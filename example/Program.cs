@@ -17,9 +17,11 @@ internal static class Program
                 return ProgressBarExample.Run(rest);
             case "pdftoimage":
                 return PdfToImageExample.Run(rest);
+            case "dataform":
+                return DataFormExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], dataform");
                 return 2;
         }
     }

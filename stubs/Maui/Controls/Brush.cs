@@ -4,8 +4,14 @@ namespace Microsoft.Maui.Controls
     /// <summary>Paints an area.</summary>
     public abstract class Brush : Element
     {
-        /// <summary>Gets the default brush (nothing painted).</summary>
-        public static Brush Default => new SolidColorBrush(null);
+        private static Brush? defaultBrush;
+        private static SolidColorBrush? transparentBrush;
+
+        /// <summary>Gets the default brush (nothing painted); one instance, as in MAUI.</summary>
+        public static Brush Default => defaultBrush ??= new SolidColorBrush(null);
+
+        /// <summary>Gets the transparent brush; one instance, as in MAUI.</summary>
+        public static SolidColorBrush Transparent => transparentBrush ??= new SolidColorBrush(Colors.Transparent);
 
         /// <summary>Gets a value indicating whether the brush paints nothing.</summary>
         public abstract bool IsEmpty { get; }

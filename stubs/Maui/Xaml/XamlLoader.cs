@@ -24,6 +24,10 @@ namespace Microsoft.Maui.Controls.Xaml
         private const string XamlNamespace = "http://schemas.microsoft.com/winfx/2009/xaml";
         private const string MauiNamespace = "http://schemas.microsoft.com/dotnet/2021/maui";
 
+        /// <summary>The target type of the style being loaded, for setters nested in its visual states.</summary>
+        [ThreadStatic]
+        private static Type? styleTargetType;
+
         /// <summary>Loads the XAML embedded beside the calling type into the object.</summary>
         public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType)
         {
@@ -54,6 +58,11 @@ namespace Microsoft.Maui.Controls.Xaml
         {
             foreach (XAttribute attribute in element.Attributes())
             {
+                if (attribute.Name == XName.Get("Name", XamlNamespace) && target.GetType().GetProperty("Name") is PropertyInfo name && name.CanWrite)
+                {
+                    name.SetValue(target, attribute.Value);
+                }
+
                 if (attribute.IsNamespaceDeclaration || attribute.Name.NamespaceName == XamlNamespace || (target is Style && attribute.Name.LocalName == "TargetType"))
                 {
                     continue;
@@ -94,6 +103,12 @@ namespace Microsoft.Maui.Controls.Xaml
                 }
 
                 string? content = target.GetType().GetCustomAttribute<ContentPropertyAttribute>(true)?.Name;
+                if (content == null && target is System.Collections.IList items)
+                {
+                    items.Add(value);
+                    continue;
+                }
+
                 if (content == null)
                 {
                     throw new InvalidOperationException($"{target.GetType().Name} has no content property for {local}.");
@@ -114,7 +129,7 @@ namespace Microsoft.Maui.Controls.Xaml
             else if (type == typeof(Setter))
             {
                 Setter setter = new Setter();
-                Type owner = (parent as Style)?.TargetType ?? typeof(object);
+                Type owner = (parent as Style)?.TargetType ?? styleTargetType ?? typeof(object);
                 string property = element.Attribute("Property")!.Value;
                 setter.Property = FindProperty(owner, property) ?? throw new InvalidOperationException($"{owner.Name} has no bindable property {property}.");
                 string? text = element.Attribute("Value")?.Value;
@@ -136,6 +151,10 @@ namespace Microsoft.Maui.Controls.Xaml
                 {
                     setter.Value = Create(valueElement.Elements().First(), setter, scope);
                 }
+                else if (element.Elements().FirstOrDefault() is XElement content)
+                {
+                    setter.Value = Create(content, setter, scope);
+                }
 
                 return setter;
             }
@@ -144,7 +163,17 @@ namespace Microsoft.Maui.Controls.Xaml
                 instance = Activator.CreateInstance(type) ?? throw new InvalidOperationException($"Cannot create {type.Name}.");
             }
 
-            Populate(instance, element, scope);
+            Type? outerTarget = styleTargetType;
+            styleTargetType = (instance as Style)?.TargetType ?? outerTarget;
+            try
+            {
+                Populate(instance, element, scope);
+            }
+            finally
+            {
+                styleTargetType = outerTarget;
+            }
+
             return instance;
         }
 
@@ -187,6 +216,13 @@ namespace Microsoft.Maui.Controls.Xaml
 
         private static BindableProperty? FindProperty(Type type, string name)
         {
+            int dot = name.IndexOf('.');
+            if (dot > 0)
+            {
+                type = ResolveType(new XElement(XName.Get("Attached", MauiNamespace)), XName.Get(name.Substring(0, dot), MauiNamespace));
+                name = name.Substring(dot + 1);
+            }
+
             return type.GetField(name + "Property", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as BindableProperty;
         }
 

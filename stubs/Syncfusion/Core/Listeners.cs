@@ -13,6 +13,7 @@ namespace Syncfusion.Maui.Core.Internals
         Cancelled,
         Exited,
         Entered,
+        Hover,
     }
 
     /// <summary>The device of a pointer event.</summary>

@@ -38,6 +38,18 @@ namespace Syncfusion.Maui.Core
 
         internal override IEnumerable<Element> LogicalChildrenInternal => this.children;
 
+        /// <summary>Adds a child.</summary>
+        public void Add(View view)
+        {
+            this.children.Add(view);
+        }
+
+        /// <summary>Removes a child.</summary>
+        public void Remove(View view)
+        {
+            this.children.Remove(view);
+        }
+
         /// <summary>Asks the platform to draw the view again.</summary>
         public void InvalidateDrawable()
         {
@@ -101,12 +113,24 @@ namespace Syncfusion.Maui.Core
             return new Size(width, height);
         }
 
-        /// <summary>Arranges the content; by default every child over the bounds.</summary>
+        /// <summary>Arranges the content; by default every child at its absolute layout bounds, or over the bounds when it has none.</summary>
         protected virtual Size ArrangeContent(Rect bounds)
         {
             foreach (View child in this.children)
             {
-                child.Arrange(bounds);
+                if (!child.IsSet(AbsoluteLayout.LayoutBoundsProperty))
+                {
+                    child.Arrange(bounds);
+                    continue;
+                }
+
+                Rect layoutBounds = AbsoluteLayout.GetLayoutBounds(child);
+                AbsoluteLayoutFlags flags = AbsoluteLayout.GetLayoutFlags(child);
+                double width = layoutBounds.Width < 0 ? child.DesiredSize.Width : flags.HasFlag(AbsoluteLayoutFlags.WidthProportional) ? layoutBounds.Width * bounds.Width : layoutBounds.Width;
+                double height = layoutBounds.Height < 0 ? child.DesiredSize.Height : flags.HasFlag(AbsoluteLayoutFlags.HeightProportional) ? layoutBounds.Height * bounds.Height : layoutBounds.Height;
+                double x = flags.HasFlag(AbsoluteLayoutFlags.XProportional) ? layoutBounds.X * (bounds.Width - width) : layoutBounds.X;
+                double y = flags.HasFlag(AbsoluteLayoutFlags.YProportional) ? layoutBounds.Y * (bounds.Height - height) : layoutBounds.Y;
+                child.Arrange(new Rect(bounds.X + x, bounds.Y + y, width, height));
             }
 
             return bounds.Size;

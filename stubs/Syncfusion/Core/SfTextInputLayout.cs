@@ -1,0 +1,111 @@
+// Stand-in for Syncfusion.Maui.Core.SfTextInputLayout (the maker's text input layout): a hint above the input,
+// a filled, outlined or bare container drawn around it in the stroke of its state, and the helper or error
+// text below.
+using Syncfusion.Maui.Graphics.Internals;
+
+namespace Syncfusion.Maui.Core
+{
+    /// <summary>Lays a hint, a container and assistive text around an input view.</summary>
+    public class SfTextInputLayout : SfContentView
+    {
+        public static readonly BindableProperty HintProperty = BindableProperty.Create(nameof(Hint), typeof(string), typeof(SfTextInputLayout), string.Empty, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty HelperTextProperty = BindableProperty.Create(nameof(HelperText), typeof(string), typeof(SfTextInputLayout), string.Empty, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty ErrorTextProperty = BindableProperty.Create(nameof(ErrorText), typeof(string), typeof(SfTextInputLayout), string.Empty, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty HasErrorProperty = BindableProperty.Create(nameof(HasError), typeof(bool), typeof(SfTextInputLayout), false, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty ContainerTypeProperty = BindableProperty.Create(nameof(ContainerType), typeof(ContainerType), typeof(SfTextInputLayout), ContainerType.Filled, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty StrokeProperty = BindableProperty.Create(nameof(Stroke), typeof(Color), typeof(SfTextInputLayout), Colors.Gray, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty FocusedStrokeProperty = BindableProperty.Create(nameof(FocusedStroke), typeof(Color), typeof(SfTextInputLayout), Colors.Blue, propertyChanged: OnLayoutChanged);
+        public static readonly BindableProperty HintLabelStyleProperty = BindableProperty.Create(nameof(HintLabelStyle), typeof(LabelStyle), typeof(SfTextInputLayout), null, propertyChanged: OnLayoutChanged, defaultValueCreator: b => new LabelStyle());
+        public static readonly BindableProperty HelperLabelStyleProperty = BindableProperty.Create(nameof(HelperLabelStyle), typeof(LabelStyle), typeof(SfTextInputLayout), null, propertyChanged: OnLayoutChanged, defaultValueCreator: b => new LabelStyle());
+        public static readonly BindableProperty ErrorLabelStyleProperty = BindableProperty.Create(nameof(ErrorLabelStyle), typeof(LabelStyle), typeof(SfTextInputLayout), null, propertyChanged: OnLayoutChanged, defaultValueCreator: b => new LabelStyle { TextColor = Colors.Red });
+
+        private const double Spacing = 4;
+
+        public SfTextInputLayout()
+        {
+            this.DrawingOrder = DrawingOrder.BelowContent;
+        }
+
+        public string Hint { get => (string)this.GetValue(HintProperty); set => this.SetValue(HintProperty, value); }
+
+        public string HelperText { get => (string)this.GetValue(HelperTextProperty); set => this.SetValue(HelperTextProperty, value); }
+
+        public string ErrorText { get => (string)this.GetValue(ErrorTextProperty); set => this.SetValue(ErrorTextProperty, value); }
+
+        /// <summary>Gets or sets a value indicating whether the error text shows in place of the helper text.</summary>
+        public bool HasError { get => (bool)this.GetValue(HasErrorProperty); set => this.SetValue(HasErrorProperty, value); }
+
+        public ContainerType ContainerType { get => (ContainerType)this.GetValue(ContainerTypeProperty); set => this.SetValue(ContainerTypeProperty, value); }
+
+        public Color Stroke { get => (Color)this.GetValue(StrokeProperty); set => this.SetValue(StrokeProperty, value); }
+
+        public Color FocusedStroke { get => (Color)this.GetValue(FocusedStrokeProperty); set => this.SetValue(FocusedStrokeProperty, value); }
+
+        public LabelStyle HintLabelStyle { get => (LabelStyle)this.GetValue(HintLabelStyleProperty); set => this.SetValue(HintLabelStyleProperty, value); }
+
+        public LabelStyle HelperLabelStyle { get => (LabelStyle)this.GetValue(HelperLabelStyleProperty); set => this.SetValue(HelperLabelStyleProperty, value); }
+
+        public LabelStyle ErrorLabelStyle { get => (LabelStyle)this.GetValue(ErrorLabelStyleProperty); set => this.SetValue(ErrorLabelStyleProperty, value); }
+
+        private double Padding => this.ContainerType == ContainerType.None ? 0 : 12;
+
+        private double HintHeight => (this.HintLabelStyle.FontSize * 1.2) + Spacing;
+
+        private string AssistiveText => this.HasError ? this.ErrorText : this.HelperText;
+
+        private LabelStyle AssistiveStyle => this.HasError ? this.ErrorLabelStyle : this.HelperLabelStyle;
+
+        private double AssistiveHeight => string.IsNullOrEmpty(this.AssistiveText) ? 0 : (this.AssistiveStyle.FontSize * 1.2) + Spacing;
+
+        /// <inheritdoc/>
+        protected override Size MeasureContent(double widthConstraint, double heightConstraint)
+        {
+            double content = this.Content?.Measure(Math.Max(0, widthConstraint - (2 * this.Padding)), double.PositiveInfinity).Height ?? 0;
+            return new Size(widthConstraint, this.HintHeight + content + (2 * Spacing) + this.AssistiveHeight);
+        }
+
+        /// <inheritdoc/>
+        protected override Size ArrangeContent(Rect bounds)
+        {
+            this.Content?.Arrange(new Rect(bounds.X + this.Padding, bounds.Y + this.HintHeight + Spacing, Math.Max(0, bounds.Width - (2 * this.Padding)), this.Content.DesiredSize.Height));
+            return bounds.Size;
+        }
+
+        /// <inheritdoc/>
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
+        {
+            float bottom = (float)(dirtyRect.Height - this.AssistiveHeight);
+            float top = this.ContainerType == ContainerType.Outlined ? (float)(this.HintHeight / 2) : 0;
+            canvas.SaveState();
+            canvas.StrokeColor = this.HasError ? this.ErrorLabelStyle.TextColor : this.Content?.IsFocused == true ? this.FocusedStroke : this.Stroke;
+            if (this.ContainerType == ContainerType.Outlined)
+            {
+                canvas.DrawRoundedRectangle(0, top, dirtyRect.Width, bottom - top, 4);
+            }
+            else
+            {
+                if (this.ContainerType == ContainerType.Filled)
+                {
+                    canvas.FillColor = Colors.WhiteSmoke;
+                    canvas.FillRectangle(0, top, dirtyRect.Width, bottom - top);
+                }
+
+                canvas.DrawLine(0, bottom, dirtyRect.Width, bottom);
+            }
+
+            canvas.RestoreState();
+            TextElementExtensions.DrawText(canvas, this.Hint ?? string.Empty, new Rect(this.Padding, 0, dirtyRect.Width - (2 * this.Padding), this.HintHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.HintLabelStyle);
+            if (this.AssistiveHeight > 0)
+            {
+                TextElementExtensions.DrawText(canvas, this.AssistiveText, new Rect(this.Padding, bottom, dirtyRect.Width - (2 * this.Padding), this.AssistiveHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.AssistiveStyle);
+            }
+        }
+
+        private static void OnLayoutChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            SfTextInputLayout layout = (SfTextInputLayout)bindable;
+            layout.InvalidateMeasure();
+            layout.InvalidateDrawable();
+        }
+    }
+}
