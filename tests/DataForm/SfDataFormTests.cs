@@ -5,11 +5,12 @@ using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.DataForm;
 using Syncfusion.Maui.Inputs;
 using Syncfusion.Maui.Themes;
+using static Example.DataFormSample;
 
 namespace Tests;
 
 /// <summary>The jobs of SfDataForm, through the control as a host app uses it; edits go through the editors' stand-ins as a user's would.</summary>
-public partial class SfDataFormTests
+public class SfDataFormTests
 {
     private static SfDataForm Show(object dataObject, Action<SfDataForm>? setup = null, double height = 600)
     {
@@ -18,19 +19,6 @@ public partial class SfDataFormTests
         Host.Show(form, 400, height);
         return form;
     }
-
-    private static T Editor<T>(SfDataForm form, string name)
-        where T : View => (T)form.GetDataFormItem(name).DataFormEditorView!;
-
-    private static IEnumerable<IDataFormItemView> ItemViews(SfDataForm form)
-    {
-        IDataFormItemInfo info = form;
-        return info.DataFormItemsView!.Cast<IDataFormItemView>().Concat(info.TextInputLayoutsView!);
-    }
-
-    private static View ItemView(SfDataForm form, string name) => (View)ItemViews(form).First(view => (view.DataFormItemBase as DataFormItem)?.FieldName == name);
-
-    private static View Header(SfDataForm form, string group) => (View)ItemViews(form).First(view => view.DataFormItemBase == form.GetDataFormGroupItem(group));
 
     private static DataFormLayout Layout(SfDataForm form) => (DataFormLayout)form.Children.OfType<ScrollViewExt>().Single().Content!;
 
@@ -42,24 +30,15 @@ public partial class SfDataFormTests
 
     private static void Tap(View view)
     {
-        foreach (ITapGestureListener listener in view.GetListeners<ITapGestureListener>())
-        {
-            listener.OnTap(new TapEventArgs(new Point(5, 5), 1));
-        }
-
+        SendTap(view);
         Host.Run();
     }
 
     private static bool Key(View view, KeyboardKey key, bool shift = false)
     {
-        var args = new KeyEventArgs(key) { IsShiftKeyPressed = shift };
-        foreach (IKeyboardListener listener in view.GetKeyboardListeners())
-        {
-            listener.OnKeyDown(args);
-        }
-
+        bool handled = SendKey(view, key, shift);
         Host.Run();
-        return args.Handled;
+        return handled;
     }
 
     private static (string Text, Color? Color) DrawnText(View view, string text)
