@@ -21,9 +21,11 @@ internal static class Program
                 return ToolbarExample.Run(rest);
             case "treeview":
                 return TreeViewExample.Run(rest);
+            case "dataform":
+                return DataFormExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform");
                 return 2;
         }
     }

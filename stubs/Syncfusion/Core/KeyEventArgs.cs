@@ -1,4 +1,3 @@
-// Stand-in for Syncfusion.Maui.Core.Internals' key event data (the maker's input layer).
 namespace Syncfusion.Maui.Core.Internals
 {
     /// <summary>Event data of a key press.</summary>
@@ -12,7 +11,10 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>Gets the key.</summary>
         public KeyboardKey Key { get; }
 
-        /// <summary>Gets or sets a value indicating whether the key was handled.</summary>
+        /// <summary>Gets a value indicating whether Shift is held.</summary>
+        public bool IsShiftKeyPressed { get; internal set; }
+
+        /// <summary>Gets or sets a value indicating whether a listener handled the key.</summary>
         public bool Handled { get; set; }
     }
 }

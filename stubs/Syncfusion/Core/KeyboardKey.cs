@@ -27,5 +27,8 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>The down arrow.</summary>
         Down,
+
+        /// <summary>The Tab key.</summary>
+        Tab,
     }
 }
