@@ -97,7 +97,7 @@ internal static class ToolbarExample
             listener.OnKeyDown(new KeyEventArgs(KeyboardKey.Return));
         }
 
-        PressButton(toolbar.ForwardButton);
+        PressButton(toolbar.ForwardButton!);
         PressButton(toolbar.BackwardButton!);
 
         Console.WriteLine("overflow into the more button's popup:");

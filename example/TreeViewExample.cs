@@ -178,7 +178,7 @@ internal static class TreeViewExample
         return $"{new string('.', row.Node.Level * 2)}{expander}{((Label)row.TreeNodeView.ContentView.Content!).Text}";
     }));
 
-    private static string Tops(SfTreeView tree) => string.Join(", ", Shown(tree).Select(row => $"{row.Node.Content.ToString()!.Split(',')[0]} {row.Element.Y}"));
+    private static string Tops(SfTreeView tree) => string.Join(", ", Shown(tree).Select(row => $"{row.Node.Content!.ToString()!.Split(',')[0]} {row.Element.Y}"));
 
     private static void RunFor(TimeSpan span) => ((Dispatcher)Dispatcher.GetForCurrentThread()!).Run(span);
 
