@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using Syncfusion.Maui.Core;
+using Syncfusion.Maui.GridCommon;
 using Syncfusion.Maui.GridCommon.ScrollAxis;
 using Syncfusion.TreeView.Engine;
 
