@@ -166,14 +166,20 @@ namespace Microsoft.Maui.Controls
         {
             foreach (IView child in this)
             {
-                Rect bounds = child is BindableObject bindable ? GetLayoutBounds(bindable) : new Rect(0, 0, -1, -1);
-                AbsoluteLayoutFlags flags = child is BindableObject flagged ? GetLayoutFlags(flagged) : AbsoluteLayoutFlags.None;
-                double width = bounds.Width < 0 ? child.DesiredSize.Width : flags.HasFlag(AbsoluteLayoutFlags.WidthProportional) ? bounds.Width * area.Width : bounds.Width;
-                double height = bounds.Height < 0 ? child.DesiredSize.Height : flags.HasFlag(AbsoluteLayoutFlags.HeightProportional) ? bounds.Height * area.Height : bounds.Height;
-                double x = flags.HasFlag(AbsoluteLayoutFlags.XProportional) ? bounds.X * (area.Width - width) : bounds.X;
-                double y = flags.HasFlag(AbsoluteLayoutFlags.YProportional) ? bounds.Y * (area.Height - height) : bounds.Y;
-                child.Arrange(new Rect(area.X + x, area.Y + y, width, height));
+                child.Arrange(GetChildBounds(child, area));
             }
+        }
+
+        /// <summary>Places a child within an area by its layout bounds and flags.</summary>
+        internal static Rect GetChildBounds(IView child, Rect area)
+        {
+            Rect bounds = child is BindableObject bindable ? GetLayoutBounds(bindable) : new Rect(0, 0, -1, -1);
+            AbsoluteLayoutFlags flags = child is BindableObject flagged ? GetLayoutFlags(flagged) : AbsoluteLayoutFlags.None;
+            double width = bounds.Width < 0 ? child.DesiredSize.Width : flags.HasFlag(AbsoluteLayoutFlags.WidthProportional) ? bounds.Width * area.Width : bounds.Width;
+            double height = bounds.Height < 0 ? child.DesiredSize.Height : flags.HasFlag(AbsoluteLayoutFlags.HeightProportional) ? bounds.Height * area.Height : bounds.Height;
+            double x = flags.HasFlag(AbsoluteLayoutFlags.XProportional) ? bounds.X * (area.Width - width) : bounds.X;
+            double y = flags.HasFlag(AbsoluteLayoutFlags.YProportional) ? bounds.Y * (area.Height - height) : bounds.Y;
+            return new Rect(area.X + x, area.Y + y, width, height);
         }
     }
 

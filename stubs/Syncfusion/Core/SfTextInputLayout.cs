@@ -94,10 +94,10 @@ namespace Syncfusion.Maui.Core
             }
 
             canvas.RestoreState();
-            TextElementExtensions.DrawText(canvas, this.Hint ?? string.Empty, new Rect(this.Padding, 0, dirtyRect.Width - (2 * this.Padding), this.HintHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.HintLabelStyle);
+            canvas.DrawText(this.Hint ?? string.Empty, new Rect(this.Padding, 0, dirtyRect.Width - (2 * this.Padding), this.HintHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.HintLabelStyle);
             if (this.AssistiveHeight > 0)
             {
-                TextElementExtensions.DrawText(canvas, this.AssistiveText, new Rect(this.Padding, bottom, dirtyRect.Width - (2 * this.Padding), this.AssistiveHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.AssistiveStyle);
+                canvas.DrawText(this.AssistiveText, new Rect(this.Padding, bottom, dirtyRect.Width - (2 * this.Padding), this.AssistiveHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.AssistiveStyle);
             }
         }
 

@@ -130,19 +130,7 @@ namespace Syncfusion.Maui.Core
         {
             foreach (View child in this.children)
             {
-                if (!child.IsSet(AbsoluteLayout.LayoutBoundsProperty))
-                {
-                    child.Arrange(bounds);
-                    continue;
-                }
-
-                Rect layoutBounds = AbsoluteLayout.GetLayoutBounds(child);
-                AbsoluteLayoutFlags flags = AbsoluteLayout.GetLayoutFlags(child);
-                double width = layoutBounds.Width < 0 ? child.DesiredSize.Width : flags.HasFlag(AbsoluteLayoutFlags.WidthProportional) ? layoutBounds.Width * bounds.Width : layoutBounds.Width;
-                double height = layoutBounds.Height < 0 ? child.DesiredSize.Height : flags.HasFlag(AbsoluteLayoutFlags.HeightProportional) ? layoutBounds.Height * bounds.Height : layoutBounds.Height;
-                double x = flags.HasFlag(AbsoluteLayoutFlags.XProportional) ? layoutBounds.X * (bounds.Width - width) : layoutBounds.X;
-                double y = flags.HasFlag(AbsoluteLayoutFlags.YProportional) ? layoutBounds.Y * (bounds.Height - height) : layoutBounds.Y;
-                child.Arrange(new Rect(bounds.X + x, bounds.Y + y, width, height));
+                child.Arrange(child.IsSet(AbsoluteLayout.LayoutBoundsProperty) ? AbsoluteLayout.GetChildBounds(child, bounds) : bounds);
             }
 
             return bounds.Size;

@@ -1,14 +1,16 @@
-// Stand-in for Syncfusion.Maui.Graphics.Internals.CanvasExtensions (the maker's drawing helpers). Called as a
-// plain static method here, so that it does not compete with TextElementExtensions.DrawText as an extension.
+// Stand-in for Syncfusion.Maui.Graphics.Internals.CanvasExtensions (the maker's drawing helpers): text drawn in the
+// look of a text element, called both as an extension and as a plain static method.
 namespace Syncfusion.Maui.Graphics.Internals
 {
     /// <summary>Draws on a canvas.</summary>
     public static class CanvasExtensions
     {
         /// <summary>Draws text in the look of a text element within a rectangle.</summary>
-        public static void DrawText(ICanvas canvas, string value, Rect rect, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, ITextElement textElement)
+        public static void DrawText(this ICanvas canvas, string value, Rect rect, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, ITextElement textElement)
         {
-            TextElementExtensions.DrawText(canvas, value, rect, horizontalAlignment, verticalAlignment, textElement);
+            canvas.FontColor = textElement.TextColor;
+            canvas.FontSize = (float)textElement.FontSize;
+            canvas.DrawString(value, (float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height, horizontalAlignment, verticalAlignment);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.Maui.Graphics.Internals (the maker's drawing helpers): semantics nodes, the text
-// element interface, and text measuring and drawing on a canvas.
+// element interface, and text measuring (drawing: CanvasExtensions).
 using Microsoft.Maui.Controls;
 
 namespace Syncfusion.Maui.Graphics.Internals
@@ -32,21 +32,13 @@ namespace Syncfusion.Maui.Graphics.Internals
         bool FontAutoScalingEnabled => true;
     }
 
-    /// <summary>Measures and draws text of a text element.</summary>
+    /// <summary>Measures text of a text element.</summary>
     public static class TextElementExtensions
     {
         /// <summary>Measures text in the look of a text element.</summary>
         public static Size Measure(this string text, ITextElement textElement)
         {
             return TextMeasurer.Measure(text, textElement.FontSize, textElement.FontAttributes);
-        }
-
-        /// <summary>Draws text in the look of a text element.</summary>
-        public static void DrawText(this ICanvas canvas, string value, Rect rect, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, ITextElement textElement)
-        {
-            canvas.FontColor = textElement.TextColor;
-            canvas.FontSize = (float)textElement.FontSize;
-            canvas.DrawString(value, (float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height, horizontalAlignment, verticalAlignment);
         }
     }
 }
