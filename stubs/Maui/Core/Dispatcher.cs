@@ -78,7 +78,7 @@ namespace Microsoft.Maui.Dispatching
             int count = 0;
             while (this.queue.Count > 0)
             {
-                var next = this.queue.OrderBy(item => item.Due).ThenBy(item => item.Order).First();
+                var next = this.queue.MinBy(item => (item.Due, item.Order));
                 if (next.Due > end)
                 {
                     break;

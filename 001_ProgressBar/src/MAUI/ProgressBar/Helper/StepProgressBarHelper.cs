@@ -130,7 +130,7 @@ namespace Syncfusion.Maui.ProgressBar
         /// <param name="stepProgressBar">The step progress bar.</param>
         /// <param name="stepProgressBarItem">The step.</param>
         /// <returns>The top left of the marker area within the step.</returns>
-        private static Point GetMarkerOffset(Rect stepRect, double stepSize, StepSettings stepSettings, Size maximumPrimaryTextAreaSize, Size maximumSecondaryTextAreaSize, SfStepProgressBar stepProgressBar, StepProgressBarItem stepProgressBarItem)
+        internal static Point GetMarkerOffset(Rect stepRect, double stepSize, StepSettings stepSettings, Size maximumPrimaryTextAreaSize, Size maximumSecondaryTextAreaSize, SfStepProgressBar stepProgressBar, StepProgressBarItem stepProgressBarItem)
         {
             Size primaryTextSize = GetPrimaryTextSize(stepProgressBarItem, stepSettings.TextStyle);
             Size secondaryTextSize = GetSecondaryTextSize(stepProgressBarItem, stepSettings.TextStyle);

@@ -406,9 +406,8 @@ namespace Syncfusion.Maui.ProgressBar
             double labelSpacing = this.stepProgressBar.LabelSpacing < 0 ? 0 : this.stepProgressBar.LabelSpacing;
             bool isVertical = this.stepProgressBar.Orientation == StepProgressBarOrientation.Vertical;
             bool isBiDirection = !this.maximumPrimaryTextAreaSize.IsZero && !this.maximumSecondaryTextAreaSize.IsZero;
-            double markerX = StepProgressBarHelper.GetMarkerXPosition(0, bounds, stepSize, stepSettings, this.maximumPrimaryTextAreaSize, this.maximumSecondaryTextAreaSize, this.stepProgressBar, this.StepProgressBarItem);
-            double markerY = StepProgressBarHelper.GetMarkerYPosition(0, bounds, stepSize, stepSettings, this.maximumPrimaryTextAreaSize, this.maximumSecondaryTextAreaSize, this.stepProgressBar, this.StepProgressBarItem);
-            Rect markerArea = new Rect(markerX, markerY, stepSize, stepSize);
+            Point markerOffset = StepProgressBarHelper.GetMarkerOffset(bounds, stepSize, stepSettings, this.maximumPrimaryTextAreaSize, this.maximumSecondaryTextAreaSize, this.stepProgressBar, this.StepProgressBarItem);
+            Rect markerArea = new Rect(markerOffset, new Size(stepSize, stepSize));
             this.MarkerBounds = markerArea.Inflate(-MarkerPadding / 2, -MarkerPadding / 2);
             Point center = markerArea.Center;
 
