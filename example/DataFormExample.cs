@@ -7,7 +7,6 @@ using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.DataForm;
 using Syncfusion.Maui.Inputs;
-using Syncfusion.Maui.Themes;
 using static Example.DataFormSample;
 
 namespace Example;
@@ -236,14 +235,12 @@ internal static class DataFormExample
         ((DataFormComboBoxItem)form.GetDataFormItem("Plan")).ItemsSource = new[] { Plan.Plus, Plan.Pro };
         Console.WriteLine($"Plan items from ItemsSourceProvider: {fromProvider}; from the item's ItemsSource: {string.Join(", ", plan.ItemsSource!.Cast<object>())}");
 
-        var styles = new SfDataFormStyles();
         form = new SfDataForm { DataObject = new Account() };
-        form.Resources.MergedDictionaries.Add(styles);
+        form.Resources["SfDataFormNormalBackground"] = Colors.Ivory;
         form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
-        ((IThemeElement)form).OnControlThemeChanged("Default", "Light");
         Program.Show(form, 400, 600);
         Entry password = Editor<Entry>(form, "Password");
-        Console.WriteLine($"theme: SfDataFormStyles has {styles.Keys.Count(key => key.Contains('.'))} implicit and {styles.Keys.Count(key => !key.Contains('.'))} keyed styles; password editor style {(password.Style == styles["DataFormPasswordEditor"] ? "DataFormPasswordEditor" : "none")}, background {password.BackgroundColor?.ToArgbHex()}");
+        Console.WriteLine($"theme: from SfDataFormStyles, form background {form.BackgroundColor.ToArgbHex()}; password editor styled as {password.Style?.TargetType.Name} with {password.Style?.Setters.Count} setters, background {password.BackgroundColor?.ToArgbHex()}");
     }
 
     private static SfDataForm Show(object dataObject, Action<SfDataForm>? setup = null, double height = 600)

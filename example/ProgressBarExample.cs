@@ -19,6 +19,12 @@ internal static class ProgressBarExample
             new StepProgressBarItem { PrimaryText = "Payment", SecondaryText = "Card" },
             new StepProgressBarItem { PrimaryText = "Ordered", SecondaryText = "Done" },
         };
+        // The app's palette for keys that SfStepProgressBarTheme's style names (the maker's theme library would give them).
+        Application application = Application.Current ?? new Application();
+        application.Resources["SfStepProgressBarNormalCompletedStepBackground"] = new SolidColorBrush(Colors.SeaGreen);
+        application.Resources["SfStepProgressBarNormalCompletedStepProgressColor"] = new SolidColorBrush(Colors.SeaGreen);
+        application.Resources["SfStepProgressBarNormalInProgressStepStroke"] = Colors.SteelBlue;
+        application.Resources["SfStepProgressBarNormalProgressBarBackground"] = new SolidColorBrush(Colors.LightGray);
         var bar = new SfStepProgressBar
         {
             ItemsSource = steps,
@@ -39,6 +45,7 @@ internal static class ProgressBarExample
             Console.WriteLine($"  {stepView.StepProgressBarItem.PrimaryText} / {stepView.StepProgressBarItem.SecondaryText}: {stepView.StepProgressBarItem.Status}, marker {marker}, {line}");
         }
 
+        Console.WriteLine($"theme: from SfStepProgressBarTheme.xaml, completed markers {((SolidColorBrush)bar.CompletedStepSettings.Background).Color.ToArgbHex()} and lines {((SolidColorBrush)bar.CompletedStepSettings.ProgressColor).Color.ToArgbHex()} on {((SolidColorBrush)bar.ProgressBarBackground).Color.ToArgbHex()}, in-progress marker stroke {bar.InProgressStepSettings.Stroke.ToArgbHex()}");
         StepView second = bar.Children.OfType<StepView>().ElementAt(1);
         ((ITapGestureListener)second).OnTap(new TapEventArgs(second.MarkerBounds.Center, 1));
         return 0;

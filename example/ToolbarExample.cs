@@ -42,6 +42,8 @@ internal static class ToolbarExample
         Console.WriteLine($"toolbar {toolbar.Orientation}, bounds {toolbar.Bounds}");
         PrintItems(toolbar);
 
+        SfToolbarItem paste = (SfToolbarItem)toolbar.Items[5];
+        Console.WriteLine($"theme: Paste takes SfToolbarTheme's colours: icon {paste.IconColor.ToArgbHex()}, hover icon {paste.ItemHoverIconColor.ToArgbHex()} on {paste.ItemHoverBackground.ToArgbHex(true)}, selection background {paste.SelectionHighlightColor.ToArgbHex(true)}, disabled text {paste.DisabledTextColor.ToArgbHex(true)} (from the theme: {paste.IsSet(SfToolbarItem.IconColorProperty)})");
         Console.WriteLine("tap, pointer, long press and Enter:");
         SfToolbarItem cut = (SfToolbarItem)toolbar.Items[0];
         SfToolbarItem copy = (SfToolbarItem)toolbar.Items[1];

@@ -4,7 +4,6 @@ using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.DataForm;
 using Syncfusion.Maui.Inputs;
-using Syncfusion.Maui.Themes;
 using static Example.DataFormSample;
 
 namespace Tests;
@@ -446,20 +445,14 @@ public class SfDataFormTests
     }
 
     [Fact]
-    public void ThemeStylesLoadFromTheXamlAndStyleThePasswordEditor()
+    public void TheFormAndItsEditorsTakeTheirStylesFromTheThemeDictionary()
     {
-        var styles = new SfDataFormStyles();
-        Assert.Equal(5, ((Style)styles[typeof(SfDataForm).FullName!]).Setters.Count);
-        var passwordStyle = (Style)styles["DataFormPasswordEditor"];
-        Assert.Equal(typeof(Entry), passwordStyle.TargetType);
-
         var form = new SfDataForm { DataObject = new Account() };
-        form.Resources.MergedDictionaries.Add(styles);
+        form.Resources["SfDataFormNormalBackground"] = Colors.Ivory;
         form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
-        ((IThemeElement)form).OnControlThemeChanged("Default", "Light");
         Host.Show(form);
+        Assert.Equal(Colors.Ivory, form.BackgroundColor);
         Entry password = Editor<Entry>(form, "Password");
-        Assert.Same(passwordStyle, password.Style);
         Assert.Equal(Colors.Beige, password.BackgroundColor);
         VisualState disabled = VisualStateManager.GetVisualStateGroups(password).Single().States.Single();
         Assert.Equal(("Disabled", 2), (disabled.Name, disabled.Setters.Count));

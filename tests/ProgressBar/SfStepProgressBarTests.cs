@@ -110,14 +110,23 @@ public class SfStepProgressBarTests
     [Fact]
     public void EachStatusIsDrawnWithItsSettings()
     {
-        var bar = new SfStepProgressBar { ItemsSource = Items(3), ActiveStepIndex = 1, ActiveStepProgressValue = 50, ProgressBarBackground = Colors.Gray };
+        var bar = new SfStepProgressBar
+        {
+            ItemsSource = Items(3),
+            ActiveStepIndex = 1,
+            ActiveStepProgressValue = 50,
+            ProgressBarBackground = Colors.Gray,
+            CompletedStepSettings = new StepSettings { Background = Colors.Green, ContentType = StepContentType.Tick, ContentFillColor = Colors.White },
+            InProgressStepSettings = new StepSettings { Background = Colors.Blue },
+            NotStartedStepSettings = new StepSettings { Background = Colors.Silver, ContentType = StepContentType.Dot },
+        };
         Host.Show(bar);
         List<StepView> steps = Steps(bar);
         var (canvas, recorder) = RecordingCanvas.Create();
         bar.Draw(canvas, new RectF(0, 0, 400, 600));
         var ellipses = recorder.Calls.Where(call => call.Name == "FillEllipse").ToList();
-        Assert.Equal(new[] { Color.FromArgb("#205107"), Color.FromArgb("#6750A4"), Color.FromArgb("#F3EDF7") }, ellipses.Take(3).Select(call => call.Fill));
-        Assert.Single(recorder.Calls, call => call.Name == "DrawPath" && Equals(call.Stroke, Color.FromArgb("#FFFBFE")));
+        Assert.Equal(new[] { Colors.Green, Colors.Blue, Colors.Silver }, ellipses.Take(3).Select(call => call.Fill));
+        Assert.Single(recorder.Calls, call => call.Name == "DrawPath" && Equals(call.Stroke, Colors.White));
         Assert.Equal(4, ellipses.Count);
         Assert.Equal(Colors.Gray, ((SolidColorBrush)steps[0].ProgressBar!.TrackFill).Color);
 
@@ -128,7 +137,7 @@ public class SfStepProgressBarTests
         (canvas, recorder) = RecordingCanvas.Create();
         bar.Draw(canvas, new RectF(0, 0, 400, 600));
         Assert.Equal(Colors.Orange, recorder.Calls.First(call => call.Name == "FillEllipse").Fill);
-        Assert.DoesNotContain(recorder.Calls, call => call.Name == "DrawPath" && Equals(call.Stroke, Color.FromArgb("#FFFBFE")));
+        Assert.DoesNotContain(recorder.Calls, call => call.Name == "DrawPath" && Equals(call.Stroke, Colors.White));
         Assert.Equal(Colors.Red, ((Label)steps[2].PrimaryTextView!).TextColor);
         Assert.NotEqual(Colors.Red, ((Label)steps[0].PrimaryTextView!).TextColor);
     }
@@ -193,8 +202,7 @@ public class SfStepProgressBarTests
     {
         var items = Items(2);
         items[0].ToolTipText = "First step";
-        var bar = new SfStepProgressBar { ItemsSource = items, ShowToolTip = true };
-        bar.ToolTipSettings.Duration = TimeSpan.FromSeconds(1);
+        var bar = new SfStepProgressBar { ItemsSource = items, ShowToolTip = true, ToolTipSettings = new StepProgressBarToolTipSettings { Duration = TimeSpan.FromSeconds(1) } };
         Host.Show(bar);
         ToolTipView tooltip = bar.Children.OfType<AbsoluteLayout>().Single().Children.OfType<ToolTipView>().Single();
         StepView step = Steps(bar)[0];
@@ -223,22 +231,19 @@ public class SfStepProgressBarTests
     }
 
     [Fact]
-    public void ThemeDictionariesLoadFromTheirXaml()
+    public void MarkersAndLinesTakeTheirColoursFromTheThemeDictionary()
     {
-        var theme = new SfStepProgressBarTheme();
-        var style = (Style)theme[typeof(SfStepProgressBar).FullName!];
-        Assert.Equal(7, style.Setters.Count);
-
         Application application = Application.Current ?? new Application();
         application.Resources["SfStepProgressBarNormalProgressBarBackground"] = new SolidColorBrush(Colors.Teal);
-        application.Resources["SfStepProgressBarNormalCompletedStepStroke"] = Colors.Navy;
-        var bar = new SfStepProgressBar { ItemsSource = Items(2), Style = style };
+        application.Resources["SfStepProgressBarNormalCompletedStepBackground"] = new SolidColorBrush(Colors.Navy);
+        var bar = new SfStepProgressBar { ItemsSource = Items(2), ActiveStepIndex = 1 };
         Host.Show(bar);
-        Assert.Equal(Colors.Teal, ((SolidColorBrush)bar.ProgressBarBackground).Color);
-        Assert.Equal(Colors.Navy, bar.CompletedStepSettings.Stroke);
+        var (canvas, recorder) = RecordingCanvas.Create();
+        bar.Draw(canvas, new RectF(0, 0, 400, 600));
+        Assert.Equal(Colors.Navy, recorder.Calls.First(call => call.Name == "FillEllipse").Fill);
+        Assert.Equal(Colors.Teal, ((SolidColorBrush)Steps(bar)[0].ProgressBar!.TrackFill).Color);
 
         var circular = new SfCircularProgressBarStyles();
-        Assert.Equal(2, circular.Count);
         Assert.Equal(nameof(SfCircularProgressBar.TrackFill), ((Style)circular[typeof(SfCircularProgressBar).FullName!]).Setters[0].Property!.PropertyName);
     }
 

@@ -73,6 +73,23 @@ public class SfToolbarTests
     }
 
     [Fact]
+    public void ItemsTakeTheirNormalHoverAndSelectionColoursFromTheTheme()
+    {
+        var theme = new SfToolbarTheme();
+        SfToolbarItem cut = Item("Cut"), copy = Item("Copy");
+        SfToolbar toolbar = Bar(cut, copy);
+        Host.Show(toolbar);
+        Assert.True(cut.IsSet(SfToolbarItem.IconColorProperty) && cut.IsSet(SfToolbarItem.ItemHoverIconColorProperty) && cut.IsSet(SfToolbarItem.SelectionHighlightColorProperty));
+        Assert.Equal(theme["SfToolbarItemNormalIconColor"], Icon(cut).TextColor);
+        Touch(toolbar, PointerActions.Hover, copy.DefaultView!.Bounds.Center);
+        Assert.Equal(theme["SfToolbarItemHoverIconColor"], Icon(copy).TextColor);
+        Tap(toolbar, cut.DefaultView!.Bounds.Center);
+        var (canvas, recorder) = RecordingCanvas.Create();
+        View(cut).Draw(canvas, new RectF(0, 0, 40, 40));
+        Assert.Equal(theme["SfToolbarItemSelectionBackground"], recorder.Calls.First(call => call.Name == "FillRoundedRectangle").Fill);
+    }
+
+    [Fact]
     public void PointerInputRaisesItemTouchInteractionAndHoversTheItem()
     {
         SfToolbarItem cut = Item("Cut"), copy = Item("Copy");

@@ -1,5 +1,5 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Controls.Element: the element tree (Parent, logical children),
-// inherited binding context, resources lookup, and the handler that a window gives an attached element.
+// inherited binding context, resources lookup (own, parents', application's, then the theme's), and the handler that a window gives an attached element.
 namespace Microsoft.Maui.Controls
 {
     /// <summary>An element of the tree.</summary>
@@ -191,7 +191,10 @@ namespace Microsoft.Maui.Controls
             base.OnBindingContextChanged();
         }
 
-        /// <summary>Looks a resource up in this element, its parents and the application.</summary>
+        /// <summary>Gets or sets the values of the theme that the element joined; they come after all other resources.</summary>
+        internal ResourceDictionary? ThemeResources { get; set; }
+
+        /// <summary>Looks a resource up in this element, its parents and the application, then in its theme.</summary>
         internal override bool TryGetResource(string key, out object? value)
         {
             if (this is VisualElement visual && visual.ResourcesIfCreated != null && visual.ResourcesIfCreated.TryGetValue(key, out value))
@@ -204,12 +207,13 @@ namespace Microsoft.Maui.Controls
                 return true;
             }
 
-            if (this.parent != null)
+            if (this.parent != null ? this.parent.TryGetResource(key, out value) : base.TryGetResource(key, out value))
             {
-                return this.parent.TryGetResource(key, out value);
+                return true;
             }
 
-            return base.TryGetResource(key, out value);
+            value = null;
+            return this.ThemeResources != null && this.ThemeResources.TryGetValue(key, out value);
         }
 
         /// <summary>Gives the element and its children a handler when they are in a window, and takes it away when not.</summary>

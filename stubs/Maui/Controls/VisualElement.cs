@@ -1,5 +1,5 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Controls.VisualElement and View: size requests, visibility,
-// flow direction, a plain Measure and Arrange that set DesiredSize and Bounds and raise SizeChanged, styles,
+// flow direction, a plain Measure and Arrange that set DesiredSize and Bounds and raise SizeChanged, styles (explicit and implicit),
 // resources, focus, and gesture recognizers.
 using System.Collections.ObjectModel;
 
@@ -53,8 +53,16 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnStyleChanged(o as Style, n as Style));
 
+        /// <summary>The implicit style: a dynamic resource keyed by the element's type name, as MAUI looks it up.</summary>
+        internal static readonly BindableProperty ImplicitStyleProperty = BindableProperty.Create("ImplicitStyle", typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnImplicitStyleChanged(o as Style, n as Style));
+
         private ResourceDictionary? resources;
         private Rect frame = new Rect(0, 0, -1, -1);
+
+        public VisualElement()
+        {
+            this.SetDynamicResource(ImplicitStyleProperty, this.GetType().FullName!);
+        }
 
         /// <summary>Occurs when the size changes.</summary>
         public event EventHandler? SizeChanged;
@@ -341,6 +349,14 @@ namespace Microsoft.Maui.Controls
         {
             oldStyle?.UnApply(this);
             newStyle?.Apply(this);
+        }
+
+        private void OnImplicitStyleChanged(Style? oldStyle, Style? newStyle)
+        {
+            if (this.Style == null)
+            {
+                this.OnStyleChanged(oldStyle, newStyle);
+            }
         }
     }
 

@@ -1,5 +1,8 @@
-// Stand-in for Syncfusion.Maui.Themes (the maker's theme library). The theme key values live in that library,
-// which is not here: InitializeThemeResources records the control key and applies nothing.
+// Stand-in for Syncfusion.Maui.Themes (the maker's theme library). A control key's values are the theme dictionary
+// that the first control of that key hands in (IParentThemeElement.GetThemeDictionary); every element that joins the
+// key (the control, its items, its settings) resolves its dynamic resources and implicit style from them, after its
+// own, its parents' and the application's resources, and each control hears OnControlThemeChanged. The maker's
+// palettes (the values of the keys that the dictionaries' styles name) are not here: the app gives them.
 namespace Syncfusion.Maui.Themes
 {
     /// <summary>An element that follows the theme.</summary>
@@ -19,15 +22,51 @@ namespace Syncfusion.Maui.Themes
     /// <summary>Joins elements to their theme.</summary>
     public static class ThemeElement
     {
-        private static readonly HashSet<string> Merged = new HashSet<string>();
+        private static readonly Dictionary<string, ResourceDictionary> Themes = new Dictionary<string, ResourceDictionary>();
 
-        /// <summary>Gets the control keys that an element asked for.</summary>
-        internal static IReadOnlyCollection<string> ControlKeys => Merged;
+        private static readonly Dictionary<string, List<WeakReference<Element>>> Members = new Dictionary<string, List<WeakReference<Element>>>();
 
         /// <summary>Joins an element to the theme of a control key.</summary>
         public static void InitializeThemeResources(this Element element, string controlKey)
         {
-            Merged.Add(controlKey);
+            if (!Members.TryGetValue(controlKey, out List<WeakReference<Element>>? members))
+            {
+                members = new List<WeakReference<Element>>();
+                Members[controlKey] = members;
+            }
+
+            members.RemoveAll(member => !member.TryGetTarget(out _));
+            members.Add(new WeakReference<Element>(element));
+            if (!Themes.TryGetValue(controlKey, out ResourceDictionary? theme))
+            {
+                if (element is not IParentThemeElement control)
+                {
+                    return;
+                }
+
+                theme = control.GetThemeDictionary();
+                Themes[controlKey] = theme;
+                foreach (WeakReference<Element> member in members.ToList())
+                {
+                    if (member.TryGetTarget(out Element? joined))
+                    {
+                        Join(joined, theme);
+                    }
+                }
+            }
+            else
+            {
+                Join(element, theme);
+            }
+
+            (element as IParentThemeElement)?.OnControlThemeChanged(string.Empty, controlKey);
+        }
+
+        /// <summary>Makes an element resolve its dynamic resources from a theme's values.</summary>
+        private static void Join(Element element, ResourceDictionary theme)
+        {
+            element.ThemeResources = theme;
+            element.ApplyDynamicResources();
         }
     }
 }
