@@ -175,6 +175,28 @@ public class SfStepProgressBarTests
     }
 
     [Fact]
+    public void RightToLeftHoverTooltipAndSemanticsStandOnTheDrawnMarker()
+    {
+        var items = Items(4);
+        items[0].ToolTipText = "First step";
+        var bar = new SfStepProgressBar { ItemsSource = items, ShowToolTip = true, FlowDirection = FlowDirection.RightToLeft };
+        Host.Show(bar, 600, 400);
+        StepView step = Steps(bar)[0];
+        var (canvas, recorder) = RecordingCanvas.Create();
+        step.Draw(canvas, new RectF(0, 0, (float)step.Width, (float)step.Height));
+        object?[] ellipse = recorder.Calls.First(call => call.Name == "FillEllipse").Args;
+        var drawnCenter = new Point((float)ellipse[0]! + ((float)ellipse[2]! / 2), (float)ellipse[1]! + ((float)ellipse[3]! / 2));
+        Assert.True(step.X + drawnCenter.X > 300);
+
+        ((ITouchListener)step).OnTouch(new PointerEventArgs(1, PointerActions.Entered, PointerDeviceType.Mouse, drawnCenter));
+        Host.Run(TimeSpan.FromMilliseconds(500));
+        ToolTipView tooltip = bar.Children.OfType<AbsoluteLayout>().Single().Children.OfType<ToolTipView>().Single();
+        Assert.True(tooltip.IsVisible);
+        Assert.Equal(step.X + drawnCenter.X, tooltip.ToolTipBounds.Center.X, tolerance: 1);
+        Assert.Equal(step.X + drawnCenter.X, bar.GetSemanticsNodes(bar.Width, bar.Height)![0].Bounds.Center.X, tolerance: 1);
+    }
+
+    [Fact]
     public void TextsFormattedTextsImagesAndTemplatesAreShown()
     {
         var items = Items(3);

@@ -268,6 +268,22 @@ public class SfToolbarTests
     }
 
     [Fact]
+    public void TextAboveOrBelowAnIconDoesNotOverlapIt()
+    {
+        foreach (ToolbarItemTextPosition position in new[] { ToolbarItemTextPosition.Top, ToolbarItemTextPosition.Bottom })
+        {
+            var item = new SfToolbarItem { Name = "Print", Text = "Print", Icon = new FontImageSource { Glyph = "P" }, TextPosition = position, Size = new Size(60, 60) };
+            Host.Show(Bar(item));
+            var (canvas, recorder) = RecordingCanvas.Create();
+            View(item).Draw(canvas, new RectF(0, 0, 60, 60));
+            object?[] text = recorder.Calls.Single(call => call.Name == "DrawString").Args;
+            float top = (float)text[2]!, bottom = top + (float)text[4]!;
+            Rect icon = Icon(item).Bounds;
+            Assert.True(position == ToolbarItemTextPosition.Top ? bottom <= icon.Top : top >= icon.Bottom, $"{position}: text {top}-{bottom}, icon {icon.Top}-{icon.Bottom}");
+        }
+    }
+
+    [Fact]
     public void EnterOnAFocusedItemOrButtonActsAsATap()
     {
         var items = Enumerable.Range(0, 5).Select(index => Item($"I{index}")).ToArray();

@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.Maui.Graphics.Internals.CanvasExtensions (the maker's drawing helpers): text drawn in the
-// look of a text element, called both as an extension and as a plain static method.
+// look of a text element (colour, size, family, weight and slant), called both as an extension and as a plain static method.
 namespace Syncfusion.Maui.Graphics.Internals
 {
     /// <summary>Draws on a canvas.</summary>
@@ -10,6 +10,7 @@ namespace Syncfusion.Maui.Graphics.Internals
         {
             canvas.FontColor = textElement.TextColor;
             canvas.FontSize = (float)textElement.FontSize;
+            canvas.Font = new Font(textElement.FontFamily, (textElement.FontAttributes & FontAttributes.Bold) != 0 ? FontWeights.Bold : FontWeights.Normal, (textElement.FontAttributes & FontAttributes.Italic) != 0 ? FontStyleType.Italic : FontStyleType.Normal);
             canvas.DrawString(value, (float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height, horizontalAlignment, verticalAlignment);
         }
     }

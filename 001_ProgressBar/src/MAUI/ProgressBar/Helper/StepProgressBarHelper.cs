@@ -86,7 +86,7 @@ namespace Syncfusion.Maui.ProgressBar
         }
 
         /// <summary>
-        /// Gets the left of the marker area of a step whose rectangle starts at the given x.
+        /// Gets the left of the marker area of a step whose rectangle starts at the given x, mirrored in a right-to-left layout.
         /// </summary>
         /// <param name="start">The left of the step.</param>
         /// <param name="stepRect">The rectangle of the step.</param>
@@ -99,7 +99,8 @@ namespace Syncfusion.Maui.ProgressBar
         /// <returns>The left of the marker area.</returns>
         internal static double GetMarkerXPosition(double start, Rect stepRect, double stepSize, StepSettings stepSettings, Size maximumPrimaryTextAreaSize, Size maximumSecondaryTextAreaSize, SfStepProgressBar stepProgressBar, StepProgressBarItem stepProgressBarItem)
         {
-            return start + GetMarkerOffset(stepRect, stepSize, stepSettings, maximumPrimaryTextAreaSize, maximumSecondaryTextAreaSize, stepProgressBar, stepProgressBarItem).X;
+            double x = start + GetMarkerOffset(stepRect, stepSize, stepSettings, maximumPrimaryTextAreaSize, maximumSecondaryTextAreaSize, stepProgressBar, stepProgressBarItem).X;
+            return ((IStepProgressBar)stepProgressBar).IsRTLLayout ? stepProgressBar.Width - x - stepSize : x;
         }
 
         /// <summary>

@@ -569,6 +569,12 @@ namespace Syncfusion.Maui.ProgressBar
 
             double toolTipSize = 1;
             Point progressBarPosition = GetToolTipPosition(stepProgressBarItem);
+            if (IsRTL(this))
+            {
+                Rect stepBounds = stepViews[stepProgressBarItems.IndexOf(stepProgressBarItem)].Bounds;
+                progressBarPosition.X = (2 * stepBounds.X) + stepBounds.Width - progressBarPosition.X;
+            }
+
             Rect toolTipBounds = new Rect(progressBarPosition.X, progressBarPosition.Y, toolTipSize, toolTipSize);
 
             toolTipView?.SetToolTipContent(stepProgressBarItem);

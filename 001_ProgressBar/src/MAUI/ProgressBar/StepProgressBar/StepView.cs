@@ -131,7 +131,7 @@ namespace Syncfusion.Maui.ProgressBar
         internal SfLinearProgressBar? ProgressBar { get; }
 
         /// <summary>
-        /// Gets the bounds of the marker within the step.
+        /// Gets the bounds of the marker within the step, where it is drawn (mirrored in a right-to-left layout).
         /// </summary>
         internal Rect MarkerBounds { get; private set; }
 
@@ -408,7 +408,8 @@ namespace Syncfusion.Maui.ProgressBar
             bool isBiDirection = !this.maximumPrimaryTextAreaSize.IsZero && !this.maximumSecondaryTextAreaSize.IsZero;
             Point markerOffset = StepProgressBarHelper.GetMarkerOffset(bounds, stepSize, stepSettings, this.maximumPrimaryTextAreaSize, this.maximumSecondaryTextAreaSize, this.stepProgressBar, this.StepProgressBarItem);
             Rect markerArea = new Rect(markerOffset, new Size(stepSize, stepSize));
-            this.MarkerBounds = markerArea.Inflate(-MarkerPadding / 2, -MarkerPadding / 2);
+            Rect marker = markerArea.Inflate(-MarkerPadding / 2, -MarkerPadding / 2);
+            this.MarkerBounds = ((IStepProgressBar)this.stepProgressBar).IsRTLLayout ? new Rect(bounds.Width - marker.Right, marker.Y, marker.Width, marker.Height) : marker;
             Point center = markerArea.Center;
 
             Size primarySize = StepProgressBarHelper.GetPrimaryTextSize(this.StepProgressBarItem, stepSettings.TextStyle);
@@ -451,7 +452,7 @@ namespace Syncfusion.Maui.ProgressBar
 
             double contentSize = this.stepProgressBar.StepContentSize;
             this.imageView?.Arrange(new Rect(center.X - (contentSize / 2), center.Y - (contentSize / 2), contentSize, contentSize));
-            this.stepTemplateView?.Arrange(this.MarkerBounds);
+            this.stepTemplateView?.Arrange(marker);
 
             if (this.ProgressBar != null)
             {
@@ -478,13 +479,7 @@ namespace Syncfusion.Maui.ProgressBar
             }
 
             StepSettings stepSettings = StepProgressBarHelper.GetStepSettings(this.StepProgressBarItem.Status, this.stepProgressBar);
-            Rect marker = this.MarkerBounds;
-            if (((IStepProgressBar)this.stepProgressBar).IsRTLLayout)
-            {
-                marker = new Rect(this.Width - marker.Right, marker.Y, marker.Width, marker.Height);
-            }
-
-            RectF markerRect = (RectF)marker;
+            RectF markerRect = (RectF)this.MarkerBounds;
             float strokeWidth = Math.Max(0, this.stepProgressBar.StepStrokeWidth);
             canvas.FillColor = (stepSettings.Background as SolidColorBrush)?.Color ?? Colors.Transparent;
             canvas.FillEllipse(markerRect);

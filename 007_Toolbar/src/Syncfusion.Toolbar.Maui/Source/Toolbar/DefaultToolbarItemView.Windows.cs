@@ -469,7 +469,7 @@ namespace Syncfusion.Maui.Toolbar
                 {
                     double totalHeight = toolbarItem.Size.Height - (toolbarItem.IconSize + size.Height) > 0 ? toolbarItem.Size.Height - (toolbarItem.IconSize + size.Height) : 0;
                     float padding = totalHeight > 0 ? (float)totalHeight / 2 : 0;
-                    double availableHeight = this.imageFont.DesiredSize.Width < toolbarItem.Size.Width ? this.imageFont.DesiredSize.Width : toolbarItem.Size.Width;
+                    double availableHeight = this.imageFont.DesiredSize.Height < toolbarItem.Size.Height ? this.imageFont.DesiredSize.Height : toolbarItem.Size.Height;
                     float textHeight = dirtyRect.Height - (float)availableHeight - (float)totalHeight;
                     float y = toolbarItem.TextPosition == ToolbarItemTextPosition.Bottom ? (float)(this.imageFont.DesiredSize.Height + padding) : 0 + padding;
                     bounds = new RectF(0, y, dirtyRect.Width, textHeight);
