@@ -23,6 +23,12 @@ namespace Microsoft.Maui.Controls
             Animate(self, name, x => x, callback, rate, length, easing, finished, repeat);
         }
 
+        /// <summary>Animates a value from a start to an end value through a callback.</summary>
+        public static void Animate(this IAnimatable self, string name, Action<double> callback, double start, double end, uint rate = 16, uint length = 250, Easing? easing = null, Action<double, bool>? finished = null, Func<bool>? repeat = null)
+        {
+            Animate(self, name, x => start + ((end - start) * x), callback, rate, length, easing, finished, repeat);
+        }
+
         /// <summary>Animates a transformed value through a callback.</summary>
         public static void Animate<T>(this IAnimatable self, string name, Func<double, T> transform, Action<T> callback, uint rate = 16, uint length = 250, Easing? easing = null, Action<T, bool>? finished = null, Func<bool>? repeat = null)
         {

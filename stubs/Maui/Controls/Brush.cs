@@ -18,6 +18,9 @@ namespace Microsoft.Maui.Controls
 
         public static implicit operator Brush(Color color) => new SolidColorBrush(color);
 
+        /// <summary>Gives the paint of a brush: its colour as a solid paint (no colour: an empty paint).</summary>
+        public static explicit operator Paint(Brush brush) => brush is SolidColorBrush solid && solid.Color != null ? new SolidPaint(solid.Color) : new SolidPaint();
+
         /// <summary>Gets a value indicating whether the brush is null or paints nothing.</summary>
         public static bool IsNullOrEmpty(Brush? brush) => brush == null || brush.IsEmpty;
     }

@@ -1,6 +1,7 @@
 // Stand-in for .NET MAUI's layouts (Layout, AbsoluteLayout, Grid, StackLayout and its vertical and horizontal
-// forms, ContentView): a plain measure and arrange of their children.
+// forms, ContentView): a plain measure and arrange of their children, or through the layout manager a subclass creates.
 using System.Collections;
+using Microsoft.Maui.Layouts;
 
 namespace Microsoft.Maui.Controls
 {
@@ -10,6 +11,8 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout), Thickness.Zero, propertyChanged: (b, o, n) => ((Layout)b).InvalidateMeasure());
 
         private readonly List<IView> children = new List<IView>();
+
+        private ILayoutManager? layoutManager;
 
         /// <summary>Gets the children.</summary>
         public IList<IView> Children => this;
@@ -98,6 +101,12 @@ namespace Microsoft.Maui.Controls
         protected override Size MeasureOverride(double widthConstraint, double heightConstraint)
         {
             Thickness padding = this.Padding;
+            this.layoutManager ??= this.CreateLayoutManager();
+            if (this.layoutManager != null)
+            {
+                return this.layoutManager.Measure(widthConstraint, heightConstraint);
+            }
+
             Size content = this.MeasureChildren(Math.Max(0, widthConstraint - padding.HorizontalThickness), Math.Max(0, heightConstraint - padding.VerticalThickness));
             return new Size(content.Width + padding.HorizontalThickness, content.Height + padding.VerticalThickness);
         }
@@ -106,6 +115,13 @@ namespace Microsoft.Maui.Controls
         protected override Size ArrangeOverride(Rect bounds)
         {
             this.Frame = this.ComputeFrame(bounds);
+            if (this.layoutManager != null)
+            {
+                this.layoutManager.ArrangeChildren(new Rect(0, 0, this.Width, this.Height));
+                this.MirrorChildrenIfRightToLeft(this.children);
+                return this.Frame.Size;
+            }
+
             Thickness padding = this.Padding;
             this.ArrangeChildren(new Rect(padding.Left, padding.Top, Math.Max(0, this.Width - padding.HorizontalThickness), Math.Max(0, this.Height - padding.VerticalThickness)));
             this.MirrorChildrenIfRightToLeft(this.children);
@@ -113,10 +129,15 @@ namespace Microsoft.Maui.Controls
         }
 
         /// <summary>Measures the children.</summary>
-        internal abstract Size MeasureChildren(double widthConstraint, double heightConstraint);
+        internal virtual Size MeasureChildren(double widthConstraint, double heightConstraint) => Size.Zero;
 
         /// <summary>Arranges the children in the content area.</summary>
-        internal abstract void ArrangeChildren(Rect bounds);
+        internal virtual void ArrangeChildren(Rect bounds)
+        {
+        }
+
+        /// <summary>Creates the manager that measures and arranges the children; without one the layout does it itself.</summary>
+        protected virtual ILayoutManager? CreateLayoutManager() => null;
     }
 
     /// <summary>Flags of absolute layout bounds.</summary>

@@ -48,7 +48,11 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty BackgroundProperty = BindableProperty.Create(nameof(Background), typeof(Brush), typeof(VisualElement), null);
         public static readonly BindableProperty FlowDirectionProperty = BindableProperty.Create(nameof(FlowDirection), typeof(FlowDirection), typeof(VisualElement), FlowDirection.MatchParent);
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0d);
+        public static readonly BindableProperty RotationXProperty = BindableProperty.Create(nameof(RotationX), typeof(double), typeof(VisualElement), 0d);
+        public static readonly BindableProperty RotationYProperty = BindableProperty.Create(nameof(RotationY), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
+        public static readonly BindableProperty ScaleXProperty = BindableProperty.Create(nameof(ScaleX), typeof(double), typeof(VisualElement), 1d);
+        public static readonly BindableProperty ScaleYProperty = BindableProperty.Create(nameof(ScaleY), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnStyleChanged(o as Style, n as Style));
@@ -98,7 +102,15 @@ namespace Microsoft.Maui.Controls
 
         public double Rotation { get => (double)this.GetValue(RotationProperty); set => this.SetValue(RotationProperty, value); }
 
+        public double RotationX { get => (double)this.GetValue(RotationXProperty); set => this.SetValue(RotationXProperty, value); }
+
+        public double RotationY { get => (double)this.GetValue(RotationYProperty); set => this.SetValue(RotationYProperty, value); }
+
         public double Scale { get => (double)this.GetValue(ScaleProperty); set => this.SetValue(ScaleProperty, value); }
+
+        public double ScaleX { get => (double)this.GetValue(ScaleXProperty); set => this.SetValue(ScaleXProperty, value); }
+
+        public double ScaleY { get => (double)this.GetValue(ScaleYProperty); set => this.SetValue(ScaleYProperty, value); }
 
         public double TranslationX { get => (double)this.GetValue(TranslationXProperty); set => this.SetValue(TranslationXProperty, value); }
 

@@ -1,5 +1,7 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Dispatching: a dispatcher queue that the host runs. Time on it is
-// virtual: delayed work and timers run when the host's run reaches their due time.
+// virtual: delayed work and timers run when the host's run reaches their due time. While it runs it is the thread's
+// synchronization context, as the UI thread's is: an await in work it runs comes back to the queue, and the run waits
+// for the async void methods begun in it to end.
 namespace Microsoft.Maui.Dispatching
 {
     /// <summary>Queues work for the UI thread.</summary>
@@ -37,7 +39,15 @@ namespace Microsoft.Maui.Dispatching
         private static Dispatcher? current;
 
         private readonly List<(TimeSpan Due, long Order, Action Action)> queue = new List<(TimeSpan, long, Action)>();
+        private readonly AutoResetEvent posted = new AutoResetEvent(false);
+        private readonly DispatcherSynchronizationContext context;
         private long order;
+        private int operations;
+
+        private Dispatcher()
+        {
+            this.context = new DispatcherSynchronizationContext(this);
+        }
 
         /// <summary>Gets the virtual time of the dispatcher.</summary>
         public TimeSpan Now { get; private set; }
@@ -60,7 +70,12 @@ namespace Microsoft.Maui.Dispatching
         /// <inheritdoc/>
         public bool DispatchDelayed(TimeSpan delay, Action action)
         {
-            this.queue.Add((this.Now + delay, this.order++, action));
+            lock (this.queue)
+            {
+                this.queue.Add((this.Now + delay, this.order++, action));
+            }
+
+            this.posted.Set();
             return true;
         }
 
@@ -76,22 +91,45 @@ namespace Microsoft.Maui.Dispatching
         {
             TimeSpan end = this.Now + (limit ?? TimeSpan.FromMinutes(10));
             int count = 0;
-            while (this.queue.Count > 0)
+            SynchronizationContext? previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(this.context);
+            try
             {
-                var next = this.queue.MinBy(item => (item.Due, item.Order));
-                if (next.Due > end)
+                while (true)
                 {
-                    break;
-                }
+                    (TimeSpan Due, long Order, Action Action) next;
+                    lock (this.queue)
+                    {
+                        next = this.queue.Count > 0 ? this.queue.MinBy(item => (item.Due, item.Order)) : default;
+                        if (next.Action != null && next.Due <= end)
+                        {
+                            this.queue.Remove(next);
+                        }
+                    }
 
-                this.queue.Remove(next);
-                if (next.Due > this.Now)
-                {
-                    this.Now = next.Due;
-                }
+                    if (next.Action == null || next.Due > end)
+                    {
+                        // Work awaited in an async void method comes back from another thread; wait for it a while.
+                        if (Volatile.Read(ref this.operations) > 0 && this.posted.WaitOne(TimeSpan.FromSeconds(10)))
+                        {
+                            continue;
+                        }
 
-                next.Action();
-                count++;
+                        break;
+                    }
+
+                    if (next.Due > this.Now)
+                    {
+                        this.Now = next.Due;
+                    }
+
+                    next.Action();
+                    count++;
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
 
             if (limit != null && this.Now < end)
@@ -100,6 +138,35 @@ namespace Microsoft.Maui.Dispatching
             }
 
             return count;
+        }
+
+        /// <summary>The synchronization context of the dispatcher's thread while it runs.</summary>
+        private sealed class DispatcherSynchronizationContext : SynchronizationContext
+        {
+            private readonly Dispatcher dispatcher;
+
+            public DispatcherSynchronizationContext(Dispatcher dispatcher)
+            {
+                this.dispatcher = dispatcher;
+            }
+
+            public override void Post(SendOrPostCallback d, object? state)
+            {
+                this.dispatcher.Dispatch(() => d(state));
+            }
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref this.dispatcher.operations);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref this.dispatcher.operations);
+                this.dispatcher.posted.Set();
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         private sealed class DispatcherTimer : IDispatcherTimer

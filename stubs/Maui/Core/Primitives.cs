@@ -103,6 +103,9 @@ namespace Microsoft.Maui
         Size Arrange(Rect bounds);
 
         void InvalidateMeasure();
+
+        /// <summary>Invalidates the arrangement; the window lays out again.</summary>
+        void InvalidateArrange() => this.InvalidateMeasure();
     }
 
     /// <summary>The handler that joins an element to its platform view.</summary>

@@ -66,6 +66,9 @@ namespace Syncfusion.Maui.Core.Internals
     /// <summary>Receives pointer events.</summary>
     public interface ITouchListener
     {
+        /// <summary>Gets a value indicating whether the listener keeps the touch from the views below.</summary>
+        bool IsTouchHandled => false;
+
         void OnTouch(PointerEventArgs e);
     }
 
@@ -78,6 +81,12 @@ namespace Syncfusion.Maui.Core.Internals
     public interface ITapGestureListener : IGestureListener
     {
         void OnTap(TapEventArgs e);
+    }
+
+    /// <summary>Receives double taps.</summary>
+    public interface IDoubleTapGestureListener : IGestureListener
+    {
+        void OnDoubleTap(TapEventArgs e);
     }
 
     /// <summary>Registers listeners on views.</summary>

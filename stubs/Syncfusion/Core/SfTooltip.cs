@@ -30,7 +30,12 @@ namespace Syncfusion.Maui.Core
                 TooltipPosition.Right => targetBounds.Right + Gap,
                 _ => targetBounds.Center.X - (size.Width / 2),
             };
-            double y = this.Position == TooltipPosition.Bottom ? targetBounds.Bottom + Gap : targetBounds.Center.Y - (size.Height / 2);
+            double y = this.Position switch
+            {
+                TooltipPosition.Bottom => targetBounds.Bottom + Gap,
+                TooltipPosition.Top => targetBounds.Top - Gap - size.Height,
+                _ => targetBounds.Center.Y - (size.Height / 2),
+            };
             x = Math.Clamp(x, ownerBounds.Left, Math.Max(ownerBounds.Left, ownerBounds.Right - size.Width));
             y = Math.Clamp(y, ownerBounds.Top, Math.Max(ownerBounds.Top, ownerBounds.Bottom - size.Height));
             this.TooltipRect = new Rect(x, y, size.Width, size.Height);

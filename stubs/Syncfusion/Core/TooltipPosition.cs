@@ -6,6 +6,7 @@ namespace Syncfusion.Maui.Core
     {
         Left,
         Right,
+        Top,
         Bottom,
     }
 }
