@@ -426,6 +426,11 @@ namespace Syncfusion.Maui.ImageEditor
             foreach (IToolbarLayoutActions layout in this.toolbarLayouts)
             {
                 layout.SaveEditActions(action);
+                if (action == ToolbarAction.Crop)
+                {
+                    // The crop is done: the toolbars go back to their first items.
+                    layout.Reset();
+                }
             }
 
             this.InvalidateDrawable();

@@ -120,6 +120,13 @@ namespace Syncfusion.Maui.ImageEditor
                     this.lastPoint = point;
                     return this.pressedHandle < 0 && !this.isMoving;
                 case PointerActions.Moved:
+                    if (this.pressedHandle < 0 && !this.isMoving && this.ContainsTouchPoint(point))
+                    {
+                        // The press that selected the annotation went to the layer: the drag moves it from here on.
+                        this.isMoving = true;
+                        this.lastPoint = point;
+                    }
+
                     if (this.pressedHandle >= 0)
                     {
                         this.Resize(this.pressedHandle, point);

@@ -126,6 +126,15 @@ namespace Syncfusion.Maui.ImageEditor
         /// <inheritdoc/>
         public override bool ContainsTouchPoint(Point point)
         {
+            if (this.shape == AnnotationShape.Circle)
+            {
+                // Within the ellipse, or near its outline.
+                Rect rect = Normalize(this.GetActualBox()).Inflate(TouchMargin, TouchMargin);
+                double x = (point.X - rect.Center.X) / (rect.Width / 2);
+                double y = (point.Y - rect.Center.Y) / (rect.Height / 2);
+                return (x * x) + (y * y) <= 1;
+            }
+
             if (this.shape != AnnotationShape.Pen)
             {
                 return base.ContainsTouchPoint(point);

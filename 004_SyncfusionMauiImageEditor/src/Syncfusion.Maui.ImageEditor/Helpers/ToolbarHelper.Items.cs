@@ -118,14 +118,14 @@ namespace Syncfusion.Maui.ImageEditor
         /// <summary>
         /// Gets the thickness of a toolbar (its height, or the width of a vertical one), with the spacing after it.
         /// </summary>
-        /// <param name="toolbar">The toolbar; a hidden or missing one takes no room.</param>
+        /// <param name="toolbar">The toolbar; a missing one takes no room.</param>
         /// <param name="isHorizontal">Whether the toolbar lays its items out in a row.</param>
-        /// <param name="isSliderToolbar">Whether the toolbar holds a slider, which is shown even while the toolbar model is hidden.</param>
+        /// <param name="isSliderToolbar">Whether the toolbar holds a slider and its label.</param>
         /// <param name="rowColumnSpacing">The spacing after the toolbar.</param>
         /// <returns>The thickness.</returns>
         internal static double GetToolbarSize(ImageEditorToolbar? toolbar, bool isHorizontal = true, bool isSliderToolbar = false, double rowColumnSpacing = 0)
         {
-            if (toolbar is null || (!toolbar.IsVisible && !isSliderToolbar))
+            if (toolbar is null)
             {
                 return 0;
             }

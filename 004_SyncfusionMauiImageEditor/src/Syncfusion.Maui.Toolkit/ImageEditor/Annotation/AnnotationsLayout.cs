@@ -512,7 +512,7 @@ namespace Syncfusion.Maui.ImageEditor
             cache.OldZIndex = editorAction.AnnotationCache.OldZIndex;
             int currentZIndex = isUndo ? editorAction.AnnotationCache.CurrentZIndex : editorAction.AnnotationCache.OldZIndex;
             int oldzindex = isUndo ? editorAction.AnnotationCache.OldZIndex : editorAction.AnnotationCache.CurrentZIndex;
-            this.Children.RemoveAt(currentZIndex);
+            this.Children.Remove((View)child!);
 
             if (child is View contentView && contentView?.Handler?.PlatformView != null)
             {

@@ -28,6 +28,7 @@ namespace Syncfusion.Maui.ImageEditor
             }
 
             item.View.IsEnabled = enable;
+            item.IsEnabled = enable;
             var color = enable ? settings.IconColor : settings.DisabledColor;
             var iconToolbarItem = item.View as IconToolBarItem;
             if (iconToolbarItem != null)
