@@ -150,8 +150,8 @@ namespace Syncfusion.Maui.ImageEditor
             }
         }
 
-        /// <summary>Gets a value indicating whether there is an edit not saved with the tick yet.</summary>
-        public bool HasUnsavedEdits { get; internal set; }
+        /// <summary>Gets or sets a value indicating whether there is an edit not saved with the tick yet.</summary>
+        internal bool HasUnsavedEdits { get; set; }
 
         /// <summary>Gets the layout of the image.</summary>
         internal ImageLayout ImageLayout => this.imageLayout;
