@@ -119,6 +119,12 @@ internal static class ImageEditorExample
         Settle();
         Tap(editor, "Back");
         Console.WriteLine($"  Contrast -0.8 cancelled with Back: sample {Sample(editor)}");
+        editor.Undo();
+        Settle();
+        Console.WriteLine($"  Undo: sample {Sample(editor)}");
+        editor.Redo();
+        Settle();
+        Console.WriteLine($"  Redo: sample {Sample(editor)}");
 
         Console.WriteLine("6. shapes, pen, text and a custom view:");
         AnnotationsLayout? layer = null;

@@ -153,6 +153,12 @@ public class SfImageEditorTests
         Host.Run();
         using SKBitmap kept = Edited(editor);
         Assert.Equal((new SKColor(64, 64, 255), 1), (kept.GetPixel(10, 70), editor.UndoRedoCount.Undo));
+        editor.Undo();
+        Host.Run();
+        Assert.Equal(Blue, Image(editor)!.GetPixels()!.GetPixel(10, 70));
+        editor.Redo();
+        Host.Run();
+        Assert.Equal(new SKColor(64, 64, 255), Image(editor)!.GetPixels()!.GetPixel(10, 70));
     }
 
     [Fact]
