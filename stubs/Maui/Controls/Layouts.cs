@@ -1,6 +1,7 @@
 // Stand-in for .NET MAUI's layouts (Layout, AbsoluteLayout, Grid, StackLayout and its vertical and horizontal
-// forms, ContentView): a plain measure and arrange of their children.
+// forms, ContentView): a plain measure and arrange of their children; a layout of its own hands both to the layout manager it creates.
 using System.Collections;
+using Microsoft.Maui.Layouts;
 
 namespace Microsoft.Maui.Controls
 {
@@ -10,6 +11,7 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout), Thickness.Zero, propertyChanged: (b, o, n) => ((Layout)b).InvalidateMeasure());
 
         private readonly List<IView> children = new List<IView>();
+        private ILayoutManager? layoutManager;
 
         /// <summary>Gets the children.</summary>
         public IList<IView> Children => this;
@@ -112,11 +114,23 @@ namespace Microsoft.Maui.Controls
             return this.Frame.Size;
         }
 
-        /// <summary>Measures the children.</summary>
-        internal abstract Size MeasureChildren(double widthConstraint, double heightConstraint);
+        /// <summary>Measures the children; by default through the layout manager.</summary>
+        internal virtual Size MeasureChildren(double widthConstraint, double heightConstraint)
+        {
+            return (this.layoutManager ??= this.CreateLayoutManager()).Measure(widthConstraint, heightConstraint);
+        }
 
-        /// <summary>Arranges the children in the content area.</summary>
-        internal abstract void ArrangeChildren(Rect bounds);
+        /// <summary>Arranges the children in the content area; by default through the layout manager.</summary>
+        internal virtual void ArrangeChildren(Rect bounds)
+        {
+            (this.layoutManager ??= this.CreateLayoutManager()).ArrangeChildren(bounds);
+        }
+
+        /// <summary>Creates the manager that measures and arranges the children of a layout of its own.</summary>
+        protected virtual ILayoutManager CreateLayoutManager()
+        {
+            throw new NotSupportedException($"{this.GetType().Name} has no layout manager.");
+        }
     }
 
     /// <summary>Flags of absolute layout bounds.</summary>

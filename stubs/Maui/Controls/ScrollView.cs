@@ -7,6 +7,8 @@ namespace Microsoft.Maui.Controls
     public class ScrollView : View
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null, propertyChanged: OnContentChanged);
+        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
+        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical, propertyChanged: (b, o, n) => ((ScrollView)b).InvalidateMeasure());
 
         /// <summary>Occurs when the scroll position changes.</summary>
@@ -17,6 +19,12 @@ namespace Microsoft.Maui.Controls
 
         /// <summary>Gets or sets the directions the content scrolls in.</summary>
         public ScrollOrientation Orientation { get => (ScrollOrientation)this.GetValue(OrientationProperty); set => this.SetValue(OrientationProperty, value); }
+
+        /// <summary>Gets or sets when the horizontal scroll bar shows.</summary>
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)this.GetValue(HorizontalScrollBarVisibilityProperty); set => this.SetValue(HorizontalScrollBarVisibilityProperty, value); }
+
+        /// <summary>Gets or sets when the vertical scroll bar shows.</summary>
+        public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)this.GetValue(VerticalScrollBarVisibilityProperty); set => this.SetValue(VerticalScrollBarVisibilityProperty, value); }
 
         /// <summary>Gets the horizontal scroll position.</summary>
         public double ScrollX { get; private set; }

@@ -51,6 +51,7 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
+        public static readonly BindableProperty ZIndexProperty = BindableProperty.Create(nameof(ZIndex), typeof(int), typeof(VisualElement), 0);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnStyleChanged(o as Style, n as Style));
 
         /// <summary>The implicit style: a dynamic resource keyed by the element's type name, as MAUI looks it up.</summary>
@@ -112,6 +113,9 @@ namespace Microsoft.Maui.Controls
 
         public double TranslationY { get => (double)this.GetValue(TranslationYProperty); set => this.SetValue(TranslationYProperty, value); }
 
+        /// <summary>Gets or sets the order in which overlapping siblings are drawn and hit (higher on top).</summary>
+        public int ZIndex { get => (int)this.GetValue(ZIndexProperty); set => this.SetValue(ZIndexProperty, value); }
+
         public Style? Style { get => (Style?)this.GetValue(StyleProperty); set => this.SetValue(StyleProperty, value); }
 
         /// <summary>Gets or sets the local resources.</summary>
@@ -135,7 +139,7 @@ namespace Microsoft.Maui.Controls
         public Window? Window => this.AttachedWindow;
 
         /// <summary>Gets the size the last measure asked for.</summary>
-        public Size DesiredSize { get; private set; }
+        public Size DesiredSize { get; protected set; }
 
         /// <summary>Gets the bounds in the parent.</summary>
         public Rect Bounds => this.frame;

@@ -28,6 +28,12 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>The down arrow.</summary>
         Down,
 
+        /// <summary>The up arrow, under the name that some listeners read.</summary>
+        Upward = Up,
+
+        /// <summary>The down arrow, under the name that some listeners read.</summary>
+        Downward = Down,
+
         /// <summary>The Tab key.</summary>
         Tab,
     }

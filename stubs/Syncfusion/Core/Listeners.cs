@@ -61,17 +61,25 @@ namespace Syncfusion.Maui.Core.Internals
         public Point TapPoint { get; }
 
         public int NoOfTapCount { get; }
+
+        /// <summary>Gets the number of taps, under the name that some listeners read.</summary>
+        public int TapCount => this.NoOfTapCount;
     }
 
     /// <summary>Receives pointer events.</summary>
     public interface ITouchListener
     {
+        /// <summary>Gets a value indicating whether the listener keeps the pointer from its parents (as while it drags).</summary>
+        bool IsTouchHandled => false;
+
         void OnTouch(PointerEventArgs e);
     }
 
     /// <summary>Receives gestures.</summary>
     public interface IGestureListener
     {
+        /// <summary>Gets a value indicating whether a single tap waits until a double tap can no longer follow.</summary>
+        bool IsRequiredSingleTapGestureRecognizerToFail => true;
     }
 
     /// <summary>Receives taps.</summary>
@@ -99,6 +107,9 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>Registers a keyboard listener.</summary>
         public static void AddKeyboardListener(this View view, IKeyboardListener listener) => Add(view, listener);
+
+        /// <summary>Removes a keyboard listener.</summary>
+        public static void RemoveKeyboardListener(this View view, IKeyboardListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
 
         /// <summary>Gets the listeners of a view, for the host that sends input.</summary>
         public static IReadOnlyList<T> GetListeners<T>(this View view) => Listeners.GetOrCreateValue(view).OfType<T>().ToList();

@@ -12,6 +12,8 @@ namespace Syncfusion.Maui.Core
         BelowContent,
         AboveContent,
         AboveContentWithTouch,
+        ReplaceContent,
+        AboveContentLate,
     }
 
     /// <summary>A view that draws itself and holds children.</summary>
@@ -53,7 +55,8 @@ namespace Syncfusion.Maui.Core
         /// <summary>Draws the view and then its children, as the platform does.</summary>
         public void Draw(ICanvas canvas, RectF dirtyRect)
         {
-            if (this.DrawingOrder != DrawingOrder.NoDraw && this.DrawingOrder != DrawingOrder.AboveContent && this.DrawingOrder != DrawingOrder.AboveContentWithTouch)
+            bool above = this.DrawingOrder == DrawingOrder.AboveContent || this.DrawingOrder == DrawingOrder.AboveContentWithTouch || this.DrawingOrder == DrawingOrder.AboveContentLate;
+            if (this.DrawingOrder != DrawingOrder.NoDraw && !above)
             {
                 this.OnDraw(canvas, dirtyRect);
             }
@@ -69,7 +72,7 @@ namespace Syncfusion.Maui.Core
                 }
             }
 
-            if (this.DrawingOrder == DrawingOrder.AboveContent || this.DrawingOrder == DrawingOrder.AboveContentWithTouch)
+            if (above)
             {
                 this.OnDraw(canvas, dirtyRect);
             }
@@ -134,6 +137,11 @@ namespace Syncfusion.Maui.Core
             }
 
             return bounds.Size;
+        }
+
+        /// <summary>Brings a semantics node into view.</summary>
+        protected virtual void ScrollToCore(SemanticsNode node)
+        {
         }
 
         /// <summary>Gets the semantics nodes of the view.</summary>

@@ -33,7 +33,7 @@ namespace Syncfusion.Maui.Graphics.Internals
     }
 
     /// <summary>Measures text of a text element.</summary>
-    public static class TextElementExtensions
+    public static class StringExtensions
     {
         /// <summary>Measures text in the look of a text element.</summary>
         public static Size Measure(this string text, ITextElement textElement)
