@@ -133,7 +133,7 @@ namespace Syncfusion.Maui.Scheduler
                 }
 
                 canvas.StrokeSize = strokeWidth;
-                canvas.DrawRoundedRectangle(startXPosition + strokeWidth / 2, 0 + strokeWidth / 2, cellWidth - strokeWidth, cellHeight - strokeWidth, radius: 2);
+                canvas.DrawRoundedRectangle(startXPosition + strokeWidth / 2, 0 + strokeWidth / 2, cellWidth - strokeWidth, cellHeight - strokeWidth, cornerRadius: 2);
                 canvas.RestoreState();
             }
             else

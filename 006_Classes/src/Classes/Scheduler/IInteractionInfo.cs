@@ -21,7 +21,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         SchedulerAppointmentBorderStyle AppointmentBorderStyle { get; }
 
-        void TriggerSchedulerInteractionEvent(bool isTapped, int tapCount, DateTime? selectedDate, SchedulerElement element, List<object> appointments, bool isAgendaDayHeader = false, SchedulerResource? selectedResource = null, bool isKeyNavigation = false, int weekNumber = -1);
+        void TriggerSchedulerInteractionEvent(bool isTapped, int tapCount, DateTime? selectedDate, SchedulerElement element, List<object>? appointments = null, bool isAgendaDayHeader = false, SchedulerResource? selectedResource = null, bool isKeyNavigation = false, int weekNumber = -1, bool cellState = false);
 
         bool CanHighlightView();
     }

@@ -268,7 +268,7 @@ namespace Syncfusion.Maui.Scheduler
 
             if (template is DataTemplateSelector dataTemplateSelector)
             {
-                var dataTemplate = dataTemplateSelector.SelectDataTemplate(selectedDate, schedulerViewInfo.CellSelectionView);
+                var dataTemplate = dataTemplateSelector.SelectTemplate(selectedDate, schedulerViewInfo.CellSelectionView);
                 templateView = SchedulerViewHelper.CreateTemplateView(dataTemplate, selectedDate.GetValueOrDefault(), schedulerViewInfo.IsRTLLayout);
             }
             else
@@ -331,7 +331,7 @@ namespace Syncfusion.Maui.Scheduler
                 {
                     float totalWidth = (float)(schedulerViewInfo.IsVirtualizationNeeded ? totalDayViewWidth : Width);
                     cellWidth /= (visibleDates.Count * (schedulerViewInfo.SchedulerResources?.Count) ?? 1);
-                    SelectionHelper.CellSelectionStartXPosition(new Rect(0, 0, Width, Height),  schedulerViewInfo, visibleDates, selectedDate, schedulerViewInfo.ResourceView?.SelectedResourceId, out cellWidth, out cellStartXPosition, isRTL, startX: 0, totalWidth: totalWidth);
+                    SelectionHelper.CellSelectionStartXPosition(new Rect(0, 0, Width, Height),  schedulerViewInfo, visibleDates, selectedDate, schedulerViewInfo.ResourceView?.SelectedResourceId, out cellWidth, out cellStartXPosition, isRTL, timeRulerSize: 0, totalViewWidth: totalWidth);
                 }
                 else
                 {

@@ -508,7 +508,7 @@ namespace Syncfusion.Maui.Scheduler
                 // Clear all day appointment selection on appointment click.
                 this.dayViewInteraction.ClearAllDayAppointmentSelection();
 
-                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, selectedDate, SchedulerElement.Appointment, new List<object> { childView }, resource: selectedResource);
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, selectedDate, SchedulerElement.Appointment, new List<object> { childView }, selectedResource: selectedResource);
 
                 if (isTapped)
                 {
@@ -530,7 +530,7 @@ namespace Syncfusion.Maui.Scheduler
                 // Clear all day appointment selection on appointment click.
                 this.dayViewInteraction.ClearAllDayAppointmentSelection();
 
-                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, selectedDate, SchedulerElement.SchedulerCell, resource: selectedResource);
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, selectedDate, SchedulerElement.SchedulerCell, selectedResource: selectedResource);
 
                 if (isTapped)
                 {
@@ -658,7 +658,7 @@ namespace Syncfusion.Maui.Scheduler
             if (this.dayAppointmentsView.CanSelectAppointment(appointment, out List<Rect>? rectCollection, selectedResource: selectedResource, dateIndex: dateIndex))
             {
                 Color selectionColor = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.SelectedAppointmentBackground!);
-                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, null, SchedulerElement.Appointment, new List<object> { appointment }, resource: selectedResource);
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, null, SchedulerElement.Appointment, new List<object> { appointment }, selectedResource: selectedResource);
                 this.selectionView.UpdateSelection(null, rectCollection!, this.schedulerViewInfo.SelectedAppointmentBackground == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : selectionColor);
                 return true;
             }
@@ -978,7 +978,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private void UpdateVisibleTimeRegions()
         {
-            this.visibleTimeRegions = TimeRegionHelper.GetVisbleTimeRegions(this.schedulerViewInfo.DaysView, this.visibleDates!, this.schedulerViewInfo.FirstDayOfWeek);
+            this.visibleTimeRegions = TimeRegionHelper.GetVisbleTimeRegions(this.schedulerViewInfo.DaysView, this.visibleDates!, this.schedulerViewInfo.FirstDayOfWeek, false);
             this.dayView.UpdateVisibleTimeRegions(this.visibleTimeRegions);
             this.specialTimeRegionTemplateView?.UpdateVisibleTimeRegions(this.visibleTimeRegions);
         }

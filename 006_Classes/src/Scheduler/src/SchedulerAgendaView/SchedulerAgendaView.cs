@@ -88,7 +88,7 @@ namespace Syncfusion.Maui.Scheduler
             propertyChanged: (BindableObject bindable, object oldValue, object newValue) => OnAgendaPropertyChanged(bindable, nameof(NoEventsTextStyle), oldValue, newValue),
             defaultValueCreator: (BindableObject bindable) => new SchedulerTextStyle()
             {
-                TextColor = Graphics.Color.FromArgb("#49454F"),
+                TextColor = Microsoft.Maui.Graphics.Color.FromArgb("#49454F"),
                 FontSize = 15
             });
 

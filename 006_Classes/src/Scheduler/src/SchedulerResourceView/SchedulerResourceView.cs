@@ -56,7 +56,7 @@ namespace Syncfusion.Maui.Scheduler
             propertyChanged: OnTextStylePropertyChanged,
             defaultValueCreator: (BindableObject bindable) => new SchedulerTextStyle()
             {
-                TextColor = Graphics.Color.FromArgb("1C1B1F")
+                TextColor = Microsoft.Maui.Graphics.Color.FromArgb("1C1B1F")
             });
 
         /// <summary>

@@ -660,7 +660,7 @@ namespace Syncfusion.Maui.Scheduler
                 string dateFormat = string.IsNullOrEmpty(this.agendaViewInfo.AgendaView.DayHeaderSettings.DayFormat) ? "ddd" : this.agendaViewInfo.AgendaView.DayHeaderSettings.DayFormat;
                 string text = this.date.ToString(dateFormat, SchedulerViewHelper.GetCurrentUICultureInfo(this.agendaViewInfo.CalendarType));
                 float startXValue = (float)(this.agendaViewInfo.IsRTLLayout ? dirtyRect.Width - dayHeaderWidth : 0);
-                RectF rect = new RectF(startXValue, 0, (float)dayHeaderWidth, height * 0.4f);
+                rect = new RectF(startXValue, 0, (float)dayHeaderWidth, height * 0.4f);
                 bool isToday = this.date == DateTime.Now.Date;
                 var todayTextStyle = this.agendaViewInfo.AgendaView.DayHeaderSettings.DayTextStyle;
                 if (isToday)

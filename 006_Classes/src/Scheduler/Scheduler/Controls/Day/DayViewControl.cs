@@ -868,7 +868,7 @@ namespace Syncfusion.Maui.Scheduler
 		/// <summary>
 		/// Method that return the position to date time.
 		/// </summary>
-		(DateTime date, SchedulerResource? resource) INotifySchedulerLayout.GetPositionToDateTime(Rect appViewRect, Point dragStartPoint, Point draggingPoint)
+		(DateTime, SchedulerResource?) INotifySchedulerLayout.GetPositionToDateTime(Rect appViewRect, Point dragStartPoint, Point draggingPoint)
 		{
 			bool isResourceType = SchedulerViewHelper.IsHorizontalResourceViewDesktop(SchedulerViewInfo);
 			double rulerSize = isResourceType ? 0.0 : SchedulerViewInfo.DaysView.TimeRulerWidth;
@@ -2004,7 +2004,7 @@ namespace Syncfusion.Maui.Scheduler
             else
             {
                 args.Handled = true;
-                this.SchedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, date, SchedulerElement.SchedulerCell, schedulerResource: schedulerResource, cellState: true);
+                this.SchedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, date, SchedulerElement.SchedulerCell, selectedResource: schedulerResource, cellState: true);
                 ((INotifySchedulerLayout)this).UpdateSelection(date, null, schedulerResource);
                 if (args.Key == KeyboardKey.Left || args.Key == KeyboardKey.Right || 
                     (SchedulerViewHelper.IsHorizontalResourceViewDesktop(SchedulerViewInfo) && (args.Key == KeyboardKey.Upward || args.Key == KeyboardKey.Downward)))
@@ -2026,7 +2026,7 @@ namespace Syncfusion.Maui.Scheduler
             float timeIntervalHeight = SchedulerViewHelper.GetTimeIntervalSize(this.SchedulerViewInfo.DaysView.TimeIntervalHeight, this.SchedulerViewInfo.View, this.scrollView.Frame.Height, horizontalLinesCount);
             double leftOverDuration = Math.Max(0, newDate.TimeOfDay.TotalMinutes - TimeSpan.FromHours(this.SchedulerViewInfo.DaysView.StartHour).TotalMinutes);
             int leftOverPixel = (int)(leftOverDuration / timeInterval);
-            var verticalScroll = leftOverPixel * timeIntervalHeight;
+            double verticalScroll = leftOverPixel * timeIntervalHeight;
             var horizontalScroll = this.scrollView.ScrollX;
             bool changedHorizontal = false;
             bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.SchedulerViewInfo);

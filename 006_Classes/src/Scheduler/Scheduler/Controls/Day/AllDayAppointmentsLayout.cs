@@ -1,0 +1,526 @@
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Graphics.Internals;
+
+namespace Syncfusion.Maui.Scheduler
+{
+    /// <summary>
+    /// The all-day panel of the day views: all-day and spanned appointments in rows across their dates, a "+N" line and an expander when more rows stand than fit, and the selection of an all-day cell or appointment.
+    /// </summary>
+    internal class AllDayAppointmentsLayout : SfView
+    {
+        #region Fields
+
+        /// <summary>
+        /// The rows that show while the panel is collapsed.
+        /// </summary>
+        private const int CollapsedRowCount = 2;
+
+        /// <summary>
+        /// The space between the rows and around them.
+        /// </summary>
+        private const double Padding = 2;
+
+        /// <summary>
+        /// The height of the "+N" line and of the expander.
+        /// </summary>
+        private const double IndicatorHeight = 20;
+
+        /// <summary>
+        /// The scheduler's view information.
+        /// </summary>
+        private readonly ISchedulerViewInfo schedulerViewInfo;
+
+        /// <summary>
+        /// The day view that the panel belongs to.
+        /// </summary>
+        private readonly IDaysViewInteraction daysViewInteraction;
+
+        /// <summary>
+        /// The width of the time ruler's column at the panel's start.
+        /// </summary>
+        private readonly double viewHeaderWidth;
+
+        /// <summary>
+        /// Draws the selected all-day cell or appointment.
+        /// </summary>
+        private readonly SelectionView selectionView;
+
+        /// <summary>
+        /// The appointments with their first and last visible column and their row.
+        /// </summary>
+        private readonly List<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row)> entries = new List<(SchedulerAppointment, int, int, int)>();
+
+        /// <summary>
+        /// The all-day and spanned appointments.
+        /// </summary>
+        private List<SchedulerAppointment> appointments = new List<SchedulerAppointment>();
+
+        /// <summary>
+        /// The visible dates.
+        /// </summary>
+        private List<DateTime> visibleDates;
+
+        /// <summary>
+        /// The disabled dates.
+        /// </summary>
+        private List<DateTime> disabledDates;
+
+        /// <summary>
+        /// The number of rows.
+        /// </summary>
+        private int rowCount;
+
+        /// <summary>
+        /// Whether the panel shows all its rows.
+        /// </summary>
+        private bool isExpanded;
+
+        /// <summary>
+        /// The height while the panel expands or collapses, else null.
+        /// </summary>
+        private double? animatedHeight;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AllDayAppointmentsLayout"/> class.
+        /// </summary>
+        /// <param name="appointments">The appointments; the panel keeps the all-day and spanned ones.</param>
+        /// <param name="visibleDates">The visible dates.</param>
+        /// <param name="schedulerViewInfo">The scheduler's view information.</param>
+        /// <param name="viewHeaderWidth">The width of the time ruler's column at the panel's start.</param>
+        /// <param name="daysViewInteraction">The day view that the panel belongs to.</param>
+        /// <param name="disabledDates">The disabled dates.</param>
+        /// <param name="onSemanticsNodeClick">Acts on a click of a semantics node.</param>
+        internal AllDayAppointmentsLayout(List<SchedulerAppointment>? appointments, List<DateTime> visibleDates, ISchedulerViewInfo schedulerViewInfo, double viewHeaderWidth, IDaysViewInteraction daysViewInteraction, List<DateTime> disabledDates, Action<SemanticsNode, bool> onSemanticsNodeClick)
+        {
+            this.schedulerViewInfo = schedulerViewInfo;
+            this.daysViewInteraction = daysViewInteraction;
+            this.viewHeaderWidth = viewHeaderWidth;
+            this.visibleDates = visibleDates;
+            this.disabledDates = disabledDates;
+            this.DrawingOrder = DrawingOrder.BelowContent;
+            this.selectionView = new SelectionView(schedulerViewInfo, visibleDates, null) { InputTransparent = true };
+            this.Add(this.selectionView);
+            this.UpdateVisibleAppointments(appointments ?? new List<SchedulerAppointment>());
+        }
+
+        #endregion
+
+        #region Internal Methods
+
+        /// <summary>
+        /// Gets the height of the panel; beside the header of one day it is at least the header's height.
+        /// </summary>
+        internal double GetAllDayLayoutHeight(double viewHeaderHeight)
+        {
+            double rowsHeight = this.rowCount == 0 ? 0 : this.animatedHeight ?? (this.isExpanded ? this.GetExpandedHeight() : this.GetCollapsedHeight());
+            return SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, this.schedulerViewInfo.DaysView.NumberOfVisibleDays) ? Math.Max(rowsHeight, viewHeaderHeight) : rowsHeight;
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether the panel shows all its rows.
+        /// </summary>
+        internal bool IsExpaned()
+        {
+            return this.isExpanded;
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether more rows stand than show while collapsed.
+        /// </summary>
+        internal bool IsExpandable()
+        {
+            return this.rowCount > CollapsedRowCount;
+        }
+
+        /// <summary>
+        /// Sets the height at a step of the expand or collapse animation; the last step ends it.
+        /// </summary>
+        internal void UpdateAllDayLayoutHeight(double animationValue, bool isExpand)
+        {
+            double collapsed = this.GetCollapsedHeight();
+            double expanded = this.GetExpandedHeight();
+            double fraction = isExpand ? animationValue : 1 - animationValue;
+            this.animatedHeight = collapsed + ((expanded - collapsed) * fraction);
+            if (animationValue >= 1)
+            {
+                this.isExpanded = isExpand;
+                this.animatedHeight = null;
+            }
+
+            this.InvalidateDrawable();
+        }
+
+        /// <summary>
+        /// Updates the appointments; the panel keeps the all-day ones and those of a day or more or over midnight.
+        /// </summary>
+        internal void UpdateVisibleAppointments(List<SchedulerAppointment> appointments)
+        {
+            this.appointments = appointments.Where(appointment => appointment.IsAllDay || appointment.IsSpanned || (appointment.ActualEndTime - appointment.ActualStartTime).TotalHours >= 24).ToList();
+            this.LayoutRows();
+        }
+
+        /// <summary>
+        /// Updates the visible dates.
+        /// </summary>
+        internal void UpdateVisibleDatesChange(List<DateTime> visibleDates)
+        {
+            this.visibleDates = visibleDates;
+            this.selectionView.UpdateVisibleDates(visibleDates);
+            this.selectionView.UpdateSelection();
+            this.LayoutRows();
+        }
+
+        /// <summary>
+        /// Updates the disabled dates.
+        /// </summary>
+        internal void UpdateDisabledDatesChange(List<DateTime> disabledDates)
+        {
+            this.disabledDates = disabledDates;
+        }
+
+        /// <summary>
+        /// Measures the panel again after the view header's height changed.
+        /// </summary>
+        internal void UpdateViewHeaderHeight()
+        {
+            this.InvalidateMeasure();
+        }
+
+        /// <summary>
+        /// Selects an appointment of the panel from code.
+        /// </summary>
+        /// <returns>Whether the appointment shows in the panel.</returns>
+        internal bool UpdateAppointmentSelection(SchedulerAppointment appointment, SchedulerResource? selectedResource)
+        {
+            List<Rect> rects = this.GetAppointmentRects(appointment);
+            if (rects.Count == 0)
+            {
+                return false;
+            }
+
+            this.schedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, null, SchedulerElement.Appointment, new List<object> { appointment }, selectedResource: selectedResource);
+            this.selectionView.UpdateSelection(null, rects, this.GetSelectionColor(appointment), true);
+            return true;
+        }
+
+        /// <summary>
+        /// Removes the selection of an all-day cell or appointment.
+        /// </summary>
+        internal void ClearAppointmentSelection()
+        {
+            this.selectionView.UpdateSelection();
+        }
+
+        /// <summary>
+        /// Acts on a tap, double tap or long press in the panel: the expander, an appointment, the "+N" line or an all-day cell.
+        /// </summary>
+        internal void OnTapGestureAction(Point point, bool isTapped, int tapCount, bool isRTL)
+        {
+            if (this.IsExpandable() && this.GetExpanderRect().Contains(point))
+            {
+                if (isTapped)
+                {
+                    this.daysViewInteraction.ExpandAndCollapseAllDay();
+                }
+
+                return;
+            }
+
+            int column = this.GetColumn(point.X);
+            if (column < 0)
+            {
+                return;
+            }
+
+            DateTime date = this.visibleDates[column];
+            SchedulerAppointment? appointment = this.GetShownEntries().LastOrDefault(entry => this.GetEntryRect(entry).Contains(point)).Appointment;
+            if (appointment != null)
+            {
+                this.daysViewInteraction.ClearTimeSlotSelection();
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.Appointment, new List<object> { appointment });
+                if (isTapped)
+                {
+                    this.selectionView.UpdateSelection(null, this.GetAppointmentRects(appointment), this.GetSelectionColor(appointment), true);
+                }
+
+                return;
+            }
+
+            if (!this.isExpanded && this.animatedHeight == null && this.IsExpandable() && point.Y >= this.GetRowTop(CollapsedRowCount))
+            {
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.MoreAppointmentRegion);
+                if (isTapped)
+                {
+                    this.daysViewInteraction.ExpandAndCollapseAllDay();
+                }
+
+                return;
+            }
+
+            if (!SelectionHelper.CanSelectViewHeader(date, this.disabledDates, this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, this.schedulerViewInfo.View))
+            {
+                return;
+            }
+
+            this.daysViewInteraction.ClearTimeSlotSelection();
+            this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.AllDayViewControl);
+            if (isTapped)
+            {
+                this.selectionView.UpdateSelection(date, null, null, false, true);
+            }
+        }
+
+        /// <summary>
+        /// Acts on a click of a cell's semantics node as on a tap.
+        /// </summary>
+        internal void OnSlotSemanticsNodeClick(Point point, bool isRTL)
+        {
+            this.OnTapGestureAction(point, true, 1, isRTL);
+        }
+
+        /// <summary>
+        /// Lets a long-pressed appointment be dragged; appointments are not dragged in this panel yet, so nothing starts.
+        /// </summary>
+        internal void EnableAppointmentDragging()
+        {
+        }
+
+        /// <summary>
+        /// Receives the scroll offsets of the time slots; the panel stays while they scroll.
+        /// </summary>
+        internal void SetScrollOffset(double verticalOffset, double horizontalOffset)
+        {
+        }
+
+        /// <summary>
+        /// Draws the appointments again.
+        /// </summary>
+        internal void InvalidateAllDayAppointmentsDraw()
+        {
+            this.InvalidateDrawable();
+        }
+
+        /// <summary>
+        /// Releases the handler of the selection view.
+        /// </summary>
+        internal void RemoveHandlers()
+        {
+            this.selectionView.Handler?.DisconnectHandler();
+        }
+
+        /// <summary>
+        /// Gets the rectangles that an appointment shows in.
+        /// </summary>
+        internal List<Rect> GetAppointmentRects(SchedulerAppointment appointment)
+        {
+            return this.GetShownEntries().Where(entry => entry.Appointment == appointment || (entry.Appointment.AppointmentType == SchedulerAppointmentType.Occurrence && Equals(entry.Appointment.Id, appointment.Id) && entry.Appointment.ActualStartTime == appointment.ActualStartTime)).Select(this.GetEntryRect).ToList();
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        /// <inheritdoc/>
+        protected override Size MeasureContent(double widthConstraint, double heightConstraint)
+        {
+            this.selectionView.Measure(widthConstraint, heightConstraint);
+            return new Size(widthConstraint, heightConstraint);
+        }
+
+        /// <inheritdoc/>
+        protected override Size ArrangeContent(Rect bounds)
+        {
+            this.selectionView.Arrange(bounds);
+            return bounds.Size;
+        }
+
+        /// <inheritdoc/>
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
+        {
+            if (this.visibleDates.Count == 0)
+            {
+                return;
+            }
+
+            bool isRTL = this.schedulerViewInfo.IsRTLLayout;
+            float gridX = (float)(isRTL ? 0 : this.viewHeaderWidth);
+            float cellWidth = (float)((this.Width - this.viewHeaderWidth) / this.visibleDates.Count);
+            canvas.SaveState();
+            canvas.ClipRectangle(0, 0, (float)this.Width, (float)this.Height);
+            canvas.StrokeColor = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.CellBorderBrush);
+            canvas.StrokeSize = 1;
+            for (int column = 0; column <= this.visibleDates.Count; column++)
+            {
+                canvas.DrawLine(gridX + (column * cellWidth), 0, gridX + (column * cellWidth), (float)this.Height);
+            }
+
+            SchedulerTextStyle appointmentTextStyle = this.schedulerViewInfo.AppointmentTextStyle;
+            foreach ((SchedulerAppointment appointment, int startIndex, int endIndex, int row) entry in this.GetShownEntries())
+            {
+                Rect rect = this.GetEntryRect(entry);
+                canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(entry.appointment.Background);
+                canvas.FillRoundedRectangle((RectF)rect, 2f);
+                SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
+                textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(entry.appointment.Background, entry.appointment.TextColor);
+                bool startsBefore = entry.appointment.ActualStartTime.Date < this.visibleDates[entry.startIndex].Date;
+                bool endsAfter = (entry.appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero ? entry.appointment.ActualEndTime.AddDays(-1) : entry.appointment.ActualEndTime).Date > this.visibleDates[entry.endIndex].Date;
+                AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, rect, textStyle, isRTL ? startsBefore : endsAfter, isRTL ? endsAfter : startsBefore, false, false);
+                double arrowWidth = SchedulerViewHelper.GetSpanIconWidth(textStyle.FontSize);
+                Rect textRect = new Rect(rect.X + arrowWidth, rect.Y, Math.Max(0, rect.Width - (2 * arrowWidth)), rect.Height);
+                SchedulerViewHelper.DrawText(canvas, SchedulerViewHelper.TrimText(entry.appointment.Subject, textRect.Width, (float)textStyle.FontSize, textStyle), textStyle, textRect, isRTL ? HorizontalAlignment.Right : HorizontalAlignment.Left, VerticalAlignment.Center);
+            }
+
+            if (this.IsExpandable())
+            {
+                if (!this.isExpanded && this.animatedHeight == null)
+                {
+                    var moreStyle = new SchedulerTextStyle { TextColor = this.schedulerViewInfo.MoreAppointmentIndicatorColor, FontSize = SchedulerViewHelper.DefaultFontSize };
+                    for (int column = 0; column < this.visibleDates.Count; column++)
+                    {
+                        int hidden = this.entries.Count(entry => entry.Row >= CollapsedRowCount && entry.StartIndex <= column && entry.EndIndex >= column);
+                        if (hidden > 0)
+                        {
+                            float x = gridX + ((isRTL ? this.visibleDates.Count - 1 - column : column) * cellWidth);
+                            SchedulerViewHelper.DrawText(canvas, "+" + hidden, moreStyle, new Rect(x + 4, this.GetRowTop(CollapsedRowCount), cellWidth - 8, IndicatorHeight), isRTL ? HorizontalAlignment.Right : HorizontalAlignment.Left, VerticalAlignment.Center);
+                        }
+                    }
+                }
+
+                SchedulerTextStyle expanderStyle = new SchedulerTextStyle { TextColor = this.schedulerViewInfo.DaysView.TimeRulerTextStyle.TextColor, FontSize = SchedulerViewHelper.DefaultFontSize };
+                AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, this.GetExpanderRect(), expanderStyle, false, false, this.isExpanded, !this.isExpanded);
+            }
+
+            canvas.RestoreState();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Gets the height of an appointment row.
+        /// </summary>
+        private double GetRowHeight()
+        {
+            return this.daysViewInteraction.AllDayAppointmentHeight() + Padding;
+        }
+
+        /// <summary>
+        /// Gets the top of a row.
+        /// </summary>
+        private double GetRowTop(int row)
+        {
+            return Padding + (row * this.GetRowHeight());
+        }
+
+        /// <summary>
+        /// Gets the height that shows the collapsed rows (and the "+N" line when more stand).
+        /// </summary>
+        private double GetCollapsedHeight()
+        {
+            return this.GetRowTop(Math.Min(this.rowCount, CollapsedRowCount)) + (this.IsExpandable() ? IndicatorHeight : 0) + Padding;
+        }
+
+        /// <summary>
+        /// Gets the height that shows every row.
+        /// </summary>
+        private double GetExpandedHeight()
+        {
+            return Math.Max(this.GetRowTop(this.rowCount) + Padding, this.GetCollapsedHeight());
+        }
+
+        /// <summary>
+        /// Gets the expander's rectangle at the bottom of the time ruler's column.
+        /// </summary>
+        private Rect GetExpanderRect()
+        {
+            double x = this.schedulerViewInfo.IsRTLLayout ? this.Width - this.viewHeaderWidth : 0;
+            return new Rect(x, Math.Max(0, this.Height - IndicatorHeight), this.viewHeaderWidth, IndicatorHeight);
+        }
+
+        /// <summary>
+        /// Gets the visible date's column at a horizontal position, or -1 in the time ruler's column.
+        /// </summary>
+        private int GetColumn(double x)
+        {
+            double position = this.schedulerViewInfo.IsRTLLayout ? this.Width - this.viewHeaderWidth - x : x - this.viewHeaderWidth;
+            double cellWidth = (this.Width - this.viewHeaderWidth) / this.visibleDates.Count;
+            if (position < 0 || cellWidth <= 0)
+            {
+                return -1;
+            }
+
+            return Math.Min(this.visibleDates.Count - 1, (int)(position / cellWidth));
+        }
+
+        /// <summary>
+        /// Gets the entries that show: every row while expanded or animating, else the collapsed rows.
+        /// </summary>
+        private IEnumerable<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row)> GetShownEntries()
+        {
+            return this.isExpanded || this.animatedHeight != null ? this.entries : this.entries.Where(entry => entry.Row < CollapsedRowCount);
+        }
+
+        /// <summary>
+        /// Gets the rectangle of an entry across its columns.
+        /// </summary>
+        private Rect GetEntryRect((SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row) entry)
+        {
+            double cellWidth = (this.Width - this.viewHeaderWidth) / this.visibleDates.Count;
+            int firstColumn = this.schedulerViewInfo.IsRTLLayout ? this.visibleDates.Count - 1 - entry.EndIndex : entry.StartIndex;
+            double x = (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth) + (firstColumn * cellWidth) + Padding;
+            return new Rect(x, this.GetRowTop(entry.Row), Math.Max(0, ((entry.EndIndex - entry.StartIndex + 1) * cellWidth) - (2 * Padding)), this.daysViewInteraction.AllDayAppointmentHeight());
+        }
+
+        /// <summary>
+        /// Gets the colour of an appointment's selection border.
+        /// </summary>
+        private Color GetSelectionColor(SchedulerAppointment appointment)
+        {
+            Brush? background = this.schedulerViewInfo.SelectedAppointmentBackground;
+            return background == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : SchedulerViewHelper.BrushToColorConverter(background);
+        }
+
+        /// <summary>
+        /// Places each appointment in the first row that is free over its visible columns.
+        /// </summary>
+        private void LayoutRows()
+        {
+            this.entries.Clear();
+            var rowEnds = new List<int>();
+            foreach (SchedulerAppointment appointment in this.appointments.OrderBy(appointment => appointment.ActualStartTime).ThenByDescending(appointment => appointment.ActualEndTime - appointment.ActualStartTime))
+            {
+                DateTime lastDate = (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
+                int startIndex = this.visibleDates.FindIndex(date => date.Date >= appointment.ActualStartTime.Date);
+                int endIndex = this.visibleDates.FindLastIndex(date => date.Date <= lastDate);
+                if (startIndex < 0 || endIndex < startIndex)
+                {
+                    continue;
+                }
+
+                int row = rowEnds.FindIndex(end => end < startIndex);
+                if (row < 0)
+                {
+                    row = rowEnds.Count;
+                    rowEnds.Add(endIndex);
+                }
+                else
+                {
+                    rowEnds[row] = endIndex;
+                }
+
+                this.entries.Add((appointment, startIndex, endIndex, row));
+            }
+
+            this.rowCount = rowEnds.Count;
+            this.isExpanded = this.isExpanded && this.IsExpandable();
+            this.InvalidateDrawable();
+        }
+
+        #endregion
+    }
+}

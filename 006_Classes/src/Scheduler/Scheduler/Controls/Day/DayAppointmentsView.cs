@@ -1,0 +1,417 @@
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Graphics.Internals;
+
+namespace Syncfusion.Maui.Scheduler
+{
+    /// <summary>
+    /// Lays out and draws the timed appointments of the day views in their slots; appointments that overlap share the width of their day.
+    /// </summary>
+    internal class DayAppointmentsView : SfView
+    {
+        #region Fields
+
+        /// <summary>
+        /// The scheduler's view information.
+        /// </summary>
+        private readonly ISchedulerViewInfo schedulerViewInfo;
+
+        /// <summary>
+        /// The appointments with the rectangles they are drawn in, in drawing order.
+        /// </summary>
+        private readonly List<(SchedulerAppointment Appointment, Rect Rect)> appointmentRects = new List<(SchedulerAppointment, Rect)>();
+
+        /// <summary>
+        /// The template views of the appointments, in the order of <see cref="appointmentRects"/>.
+        /// </summary>
+        private readonly List<View> templateViews = new List<View>();
+
+        /// <summary>
+        /// The visible dates.
+        /// </summary>
+        private List<DateTime>? visibleDates;
+
+        /// <summary>
+        /// The timed appointments.
+        /// </summary>
+        private List<SchedulerAppointment> appointments;
+
+        /// <summary>
+        /// The number of time slots of a day.
+        /// </summary>
+        private int timeSlotCount;
+
+        /// <summary>
+        /// The width of all columns, while they are wider than the view port.
+        /// </summary>
+        private double totalDayViewWidth;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DayAppointmentsView"/> class.
+        /// </summary>
+        /// <param name="visibleDates">The visible dates.</param>
+        /// <param name="appointments">The timed appointments.</param>
+        /// <param name="schedulerViewInfo">The scheduler's view information.</param>
+        /// <param name="timeSlotCount">The number of time slots of a day.</param>
+        /// <param name="scrollTo">Brings a semantics node into view.</param>
+        /// <param name="onAppointmentSemanticsNodeClick">Acts on a click of an appointment's semantics node.</param>
+        /// <param name="getDayViewSemanticsNodes">Gets the semantics nodes of the time slots.</param>
+        internal DayAppointmentsView(List<DateTime>? visibleDates, List<SchedulerAppointment> appointments, ISchedulerViewInfo schedulerViewInfo, int timeSlotCount, Action<SemanticsNode> scrollTo, Action<SemanticsNode, bool> onAppointmentSemanticsNodeClick, Func<double, double, List<SemanticsNode>?> getDayViewSemanticsNodes)
+        {
+            this.visibleDates = visibleDates;
+            this.appointments = appointments;
+            this.schedulerViewInfo = schedulerViewInfo;
+            this.timeSlotCount = timeSlotCount;
+            this.DrawingOrder = DrawingOrder.BelowContent;
+            this.LayoutAppointments(0, 0);
+            this.UpdateTemplateViews();
+        }
+
+        #endregion
+
+        #region Internal Methods
+
+        /// <summary>
+        /// Gets the rectangles of the appointment at a point, with the appointment.
+        /// </summary>
+        /// <param name="point">The point, in this view's coordinates.</param>
+        /// <param name="appointment">The appointment at the point, or null.</param>
+        /// <param name="index">The index of a resource column to look in, or -1 for all.</param>
+        /// <returns>The appointment's rectangles, or null when no appointment is at the point.</returns>
+        internal List<Rect>? GetSelectedAppointmentViewRect(Point point, out SchedulerAppointment appointment, int index)
+        {
+            for (int position = this.appointmentRects.Count - 1; position >= 0; position--)
+            {
+                if (this.appointmentRects[position].Rect.Contains(point))
+                {
+                    appointment = this.appointmentRects[position].Appointment;
+                    return new List<Rect> { this.appointmentRects[position].Rect };
+                }
+            }
+
+            appointment = null!;
+            return null;
+        }
+
+        /// <summary>
+        /// Gets the rectangles of an appointment, when it shows.
+        /// </summary>
+        /// <returns>Whether the appointment shows.</returns>
+        internal bool CanSelectAppointment(SchedulerAppointment appointment, out List<Rect>? rects, SchedulerResource? selectedResource = null, int dateIndex = -1)
+        {
+            rects = this.appointmentRects.Where(entry => IsSameAppointment(entry.Appointment, appointment)).Select(entry => entry.Rect).ToList();
+            if (rects.Count == 0)
+            {
+                rects = null;
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Gets how far into its time slot a vertical position lies.
+        /// </summary>
+        internal double CalculatePressedTimeSlotPosition(double yPosition)
+        {
+            float slotHeight = this.GetTimeSlotHeight(this.Height);
+            return slotHeight > 0 ? yPosition - (Math.Floor(yPosition / slotHeight) * slotHeight) : 0;
+        }
+
+        /// <summary>
+        /// Receives the pointer of an appointment drag; appointments are not dragged in this view yet, so the pointer is not used.
+        /// </summary>
+        internal void OnTouch(Point location, Point newLocation, GestureStatus status)
+        {
+        }
+
+        /// <summary>
+        /// Lets a long-pressed appointment be dragged; appointments are not dragged in this view yet, so nothing starts.
+        /// </summary>
+        internal void EnableAppointmentDragging()
+        {
+        }
+
+        /// <summary>
+        /// Updates the timed appointments.
+        /// </summary>
+        internal void UpdateVisibleAppointments(List<SchedulerAppointment> appointments)
+        {
+            this.appointments = appointments;
+            this.InvalidateViewMeasure();
+        }
+
+        /// <summary>
+        /// Updates the visible dates.
+        /// </summary>
+        internal void UpdateVisibleDatesChange(List<DateTime>? visibleDates)
+        {
+            this.visibleDates = visibleDates;
+            this.InvalidateViewMeasure();
+        }
+
+        /// <summary>
+        /// Updates the number of time slots of a day.
+        /// </summary>
+        internal void UpdateTimeSlotCount(int timeSlotCount)
+        {
+            this.timeSlotCount = timeSlotCount;
+            this.InvalidateViewMeasure();
+        }
+
+        /// <summary>
+        /// Updates the width of the view port.
+        /// </summary>
+        internal void UpdateViewPortWidth(double width)
+        {
+            this.InvalidateViewMeasure();
+        }
+
+        /// <summary>
+        /// Updates the horizontal scroll offset.
+        /// </summary>
+        internal void UpdateScrollOffset(double scrollOffset)
+        {
+            this.InvalidateDrawable();
+        }
+
+        /// <summary>
+        /// Updates the width of all columns.
+        /// </summary>
+        internal void UpdateTotalDayViewWidth(double width)
+        {
+            this.totalDayViewWidth = width;
+        }
+
+        /// <summary>
+        /// Lays the appointments out again at the current size and asks for a new measure and drawing.
+        /// </summary>
+        internal void InvalidateViewMeasure()
+        {
+            this.LayoutAppointments(this.Width, this.Height);
+            this.UpdateTemplateViews();
+            this.InvalidateMeasure();
+            this.InvalidateDrawable();
+        }
+
+        /// <summary>
+        /// Removes the template views of the appointments.
+        /// </summary>
+        internal void RemoveTemplateViews()
+        {
+            foreach (View view in this.templateViews)
+            {
+                this.Remove(view);
+            }
+
+            this.templateViews.Clear();
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        /// <inheritdoc/>
+        protected override Size MeasureContent(double widthConstraint, double heightConstraint)
+        {
+            this.LayoutAppointments(widthConstraint, heightConstraint);
+            for (int index = 0; index < this.templateViews.Count; index++)
+            {
+                this.templateViews[index].Measure(this.appointmentRects[index].Rect.Width, this.appointmentRects[index].Rect.Height);
+            }
+
+            return new Size(widthConstraint, heightConstraint);
+        }
+
+        /// <inheritdoc/>
+        protected override Size ArrangeContent(Rect bounds)
+        {
+            this.LayoutAppointments(bounds.Width, bounds.Height);
+            for (int index = 0; index < this.templateViews.Count; index++)
+            {
+                this.templateViews[index].Arrange(this.appointmentRects[index].Rect);
+            }
+
+            return bounds.Size;
+        }
+
+        /// <inheritdoc/>
+        protected override void OnDraw(ICanvas canvas, RectF dirtyRect)
+        {
+            if (this.templateViews.Count > 0)
+            {
+                return;
+            }
+
+            SchedulerTextStyle appointmentTextStyle = this.schedulerViewInfo.AppointmentTextStyle;
+            bool isRTL = this.schedulerViewInfo.IsRTLLayout;
+            canvas.SaveState();
+            foreach ((SchedulerAppointment appointment, Rect rect) in this.appointmentRects)
+            {
+                RectF fillRect = rect;
+                AppointmentsViewHelper.CalculateBorderRectAndRadius(ref fillRect, (float)SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View), appointment.Stroke, this.schedulerViewInfo.AppointmentBorderStyle, out RectF strokeRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor);
+                canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(appointment.Background);
+                canvas.FillRoundedRectangle(fillRect.X, fillRect.Y, fillRect.Width, fillRect.Height, topLeft, topRight, bottomLeft, bottomRight);
+                if (strokeThickness > 0)
+                {
+                    canvas.StrokeColor = strokeColor;
+                    canvas.StrokeSize = strokeThickness;
+                    canvas.DrawRoundedRectangle(strokeRect.X, strokeRect.Y, strokeRect.Width, strokeRect.Height, topLeft, topRight, bottomLeft, bottomRight);
+                }
+
+                SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
+                textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(appointment.Background, appointment.TextColor);
+                double lineHeight = textStyle.FontSize * 1.5;
+                double iconWidth = 0;
+                if (!string.IsNullOrEmpty(appointment.RecurrenceRule) || appointment.RecurrenceId != null)
+                {
+                    iconWidth = SchedulerViewHelper.DrawCenterRecurrenceIcon(canvas, new Rect(fillRect.X, fillRect.Y + 2, fillRect.Width, lineHeight), appointment, textStyle, isRTL, false);
+                }
+
+                double textWidth = fillRect.Width - 4 - iconWidth;
+                string text = SchedulerViewHelper.TrimText(appointment.Subject, textWidth, (float)textStyle.FontSize, textStyle);
+                Rect textRect = new Rect(fillRect.X + 2 + (isRTL ? iconWidth : 0), fillRect.Y + 2, textWidth, Math.Max(0, fillRect.Height - 4));
+                SchedulerViewHelper.DrawText(canvas, text, textStyle, textRect, isRTL ? HorizontalAlignment.Right : HorizontalAlignment.Left, VerticalAlignment.Top);
+            }
+
+            canvas.RestoreState();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Gets a value indicating whether two appointments are the same, or the same occurrence of one recurring appointment.
+        /// </summary>
+        private static bool IsSameAppointment(SchedulerAppointment first, SchedulerAppointment second)
+        {
+            return first == second || (first.AppointmentType == SchedulerAppointmentType.Occurrence && Equals(first.Id, second.Id) && first.ActualStartTime == second.ActualStartTime);
+        }
+
+        /// <summary>
+        /// Gets the height of a time slot in a view of the given height.
+        /// </summary>
+        private float GetTimeSlotHeight(double height)
+        {
+            return SchedulerViewHelper.GetTimeIntervalSize(this.schedulerViewInfo.DaysView.TimeIntervalHeight, this.schedulerViewInfo.View, height, this.timeSlotCount);
+        }
+
+        /// <summary>
+        /// Works out the rectangle of each appointment in each column it shows in; appointments that overlap share the column's width.
+        /// </summary>
+        private void LayoutAppointments(double width, double height)
+        {
+            this.appointmentRects.Clear();
+            if (this.visibleDates == null || this.visibleDates.Count == 0)
+            {
+                return;
+            }
+
+            width = Math.Max(0, width);
+            height = Math.Max(0, height);
+
+            SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
+            bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo);
+            List<SchedulerResource> resources = this.schedulerViewInfo.SchedulerResources;
+            int resourceCount = isResourceView ? resources.Count : 1;
+            int columnCount = this.visibleDates.Count * resourceCount;
+            double cellWidth = (this.schedulerViewInfo.IsVirtualizationNeeded ? this.totalDayViewWidth - (isResourceView ? 0 : daysView.TimeRulerWidth) : width) / columnCount;
+            float slotHeight = this.GetTimeSlotHeight(height);
+            double timeInterval = SchedulerViewHelper.GetTimeInterval(daysView);
+            double padding = SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View);
+            for (int column = 0; column < columnCount; column++)
+            {
+                int dateIndex = isResourceView && SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column % this.visibleDates.Count : column / resourceCount;
+                SchedulerResource? resource = isResourceView ? resources[SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column / this.visibleDates.Count : column % resourceCount] : null;
+                DateTime dayStart = this.visibleDates[dateIndex].Date.AddHours(daysView.StartHour);
+                DateTime dayEnd = this.visibleDates[dateIndex].Date.AddHours(daysView.EndHour);
+                var segments = new List<(SchedulerAppointment Appointment, DateTime Start, DateTime End)>();
+                foreach (SchedulerAppointment appointment in this.appointments)
+                {
+                    DateTime end = appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime : appointment.ActualStartTime.AddMinutes(timeInterval / 2);
+                    DateTime start = appointment.ActualStartTime < dayStart ? dayStart : appointment.ActualStartTime;
+                    end = end > dayEnd ? dayEnd : end;
+                    if (end > start && (resource == null || (appointment.ResourceIds != null && appointment.ResourceIds.Any(id => Equals(id, resource.Id)))))
+                    {
+                        segments.Add((appointment, start, end));
+                    }
+                }
+
+                segments.Sort((first, second) => first.Start != second.Start ? first.Start.CompareTo(second.Start) : second.End.CompareTo(first.End));
+                double columnX = (this.schedulerViewInfo.IsRTLLayout ? columnCount - 1 - column : column) * cellWidth;
+                int clusterStart = 0;
+                DateTime clusterEnd = DateTime.MinValue;
+                var columnEnds = new List<DateTime>();
+                var columnOfSegment = new int[segments.Count];
+                for (int index = 0; index <= segments.Count; index++)
+                {
+                    if (index == segments.Count || segments[index].Start >= clusterEnd)
+                    {
+                        // The appointments from clusterStart to index overlap one another in a chain: they share the column's width.
+                        for (int member = clusterStart; member < index; member++)
+                        {
+                            double sharedWidth = cellWidth / columnEnds.Count;
+                            int position = this.schedulerViewInfo.IsRTLLayout ? columnEnds.Count - 1 - columnOfSegment[member] : columnOfSegment[member];
+                            double top = (segments[member].Start - dayStart).TotalMinutes / timeInterval * slotHeight;
+                            double bottom = (segments[member].End - dayStart).TotalMinutes / timeInterval * slotHeight;
+                            this.appointmentRects.Add((segments[member].Appointment, new Rect(columnX + (position * sharedWidth), top, Math.Max(0, sharedWidth - padding), Math.Max(0, bottom - top - padding))));
+                        }
+
+                        if (index == segments.Count)
+                        {
+                            break;
+                        }
+
+                        clusterStart = index;
+                        columnEnds.Clear();
+                    }
+
+                    int free = columnEnds.FindIndex(columnEnd => columnEnd <= segments[index].Start);
+                    if (free < 0)
+                    {
+                        free = columnEnds.Count;
+                        columnEnds.Add(segments[index].End);
+                    }
+                    else
+                    {
+                        columnEnds[free] = segments[index].End;
+                    }
+
+                    columnOfSegment[index] = free;
+                    clusterEnd = index == clusterStart ? segments[index].End : (segments[index].End > clusterEnd ? segments[index].End : clusterEnd);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes a template view for each appointment rectangle when there is an appointment template (the rectangles' number does not depend on the size).
+        /// </summary>
+        private void UpdateTemplateViews()
+        {
+            DataTemplate? template = this.schedulerViewInfo.DaysView.AppointmentTemplate;
+            if (template == null && this.templateViews.Count == 0)
+            {
+                return;
+            }
+
+            this.RemoveTemplateViews();
+            if (template == null)
+            {
+                return;
+            }
+
+            foreach ((SchedulerAppointment appointment, Rect rect) in this.appointmentRects)
+            {
+                View view = SchedulerViewHelper.CreateTemplateView(template, appointment.DataItem ?? appointment, this.schedulerViewInfo.IsRTLLayout);
+                this.templateViews.Add(view);
+                this.Add(view);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,106 @@
+using System.Globalization;
+
+namespace Syncfusion.Maui.Scheduler
+{
+    /// <summary>
+    /// Text, looks and borders of the appointments that the views draw.
+    /// </summary>
+    internal static class AppointmentsViewHelper
+    {
+        /// <summary>
+        /// Gets a value indicating whether an appointment is being dragged.
+        /// </summary>
+        internal static bool IsAppointmentDragging(DragAndDropController? dragAndDropController)
+        {
+            return dragAndDropController?.DraggingAppointment != null;
+        }
+
+        /// <summary>
+        /// Gets the text that a screen reader reads for an appointment: its subject and times.
+        /// </summary>
+        internal static string GetAppointmentText(SchedulerAppointment appointment, CalendarType calendarType)
+        {
+            CultureInfo culture = SchedulerViewHelper.GetCurrentUICultureInfo(calendarType);
+            return appointment.Subject + ", " + appointment.ActualStartTime.ToString("g", culture) + " - " + appointment.ActualEndTime.ToString("g", culture);
+        }
+
+        /// <summary>
+        /// Gets a copy of the appointment text style at a font size; a size of -1 stays when it is kept, else becomes the default size.
+        /// </summary>
+        internal static SchedulerTextStyle GetAppointmentTextStyle(SchedulerTextStyle textStyle, double fontSize, bool keepDefaultSize)
+        {
+            return new SchedulerTextStyle
+            {
+                TextColor = textStyle.TextColor,
+                FontSize = fontSize > 0 || keepDefaultSize ? fontSize : SchedulerViewHelper.DefaultFontSize,
+                FontAttributes = textStyle.FontAttributes,
+                FontFamily = textStyle.FontFamily,
+                FontAutoScalingEnabled = textStyle.FontAutoScalingEnabled,
+            };
+        }
+
+        /// <summary>
+        /// Works out an appointment's border: the rectangle to fill (inside the stroke), the rectangle of the stroke, the corner radii, the stroke width and colour.
+        /// </summary>
+        internal static void CalculateBorderRectAndRadius(ref RectF rect, float padding, Brush stroke, SchedulerAppointmentBorderStyle appointmentBorderStyle, out RectF originalRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor)
+        {
+            strokeThickness = (float)Math.Max(0, appointmentBorderStyle.StrokeThickness);
+            strokeColor = stroke != null && !stroke.Equals(Brush.Transparent) ? SchedulerViewHelper.BrushToColorConverter(stroke) : SchedulerViewHelper.BrushToColorConverter(appointmentBorderStyle.Stroke);
+            float maximum = Math.Min(rect.Width, rect.Height) / 2;
+            CornerRadius cornerRadius = appointmentBorderStyle.CornerRadius;
+            topLeft = Math.Min(maximum, (float)cornerRadius.TopLeft);
+            topRight = Math.Min(maximum, (float)cornerRadius.TopRight);
+            bottomLeft = Math.Min(maximum, (float)cornerRadius.BottomLeft);
+            bottomRight = Math.Min(maximum, (float)cornerRadius.BottomRight);
+            float half = strokeThickness / 2;
+            originalRect = new RectF(rect.X + half, rect.Y + half, Math.Max(0, rect.Width - strokeThickness), Math.Max(0, rect.Height - strokeThickness));
+            rect = new RectF(rect.X + strokeThickness, rect.Y + strokeThickness, Math.Max(0, rect.Width - (2 * strokeThickness)), Math.Max(0, rect.Height - (2 * strokeThickness)));
+        }
+
+        /// <summary>
+        /// Draws the arrows of an appointment that runs on past its rectangle: at the right, left, top or bottom edge.
+        /// </summary>
+        internal static void DrawSpanAppointmentIcon(ICanvas canvas, Rect rect, SchedulerTextStyle textStyle, bool drawRightArrow, bool drawLeftArrow, bool drawTopArrow, bool drawBottomArrow)
+        {
+            float size = (float)(SchedulerViewHelper.GetSpanIconWidth(textStyle.FontSize) / 2);
+            float centerX = (float)rect.Center.X;
+            float centerY = (float)rect.Center.Y;
+            canvas.SaveState();
+            canvas.FillColor = textStyle.TextColor;
+            if (drawRightArrow)
+            {
+                FillTriangle(canvas, (float)rect.Right - 2, centerY, (float)rect.Right - 2 - size, centerY - size, (float)rect.Right - 2 - size, centerY + size);
+            }
+
+            if (drawLeftArrow)
+            {
+                FillTriangle(canvas, (float)rect.Left + 2, centerY, (float)rect.Left + 2 + size, centerY - size, (float)rect.Left + 2 + size, centerY + size);
+            }
+
+            if (drawTopArrow)
+            {
+                FillTriangle(canvas, centerX, (float)rect.Top + 2, centerX - size, (float)rect.Top + 2 + size, centerX + size, (float)rect.Top + 2 + size);
+            }
+
+            if (drawBottomArrow)
+            {
+                FillTriangle(canvas, centerX, (float)rect.Bottom - 2, centerX - size, (float)rect.Bottom - 2 - size, centerX + size, (float)rect.Bottom - 2 - size);
+            }
+
+            canvas.RestoreState();
+        }
+
+        /// <summary>
+        /// Fills a triangle.
+        /// </summary>
+        private static void FillTriangle(ICanvas canvas, float x1, float y1, float x2, float y2, float x3, float y3)
+        {
+            var path = new PathF();
+            path.MoveTo(x1, y1);
+            path.LineTo(x2, y2);
+            path.LineTo(x3, y3);
+            path.Close();
+            canvas.FillPath(path);
+        }
+    }
+}
