@@ -1,0 +1,150 @@
+// The sample of the SfScheduler example, which the tests compile too: a business object bound through a mapping, the
+// host's way to find the scheduler's views, to send them taps, presses, hovers and keys, and to draw them on a canvas.
+using Microsoft.Maui.Controls.Shapes;
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.Scheduler;
+
+namespace Example;
+
+/// <summary>A meeting of the app's own, shown through <see cref="SchedulerAppointmentMapping"/>.</summary>
+public class Meeting
+{
+    /// <summary>Gets or sets the title.</summary>
+    public string Title { get; set; } = string.Empty;
+
+    /// <summary>Gets or sets the start.</summary>
+    public DateTime From { get; set; }
+
+    /// <summary>Gets or sets the end.</summary>
+    public DateTime To { get; set; }
+
+    /// <summary>Gets or sets the colour.</summary>
+    public Color Colour { get; set; } = Colors.SeaGreen;
+
+    /// <summary>Gets or sets the reminders.</summary>
+    public List<MeetingAlert> Alerts { get; set; } = new List<MeetingAlert>();
+}
+
+/// <summary>A reminder of a meeting, shown through <see cref="SchedulerReminderMapping"/>.</summary>
+public class MeetingAlert
+{
+    /// <summary>Gets or sets how long before the meeting the alert is due.</summary>
+    public TimeSpan Before { get; set; }
+}
+
+/// <summary>The host's access to the scheduler's views and input.</summary>
+internal static class SchedulerSample
+{
+    /// <summary>Gets the mapping of <see cref="Meeting"/>.</summary>
+    internal static SchedulerAppointmentMapping MeetingMapping => new SchedulerAppointmentMapping
+    {
+        Subject = nameof(Meeting.Title),
+        StartTime = nameof(Meeting.From),
+        EndTime = nameof(Meeting.To),
+        Background = nameof(Meeting.Colour),
+        Reminders = nameof(Meeting.Alerts),
+        ReminderMapping = new SchedulerReminderMapping { TimeBeforeStart = nameof(MeetingAlert.Before) },
+    };
+
+    /// <summary>Gets the day view (view header, all-day panel, scrolled time slots).</summary>
+    internal static DayViewControl Control(SfScheduler scheduler) => (DayViewControl)scheduler.SchedulerLayout!;
+
+    /// <summary>Gets the scroll view of the time slots.</summary>
+    internal static ScrollView Scroll(SfScheduler scheduler) => (ScrollView)Control(scheduler).Children.OfType<Grid>().First().Children[0];
+
+    /// <summary>Gets the time slots (the scroll view's content).</summary>
+    internal static DayViewLayout Slots(SfScheduler scheduler) => (DayViewLayout)Scroll(scheduler).Content!;
+
+    /// <summary>Gets a view of the time slots: the slots, the appointments, the selection, the hover or the current time.</summary>
+    internal static T Slots<T>(SfScheduler scheduler) => Slots(scheduler).Children.OfType<T>().First();
+
+    /// <summary>Gets a view of the day view: the view header, the all-day panel or the header's hover.</summary>
+    internal static T Part<T>(SfScheduler scheduler) => Control(scheduler).Children.OfType<T>().First();
+
+    /// <summary>Gets the point of a time in the time slots.</summary>
+    internal static Point SlotPoint(SfScheduler scheduler, DateTime time)
+    {
+        SchedulerDaysView daysView = scheduler.DaysView;
+        DayViewLayout slots = Slots(scheduler);
+        int index = scheduler.VisibleDates.IndexOf(time.Date);
+        double cellWidth = (slots.Width - daysView.TimeRulerWidth) / scheduler.VisibleDates.Count;
+        double x = (((IVisualElementController)scheduler).EffectiveFlowDirection & EffectiveFlowDirection.RightToLeft) != 0
+            ? slots.Width - daysView.TimeRulerWidth - ((index + 1) * cellWidth)
+            : daysView.TimeRulerWidth + (index * cellWidth);
+        return new Point(x + 5, ((time.TimeOfDay.TotalHours - daysView.StartHour) * 60 / daysView.TimeInterval.TotalMinutes * daysView.TimeIntervalHeight) + 5);
+    }
+
+    /// <summary>Sends a tap (or a double tap) to a view's listeners, as the platform does.</summary>
+    internal static void Tap(View view, Point point, int count = 1)
+    {
+        if (count == 2)
+        {
+            view.GetListeners<IDoubleTapGestureListener>().Single().OnDoubleTap(new TapEventArgs(point, 2));
+            return;
+        }
+
+        view.GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(point, count));
+    }
+
+    /// <summary>Sends a long press to a view's listeners.</summary>
+    internal static void LongPress(View view, Point point) => view.GetListeners<ILongPressGestureListener>().Single().OnLongPress(new LongPressEventArgs(point));
+
+    /// <summary>Sends a mouse move (or exit) to a view's touch listeners.</summary>
+    internal static void Hover(View view, Point point, PointerActions action = PointerActions.Moved)
+    {
+        foreach (ITouchListener listener in view.GetListeners<ITouchListener>())
+        {
+            listener.OnTouch(new Syncfusion.Maui.Core.Internals.PointerEventArgs(1, action, PointerDeviceType.Mouse, point));
+        }
+    }
+
+    /// <summary>Sends a key to the time slots, which have the keyboard focus.</summary>
+    internal static bool Key(SfScheduler scheduler, KeyboardKey key)
+    {
+        var args = new KeyEventArgs(key);
+        Slots(scheduler).GetListeners<IKeyboardListener>().Single().OnKeyDown(args);
+        return args.Handled;
+    }
+
+    /// <summary>Draws a view and its children on a canvas as the platform does: drawn views, layouts, scroll views (scrolled and clipped) and lines.</summary>
+    internal static void Render(View view, ICanvas canvas)
+    {
+        if (!view.IsVisible)
+        {
+            return;
+        }
+
+        canvas.SaveState();
+        canvas.Translate((float)view.X, (float)view.Y);
+        if (view is SfView drawn)
+        {
+            drawn.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
+            foreach (View child in drawn.Children.Where(child => child is not IDrawable))
+            {
+                Render(child, canvas);
+            }
+        }
+        else if (view is Layout layout)
+        {
+            foreach (View child in layout.Children.OfType<View>().OrderBy(child => child.ZIndex))
+            {
+                Render(child, canvas);
+            }
+        }
+        else if (view is ScrollView scrollView && scrollView.Content != null)
+        {
+            canvas.ClipRectangle(0, 0, (float)view.Width, (float)view.Height);
+            canvas.Translate(-(float)scrollView.ScrollX, -(float)scrollView.ScrollY);
+            Render(scrollView.Content, canvas);
+        }
+        else if (view is Line line)
+        {
+            canvas.StrokeColor = (line.Stroke as SolidColorBrush)?.Color ?? Colors.Transparent;
+            canvas.StrokeSize = (float)line.StrokeThickness;
+            canvas.DrawLine((float)line.X1, (float)line.Y1, (float)line.X2, (float)line.Y2);
+        }
+
+        canvas.RestoreState();
+    }
+}
