@@ -67,7 +67,7 @@ internal static class SchedulerExample
         SchedulerDaysView settings = scheduler.DaysView;
         DayHeaderView header = Part<DayHeaderView>(scheduler);
         AllDayAppointmentsLayout allDay = Part<AllDayAppointmentsLayout>(scheduler);
-        Console.WriteLine($"slots: {Slots(scheduler).Children.Count} views over {Slots(scheduler).Height:0} px, {SchedulerViewHelper.GetHorizontalLinesCount(settings, scheduler.View)} slots of {settings.TimeInterval.TotalMinutes:0} min x {settings.TimeIntervalHeight:0} px, time ruler {settings.TimeRulerWidth:0} px, first day column {R(header.GetDateRect(0))}, scrolled to 08:00 (y {Scroll(scheduler).ScrollY:0})");
+        Console.WriteLine($"slots: {Slots(scheduler).Height:0} px high, {SchedulerViewHelper.GetHorizontalLinesCount(settings, scheduler.View)} slots of {settings.TimeInterval.TotalMinutes:0} min x {settings.TimeIntervalHeight:0} px, time ruler {settings.TimeRulerWidth:0} px, first day column {R(header.GetDateRect(0))}, scrolled to 08:00 (y {Scroll(scheduler).ScrollY:0})");
         Console.WriteLine($"view header {R(header.Bounds)}, all-day panel {R(allDay.Bounds)}, slots shown in {R(Scroll(scheduler).Bounds)}");
         int todayIndex = scheduler.VisibleDates.IndexOf(today);
         Console.WriteLine(todayIndex < 0 ? "today is not shown" : $"today {today:ddd dd} in header cell {R(header.GetDateRect(todayIndex))}, circled in {Hex(scheduler.TodayHighlightBrush)}");
@@ -156,9 +156,9 @@ internal static class SchedulerExample
         Program.RunDispatcher();
         RectF? line = Slots<CurrentTimeIndicatorView>(scheduler).GetIndicatorLine();
         Console.WriteLine(line == null ? "current time: today is not shown" : $"current time {TimeZoneInfo.ConvertTime(DateTime.Now, scheduler.TimeZone):HH:mm} in the scheduler's time zone: line at y {line.Value.Y:0} across today's {line.Value.Width:0} px from x {line.Value.X:0}");
-        scheduler.DisplayDate = scheduler.VisibleDates[0].AddHours(14);
+        scheduler.DisplayDate = scheduler.VisibleDates[0].AddHours(12);
         Program.RunDispatcher();
-        Console.WriteLine($"DisplayDate 14:00: slots scrolled to y {Scroll(scheduler).ScrollY:0}, so the ruler (drawn with the slots) shows 14:00 at the top");
+        Console.WriteLine($"DisplayDate 12:00: slots scrolled to y {Scroll(scheduler).ScrollY:0}, so the ruler (drawn with the slots) shows 12:00 at the top");
 
         // 9. Mouse hover on a slot and on a view header date.
         DateTime hovered = scheduler.VisibleDates[0].AddHours(19);
@@ -197,7 +197,7 @@ internal static class SchedulerExample
         Program.RunDispatcher();
         DayHeaderView rtlHeader = Part<DayHeaderView>(scheduler);
         Slots<DayAppointmentsView>(scheduler).CanSelectAppointment(design, out List<Rect>? rtlRects);
-        Console.WriteLine($"right to left: first date at {R(rtlHeader.GetDateRect(0))}, week number at {R(rtlHeader.WeekNumberRect)}, Design at {string.Join(" ", (rtlRects ?? new List<Rect>()).Select(R))}");
+        Console.WriteLine($"right to left: view header {R(rtlHeader.Bounds)} with the first date at {R(rtlHeader.GetDateRect(0))}, Design at {string.Join(" ", (rtlRects ?? new List<Rect>()).Select(R))}, the time ruler in the right-hand {settings.TimeRulerWidth:0} px");
         Console.WriteLine($"style from SfSchedulerStyles.xaml with the app's palette: today {Hex(scheduler.TodayHighlightBrush)} with text {scheduler.TodayTextStyle.TextColor.ToArgbHex()} at {scheduler.TodayTextStyle.FontSize}, lines {Hex(scheduler.CellBorderBrush)}, background {Hex(scheduler.Background)}, appointment text {scheduler.AppointmentTextStyle.FontSize}");
         return 0;
     }

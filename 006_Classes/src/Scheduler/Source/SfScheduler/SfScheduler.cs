@@ -34,7 +34,7 @@ namespace Syncfusion.Maui.Scheduler
         /// Identifies the <see cref="SelectedDate"/> bindable property.
         /// </summary>
         public static readonly BindableProperty SelectedDateProperty =
-            BindableProperty.Create(nameof(SelectedDate), typeof(DateTime), typeof(SfScheduler), null, propertyChanged: OnSelectedDateChanged);
+            BindableProperty.Create(nameof(SelectedDate), typeof(DateTime?), typeof(SfScheduler), null, propertyChanged: OnSelectedDateChanged);
 
         /// <summary>
         /// Identifies the <see cref="SelectedAppointment"/> bindable property.
