@@ -16,6 +16,14 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets a value indicating whether an appointment shown is a given appointment, or the same occurrence of one recurring appointment.
+        /// </summary>
+        internal static bool IsSameAppointment(SchedulerAppointment shown, SchedulerAppointment appointment)
+        {
+            return shown == appointment || (shown.AppointmentType == SchedulerAppointmentType.Occurrence && Equals(shown.Id, appointment.Id) && shown.ActualStartTime == appointment.ActualStartTime);
+        }
+
+        /// <summary>
         /// Gets the text that a screen reader reads for an appointment: its subject and times.
         /// </summary>
         internal static string GetAppointmentText(SchedulerAppointment appointment, CalendarType calendarType)

@@ -85,6 +85,22 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the cell of a visible date in the view header: the whole header (the ruler's column) when one day shows, else the date's column after the ruler (mirrored right to left).
+        /// </summary>
+        internal static Rect GetViewHeaderCellRect(ISchedulerViewInfo schedulerViewInfo, int datesCount, int index, double width, double height)
+        {
+            SchedulerDaysView daysView = schedulerViewInfo.DaysView;
+            if (IsSingleNumberOfDay(schedulerViewInfo.View, daysView.NumberOfVisibleDays))
+            {
+                return new Rect(0, 0, width, height);
+            }
+
+            double cellWidth = (width - daysView.TimeRulerWidth) / datesCount;
+            double x = schedulerViewInfo.IsRTLLayout ? (datesCount - 1 - index) * cellWidth : daysView.TimeRulerWidth + (index * cellWidth);
+            return new Rect(x, 0, cellWidth, height);
+        }
+
+        /// <summary>
         /// Gets a value indicating whether one day shows (its header then sits in the time ruler's column).
         /// </summary>
         internal static bool IsSingleNumberOfDay(SchedulerView view, int numberOfVisibleDays)

@@ -966,19 +966,13 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             int days = this.View == SchedulerView.Day || this.View == SchedulerView.TimelineDay ? this.visibleDates.Count : 7;
-            DateTime target = (direction > 0 ? this.visibleDates[this.visibleDates.Count - 1].Date.AddDays(1) : this.visibleDates[0].Date.AddDays(-days)).Add(this.DisplayDate.TimeOfDay);
-            if (this.View != SchedulerView.Day && this.View != SchedulerView.TimelineDay)
-            {
-                target = this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
-            }
+            DateTime target = this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
 
-            List<DateTime> dates = this.GetVisibleDates(target);
-            if (dates.SequenceEqual(this.visibleDates) || target.Date > this.MaximumDateTime.Date || target.Date.AddDays(days - 1) < this.MinimumDateTime.Date)
+            // The next dates start no later than the maximum date and the previous ones end no earlier than the minimum date.
+            if (target.Date <= this.MaximumDateTime.Date && target.Date.AddDays(days - 1) >= this.MinimumDateTime.Date && !this.GetVisibleDates(target).SequenceEqual(this.visibleDates))
             {
-                return;
+                this.DisplayDate = target;
             }
-
-            this.DisplayDate = target;
         }
 
         /// <summary>

@@ -317,7 +317,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         internal List<Rect> GetAppointmentRects(SchedulerAppointment appointment)
         {
-            return this.GetShownEntries().Where(entry => entry.Appointment == appointment || (entry.Appointment.AppointmentType == SchedulerAppointmentType.Occurrence && Equals(entry.Appointment.Id, appointment.Id) && entry.Appointment.ActualStartTime == appointment.ActualStartTime)).Select(this.GetEntryRect).ToList();
+            return this.GetShownEntries().Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment)).Select(this.GetEntryRect).ToList();
         }
 
         #endregion

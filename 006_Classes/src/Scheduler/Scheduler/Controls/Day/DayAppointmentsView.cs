@@ -102,7 +102,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <returns>Whether the appointment shows.</returns>
         internal bool CanSelectAppointment(SchedulerAppointment appointment, out List<Rect>? rects, SchedulerResource? selectedResource = null, int dateIndex = -1)
         {
-            rects = this.appointmentRects.Where(entry => IsSameAppointment(entry.Appointment, appointment)).Select(entry => entry.Rect).ToList();
+            rects = this.appointmentRects.Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment)).Select(entry => entry.Rect).ToList();
             if (rects.Count == 0)
             {
                 rects = null;
@@ -283,14 +283,6 @@ namespace Syncfusion.Maui.Scheduler
         #endregion
 
         #region Private Methods
-
-        /// <summary>
-        /// Gets a value indicating whether two appointments are the same, or the same occurrence of one recurring appointment.
-        /// </summary>
-        private static bool IsSameAppointment(SchedulerAppointment first, SchedulerAppointment second)
-        {
-            return first == second || (first.AppointmentType == SchedulerAppointmentType.Occurrence && Equals(first.Id, second.Id) && first.ActualStartTime == second.ActualStartTime);
-        }
 
         /// <summary>
         /// Gets the height of a time slot in a view of the given height.

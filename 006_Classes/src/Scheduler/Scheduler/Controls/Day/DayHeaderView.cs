@@ -125,15 +125,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         internal Rect GetDateRect(int index)
         {
-            SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
-            if (SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, daysView.NumberOfVisibleDays))
-            {
-                return new Rect(0, 0, this.Width, this.Height);
-            }
-
-            double cellWidth = (this.Width - daysView.TimeRulerWidth) / this.visibleDates.Count;
-            double x = this.schedulerViewInfo.IsRTLLayout ? (this.visibleDates.Count - 1 - index) * cellWidth : daysView.TimeRulerWidth + (index * cellWidth);
-            return new Rect(x, 0, cellWidth, this.Height);
+            return SchedulerViewHelper.GetViewHeaderCellRect(this.schedulerViewInfo, this.visibleDates.Count, index, this.Width, this.Height);
         }
 
         #endregion

@@ -150,18 +150,8 @@ namespace Syncfusion.Maui.Scheduler
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
             if (this.headerDate != null)
             {
-                SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
-                if (SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, daysView.NumberOfVisibleDays))
-                {
-                    rects.Add(new Rect(0, 0, this.Width, this.Height));
-                }
-                else
-                {
-                    int index = this.visibleDates.FindIndex(date => date.Date == this.headerDate.Value.Date);
-                    double cellWidth = (this.Width - daysView.TimeRulerWidth) / this.visibleDates.Count;
-                    double x = isRTL ? (this.visibleDates.Count - 1 - index) * cellWidth : daysView.TimeRulerWidth + (index * cellWidth);
-                    rects.Add(new Rect(x, 0, cellWidth, this.Height));
-                }
+                int index = this.visibleDates.FindIndex(date => date.Date == this.headerDate.Value.Date);
+                rects.Add(SchedulerViewHelper.GetViewHeaderCellRect(this.schedulerViewInfo, this.visibleDates.Count, index, this.Width, this.Height));
             }
             else if (this.appointmentRects != null)
             {
