@@ -75,7 +75,7 @@ namespace Syncfusion.Maui.Scheduler
 
             var args = new SchedulerViewChangedEventArgs(previousVisibleDate, visibleDates, previousScheduleView, this.View);
             this.ViewChanged?.Invoke(this, args);
-            this.TriggerViewChangedCommand(args);
+            ((IAppointmentViewInfo)this).TriggerViewChangedCommand(args);
         }
 
         /// <inheritdoc/>
@@ -530,7 +530,7 @@ namespace Syncfusion.Maui.Scheduler
         #region Interaction
 
         /// <inheritdoc/>
-        public void TriggerSchedulerInteractionEvent(bool isTapped, int tapCount, DateTime? selectedDate, SchedulerElement element, List<object>? appointments = null, bool isAgendaDayHeader = false, SchedulerResource? selectedResource = null, bool isKeyNavigation = false, int weekNumber = -1, bool cellState = false)
+        void IInteractionInfo.TriggerSchedulerInteractionEvent(bool isTapped, int tapCount, DateTime? selectedDate, SchedulerElement element, List<object>? appointments, bool isAgendaDayHeader, SchedulerResource? selectedResource, bool isKeyNavigation, int weekNumber, bool cellState)
         {
             List<object>? items = appointments?.Select(appointment => appointment is SchedulerAppointment schedulerAppointment && schedulerAppointment.DataItem != null ? schedulerAppointment.DataItem : appointment).ToList();
             if (isTapped && tapCount >= 2)
@@ -571,21 +571,21 @@ namespace Syncfusion.Maui.Scheduler
         void ISchedulerTouchGesture.OnTappedCallBack(SchedulerTappedEventArgs tappedEventArgs, bool isAgendaDayHeader)
         {
             this.Tapped?.Invoke(this, tappedEventArgs);
-            this.TriggerTapCommand(tappedEventArgs);
+            ((IAppointmentViewInfo)this).TriggerTapCommand(tappedEventArgs);
         }
 
         /// <inheritdoc/>
         void ISchedulerTouchGesture.OnDoubleTappedCallBack(SchedulerDoubleTappedEventArgs doubleTappedEventArgs)
         {
             this.DoubleTapped?.Invoke(this, doubleTappedEventArgs);
-            this.TriggerDoubleTapCommand(doubleTappedEventArgs);
+            ((IAppointmentViewInfo)this).TriggerDoubleTapCommand(doubleTappedEventArgs);
         }
 
         /// <inheritdoc/>
         void ISchedulerTouchGesture.OnLongPressedCallBack(SchedulerLongPressedEventArgs longPressEventArgs)
         {
             this.LongPressed?.Invoke(this, longPressEventArgs);
-            this.TriggerLongPressCommand(longPressEventArgs);
+            ((IAppointmentViewInfo)this).TriggerLongPressCommand(longPressEventArgs);
         }
 
         /// <summary>
@@ -596,75 +596,75 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <inheritdoc/>
-        public bool CanRaiseTapCommand()
+        bool IAppointmentViewInfo.CanRaiseTapCommand()
         {
             return this.TappedCommand != null;
         }
 
         /// <inheritdoc/>
-        public bool CanRaiseDoubleTapCommand()
+        bool IAppointmentViewInfo.CanRaiseDoubleTapCommand()
         {
             return this.DoubleTappedCommand != null;
         }
 
         /// <inheritdoc/>
-        public bool CanRaiseLongPressCommand()
+        bool IAppointmentViewInfo.CanRaiseLongPressCommand()
         {
             return this.LongPressedCommand != null;
         }
 
         /// <inheritdoc/>
-        public bool CanRaiseSelectionChangedCommand()
+        bool IAppointmentViewInfo.CanRaiseSelectionChangedCommand()
         {
             return this.SelectionChangedCommand != null;
         }
 
         /// <inheritdoc/>
-        public bool CanRaiseViewChangedCommand()
+        bool IAppointmentViewInfo.CanRaiseViewChangedCommand()
         {
             return this.ViewChangedCommand != null;
         }
 
         /// <inheritdoc/>
-        public void TriggerTapCommand(SchedulerTappedEventArgs tappedEventArgs)
+        void IAppointmentViewInfo.TriggerTapCommand(SchedulerTappedEventArgs tappedEventArgs)
         {
-            if (this.CanRaiseTapCommand() && this.TappedCommand!.CanExecute(tappedEventArgs))
+            if (((IAppointmentViewInfo)this).CanRaiseTapCommand() && this.TappedCommand!.CanExecute(tappedEventArgs))
             {
                 this.TappedCommand.Execute(tappedEventArgs);
             }
         }
 
         /// <inheritdoc/>
-        public void TriggerDoubleTapCommand(SchedulerDoubleTappedEventArgs doubleTappedEventArgs)
+        void IAppointmentViewInfo.TriggerDoubleTapCommand(SchedulerDoubleTappedEventArgs doubleTappedEventArgs)
         {
-            if (this.CanRaiseDoubleTapCommand() && this.DoubleTappedCommand!.CanExecute(doubleTappedEventArgs))
+            if (((IAppointmentViewInfo)this).CanRaiseDoubleTapCommand() && this.DoubleTappedCommand!.CanExecute(doubleTappedEventArgs))
             {
                 this.DoubleTappedCommand.Execute(doubleTappedEventArgs);
             }
         }
 
         /// <inheritdoc/>
-        public void TriggerLongPressCommand(SchedulerLongPressedEventArgs longPressedEventArgs)
+        void IAppointmentViewInfo.TriggerLongPressCommand(SchedulerLongPressedEventArgs longPressedEventArgs)
         {
-            if (this.CanRaiseLongPressCommand() && this.LongPressedCommand!.CanExecute(longPressedEventArgs))
+            if (((IAppointmentViewInfo)this).CanRaiseLongPressCommand() && this.LongPressedCommand!.CanExecute(longPressedEventArgs))
             {
                 this.LongPressedCommand.Execute(longPressedEventArgs);
             }
         }
 
         /// <inheritdoc/>
-        public void TriggerSelectionChangedCommand(SchedulerSelectionChangedEventArgs selectionchangedEventArgs)
+        void IAppointmentViewInfo.TriggerSelectionChangedCommand(SchedulerSelectionChangedEventArgs selectionchangedEventArgs)
         {
-            if (this.CanRaiseSelectionChangedCommand() && this.SelectionChangedCommand!.CanExecute(selectionchangedEventArgs))
+            if (((IAppointmentViewInfo)this).CanRaiseSelectionChangedCommand() && this.SelectionChangedCommand!.CanExecute(selectionchangedEventArgs))
             {
                 this.SelectionChangedCommand.Execute(selectionchangedEventArgs);
             }
         }
 
         /// <inheritdoc/>
-        public void TriggerViewChangedCommand(SchedulerViewChangedEventArgs viewChangedEventArgs)
+        void IAppointmentViewInfo.TriggerViewChangedCommand(SchedulerViewChangedEventArgs viewChangedEventArgs)
         {
-            if (this.CanRaiseViewChangedCommand() && this.ViewChangedCommand!.CanExecute(viewChangedEventArgs))
+            if (((IAppointmentViewInfo)this).CanRaiseViewChangedCommand() && this.ViewChangedCommand!.CanExecute(viewChangedEventArgs))
             {
                 this.ViewChangedCommand.Execute(viewChangedEventArgs);
             }
@@ -1056,7 +1056,7 @@ namespace Syncfusion.Maui.Scheduler
             var scheduler = (SfScheduler)bindable;
             var args = new SchedulerSelectionChangedEventArgs((DateTime?)newValue, (DateTime?)oldValue);
             scheduler.SelectionChanged?.Invoke(scheduler, args);
-            scheduler.TriggerSelectionChangedCommand(args);
+            ((IAppointmentViewInfo)scheduler).TriggerSelectionChangedCommand(args);
             if (!scheduler.isSelectionFromView)
             {
                 scheduler.schedulerLayout?.UpdateSelection((DateTime?)newValue);
