@@ -25,9 +25,11 @@ internal static class Program
                 return DataFormExample.Run(rest);
             case "imageeditor":
                 return ImageEditorExample.Run(rest);
+            case "scheduler":
+                return SchedulerExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder], scheduler [day|week|workweek]");
                 return 2;
         }
     }

@@ -61,6 +61,9 @@ namespace Syncfusion.Maui.Core.Internals
         public Point TapPoint { get; }
 
         public int NoOfTapCount { get; }
+
+        /// <summary>Gets the number of taps, under the name that some listeners read.</summary>
+        public int TapCount => this.NoOfTapCount;
     }
 
     /// <summary>Receives pointer events.</summary>
@@ -75,6 +78,8 @@ namespace Syncfusion.Maui.Core.Internals
     /// <summary>Receives gestures.</summary>
     public interface IGestureListener
     {
+        /// <summary>Gets a value indicating whether a single tap waits until a double tap can no longer follow.</summary>
+        bool IsRequiredSingleTapGestureRecognizerToFail => true;
     }
 
     /// <summary>Receives taps.</summary>
@@ -108,6 +113,9 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>Registers a keyboard listener.</summary>
         public static void AddKeyboardListener(this View view, IKeyboardListener listener) => Add(view, listener);
+
+        /// <summary>Removes a keyboard listener.</summary>
+        public static void RemoveKeyboardListener(this View view, IKeyboardListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
 
         /// <summary>Gets the listeners of a view, for the host that sends input.</summary>
         public static IReadOnlyList<T> GetListeners<T>(this View view) => Listeners.GetOrCreateValue(view).OfType<T>().ToList();
