@@ -11,6 +11,9 @@ namespace Microsoft.Maui.Graphics.Skia
     {
         #region Fields
 
+        /// <summary>The typefaces read from the system's font files, by family, weight and slant.</summary>
+        private static readonly Dictionary<string, SKTypeface> Typefaces = new Dictionary<string, SKTypeface>();
+
         private readonly Stack<CanvasState> states = new Stack<CanvasState>();
 
         private CanvasState state = new CanvasState();
@@ -395,7 +398,25 @@ namespace Microsoft.Maui.Graphics.Skia
         {
             SKFontStyle style = new SKFontStyle(font?.Weight ?? 400, (int)SKFontStyleWidth.Normal, font?.StyleType == FontStyleType.Italic ? SKFontStyleSlant.Italic : SKFontStyleSlant.Upright);
             SKTypeface typeface = SKTypeface.FromFamilyName(font?.Name, style) ?? SKTypeface.Default;
-            return new SKFont(typeface, size);
+            return new SKFont(typeface.GlyphCount > 0 ? typeface : GetTypefaceFromFile(font?.Name, style), size);
+        }
+
+        /// <summary>Reads a typeface from the system's font files (/usr/share/fonts), where SkiaSharp has no font manager: the
+        /// family's file of that weight and slant, else the same of DejaVu Sans, else any.</summary>
+        private static SKTypeface GetTypefaceFromFile(string? family, SKFontStyle style)
+        {
+            string key = $"{family}/{style.Weight}/{style.Slant}";
+            if (!Typefaces.TryGetValue(key, out SKTypeface? typeface))
+            {
+                string[] files = Directory.Exists("/usr/share/fonts") ? Directory.GetFiles("/usr/share/fonts", "*.ttf", SearchOption.AllDirectories) : Array.Empty<string>();
+                string styleName = (style.Weight >= 600 ? "Bold" : string.Empty) + (style.Slant != SKFontStyleSlant.Upright ? "Oblique" : string.Empty);
+                string? Find(string name) => files.FirstOrDefault(file => Path.GetFileNameWithoutExtension(file).Equals(styleName.Length == 0 ? name : $"{name}-{styleName}", StringComparison.OrdinalIgnoreCase));
+                string? path = Find((family ?? string.Empty).Replace(" ", string.Empty)) ?? Find("DejaVuSans") ?? files.FirstOrDefault();
+                typeface = path != null ? SKTypeface.FromFile(path) ?? SKTypeface.Default : SKTypeface.Default;
+                Typefaces[key] = typeface;
+            }
+
+            return typeface;
         }
 
         private static SKPath CreateArc(float x, float y, float width, float height, float startAngle, float endAngle, bool clockwise, bool closed)
