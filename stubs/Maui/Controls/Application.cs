@@ -1,5 +1,6 @@
 // Stand-in for .NET MAUI's Application, Window, Page and ContentPage. The window lays its page out at its
-// Width and Height, on the dispatcher, whenever something in it invalidates its measure.
+// Width and Height, on the dispatcher, whenever something in it invalidates its measure (an invalidation made while the
+// page is being laid out runs a further pass, at most twice in a row, as a platform runs a second pass and leaves the rest to the next frame).
 namespace Microsoft.Maui.Controls
 {
     /// <summary>The application.</summary>
@@ -50,6 +51,8 @@ namespace Microsoft.Maui.Controls
     {
         private Page? page;
         private bool layoutRequested;
+        private bool isLayingOut;
+        private int nestedLayouts;
 
         public Window()
         {
@@ -100,14 +103,28 @@ namespace Microsoft.Maui.Controls
                 return;
             }
 
-            this.page.Measure(this.Width, this.Height);
-            this.page.Arrange(new Rect(0, 0, this.Width, this.Height));
+            this.isLayingOut = true;
+            try
+            {
+                this.page.Measure(this.Width, this.Height);
+                this.page.Arrange(new Rect(0, 0, this.Width, this.Height));
+            }
+            finally
+            {
+                this.isLayingOut = false;
+            }
         }
 
         /// <summary>Lays the page out on the dispatcher.</summary>
         internal void RequestLayout()
         {
             if (this.layoutRequested)
+            {
+                return;
+            }
+
+            this.nestedLayouts = this.isLayingOut ? this.nestedLayouts + 1 : 0;
+            if (this.nestedLayouts > 2)
             {
                 return;
             }

@@ -1,5 +1,6 @@
 // Stand-in for .NET MAUI's layouts (Layout, AbsoluteLayout, Grid, StackLayout and its vertical and horizontal
-// forms, ContentView): a plain measure and arrange of their children; a layout of its own hands both to the layout manager it creates.
+// forms, ContentView): a plain measure and arrange of their children; a layout of its own hands both to the layout manager it creates;
+// a child's new AbsoluteLayout.LayoutBounds measure the layout that holds it again.
 using System.Collections;
 using Microsoft.Maui.Layouts;
 
@@ -150,7 +151,7 @@ namespace Microsoft.Maui.Controls
     /// <summary>Places children at absolute bounds.</summary>
     public class AbsoluteLayout : Layout
     {
-        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, -1, -1));
+        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, -1, -1), propertyChanged: (bindable, oldValue, newValue) => ((bindable as Element)?.Parent as Layout)?.InvalidateMeasure());
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
 
         public static void SetLayoutBounds(BindableObject bindable, Rect bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
