@@ -5,6 +5,7 @@ using System.Globalization;
 using Microsoft.Maui.Graphics.Skia;
 using SkiaSharp;
 using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.Graphics.Internals;
 using Syncfusion.Maui.Scheduler;
 using static Example.SchedulerSample;
 
@@ -16,6 +17,16 @@ internal static class SchedulerExample
     /// <summary>Runs the example; the first argument is the view (day, week or workweek).</summary>
     internal static int Run(string[] args)
     {
+        switch (args.Length > 0 ? args[0] : string.Empty)
+        {
+            case "resources":
+                return RunResources();
+            case "drag":
+                return RunDrag();
+            case "agenda":
+                return RunAgenda();
+        }
+
         SchedulerView view = args.Length > 0 && args[0] == "day" ? SchedulerView.Day : args.Length > 0 && args[0] == "workweek" ? SchedulerView.WorkWeek : SchedulerView.Week;
         // The app's palette for keys that SfSchedulerStyles' style names (the maker's theme library would give them).
         Application application = Application.Current ?? new Application();
@@ -199,7 +210,280 @@ internal static class SchedulerExample
         Slots<DayAppointmentsView>(scheduler).CanSelectAppointment(design, out List<Rect>? rtlRects);
         Console.WriteLine($"right to left: view header {R(rtlHeader.Bounds)} with the first date at {R(rtlHeader.GetDateRect(0))}, Design at {string.Join(" ", (rtlRects ?? new List<Rect>()).Select(R))}, the time ruler in the right-hand {settings.TimeRulerWidth:0} px");
         Console.WriteLine($"style from SfSchedulerStyles.xaml with the app's palette: today {Hex(scheduler.TodayHighlightBrush)} with text {scheduler.TodayTextStyle.TextColor.ToArgbHex()} at {scheduler.TodayTextStyle.FontSize}, lines {Hex(scheduler.CellBorderBrush)}, background {Hex(scheduler.Background)}, appointment text {scheduler.AppointmentTextStyle.FontSize}");
+
+        // 12. Load on demand: the next dates ask for their appointments, with the view busy meanwhile.
+        scheduler.FlowDirection = FlowDirection.LeftToRight;
+        scheduler.QueryAppointments += (s, e) =>
+        {
+            Console.WriteLine($"  QueryAppointments for {Dates(e.VisibleDates)}: busy indicator shown {scheduler.Children.OfType<Syncfusion.Maui.Core.BusyIndicator>().Single().IsVisible}, the view takes input {Control(scheduler).IsEnabled}");
+            appointments.Add(new SchedulerAppointment { Subject = "Loaded", StartTime = e.VisibleDates[2].AddHours(14), EndTime = e.VisibleDates[2].AddHours(15) });
+        };
+        scheduler.QueryAppointmentsCommand = new Command(e => Console.WriteLine($"  QueryAppointmentsCommand: {((SchedulerQueryAppointmentsEventArgs)e!).VisibleDates.Count} dates"));
+        Console.WriteLine("Forward, with QueryAppointments and its command:");
+        scheduler.Forward();
+        Program.RunDispatcher();
+        SchedulerAppointment loaded = appointments.Last();
+        Console.WriteLine($"  then busy {scheduler.ShowBusyIndicator}, input {Control(scheduler).IsEnabled}; {loaded.Subject} {loaded.StartTime:ddd HH:mm} shown at {string.Join(" ", Rects(scheduler, loaded).Select(R))}");
+
+        // 13. Semantics: the nodes that the views give a screen reader, and a click on a slot's and an appointment's node.
+        List<SemanticsNode> nodes = Slots<DayAppointmentsView>(scheduler).GetSemanticsNodes(Slots<DayAppointmentsView>(scheduler).Width, Slots<DayAppointmentsView>(scheduler).Height)!;
+        SemanticsNode slotNode = nodes.First(node => node.Text.Contains(scheduler.VisibleDates[3].ToString("D", CultureInfo.CurrentCulture)) && node.Bounds.Y == 800);
+        SemanticsNode appointmentNode = nodes.Single(node => node.Text.StartsWith(loaded.Subject));
+        List<SemanticsNode> headerNodes = Part<DayHeaderView>(scheduler).GetSemanticsNodes(800, 50)!;
+        int slotNodes = Slots<DayView>(scheduler).GetSemanticsNodes(Slots(scheduler).Width, Slots(scheduler).Height)!.Count;
+        Console.WriteLine($"semantics: {slotNodes} time slot nodes and {nodes.Count - slotNodes} appointment nodes over the slots (\"{slotNode.Text}\" at {R(slotNode.Bounds)}, \"{appointmentNode.Text}\"), {headerNodes.Count} view header nodes (\"{headerNodes[0].Text}\"); click the slot's node, then the appointment's:");
+        slotNode.OnClick!(slotNode);
+        appointmentNode.OnClick!(appointmentNode);
+        Console.WriteLine($"  SelectedAppointment {Subject(scheduler.SelectedAppointment)}");
         return 0;
+    }
+
+    /// <summary>Shows resources in the Day view: a column per resource and date, grouped by resource or by date, more resources than fit, and their changes.</summary>
+    private static int RunResources()
+    {
+        DateTime today = DateTime.Today;
+        var people = new ObservableCollection<SchedulerResource>
+        {
+            new SchedulerResource { Name = "Ann", Id = 1, Background = new SolidColorBrush(Colors.LightBlue) },
+            new SchedulerResource { Name = "Bob", Id = 2, Background = new SolidColorBrush(Colors.LightGreen) },
+            new SchedulerResource { Name = "Cat", Id = 3, Background = new SolidColorBrush(Colors.LightPink) },
+        };
+        var design = new SchedulerAppointment { Subject = "Design", StartTime = today.AddHours(10), EndTime = today.AddHours(12), ResourceIds = new ObservableCollection<object> { 1 } };
+        var review = new SchedulerAppointment { Subject = "Review", StartTime = today.AddDays(1).AddHours(9), EndTime = today.AddDays(1).AddHours(10), ResourceIds = new ObservableCollection<object> { 2, 3 }, Background = new SolidColorBrush(Colors.MediumPurple) };
+        var trip = new SchedulerAppointment { Subject = "Trip", StartTime = today, EndTime = today.AddDays(1), IsAllDay = true, ResourceIds = new ObservableCollection<object> { 3 }, Background = new SolidColorBrush(Colors.OliveDrab) };
+        var scheduler = new SfScheduler
+        {
+            View = SchedulerView.Day,
+            DaysView = new SchedulerDaysView { NumberOfVisibleDays = 2 },
+            DisplayDate = today.AddHours(8),
+            AppointmentsSource = new ObservableCollection<SchedulerAppointment> { design, review, trip },
+            ResourceView = new SchedulerResourceView { Resources = people },
+        };
+        scheduler.Tapped += (s, e) => Console.WriteLine($"  Tapped: {e.Element} {Date(e.Date)} resource {e.Resource?.Name ?? "none"}");
+        Program.Show(scheduler, 800, 600);
+        ResourceHeaderLayout header = Control(scheduler).Children.OfType<Grid>().Select(grid => ((ScrollView)grid.Children[0]).Content).OfType<ResourceHeaderLayout>().Single();
+        Console.WriteLine($"scheduler Day of {Dates(scheduler.VisibleDates)}, resources {string.Join(", ", people.Select(p => p.Name))} grouped by {scheduler.ResourceView.ResourceGroupType} at 800 x 600:");
+        Console.WriteLine($"  resource header {R(header.Bounds)}: {Cells(header)}");
+        Console.WriteLine($"  view header: {string.Join(" ", header.Children.OfType<DayHeaderView>().Single().GetCells().Select(c => c.Date.ToString("ddd dd", CultureInfo.InvariantCulture) + " " + R(c.Rect)))}");
+        Console.WriteLine($"  appointments: {Placed(scheduler, design, review)}, all-day {trip.Subject} at {string.Join(" ", header.Children.OfType<AllDayAppointmentsLayout>().Single().GetAppointmentRects(trip).Select(R))}");
+        Console.WriteLine($"tap the slot {today.AddDays(1).AddHours(15):ddd HH:mm} in Cat's column:");
+        Tap(Slots(scheduler), SlotPoint(scheduler, today.AddDays(1).AddHours(15), 2));
+        Console.WriteLine($"  SelectedDate {Date(scheduler.SelectedDate)}, SelectedResourceId {scheduler.ResourceView.SelectedResourceId}");
+        Console.WriteLine("tap Bob in the resource header:");
+        Tap(header, header.GetResourceCells()[1].Rect.Center);
+
+        scheduler.ResourceView.ResourceGroupType = SchedulerResourceGroupType.Date;
+        Program.RunDispatcher();
+        Console.WriteLine($"ResourceGroupType = Date: resource header {Cells(header)}; {Placed(scheduler, design, review)}");
+
+        people.Add(new SchedulerResource { Name = "Dan", Id = 4, Background = new SolidColorBrush(Colors.Khaki) });
+        scheduler.ResourceView.ResourceGroupType = SchedulerResourceGroupType.Resource;
+        scheduler.ResourceView.VisibleResourceCount = 1;
+        Program.RunDispatcher();
+        ScrollView scroll = Scroll(scheduler);
+        Console.WriteLine($"Dan added, VisibleResourceCount = 1: columns {scroll.ContentSize.Width:0} px wide in a {scroll.Width:0} px view port, only the columns near it laid out: {Laid(scheduler)}");
+        scroll.ScrollToAsync(2 * scroll.Width, scroll.ScrollY, false);
+        Program.RunDispatcher();
+        Console.WriteLine($"  scrolled to x {scroll.ScrollX:0}: the resource header too (x {((ScrollView)header.Parent!).ScrollX:0}), the slots now drawn from x {Slots<DayView>(scheduler).X:0}, laid out: {Laid(scheduler)}");
+
+        people[1].Name = "Robert";
+        people[1].Background = new SolidColorBrush(Colors.Orange);
+        scheduler.ResourceView.ResourceHeaderHeight = 30;
+        Program.RunDispatcher();
+        Console.WriteLine($"Bob renamed Robert in orange, ResourceHeaderHeight 30: {Cells(header)}; the slots start at y {((Grid)Scroll(scheduler).Parent!).Y:0}");
+        people.RemoveAt(3);
+        scheduler.ResourceView.VisibleResourceCount = -1;
+        Program.RunDispatcher();
+        Console.WriteLine($"Dan removed, all resources shown: {Cells(header)}; {Placed(scheduler, design, review)}");
+        return 0;
+    }
+
+    /// <summary>Drags appointments of the Week view by touch and by mouse: moves, a cancelled start, a drop refused by a blocked region, auto-scroll, the next week at the edge, a recurring occurrence.</summary>
+    private static int RunDrag()
+    {
+        DateTime week = DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek);
+        DateTime monday = week.AddDays(1);
+        var design = new SchedulerAppointment { Subject = "Design", StartTime = monday.AddHours(10), EndTime = monday.AddHours(12) };
+        var locked = new SchedulerAppointment { Subject = "Locked", StartTime = monday.AddHours(15), EndTime = monday.AddHours(16), Background = new SolidColorBrush(Colors.Gray) };
+        var standup = new SchedulerAppointment { Subject = "Standup", StartTime = week.AddHours(9), EndTime = week.AddHours(9.5), RecurrenceRule = "FREQ=DAILY", Background = new SolidColorBrush(Colors.IndianRed) };
+        var appointments = new ObservableCollection<SchedulerAppointment> { design, locked, standup };
+        var daysView = new SchedulerDaysView();
+        daysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = week.AddHours(12), EndTime = week.AddHours(13), RecurrenceRule = "FREQ=DAILY", Text = "Lunch", EnablePointerInteraction = false });
+        var scheduler = new SfScheduler { View = SchedulerView.Week, DaysView = daysView, DisplayDate = monday.AddHours(8), AppointmentsSource = appointments };
+        scheduler.AppointmentDragStarting += (s, e) =>
+        {
+            e.Cancel = Subject(e.Appointment) == "Locked";
+            Console.WriteLine($"  AppointmentDragStarting: {Subject(e.Appointment)}{(e.Cancel ? " (cancelled)" : string.Empty)}");
+        };
+        scheduler.AppointmentDragOver += (s, e) => Console.WriteLine($"  AppointmentDragOver: {Subject(e.Appointment)} over {Date(e.DraggingTime)}");
+        scheduler.AppointmentDrop += (s, e) => Console.WriteLine($"  AppointmentDrop: {Subject(e.Appointment)} at {Date(e.DropTime)}");
+        scheduler.LongPressed += (s, e) => Console.WriteLine($"  LongPressed: {e.Element}{Subjects(e.Appointments)}");
+        scheduler.ViewChanged += (s, e) => Console.WriteLine($"  ViewChanged: {Dates(e.NewVisibleDates)}");
+        Program.Show(scheduler, 800, 600);
+        double cellWidth = (Slots(scheduler).Width - daysView.TimeRulerWidth) / 7;
+        Console.WriteLine($"scheduler Week of {Dates(scheduler.VisibleDates)}, {design.Subject} {Times(design)}, lunch blocked 12:00-13:00:");
+
+        Console.WriteLine($"touch: press {design.Subject}, hold (long press), move a day right and 4 slots down, release:");
+        Point start = SlotPoint(scheduler, monday.AddHours(10));
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+        Pointer(Slots(scheduler), start.Offset(cellWidth / 2, 100), PointerActions.Moved, PointerDeviceType.Touch);
+        Point end = start.Offset(cellWidth, 200);
+        Pointer(Slots(scheduler), end, PointerActions.Moved, PointerDeviceType.Touch);
+        DragAppointmentView preview = scheduler.Children.OfType<DragAppointmentView>().Single();
+        Console.WriteLine($"  preview at {R(preview.PreviewRect)} over the scheduler");
+        Pointer(Slots(scheduler), end, PointerActions.Released, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+        Console.WriteLine($"  {design.Subject} now {Times(design)}, drawn at {string.Join(" ", Rects(scheduler, design).Select(R))}; preview gone: {!scheduler.Children.OfType<DragAppointmentView>().Any()}");
+
+        Console.WriteLine($"mouse: press {design.Subject}, hold 350 ms, move a day right, release:");
+        start = SlotPoint(scheduler, design.StartTime);
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Mouse);
+        Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Moved, PointerDeviceType.Mouse);
+        Console.WriteLine("  (a move before the hold time drags nothing)");
+        Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Released, PointerDeviceType.Mouse);
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Mouse);
+        Thread.Sleep(350);
+        Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Moved, PointerDeviceType.Mouse);
+        Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Released, PointerDeviceType.Mouse);
+        Program.RunDispatcher();
+        Console.WriteLine($"  {design.Subject} now {Times(design)}");
+
+        Console.WriteLine($"long press {locked.Subject} (its drag is cancelled):");
+        Drag(scheduler, SlotPoint(scheduler, monday.AddHours(15)), new Point(0, 100));
+        Console.WriteLine($"  {locked.Subject} still {Times(locked)}");
+        Console.WriteLine($"drag {design.Subject} an hour up, over the lunch region:");
+        Drag(scheduler, SlotPoint(scheduler, design.StartTime), new Point(0, -150));
+        Console.WriteLine($"  refused: {design.Subject} still {Times(design)}");
+
+        ScrollView scroll = Scroll(scheduler);
+        Console.WriteLine($"drag {design.Subject} to the bottom edge of the view port (scrolled to y {scroll.ScrollY:0}), two moves there, then up again and drop:");
+        start = SlotPoint(scheduler, design.StartTime);
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+        Point bottom = new Point(start.X, scroll.ScrollY + scroll.Height - 20);
+        Pointer(Slots(scheduler), bottom, PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(Slots(scheduler), bottom.Offset(0, 10), PointerActions.Moved, PointerDeviceType.Touch);
+        Console.WriteLine($"  auto-scrolled to y {scroll.ScrollY:0}");
+        Pointer(Slots(scheduler), start, PointerActions.Released, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+
+        Console.WriteLine($"drag {design.Subject} past the right edge (the next week shows), then drop:");
+        Drag(scheduler, SlotPoint(scheduler, design.StartTime), new Point(4 * cellWidth, 0));
+        Console.WriteLine($"  {design.Subject} now {Times(design)}; showing {Dates(scheduler.VisibleDates)}");
+
+        scheduler.DisplayDate = monday.AddHours(8);
+        Program.RunDispatcher();
+        DateTime wednesday = monday.AddDays(2);
+        Console.WriteLine($"drag the {standup.Subject} of {wednesday:ddd} (a recurring appointment's occurrence) to 16:00:");
+        Drag(scheduler, SlotPoint(scheduler, wednesday.AddHours(9)), new Point(0, 350));
+        SchedulerAppointment changed = appointments.Single(a => a.RecurrenceId != null);
+        Console.WriteLine($"  a changed occurrence {changed.Subject} {Times(changed)} (RecurrenceId of the pattern: {Equals(changed.RecurrenceId, standup.Id)}), the pattern skips {string.Join(" ", standup.RecurrenceExceptionDates!.Select(d => d.ToString("ddd dd", CultureInfo.InvariantCulture)))}");
+        return 0;
+    }
+
+    /// <summary>Shows the Agenda view of this month: its weeks and day rows, taps and hover on them, its settings and templates, and the next month.</summary>
+    private static int RunAgenda()
+    {
+        DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+        var appointments = new ObservableCollection<SchedulerAppointment>
+        {
+            new SchedulerAppointment { Subject = "Design", StartTime = month.AddDays(9).AddHours(10), EndTime = month.AddDays(9).AddHours(12) },
+            new SchedulerAppointment { Subject = "Conference", StartTime = month.AddDays(10), EndTime = month.AddDays(12), IsAllDay = true, Background = new SolidColorBrush(Colors.OliveDrab) },
+            new SchedulerAppointment { Subject = "Night shift", StartTime = month.AddDays(19).AddHours(22), EndTime = month.AddDays(20).AddHours(6), Background = new SolidColorBrush(Colors.DarkSlateBlue) },
+            new SchedulerAppointment { Subject = "Review", StartTime = month.AddHours(14), EndTime = month.AddHours(15), RecurrenceRule = "FREQ=WEEKLY;BYDAY=MO", Background = new SolidColorBrush(Colors.MediumPurple) },
+        };
+        var scheduler = new SfScheduler { View = SchedulerView.Agenda, DisplayDate = month.AddDays(4), AppointmentsSource = appointments, AllowViewNavigation = false };
+        scheduler.Tapped += (s, e) => Console.WriteLine($"  Tapped: {e.Element} {Date(e.Date)}{Subjects(e.Appointments)}");
+        Program.Show(scheduler, 800, 600);
+        var agenda = (AgendaViewControl)scheduler.SchedulerLayout!;
+        Console.WriteLine($"scheduler Agenda of {scheduler.VisibleDates[0]:MMMM yyyy} (display date {scheduler.DisplayDate:ddd dd}) at 800 x 600:");
+        PrintAgenda(agenda);
+        string png = Path.Combine(Path.GetTempPath(), "scheduler-agenda.png");
+        SavePng(scheduler, png);
+        Console.WriteLine($"drawn through SkiaCanvas to {png}");
+
+        AgendaAppointmentView design = agenda.Weeks.SelectMany(week => week.DayViews).First(row => row.GetDate() == month.AddDays(9));
+        Point card = RowPoint(agenda, design, new Point(300, 25));
+        Console.WriteLine($"tap the card of Design, then the day header of {design.GetDate():ddd dd}:");
+        Tap(agenda, card);
+        Tap(agenda, RowPoint(agenda, design, new Point(30, 25)));
+        Hover(agenda, card);
+        Console.WriteLine($"hover the card: highlight {(agenda.HoverRect is Rect hover ? R(hover) : "none")}");
+        Hover(agenda, card, PointerActions.Exited);
+
+        scheduler.AgendaView.MonthHeaderTemplate = new DataTemplate(() => new Label { FontSize = 24 });
+        scheduler.AgendaView.DayHeaderSettings = new SchedulerDayHeaderSettings { Width = 100, DayFormat = "ddd dd" };
+        scheduler.AgendaView.AppointmentTimeFormat = "HH:mm";
+        Program.RunDispatcher();
+        Console.WriteLine("a month header template, day headers 100 px wide in the format ddd dd, times as HH:mm:");
+        PrintAgenda(agenda, 2);
+        SavePng(scheduler, png);
+        Hover(agenda, RowPoint(agenda, design = agenda.Weeks.SelectMany(week => week.DayViews).First(row => row.GetDate() == month.AddDays(9)), new Point(50, 32)));
+        Console.WriteLine($"hover the day header of {design.GetDate():ddd dd}: highlight {(agenda.HoverRect is Rect header ? R(header) : "none")}");
+
+        scheduler.AgendaView.AppointmentTemplate = new DataTemplate(() => new Label { HeightRequest = 30 });
+        scheduler.Forward();
+        Program.RunDispatcher();
+        Console.WriteLine($"an appointment template, and Forward: {scheduler.VisibleDates[0]:MMMM yyyy}");
+        PrintAgenda((AgendaViewControl)scheduler.SchedulerLayout!, 2);
+        return 0;
+    }
+
+    /// <summary>Prints the agenda's weeks (the texts of their headers) and rows (their bounds and the texts they draw).</summary>
+    private static void PrintAgenda(AgendaViewControl agenda, int weeks = int.MaxValue)
+    {
+        foreach (AgendaWeekViewLayout week in agenda.Weeks.Take(weeks))
+        {
+            string month = week.Children.FirstOrDefault(child => child is not AgendaAppointmentView) is View template ? $"month header template {template.GetType().Name} over {R(template.Bounds)}, " : string.Empty;
+            Console.WriteLine($"  {month}week at y {week.Y:0} [{string.Join(" | ", week.GetSemanticsNodes(week.Width, week.Height)!.Select(node => node.Text))}]:");
+            foreach (AgendaAppointmentView row in week.DayViews)
+            {
+                string templates = row.Children.Count > 0 ? $", {row.Children.Count} template views" : string.Empty;
+                Console.WriteLine($"    row {R(row.Bounds)}{templates} [{string.Join(" | ", TextCanvas.Read(row))}]");
+            }
+        }
+    }
+
+    /// <summary>Gets a point of an agenda row in the agenda view's coordinates.</summary>
+    private static Point RowPoint(AgendaViewControl agenda, AgendaAppointmentView row, Point point) => new Point(point.X, ((View)row.Parent!).Y + row.Y + point.Y);
+
+    /// <summary>Drags by touch: presses a point, holds until the long press, moves by an offset and releases there.</summary>
+    private static void Drag(SfScheduler scheduler, Point start, Point offset)
+    {
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+        Pointer(Slots(scheduler), start.Offset(offset.X, offset.Y), PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(Slots(scheduler), start.Offset(offset.X, offset.Y), PointerActions.Released, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+    }
+
+    /// <summary>Gets the times of an appointment.</summary>
+    private static string Times(SchedulerAppointment appointment) => $"{Date(appointment.StartTime)}-{appointment.EndTime:HH:mm}";
+
+    /// <summary>Gets the rectangles that an appointment shows in.</summary>
+    private static List<Rect> Rects(SfScheduler scheduler, SchedulerAppointment appointment)
+    {
+        Slots<DayAppointmentsView>(scheduler).CanSelectAppointment(appointment, out List<Rect>? rects);
+        return rects ?? new List<Rect>();
+    }
+
+    /// <summary>Gets the resource header's name cells.</summary>
+    private static string Cells(ResourceHeaderLayout header) => string.Join(" ", header.GetResourceCells().Select(c => c.Resource.Name + " " + R(c.Rect) + " " + Hex(c.Resource.Background)));
+
+    /// <summary>Gets where appointments show in the time slots.</summary>
+    private static string Placed(SfScheduler scheduler, params SchedulerAppointment[] appointments) => string.Join(", ", appointments.Select(a =>
+    {
+        Slots<DayAppointmentsView>(scheduler).CanSelectAppointment(a, out List<Rect>? rects);
+        return $"{a.Subject} [{string.Join(" ", a.ResourceIds ?? new ObservableCollection<object>())}] at {string.Join(" ", (rects ?? new List<Rect>()).Select(R))}";
+    }));
+
+    /// <summary>Gets the appointments that the time slots laid out.</summary>
+    private static string Laid(SfScheduler scheduler)
+    {
+        DayAppointmentsView view = Slots<DayAppointmentsView>(scheduler);
+        var all = ((IAppointmentViewInfo)scheduler).GetAppointments().Where(a => !a.IsAllDay).ToList();
+        return string.Join(", ", all.Select(a => view.CanSelectAppointment(a, out List<Rect>? rects) ? $"{a.Subject} at {string.Join(" ", rects!.Select(R))}" : $"{a.Subject} not laid out"));
     }
 
     /// <summary>Taps a slot and tells whether the tap was refused (no event, no selection).</summary>

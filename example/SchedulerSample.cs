@@ -33,6 +33,32 @@ public class MeetingAlert
     public TimeSpan Before { get; set; }
 }
 
+/// <summary>A canvas that keeps the texts drawn on it, to read what a view shows.</summary>
+public class TextCanvas : System.Reflection.DispatchProxy
+{
+    /// <summary>Gets the texts drawn, in order.</summary>
+    internal List<string> Texts { get; } = new List<string>();
+
+    /// <summary>Gets the texts that a view draws.</summary>
+    internal static List<string> Read(SfView view)
+    {
+        ICanvas canvas = Create<ICanvas, TextCanvas>();
+        view.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
+        return ((TextCanvas)(object)canvas).Texts;
+    }
+
+    /// <inheritdoc/>
+    protected override object? Invoke(System.Reflection.MethodInfo? method, object?[]? args)
+    {
+        if (method!.Name == "DrawString")
+        {
+            this.Texts.Add((string)args![0]!);
+        }
+
+        return method.ReturnType != typeof(void) && method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null;
+    }
+}
+
 /// <summary>The host's access to the scheduler's views and input.</summary>
 internal static class SchedulerSample
 {
@@ -51,7 +77,7 @@ internal static class SchedulerSample
     internal static DayViewControl Control(SfScheduler scheduler) => (DayViewControl)scheduler.SchedulerLayout!;
 
     /// <summary>Gets the scroll view of the time slots.</summary>
-    internal static ScrollView Scroll(SfScheduler scheduler) => (ScrollView)Control(scheduler).Children.OfType<Grid>().First().Children[0];
+    internal static ScrollView Scroll(SfScheduler scheduler) => Control(scheduler).Children.OfType<Grid>().Select(grid => (ScrollView)grid.Children[0]).First(scrollView => scrollView.Content is DayViewLayout);
 
     /// <summary>Gets the time slots (the scroll view's content).</summary>
     internal static DayViewLayout Slots(SfScheduler scheduler) => (DayViewLayout)Scroll(scheduler).Content!;
@@ -62,12 +88,20 @@ internal static class SchedulerSample
     /// <summary>Gets a view of the day view: the view header, the all-day panel or the header's hover.</summary>
     internal static T Part<T>(SfScheduler scheduler) => Control(scheduler).Children.OfType<T>().First();
 
-    /// <summary>Gets the point of a time in the time slots.</summary>
-    internal static Point SlotPoint(SfScheduler scheduler, DateTime time)
+    /// <summary>Gets the point of a time in the time slots (in a resource's column when the scheduler shows resources).</summary>
+    internal static Point SlotPoint(SfScheduler scheduler, DateTime time, int resource = -1)
     {
         SchedulerDaysView daysView = scheduler.DaysView;
         DayViewLayout slots = Slots(scheduler);
         int index = scheduler.VisibleDates.IndexOf(time.Date);
+        if (resource >= 0)
+        {
+            var info = (ISchedulerViewInfo)scheduler;
+            int columns = scheduler.VisibleDates.Count * info.SchedulerResources.Count;
+            int column = SchedulerViewHelper.GetHorizontalResourceDateIndex(info, index, scheduler.VisibleDates.Count, info.SchedulerResources.Count, resource);
+            return new Point((column * slots.Width / columns) + 5, ((time.TimeOfDay.TotalHours - daysView.StartHour) * 60 / daysView.TimeInterval.TotalMinutes * daysView.TimeIntervalHeight) + 5);
+        }
+
         double cellWidth = (slots.Width - daysView.TimeRulerWidth) / scheduler.VisibleDates.Count;
         double x = (((IVisualElementController)scheduler).EffectiveFlowDirection & EffectiveFlowDirection.RightToLeft) != 0
             ? slots.Width - daysView.TimeRulerWidth - ((index + 1) * cellWidth)
@@ -91,11 +125,14 @@ internal static class SchedulerSample
     internal static void LongPress(View view, Point point) => view.GetListeners<ILongPressGestureListener>().Single().OnLongPress(new LongPressEventArgs(point));
 
     /// <summary>Sends a mouse move (or exit) to a view's touch listeners.</summary>
-    internal static void Hover(View view, Point point, PointerActions action = PointerActions.Moved)
+    internal static void Hover(View view, Point point, PointerActions action = PointerActions.Moved) => Pointer(view, point, action, PointerDeviceType.Mouse);
+
+    /// <summary>Sends a pointer event of a device to a view's touch listeners.</summary>
+    internal static void Pointer(View view, Point point, PointerActions action, PointerDeviceType device)
     {
         foreach (ITouchListener listener in view.GetListeners<ITouchListener>())
         {
-            listener.OnTouch(new Syncfusion.Maui.Core.Internals.PointerEventArgs(1, action, PointerDeviceType.Mouse, point));
+            listener.OnTouch(new Syncfusion.Maui.Core.Internals.PointerEventArgs(1, action, device, point));
         }
     }
 
@@ -120,10 +157,7 @@ internal static class SchedulerSample
         if (view is SfView drawn)
         {
             drawn.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
-            foreach (View child in drawn.Children.Where(child => child is not IDrawable))
-            {
-                Render(child, canvas);
-            }
+            RenderChildren(drawn, canvas);
         }
         else if (view is Layout layout)
         {
@@ -146,5 +180,24 @@ internal static class SchedulerSample
         }
 
         canvas.RestoreState();
+    }
+
+    /// <summary>Draws the children of a drawn view that it does not draw itself: the views that are not drawn, at any depth below drawn ones.</summary>
+    private static void RenderChildren(SfView view, ICanvas canvas)
+    {
+        foreach (View child in view.Children.Where(child => child.IsVisible))
+        {
+            if (child is SfView nested)
+            {
+                canvas.SaveState();
+                canvas.Translate((float)child.X, (float)child.Y);
+                RenderChildren(nested, canvas);
+                canvas.RestoreState();
+            }
+            else
+            {
+                Render(child, canvas);
+            }
+        }
     }
 }

@@ -298,7 +298,7 @@ namespace Syncfusion.Maui.Scheduler
                 if (!visibleRegion.EnablePointerInteraction && regionEndTime > regionStartTime && 
                     ((cellStartTime > regionStartTime && cellStartTime < regionEndTime) ||
                     (cellEndTime > regionStartTime && cellEndTime < regionEndTime) ||
-                    (cellStartTime < regionStartTime && cellEndTime > regionEndTime) ||
+                    (cellStartTime < regionStartTime && cellEndTime >= regionEndTime) ||
                     (cellStartTime < regionEndTime && cellEndTime > regionEndTime) ||
                     (cellStartTime == regionStartTime && cellEndTime == regionEndTime)) &&
                     (selectedResource == null || (visibleRegion.ResourceIds != null && visibleRegion.ResourceIds.Contains(selectedResource.Id))))

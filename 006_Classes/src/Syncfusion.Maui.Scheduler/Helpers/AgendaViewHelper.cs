@@ -30,10 +30,15 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the height of a day row whose appointments show through a template.
+        /// Gets the height of a day row whose appointments show through a template (without appointments, the height of its "No events" line).
         /// </summary>
         internal static double GetAgendaTemplateAppointmentHeight(float padding, List<SchedulerAppointment> appointments, Dictionary<SchedulerAppointment, View>? appointmentViews)
         {
+            if (appointments.Count == 0)
+            {
+                return GetAgendaAppointmentHeight() + (2 * padding);
+            }
+
             double height = padding;
             foreach (SchedulerAppointment appointment in appointments)
             {

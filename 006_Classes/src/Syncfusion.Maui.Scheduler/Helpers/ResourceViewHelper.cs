@@ -75,6 +75,21 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the date index and resource index of a column of the day views: the date alone (resource -1) without resource columns,
+        /// else by the grouping (the dates of each resource side by side, or the resources of each date).
+        /// </summary>
+        internal static (int DateIndex, int ResourceIndex) GetColumnDateAndResourceIndex(ISchedulerViewInfo schedulerViewInfo, int column, int datesCount)
+        {
+            if (!SchedulerViewHelper.IsHorizontalResourceViewDesktop(schedulerViewInfo))
+            {
+                return (column, -1);
+            }
+
+            int resourceCount = schedulerViewInfo.SchedulerResources.Count;
+            return SchedulerViewHelper.IsResourceType(schedulerViewInfo) ? (column % datesCount, column / datesCount) : (column / resourceCount, column % resourceCount);
+        }
+
+        /// <summary>
         /// Gets the width of one column when the day views show a column per resource.
         /// </summary>
         internal static double GetHorizontalResourceCellWidth(double width, double startX, List<DateTime> visibleDates, ISchedulerViewInfo schedulerViewInfo)

@@ -143,11 +143,12 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the width of the view port.
+        /// Gets the width that the time slots' views take while the resource columns are wider than it: the view port and a view port on either side
+        /// (the views start a third of it before the scroll offset), so that the view port always lies within them.
         /// </summary>
         internal static double GetViewPortWidth(double width)
         {
-            return width;
+            return width * 3;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using System.Reflection;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Themes;
@@ -76,6 +75,7 @@ namespace Syncfusion.Maui.Scheduler
             var args = new SchedulerViewChangedEventArgs(previousVisibleDate, visibleDates, previousScheduleView, this.View);
             this.ViewChanged?.Invoke(this, args);
             ((IAppointmentViewInfo)this).TriggerViewChangedCommand(args);
+            this.QueryVisibleAppointments();
         }
 
         /// <inheritdoc/>
@@ -231,19 +231,32 @@ namespace Syncfusion.Maui.Scheduler
             this.ShowBusyIndicator = false;
         }
 
-        /// <summary>
-        /// Gets a value indicating whether appointments are loaded on demand; the scheduler has no QueryAppointments event yet.
-        /// </summary>
+        /// <inheritdoc/>
         bool IAppointmentViewInfo.CanRaiseQueryAppointments()
         {
-            return false;
+            return this.QueryAppointments != null || this.QueryAppointmentsCommand != null;
         }
 
         /// <summary>
-        /// Asks for the appointments of a date on demand; the scheduler has no QueryAppointments event yet.
+        /// Raises <see cref="QueryAppointments"/> and runs <see cref="QueryAppointmentsCommand"/> for the dates the view shows for a date, with the busy indicator shown and the view taking no input meanwhile.
         /// </summary>
         Task IAppointmentViewInfo.TriggerQueryAppointments(DateTime date)
         {
+            var args = new SchedulerQueryAppointmentsEventArgs(this.GetVisibleDates(date));
+            ((IAppointmentViewInfo)this).StartBusyIndicator();
+            try
+            {
+                this.QueryAppointments?.Invoke(this, args);
+                if (this.QueryAppointmentsCommand != null && this.QueryAppointmentsCommand.CanExecute(args))
+                {
+                    this.QueryAppointmentsCommand.Execute(args);
+                }
+            }
+            finally
+            {
+                ((IAppointmentViewInfo)this).StopBusyIndicator();
+            }
+
             return Task.CompletedTask;
         }
 
@@ -456,25 +469,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private object? GetMappedValue(object item, string propertyName)
         {
-            if (string.IsNullOrEmpty(propertyName))
-            {
-                return null;
-            }
-
-            string key = item.GetType().FullName + "." + propertyName;
-            if (!this.propertyInfoCache.TryGetValue(key, out AppointmentPropertyInfo? propertyInfo))
-            {
-                PropertyInfo? property = item.GetType().GetProperty(propertyName);
-                if (property == null)
-                {
-                    return null;
-                }
-
-                propertyInfo = new AppointmentPropertyInfo(property);
-                this.propertyInfoCache[key] = propertyInfo;
-            }
-
-            return propertyInfo.Accessor.GetValue(item);
+            return AppointmentPropertyInfo.Get(this.propertyInfoCache, item, propertyName)?.Accessor.GetValue(item);
         }
 
         /// <summary>
@@ -549,6 +544,11 @@ namespace Syncfusion.Maui.Scheduler
             if ((isTapped || cellState) && (element == SchedulerElement.SchedulerCell || element == SchedulerElement.AllDayViewControl || element == SchedulerElement.Appointment))
             {
                 this.isSelectionFromView = true;
+                if (selectedResource != null)
+                {
+                    this.ResourceView.SelectedResourceId = selectedResource.Id;
+                }
+
                 this.SelectedDate = selectedDate;
                 this.SelectedAppointment = element == SchedulerElement.Appointment ? items?.FirstOrDefault() : null;
                 this.isSelectionFromView = false;
@@ -882,13 +882,18 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the dates a view shows for a date: the days from the date in the Day view, the week of the date in the Week view (its working days in WorkWeek).
+        /// Gets the dates a view shows for a date: the days from the date in the Day view, the week of the date in the Week view (its working days in WorkWeek), the month of the date in the Agenda view.
         /// </summary>
         internal List<DateTime> GetVisibleDates(DateTime date, SchedulerView? schedulerView = null)
         {
             SchedulerView view = schedulerView ?? this.View;
             date = (date < this.MinimumDateTime ? this.MinimumDateTime : date > this.MaximumDateTime ? this.MaximumDateTime : date).Date;
             int numberOfVisibleDays = this.DaysView.NumberOfVisibleDays;
+            if (view == SchedulerView.Agenda)
+            {
+                return Enumerable.Range(0, DateTime.DaysInMonth(date.Year, date.Month)).Select(day => new DateTime(date.Year, date.Month, 1).AddDays(day)).ToList();
+            }
+
             if (view == SchedulerView.Day || view == SchedulerView.TimelineDay)
             {
                 return Enumerable.Range(0, numberOfVisibleDays > 0 ? numberOfVisibleDays : 1).Select(day => date.AddDays(day)).ToList();
@@ -923,6 +928,15 @@ namespace Syncfusion.Maui.Scheduler
                 this.schedulerLayout.RemoveHandler();
                 this.Remove((View)this.schedulerLayout);
                 this.schedulerLayout = null;
+            }
+
+            if (this.View == SchedulerView.Agenda)
+            {
+                var agendaViewControl = new AgendaViewControl(this, this, this.visibleDates);
+                this.schedulerLayout = agendaViewControl;
+                this.Add(agendaViewControl);
+                ((INotifySchedulerLayout)agendaViewControl).UpdateLayoutInteraction(this.ShowBusyIndicator);
+                return;
             }
 
             if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View))
@@ -966,7 +980,8 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             int days = this.View == SchedulerView.Day || this.View == SchedulerView.TimelineDay ? this.visibleDates.Count : 7;
-            DateTime target = this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
+            DateTime target = this.View == SchedulerView.Agenda ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
+            days = this.View == SchedulerView.Agenda ? DateTime.DaysInMonth(target.Year, target.Month) : days;
 
             // The next dates start no later than the maximum date and the previous ones end no earlier than the minimum date.
             if (target.Date <= this.MaximumDateTime.Date && target.Date.AddDays(days - 1) >= this.MinimumDateTime.Date && !this.GetVisibleDates(target).SequenceEqual(this.visibleDates))
@@ -1000,6 +1015,18 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             this.minuteTimer.Start();
+            this.QueryVisibleAppointments();
+        }
+
+        /// <summary>
+        /// Asks for the appointments of the visible dates when the app loads them on demand.
+        /// </summary>
+        private void QueryVisibleAppointments()
+        {
+            if (this.visibleDates.Count > 0 && ((IAppointmentViewInfo)this).CanRaiseQueryAppointments())
+            {
+                ((IAppointmentViewInfo)this).TriggerQueryAppointments(this.visibleDates[0]);
+            }
         }
 
         /// <summary>
@@ -1141,6 +1168,28 @@ namespace Syncfusion.Maui.Scheduler
                     scheduler.CreateSchedulerLayout();
                 }
             }
+            else if (newValue is SchedulerResourceView resourceView)
+            {
+                if (scheduler.observedResourceView != null)
+                {
+                    scheduler.observedResourceView.SchedulerPropertyChanged -= scheduler.OnResourceViewPropertyChanged;
+                }
+
+                scheduler.observedResourceView = resourceView;
+                resourceView.SchedulerPropertyChanged += scheduler.OnResourceViewPropertyChanged;
+                scheduler.UpdateResources();
+            }
+            else if (newValue is SchedulerAgendaView agendaView)
+            {
+                if (scheduler.observedAgendaView != null)
+                {
+                    scheduler.observedAgendaView.SchedulerPropertyChanged -= scheduler.OnAgendaViewPropertyChanged;
+                }
+
+                scheduler.observedAgendaView = agendaView;
+                agendaView.SchedulerPropertyChanged += scheduler.OnAgendaViewPropertyChanged;
+                (scheduler.schedulerLayout as AgendaViewControl)?.InvalidateLayout();
+            }
             else
             {
                 scheduler.schedulerLayout?.InvalidateDrawView();
@@ -1179,11 +1228,155 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Takes input from the view, or none while it is busy.
+        /// Shows the busy indicator over the view, which takes no input while it is busy.
         /// </summary>
         private static void OnShowBusyIndicatorChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((SfScheduler)bindable).schedulerLayout?.UpdateLayoutInteraction((bool)newValue);
+            var scheduler = (SfScheduler)bindable;
+            bool isBusy = (bool)newValue;
+            scheduler.schedulerLayout?.UpdateLayoutInteraction(isBusy);
+            if (scheduler.busyIndicator == null && isBusy)
+            {
+                scheduler.busyIndicator = new BusyIndicator();
+                scheduler.Add(scheduler.busyIndicator);
+            }
+
+            scheduler.busyIndicator?.CanShowBusy(isBusy);
+        }
+
+        /// <summary>
+        /// Makes the resources again after the resource collection changed, or lays the resource columns out again after a setting changed.
+        /// </summary>
+        private void OnResourceViewPropertyChanged(object? sender, SchedulerPropertyChangedEventArgs e)
+        {
+            DayViewControl? dayViewControl = this.schedulerLayout as DayViewControl;
+            switch (e.PropertyName)
+            {
+                case nameof(SchedulerResourceView.Resources):
+                    this.UpdateResources();
+                    break;
+                case nameof(SchedulerResourceView.ResourceGroupType):
+                    dayViewControl?.UpdateResourcegroupType();
+                    this.schedulerLayout?.InvalidateDrawView();
+                    break;
+                case nameof(SchedulerResourceView.VisibleResourceCount):
+                    dayViewControl?.InvalidateLayoutMeasure();
+                    break;
+                case nameof(SchedulerResourceView.ResourceHeaderHeight):
+                    dayViewControl?.UpdateResourceHeaderHeightChanged();
+                    break;
+                case nameof(SchedulerResourceView.SelectedResourceId):
+                    this.schedulerLayout?.InvalidateDrawView();
+                    break;
+                default:
+                    dayViewControl?.ResourceViewInvalidateDrawView();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Lays the agenda view out again after a setting of it changed.
+        /// </summary>
+        private void OnAgendaViewPropertyChanged(object? sender, SchedulerPropertyChangedEventArgs e)
+        {
+            (this.schedulerLayout as AgendaViewControl)?.InvalidateLayout();
+        }
+
+        /// <summary>
+        /// Makes the resources again when a resource (or its business object) changes, and lays the columns out again.
+        /// </summary>
+        private void OnResourcePropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            this.UpdateResources();
+        }
+
+        /// <summary>
+        /// Makes the resources again when the resource collection changes, and lays the columns out again.
+        /// </summary>
+        private void OnResourceCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        {
+            this.UpdateResources();
+        }
+
+        /// <summary>
+        /// Makes the resources from the resource view's collection (<see cref="SchedulerResource"/>s, or business objects read through its mapping),
+        /// follows their changes, and shows or removes the resource columns of the day views.
+        /// </summary>
+        private void UpdateResources()
+        {
+            bool wasResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this);
+            foreach (INotifyPropertyChanged item in this.observedResources)
+            {
+                item.PropertyChanged -= this.OnResourcePropertyChanged;
+            }
+
+            this.observedResources.Clear();
+            this.schedulerResources.Clear();
+            object? resources = this.ResourceView.Resources;
+            if (this.observedResourceSource != resources as INotifyCollectionChanged)
+            {
+                if (this.observedResourceSource != null)
+                {
+                    this.observedResourceSource.CollectionChanged -= this.OnResourceCollectionChanged;
+                }
+
+                this.observedResourceSource = resources as INotifyCollectionChanged;
+                if (this.observedResourceSource != null)
+                {
+                    this.observedResourceSource.CollectionChanged += this.OnResourceCollectionChanged;
+                }
+            }
+
+            foreach (object item in resources as IEnumerable ?? Array.Empty<object>())
+            {
+                SchedulerResource resource = item as SchedulerResource ?? this.CreateMappedResource(item);
+                ((IResourceViewInfo)this).UpdateParent(resource);
+                this.schedulerResources.Add(resource);
+                if (item is INotifyPropertyChanged observed)
+                {
+                    observed.PropertyChanged += this.OnResourcePropertyChanged;
+                    this.observedResources.Add(observed);
+                }
+            }
+
+            if (this.schedulerLayout is DayViewControl dayViewControl)
+            {
+                bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this);
+                if (isResourceView && !wasResourceView)
+                {
+                    dayViewControl.AddHorizontalResourceViewHeaderLayout();
+                }
+                else if (!isResourceView && wasResourceView)
+                {
+                    dayViewControl.RemoveHorizontalResourceViewHeaderLayout();
+                }
+
+                ((IScheduler)this).UpdateVisibleAppointment();
+                dayViewControl.InvalidateLayoutMeasure(true);
+                dayViewControl.ResourceViewInvalidateDrawView();
+                this.schedulerLayout.InvalidateDrawView();
+            }
+        }
+
+        /// <summary>
+        /// Makes a resource from a business object through the resource view's mapping.
+        /// </summary>
+        private SchedulerResource CreateMappedResource(object item)
+        {
+            SchedulerResourceMapping? mapping = this.ResourceView.Mapping;
+            var resource = new SchedulerResource { DataItem = item };
+            if (mapping == null)
+            {
+                return resource;
+            }
+
+            resource.Name = this.GetMappedValue(item, mapping.Name)?.ToString() ?? string.Empty;
+            resource.Id = this.GetMappedValue(item, mapping.Id) ?? resource.Id;
+            object? background = this.GetMappedValue(item, mapping.Background);
+            resource.Background = background as Brush ?? (background is Color color ? new SolidColorBrush(color) : resource.Background);
+            object? foreground = this.GetMappedValue(item, mapping.Foreground);
+            resource.Foreground = foreground as Brush ?? (foreground is Color textColor ? new SolidColorBrush(textColor) : resource.Foreground);
+            return resource;
         }
 
         /// <summary>

@@ -10,9 +10,10 @@ using Syncfusion.Maui.Themes;
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// <t>SfScheduler</t> shows appointments in the Day, Week and WorkWeek views: a time ruler and time slots for each visible date,
-    /// the view header, the all-day panel, special time regions and the current time; it selects slots and appointments by tap and key,
-    /// and raises the tap, selection, view and reminder events with their commands.
+    /// <t>SfScheduler</t> shows appointments in the Day, Week and WorkWeek views: a time ruler and time slots for each visible date (and resource),
+    /// the view header, the all-day panel, special time regions and the current time; and in the Agenda view, a row of cards for each day.
+    /// It selects slots and appointments by tap and key, drags appointments, loads appointments on demand,
+    /// and raises the tap, selection, view, drag, query and reminder events with their commands.
     /// </summary>
     public partial class SfScheduler : SfView, IScheduler, IAgendaViewInfo, IParentThemeElement
     {
@@ -252,6 +253,12 @@ namespace Syncfusion.Maui.Scheduler
         public static readonly BindableProperty ViewChangedCommandProperty =
             BindableProperty.Create(nameof(ViewChangedCommand), typeof(ICommand), typeof(SfScheduler), null);
 
+        /// <summary>
+        /// Identifies the <see cref="QueryAppointmentsCommand"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty QueryAppointmentsCommandProperty =
+            BindableProperty.Create(nameof(QueryAppointmentsCommand), typeof(ICommand), typeof(SfScheduler), null);
+
         #endregion
 
         #region Fields
@@ -285,6 +292,11 @@ namespace Syncfusion.Maui.Scheduler
         /// The items of the appointments source whose property changes are followed.
         /// </summary>
         private readonly List<INotifyPropertyChanged> observedItems = new List<INotifyPropertyChanged>();
+
+        /// <summary>
+        /// The resources (or their business objects) whose property changes are followed.
+        /// </summary>
+        private readonly List<INotifyPropertyChanged> observedResources = new List<INotifyPropertyChanged>();
 
         /// <summary>
         /// The heights of the resource rows of the timeline views, by resource id.
@@ -322,6 +334,26 @@ namespace Syncfusion.Maui.Scheduler
         private SchedulerDaysView? observedDaysView;
 
         /// <summary>
+        /// The resource view whose property changes are followed.
+        /// </summary>
+        private SchedulerResourceView? observedResourceView;
+
+        /// <summary>
+        /// The resource collection whose changes are followed.
+        /// </summary>
+        private INotifyCollectionChanged? observedResourceSource;
+
+        /// <summary>
+        /// The agenda view whose property changes are followed.
+        /// </summary>
+        private SchedulerAgendaView? observedAgendaView;
+
+        /// <summary>
+        /// The indicator shown while the scheduler is busy, created when it first shows.
+        /// </summary>
+        private BusyIndicator? busyIndicator;
+
+        /// <summary>
         /// The timer that updates the current time and the reminders every minute.
         /// </summary>
         private IDispatcherTimer? minuteTimer;
@@ -353,6 +385,8 @@ namespace Syncfusion.Maui.Scheduler
             this.DrawingOrder = DrawingOrder.BelowContent;
             ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
             OnSettingsChanged(this, null!, this.DaysView);
+            OnSettingsChanged(this, null!, this.ResourceView);
+            OnSettingsChanged(this, null!, this.AgendaView);
             this.Loaded += this.OnLoaded;
             this.Unloaded += this.OnUnloaded;
             this.visibleDates = this.GetVisibleDates(this.DisplayDate);
@@ -408,12 +442,17 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         public event EventHandler<AppointmentDropEventArgs>? AppointmentDrop;
 
+        /// <summary>
+        /// Occurs when new dates come into view, to load their appointments on demand; the view takes no input meanwhile.
+        /// </summary>
+        public event EventHandler<SchedulerQueryAppointmentsEventArgs>? QueryAppointments;
+
         #endregion
 
         #region Properties
 
         /// <summary>
-        /// Gets or sets the view: Day, Week and WorkWeek show here (Month, the timeline views and Agenda have no view in this build).
+        /// Gets or sets the view: Day, Week, WorkWeek and Agenda show here (Month and the timeline views have no view in this build).
         /// </summary>
         public SchedulerView View
         {
@@ -761,6 +800,15 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (ICommand?)this.GetValue(ViewChangedCommandProperty); }
             set { this.SetValue(ViewChangedCommandProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the command run when new dates come into view, with the <see cref="SchedulerQueryAppointmentsEventArgs"/>.
+        /// </summary>
+        public ICommand? QueryAppointmentsCommand
+        {
+            get { return (ICommand?)this.GetValue(QueryAppointmentsCommandProperty); }
+            set { this.SetValue(QueryAppointmentsCommandProperty, value); }
         }
 
         /// <summary>

@@ -26,5 +26,31 @@ namespace Syncfusion.Maui.Scheduler
         /// Gets the accessor that reads and writes the property.
         /// </summary>
         internal IPropertyAccessor Accessor { get; }
+
+        /// <summary>
+        /// Gets the property of a business object that a mapping names, from the cache or found and cached; null when the mapping names none.
+        /// </summary>
+        internal static AppointmentPropertyInfo? Get(Dictionary<string, AppointmentPropertyInfo> cache, object item, string propertyName)
+        {
+            if (string.IsNullOrEmpty(propertyName))
+            {
+                return null;
+            }
+
+            string key = item.GetType().FullName + "." + propertyName;
+            if (!cache.TryGetValue(key, out AppointmentPropertyInfo? propertyInfo))
+            {
+                PropertyInfo? property = item.GetType().GetProperty(propertyName);
+                if (property == null)
+                {
+                    return null;
+                }
+
+                propertyInfo = new AppointmentPropertyInfo(property);
+                cache[key] = propertyInfo;
+            }
+
+            return propertyInfo;
+        }
     }
 }

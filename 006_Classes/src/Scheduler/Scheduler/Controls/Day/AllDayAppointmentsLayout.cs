@@ -1,10 +1,12 @@
+using System.Globalization;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Graphics.Internals;
 
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// The all-day panel of the day views: all-day and spanned appointments in rows across their dates, a "+N" line and an expander when more rows stand than fit, and the selection of an all-day cell or appointment.
+    /// The all-day panel of the day views: all-day and spanned appointments in rows across their dates (in their resources' columns beside resource columns),
+    /// a "+N" line and an expander when more rows stand than fit, and the selection of an all-day cell or appointment.
     /// </summary>
     internal class AllDayAppointmentsLayout : SfView
     {
@@ -46,9 +48,14 @@ namespace Syncfusion.Maui.Scheduler
         private readonly SelectionView selectionView;
 
         /// <summary>
-        /// The appointments with their first and last visible column and their row.
+        /// The appointments with their first and last visible date, their row and their resource's index (-1 without resource columns).
         /// </summary>
-        private readonly List<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row)> entries = new List<(SchedulerAppointment, int, int, int)>();
+        private readonly List<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row, int Resource)> entries = new List<(SchedulerAppointment, int, int, int, int)>();
+
+        /// <summary>
+        /// Acts on a click of a cell's or an appointment's semantics node.
+        /// </summary>
+        private readonly Action<SemanticsNode, bool> onSemanticsNodeClick;
 
         /// <summary>
         /// The all-day and spanned appointments.
@@ -101,6 +108,7 @@ namespace Syncfusion.Maui.Scheduler
             this.viewHeaderWidth = viewHeaderWidth;
             this.visibleDates = visibleDates;
             this.disabledDates = disabledDates;
+            this.onSemanticsNodeClick = onSemanticsNodeClick;
             this.DrawingOrder = DrawingOrder.BelowContent;
             this.selectionView = new SelectionView(schedulerViewInfo, visibleDates, null) { InputTransparent = true };
             this.Add(this.selectionView);
@@ -117,7 +125,7 @@ namespace Syncfusion.Maui.Scheduler
         internal double GetAllDayLayoutHeight(double viewHeaderHeight)
         {
             double rowsHeight = this.rowCount == 0 ? 0 : this.animatedHeight ?? (this.isExpanded ? this.GetExpandedHeight() : this.GetCollapsedHeight());
-            return SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, this.schedulerViewInfo.DaysView.NumberOfVisibleDays) ? Math.Max(rowsHeight, viewHeaderHeight) : rowsHeight;
+            return SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, this.schedulerViewInfo.DaysView.NumberOfVisibleDays) && !SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo) ? Math.Max(rowsHeight, viewHeaderHeight) : rowsHeight;
         }
 
         /// <summary>
@@ -196,7 +204,8 @@ namespace Syncfusion.Maui.Scheduler
         /// <returns>Whether the appointment shows in the panel.</returns>
         internal bool UpdateAppointmentSelection(SchedulerAppointment appointment, SchedulerResource? selectedResource)
         {
-            List<Rect> rects = this.GetAppointmentRects(appointment);
+            int resourceIndex = ResourceViewHelper.GetResourceIndex(this.schedulerViewInfo.SchedulerResources, selectedResource?.Id);
+            List<Rect> rects = this.GetShownEntries().Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment) && (resourceIndex < 0 || entry.Resource == resourceIndex)).SelectMany(this.GetEntryRects).ToList();
             if (rects.Count == 0)
             {
                 return false;
@@ -236,12 +245,14 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            DateTime date = this.visibleDates[column];
-            SchedulerAppointment? appointment = this.GetShownEntries().LastOrDefault(entry => this.GetEntryRect(entry).Contains(point)).Appointment;
+            (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
+            DateTime date = this.visibleDates[dateIndex];
+            SchedulerResource? resource = resourceIndex < 0 ? null : this.schedulerViewInfo.SchedulerResources[resourceIndex];
+            SchedulerAppointment? appointment = this.GetShownEntries().LastOrDefault(entry => this.GetEntryRects(entry).Any(rect => rect.Contains(point))).Appointment;
             if (appointment != null)
             {
                 this.daysViewInteraction.ClearTimeSlotSelection();
-                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.Appointment, new List<object> { appointment });
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.Appointment, new List<object> { appointment }, selectedResource: resource);
                 if (isTapped)
                 {
                     this.selectionView.UpdateSelection(null, this.GetAppointmentRects(appointment), this.GetSelectionColor(appointment), true);
@@ -252,7 +263,7 @@ namespace Syncfusion.Maui.Scheduler
 
             if (!this.isExpanded && this.animatedHeight == null && this.IsExpandable() && point.Y >= this.GetRowTop(CollapsedRowCount))
             {
-                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.MoreAppointmentRegion);
+                this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.MoreAppointmentRegion, selectedResource: resource);
                 if (isTapped)
                 {
                     this.daysViewInteraction.ExpandAndCollapseAllDay();
@@ -267,7 +278,7 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             this.daysViewInteraction.ClearTimeSlotSelection();
-            this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.AllDayViewControl);
+            this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.AllDayViewControl, selectedResource: resource);
             if (isTapped)
             {
                 this.selectionView.UpdateSelection(date, null, null, false, true);
@@ -317,7 +328,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         internal List<Rect> GetAppointmentRects(SchedulerAppointment appointment)
         {
-            return this.GetShownEntries().Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment)).Select(this.GetEntryRect).ToList();
+            return this.GetShownEntries().Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment)).SelectMany(this.GetEntryRects).ToList();
         }
 
         #endregion
@@ -348,20 +359,22 @@ namespace Syncfusion.Maui.Scheduler
 
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
             float gridX = (float)(isRTL ? 0 : this.viewHeaderWidth);
-            float cellWidth = (float)((this.Width - this.viewHeaderWidth) / this.visibleDates.Count);
+            int columnCount = this.GetColumnCount();
+            float cellWidth = (float)this.GetCellWidth();
             canvas.SaveState();
             canvas.ClipRectangle(0, 0, (float)this.Width, (float)this.Height);
             canvas.StrokeColor = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.CellBorderBrush);
             canvas.StrokeSize = 1;
-            for (int column = 0; column <= this.visibleDates.Count; column++)
+            for (int column = 0; column <= columnCount; column++)
             {
                 canvas.DrawLine(gridX + (column * cellWidth), 0, gridX + (column * cellWidth), (float)this.Height);
             }
 
             SchedulerTextStyle appointmentTextStyle = this.schedulerViewInfo.AppointmentTextStyle;
-            foreach ((SchedulerAppointment appointment, int startIndex, int endIndex, int row) entry in this.GetShownEntries())
+            foreach ((SchedulerAppointment appointment, int startIndex, int endIndex, int row, int resource) entry in this.GetShownEntries())
             {
-                Rect rect = this.GetEntryRect(entry);
+                foreach (Rect rect in this.GetEntryRects(entry))
+                {
                 canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(entry.appointment.Background);
                 canvas.FillRoundedRectangle((RectF)rect, 2f);
                 SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
@@ -372,6 +385,7 @@ namespace Syncfusion.Maui.Scheduler
                 double arrowWidth = SchedulerViewHelper.GetSpanIconWidth(textStyle.FontSize);
                 Rect textRect = new Rect(rect.X + arrowWidth, rect.Y, Math.Max(0, rect.Width - (2 * arrowWidth)), rect.Height);
                 SchedulerViewHelper.DrawText(canvas, SchedulerViewHelper.TrimText(entry.appointment.Subject, textRect.Width, (float)textStyle.FontSize, textStyle), textStyle, textRect, isRTL ? HorizontalAlignment.Right : HorizontalAlignment.Left, VerticalAlignment.Center);
+                }
             }
 
             if (this.IsExpandable())
@@ -379,27 +393,70 @@ namespace Syncfusion.Maui.Scheduler
                 if (!this.isExpanded && this.animatedHeight == null)
                 {
                     var moreStyle = new SchedulerTextStyle { TextColor = this.schedulerViewInfo.MoreAppointmentIndicatorColor, FontSize = SchedulerViewHelper.DefaultFontSize };
-                    for (int column = 0; column < this.visibleDates.Count; column++)
+                    for (int column = 0; column < columnCount; column++)
                     {
-                        int hidden = this.entries.Count(entry => entry.Row >= CollapsedRowCount && entry.StartIndex <= column && entry.EndIndex >= column);
+                        (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
+                        int hidden = this.entries.Count(entry => entry.Row >= CollapsedRowCount && entry.Resource == resourceIndex && entry.StartIndex <= dateIndex && entry.EndIndex >= dateIndex);
                         if (hidden > 0)
                         {
-                            float x = gridX + ((isRTL ? this.visibleDates.Count - 1 - column : column) * cellWidth);
+                            float x = gridX + ((isRTL ? columnCount - 1 - column : column) * cellWidth);
                             SchedulerViewHelper.DrawText(canvas, "+" + hidden, moreStyle, new Rect(x + 4, this.GetRowTop(CollapsedRowCount), cellWidth - 8, IndicatorHeight), isRTL ? HorizontalAlignment.Right : HorizontalAlignment.Left, VerticalAlignment.Center);
                         }
                     }
                 }
 
-                SchedulerTextStyle expanderStyle = new SchedulerTextStyle { TextColor = this.schedulerViewInfo.DaysView.TimeRulerTextStyle.TextColor, FontSize = SchedulerViewHelper.DefaultFontSize };
-                AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, this.GetExpanderRect(), expanderStyle, false, false, this.isExpanded, !this.isExpanded);
+                if (this.viewHeaderWidth > 0)
+                {
+                    SchedulerTextStyle expanderStyle = new SchedulerTextStyle { TextColor = this.schedulerViewInfo.DaysView.TimeRulerTextStyle.TextColor, FontSize = SchedulerViewHelper.DefaultFontSize };
+                    AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, this.GetExpanderRect(), expanderStyle, false, false, this.isExpanded, !this.isExpanded);
+                }
             }
 
             canvas.RestoreState();
         }
 
+        /// <inheritdoc/>
+        protected override List<SemanticsNode>? GetSemanticsNodesCore(double width, double height)
+        {
+            var nodes = new List<SemanticsNode>();
+            CultureInfo culture = SchedulerViewHelper.GetCurrentUICultureInfo(this.schedulerViewInfo.CalendarType);
+            double cellWidth = this.GetCellWidth();
+            int columnCount = this.GetColumnCount();
+            for (int column = 0; column < columnCount; column++)
+            {
+                (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
+                double x = (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth) + ((this.schedulerViewInfo.IsRTLLayout ? columnCount - 1 - column : column) * cellWidth);
+                string resourceName = resourceIndex < 0 ? string.Empty : ", " + this.schedulerViewInfo.SchedulerResources[resourceIndex].Name;
+                nodes.Add(new SemanticsNode { Id = nodes.Count, Bounds = new Rect(x, 0, cellWidth, height), Text = this.visibleDates[dateIndex].ToString("D", culture) + resourceName, OnClick = node => this.onSemanticsNodeClick(node, true) });
+            }
+
+            foreach ((SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row, int Resource) entry in this.GetShownEntries())
+            {
+                nodes.AddRange(this.GetEntryRects(entry).Select(rect => new SemanticsNode { Id = nodes.Count, Bounds = rect, Text = AppointmentsViewHelper.GetAppointmentText(entry.Appointment, this.schedulerViewInfo.CalendarType), OnClick = node => this.onSemanticsNodeClick(node, true) }));
+            }
+
+            return nodes;
+        }
+
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// Gets the number of columns: a column per date, or per date and resource beside resource columns.
+        /// </summary>
+        private int GetColumnCount()
+        {
+            return this.visibleDates.Count * (SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo) ? this.schedulerViewInfo.SchedulerResources.Count : 1);
+        }
+
+        /// <summary>
+        /// Gets the width of a column.
+        /// </summary>
+        private double GetCellWidth()
+        {
+            return (this.Width - this.viewHeaderWidth) / Math.Max(1, this.GetColumnCount());
+        }
 
         /// <summary>
         /// Gets the height of an appointment row.
@@ -448,32 +505,40 @@ namespace Syncfusion.Maui.Scheduler
         private int GetColumn(double x)
         {
             double position = this.schedulerViewInfo.IsRTLLayout ? this.Width - this.viewHeaderWidth - x : x - this.viewHeaderWidth;
-            double cellWidth = (this.Width - this.viewHeaderWidth) / this.visibleDates.Count;
+            double cellWidth = this.GetCellWidth();
             if (position < 0 || cellWidth <= 0)
             {
                 return -1;
             }
 
-            return Math.Min(this.visibleDates.Count - 1, (int)(position / cellWidth));
+            return Math.Min(this.GetColumnCount() - 1, (int)(position / cellWidth));
         }
 
         /// <summary>
         /// Gets the entries that show: every row while expanded or animating, else the collapsed rows.
         /// </summary>
-        private IEnumerable<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row)> GetShownEntries()
+        private IEnumerable<(SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row, int Resource)> GetShownEntries()
         {
             return this.isExpanded || this.animatedHeight != null ? this.entries : this.entries.Where(entry => entry.Row < CollapsedRowCount);
         }
 
         /// <summary>
-        /// Gets the rectangle of an entry across its columns.
+        /// Gets the rectangles of an entry across its columns: one over its dates, or beside resource columns grouped by date one per date.
         /// </summary>
-        private Rect GetEntryRect((SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row) entry)
+        private IEnumerable<Rect> GetEntryRects((SchedulerAppointment Appointment, int StartIndex, int EndIndex, int Row, int Resource) entry)
         {
-            double cellWidth = (this.Width - this.viewHeaderWidth) / this.visibleDates.Count;
-            int firstColumn = this.schedulerViewInfo.IsRTLLayout ? this.visibleDates.Count - 1 - entry.EndIndex : entry.StartIndex;
-            double x = (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth) + (firstColumn * cellWidth) + Padding;
-            return new Rect(x, this.GetRowTop(entry.Row), Math.Max(0, ((entry.EndIndex - entry.StartIndex + 1) * cellWidth) - (2 * Padding)), this.daysViewInteraction.AllDayAppointmentHeight());
+            double cellWidth = this.GetCellWidth();
+            int columnCount = this.GetColumnCount();
+            int resourceCount = this.schedulerViewInfo.SchedulerResources.Count;
+            bool isContiguous = entry.Resource < 0 || SchedulerViewHelper.IsResourceType(this.schedulerViewInfo);
+            for (int dateIndex = entry.StartIndex; dateIndex <= entry.EndIndex; dateIndex = isContiguous ? entry.EndIndex + 1 : dateIndex + 1)
+            {
+                int firstColumn = entry.Resource < 0 ? dateIndex : SchedulerViewHelper.GetHorizontalResourceDateIndex(this.schedulerViewInfo, dateIndex, this.visibleDates.Count, resourceCount, entry.Resource);
+                int span = isContiguous ? entry.EndIndex - entry.StartIndex + 1 : 1;
+                int leftColumn = this.schedulerViewInfo.IsRTLLayout ? columnCount - firstColumn - span : firstColumn;
+                double x = (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth) + (leftColumn * cellWidth) + Padding;
+                yield return new Rect(x, this.GetRowTop(entry.Row), Math.Max(0, (span * cellWidth) - (2 * Padding)), this.daysViewInteraction.AllDayAppointmentHeight());
+            }
         }
 
         /// <summary>
@@ -491,32 +556,44 @@ namespace Syncfusion.Maui.Scheduler
         private void LayoutRows()
         {
             this.entries.Clear();
-            var rowEnds = new List<int>();
-            foreach (SchedulerAppointment appointment in this.appointments.OrderBy(appointment => appointment.ActualStartTime).ThenByDescending(appointment => appointment.ActualEndTime - appointment.ActualStartTime))
+            this.rowCount = 0;
+            bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo);
+            List<SchedulerResource> resources = this.schedulerViewInfo.SchedulerResources;
+            for (int resourceIndex = isResourceView ? 0 : -1; resourceIndex < (isResourceView ? resources.Count : 0); resourceIndex++)
             {
-                DateTime lastDate = (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
-                int startIndex = this.visibleDates.FindIndex(date => date.Date >= appointment.ActualStartTime.Date);
-                int endIndex = this.visibleDates.FindLastIndex(date => date.Date <= lastDate);
-                if (startIndex < 0 || endIndex < startIndex)
+                var rowEnds = new List<int>();
+                foreach (SchedulerAppointment appointment in this.appointments.OrderBy(appointment => appointment.ActualStartTime).ThenByDescending(appointment => appointment.ActualEndTime - appointment.ActualStartTime))
                 {
-                    continue;
+                    if (resourceIndex >= 0 && (appointment.ResourceIds == null || !appointment.ResourceIds.Any(id => Equals(id, resources[resourceIndex].Id))))
+                    {
+                        continue;
+                    }
+
+                    DateTime lastDate = (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
+                    int startIndex = this.visibleDates.FindIndex(date => date.Date >= appointment.ActualStartTime.Date);
+                    int endIndex = this.visibleDates.FindLastIndex(date => date.Date <= lastDate);
+                    if (startIndex < 0 || endIndex < startIndex)
+                    {
+                        continue;
+                    }
+
+                    int row = rowEnds.FindIndex(end => end < startIndex);
+                    if (row < 0)
+                    {
+                        row = rowEnds.Count;
+                        rowEnds.Add(endIndex);
+                    }
+                    else
+                    {
+                        rowEnds[row] = endIndex;
+                    }
+
+                    this.entries.Add((appointment, startIndex, endIndex, row, resourceIndex));
                 }
 
-                int row = rowEnds.FindIndex(end => end < startIndex);
-                if (row < 0)
-                {
-                    row = rowEnds.Count;
-                    rowEnds.Add(endIndex);
-                }
-                else
-                {
-                    rowEnds[row] = endIndex;
-                }
-
-                this.entries.Add((appointment, startIndex, endIndex, row));
+                this.rowCount = Math.Max(this.rowCount, rowEnds.Count);
             }
 
-            this.rowCount = rowEnds.Count;
             this.isExpanded = this.isExpanded && this.IsExpandable();
             this.InvalidateDrawable();
         }

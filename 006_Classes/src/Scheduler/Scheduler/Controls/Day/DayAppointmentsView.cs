@@ -4,7 +4,8 @@ using Syncfusion.Maui.Graphics.Internals;
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Lays out and draws the timed appointments of the day views in their slots; appointments that overlap share the width of their day.
+    /// Lays out and draws the timed appointments of the day views in their slots; appointments that overlap share the width of their day (or resource column).
+    /// While the resource columns are wider than the view port, only the appointments of the columns about the view port are laid out. A held appointment is dragged.
     /// </summary>
     internal class DayAppointmentsView : SfView
     {
@@ -16,9 +17,34 @@ namespace Syncfusion.Maui.Scheduler
         private readonly ISchedulerViewInfo schedulerViewInfo;
 
         /// <summary>
-        /// The appointments with the rectangles they are drawn in, in drawing order.
+        /// The appointments with the rectangles they are drawn in (over the whole width of the columns) and their column's resource, in drawing order.
         /// </summary>
-        private readonly List<(SchedulerAppointment Appointment, Rect Rect)> appointmentRects = new List<(SchedulerAppointment, Rect)>();
+        private readonly List<(SchedulerAppointment Appointment, Rect Rect, SchedulerResource? Resource)> appointmentRects = new List<(SchedulerAppointment, Rect, SchedulerResource?)>();
+
+        /// <summary>
+        /// Acts on a click of an appointment's (false) or a time slot's (true) semantics node.
+        /// </summary>
+        private readonly Action<SemanticsNode, bool> onAppointmentSemanticsNodeClick;
+
+        /// <summary>
+        /// Gets the semantics nodes of the time slots.
+        /// </summary>
+        private readonly Func<double, double, List<SemanticsNode>?> getDayViewSemanticsNodes;
+
+        /// <summary>
+        /// Brings a semantics node into view.
+        /// </summary>
+        private readonly Action<SemanticsNode> scrollTo;
+
+        /// <summary>
+        /// The appointment pressed (it is dragged once held), with its rectangle, its resource and the point and time of the press.
+        /// </summary>
+        private (SchedulerAppointment Appointment, Rect Rect, SchedulerResource? Resource, Point Point, DateTime Time)? pressed;
+
+        /// <summary>
+        /// The horizontal scroll offset of the columns.
+        /// </summary>
+        private double scrollOffset;
 
         /// <summary>
         /// The template views of the appointments, in the order of <see cref="appointmentRects"/>.
@@ -65,6 +91,9 @@ namespace Syncfusion.Maui.Scheduler
             this.appointments = appointments;
             this.schedulerViewInfo = schedulerViewInfo;
             this.timeSlotCount = timeSlotCount;
+            this.scrollTo = scrollTo;
+            this.onAppointmentSemanticsNodeClick = onAppointmentSemanticsNodeClick;
+            this.getDayViewSemanticsNodes = getDayViewSemanticsNodes;
             this.DrawingOrder = DrawingOrder.BelowContent;
             this.LayoutAppointments(0, 0);
             this.UpdateTemplateViews();
@@ -122,17 +151,59 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Receives the pointer of an appointment drag; appointments are not dragged in this view yet, so the pointer is not used.
+        /// Follows the pointer of an appointment drag (in this view's coordinates): a press notes the appointment under it, a move after the hold time
+        /// (or after a long press) drags it, a release drops it. The point in the scheduler's coordinates is not needed: the drag works out its own.
         /// </summary>
         internal void OnTouch(Point location, Point newLocation, GestureStatus status)
         {
+            DragAndDropController controller = this.schedulerViewInfo.DragAndDropController;
+            switch (status)
+            {
+                case GestureStatus.Started:
+                    List<Rect>? rects = this.GetSelectedAppointmentViewRect(location, out SchedulerAppointment appointment, -1);
+                    var entry = this.appointmentRects.LastOrDefault(item => item.Appointment == appointment && item.Rect.Contains(location));
+                    this.pressed = rects == null ? null : (appointment, entry.Rect, entry.Resource, location, DateTime.Now);
+                    break;
+                case GestureStatus.Running:
+                    if (!AppointmentsViewHelper.IsAppointmentDragging(controller))
+                    {
+                        // A move within the hold time pans the view: the press no longer drags.
+                        if (this.pressed == null || (DateTime.Now - this.pressed.Value.Time).TotalMilliseconds < SchedulerDateTimeHelper.GetDragDropHoldTimeMilliseconds())
+                        {
+                            this.pressed = null;
+                            return;
+                        }
+
+                        this.EnableAppointmentDragging();
+                    }
+
+                    if (AppointmentsViewHelper.IsAppointmentDragging(controller))
+                    {
+                        controller.Drag(this.schedulerViewInfo, location, this.scrollOffset);
+                    }
+
+                    break;
+                case GestureStatus.Completed:
+                    this.pressed = null;
+                    if (AppointmentsViewHelper.IsAppointmentDragging(controller))
+                    {
+                        controller.Drop(this.schedulerViewInfo, location, this.scrollOffset);
+                    }
+
+                    break;
+            }
         }
 
         /// <summary>
-        /// Lets a long-pressed appointment be dragged; appointments are not dragged in this view yet, so nothing starts.
+        /// Starts dragging the pressed appointment, once held (a long press, or a mouse button held).
         /// </summary>
         internal void EnableAppointmentDragging()
         {
+            if (this.pressed != null && !AppointmentsViewHelper.IsAppointmentDragging(this.schedulerViewInfo.DragAndDropController))
+            {
+                var (appointment, rect, resource, point, _) = this.pressed.Value;
+                this.schedulerViewInfo.DragAndDropController.StartDrag(this.schedulerViewInfo, this, appointment, rect, point, resource);
+            }
         }
 
         /// <summary>
@@ -175,7 +246,11 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         internal void UpdateScrollOffset(double scrollOffset)
         {
-            this.InvalidateDrawable();
+            this.scrollOffset = scrollOffset;
+            if (this.schedulerViewInfo.IsVirtualizationNeeded)
+            {
+                this.InvalidateViewMeasure();
+            }
         }
 
         /// <summary>
@@ -230,9 +305,11 @@ namespace Syncfusion.Maui.Scheduler
         protected override Size ArrangeContent(Rect bounds)
         {
             this.LayoutAppointments(bounds.Width, bounds.Height);
+            double startX = this.GetStartX();
             for (int index = 0; index < this.templateViews.Count; index++)
             {
-                this.templateViews[index].Arrange(this.appointmentRects[index].Rect);
+                Rect rect = this.appointmentRects[index].Rect;
+                this.templateViews[index].Arrange(new Rect(rect.X - startX, rect.Y, rect.Width, rect.Height));
             }
 
             return bounds.Size;
@@ -249,7 +326,8 @@ namespace Syncfusion.Maui.Scheduler
             SchedulerTextStyle appointmentTextStyle = this.schedulerViewInfo.AppointmentTextStyle;
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
             canvas.SaveState();
-            foreach ((SchedulerAppointment appointment, Rect rect) in this.appointmentRects)
+            canvas.Translate(-(float)this.GetStartX(), 0);
+            foreach ((SchedulerAppointment appointment, Rect rect, _) in this.appointmentRects)
             {
                 RectF fillRect = rect;
                 AppointmentsViewHelper.CalculateBorderRectAndRadius(ref fillRect, (float)SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View), appointment.Stroke, this.schedulerViewInfo.AppointmentBorderStyle, out RectF strokeRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor);
@@ -280,9 +358,44 @@ namespace Syncfusion.Maui.Scheduler
             canvas.RestoreState();
         }
 
+        /// <summary>
+        /// Gets the semantics nodes of the time slots under the appointments (their clicks select the slot) and of the appointments (their clicks select the appointment).
+        /// </summary>
+        protected override List<SemanticsNode>? GetSemanticsNodesCore(double width, double height)
+        {
+            double rulerWidth = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo) ? 0 : this.schedulerViewInfo.DaysView.TimeRulerWidth;
+            double shift = this.schedulerViewInfo.IsRTLLayout ? 0 : rulerWidth;
+            var nodes = (this.getDayViewSemanticsNodes(width + rulerWidth, height) ?? new List<SemanticsNode>()).Select(node => new SemanticsNode { Bounds = new Rect(node.Bounds.X - shift, node.Bounds.Y, node.Bounds.Width, node.Bounds.Height), Text = node.Text, OnClick = slot => this.onAppointmentSemanticsNodeClick(slot, true) }).ToList();
+            foreach ((SchedulerAppointment appointment, Rect rect, _) in this.appointmentRects)
+            {
+                nodes.Add(new SemanticsNode { Bounds = rect, Text = AppointmentsViewHelper.GetAppointmentText(appointment, this.schedulerViewInfo.CalendarType), OnClick = node => this.onAppointmentSemanticsNodeClick(node, false) });
+            }
+
+            for (int index = 0; index < nodes.Count; index++)
+            {
+                nodes[index].Id = index;
+            }
+
+            return nodes;
+        }
+
+        /// <inheritdoc/>
+        protected override void ScrollToCore(SemanticsNode node)
+        {
+            this.scrollTo(node);
+        }
+
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// Gets where this view starts within the columns: about a view port before the scroll offset while the columns are wider than the view port, else 0.
+        /// </summary>
+        private double GetStartX()
+        {
+            return this.schedulerViewInfo.IsVirtualizationNeeded ? Math.Max(0, this.scrollOffset - (this.Width / 3)) : 0;
+        }
 
         /// <summary>
         /// Gets the height of a time slot in a view of the given height.
@@ -315,10 +428,18 @@ namespace Syncfusion.Maui.Scheduler
             float slotHeight = this.GetTimeSlotHeight(height);
             double timeInterval = SchedulerViewHelper.GetTimeInterval(daysView);
             double padding = SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View);
+            double startX = this.GetStartX();
             for (int column = 0; column < columnCount; column++)
             {
-                int dateIndex = isResourceView && SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column % this.visibleDates.Count : column / resourceCount;
-                SchedulerResource? resource = isResourceView ? resources[SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column / this.visibleDates.Count : column % resourceCount] : null;
+                double columnX = (this.schedulerViewInfo.IsRTLLayout ? columnCount - 1 - column : column) * cellWidth;
+                if (this.schedulerViewInfo.IsVirtualizationNeeded && (columnX + cellWidth <= startX || columnX >= startX + width))
+                {
+                    // The column is out of this view's reach: its appointments are not laid out.
+                    continue;
+                }
+
+                (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
+                SchedulerResource? resource = resourceIndex < 0 ? null : resources[resourceIndex];
                 DateTime dayStart = this.visibleDates[dateIndex].Date.AddHours(daysView.StartHour);
                 DateTime dayEnd = this.visibleDates[dateIndex].Date.AddHours(daysView.EndHour);
                 var segments = new List<(SchedulerAppointment Appointment, DateTime Start, DateTime End)>();
@@ -334,7 +455,6 @@ namespace Syncfusion.Maui.Scheduler
                 }
 
                 segments.Sort((first, second) => first.Start != second.Start ? first.Start.CompareTo(second.Start) : second.End.CompareTo(first.End));
-                double columnX = (this.schedulerViewInfo.IsRTLLayout ? columnCount - 1 - column : column) * cellWidth;
                 int clusterStart = 0;
                 DateTime clusterEnd = DateTime.MinValue;
                 var columnEnds = new List<DateTime>();
@@ -350,7 +470,7 @@ namespace Syncfusion.Maui.Scheduler
                             int position = this.schedulerViewInfo.IsRTLLayout ? columnEnds.Count - 1 - columnOfSegment[member] : columnOfSegment[member];
                             double top = (segments[member].Start - dayStart).TotalMinutes / timeInterval * slotHeight;
                             double bottom = (segments[member].End - dayStart).TotalMinutes / timeInterval * slotHeight;
-                            this.appointmentRects.Add((segments[member].Appointment, new Rect(columnX + (position * sharedWidth), top, Math.Max(0, sharedWidth - padding), Math.Max(0, bottom - top - padding))));
+                            this.appointmentRects.Add((segments[member].Appointment, new Rect(columnX + (position * sharedWidth), top, Math.Max(0, sharedWidth - padding), Math.Max(0, bottom - top - padding)), resource));
                         }
 
                         if (index == segments.Count)
@@ -396,7 +516,7 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            foreach ((SchedulerAppointment appointment, Rect rect) in this.appointmentRects)
+            foreach ((SchedulerAppointment appointment, Rect rect, _) in this.appointmentRects)
             {
                 View view = SchedulerViewHelper.CreateTemplateView(template, appointment.DataItem ?? appointment, this.schedulerViewInfo.IsRTLLayout);
                 this.templateViews.Add(view);

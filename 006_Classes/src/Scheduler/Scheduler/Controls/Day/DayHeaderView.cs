@@ -26,6 +26,11 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private List<DateTime> disabledDates;
 
+        /// <summary>
+        /// Acts on a click of a date's semantics node.
+        /// </summary>
+        private readonly Action<SemanticsNode> onSemanticsNodeClick;
+
         #endregion
 
         #region Constructor
@@ -42,6 +47,7 @@ namespace Syncfusion.Maui.Scheduler
             this.schedulerViewInfo = schedulerViewInfo;
             this.visibleDates = visibleDates;
             this.disabledDates = disabledDates;
+            this.onSemanticsNodeClick = onSemanticsNodeClick;
             this.DrawingOrder = DrawingOrder.BelowContent;
         }
 
@@ -128,6 +134,31 @@ namespace Syncfusion.Maui.Scheduler
             return SchedulerViewHelper.GetViewHeaderCellRect(this.schedulerViewInfo, this.visibleDates.Count, index, this.Width, this.Height);
         }
 
+        /// <summary>
+        /// Gets the header's cells with their dates: a cell per date, or beside resource columns a cell per date over its resources (grouped by date) or per column (grouped by resource).
+        /// </summary>
+        internal List<(DateTime Date, Rect Rect)> GetCells()
+        {
+            var cells = new List<(DateTime Date, Rect Rect)>();
+            int datesCount = this.visibleDates.Count;
+            if (!SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo))
+            {
+                cells.AddRange(this.visibleDates.Select((date, index) => (date, this.GetDateRect(index))));
+                return cells;
+            }
+
+            int columnCount = SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? datesCount * this.schedulerViewInfo.SchedulerResources.Count : datesCount;
+            double cellWidth = this.Width / columnCount;
+            for (int column = 0; column < columnCount; column++)
+            {
+                int dateIndex = SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column % datesCount : column;
+                double x = (this.schedulerViewInfo.IsRTLLayout ? columnCount - 1 - column : column) * cellWidth;
+                cells.Add((this.visibleDates[dateIndex], new Rect(x, 0, cellWidth, this.Height)));
+            }
+
+            return cells;
+        }
+
         #endregion
 
         #region Protected Methods
@@ -146,10 +177,8 @@ namespace Syncfusion.Maui.Scheduler
             canvas.SaveState();
             canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(settings.Background);
             canvas.FillRectangle(dirtyRect);
-            for (int index = 0; index < this.visibleDates.Count; index++)
+            foreach ((DateTime date, Rect cell) in this.GetCells())
             {
-                DateTime date = this.visibleDates[index];
-                Rect cell = this.GetDateRect(index);
                 bool isDisabled = this.disabledDates.Contains(date.Date) || SchedulerViewHelper.IsInMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
                 SchedulerTextStyle dayStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DayTextStyle;
                 SchedulerTextStyle dateStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DateTextStyle;
@@ -170,7 +199,7 @@ namespace Syncfusion.Maui.Scheduler
                 SchedulerViewHelper.DrawText(canvas, dateText, dateStyle, dateRect, HorizontalAlignment.Center, VerticalAlignment.Center);
             }
 
-            if (this.schedulerViewInfo.ShowWeekNumber && this.schedulerViewInfo.DaysView.TimeRulerWidth > 0 && !SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, this.schedulerViewInfo.DaysView.NumberOfVisibleDays))
+            if (this.schedulerViewInfo.ShowWeekNumber && this.schedulerViewInfo.DaysView.TimeRulerWidth > 0 && !SchedulerViewHelper.IsSingleNumberOfDay(this.schedulerViewInfo.View, this.schedulerViewInfo.DaysView.NumberOfVisibleDays) && !SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo))
             {
                 SchedulerWeekNumberStyle weekNumberStyle = this.schedulerViewInfo.WeekNumberStyle;
                 RectF rect = this.WeekNumberRect;
@@ -180,6 +209,13 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             canvas.RestoreState();
+        }
+
+        /// <inheritdoc/>
+        protected override List<SemanticsNode>? GetSemanticsNodesCore(double width, double height)
+        {
+            CultureInfo culture = SchedulerViewHelper.GetCurrentUICultureInfo(this.schedulerViewInfo.CalendarType);
+            return this.GetCells().Select((cell, index) => new SemanticsNode { Id = index, Bounds = cell.Rect, Text = cell.Date.ToString("dddd, d MMMM yyyy", culture), OnClick = this.onSemanticsNodeClick }).ToList();
         }
 
         #endregion

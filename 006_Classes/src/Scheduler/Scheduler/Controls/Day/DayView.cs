@@ -50,6 +50,16 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private double totalDayViewWidth;
 
+        /// <summary>
+        /// Brings a semantics node into view.
+        /// </summary>
+        private readonly Action<SemanticsNode> scrollTo;
+
+        /// <summary>
+        /// Acts on a click of a time slot's semantics node.
+        /// </summary>
+        private readonly Action<SemanticsNode> onSemanticsNodeClick;
+
         #endregion
 
         #region Constructor
@@ -69,6 +79,8 @@ namespace Syncfusion.Maui.Scheduler
             this.disabledDates = disabledDates;
             this.schedulerViewInfo = schedulerViewInfo;
             this.timeSlotCount = timeSlotCount;
+            this.scrollTo = scrollTo;
+            this.onSemanticsNodeClick = onSemanticsNodeClick;
             this.DrawingOrder = DrawingOrder.BelowContent;
         }
 
@@ -217,7 +229,7 @@ namespace Syncfusion.Maui.Scheduler
                 canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.DisabledDateBackground);
                 for (int column = 0; column < columnCount; column++)
                 {
-                    int dateIndex = isResourceView && SchedulerViewHelper.IsResourceType(this.schedulerViewInfo) ? column % this.visibleDates.Count : column / resourceCount;
+                    int dateIndex = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count).DateIndex;
                     if (this.disabledDates.Contains(this.visibleDates[dateIndex].Date))
                     {
                         canvas.FillRectangle(gridX + ((isRTL ? columnCount - 1 - column : column) * cellWidth), 0, cellWidth, height);
@@ -249,6 +261,47 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             canvas.RestoreState();
+        }
+
+        /// <summary>
+        /// Gets a semantics node for each time slot of each column, read as its date, time and resource; a click selects the slot.
+        /// </summary>
+        protected override List<SemanticsNode>? GetSemanticsNodesCore(double width, double height)
+        {
+            var nodes = new List<SemanticsNode>();
+            if (this.visibleDates == null || this.visibleDates.Count == 0)
+            {
+                return nodes;
+            }
+
+            SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
+            bool isRTL = this.schedulerViewInfo.IsRTLLayout;
+            bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo);
+            double rulerWidth = isResourceView ? 0 : daysView.TimeRulerWidth;
+            int columnCount = this.visibleDates.Count * (isResourceView ? this.schedulerViewInfo.SchedulerResources.Count : 1);
+            double cellWidth = (width - rulerWidth) / columnCount;
+            float slotHeight = SchedulerViewHelper.GetTimeIntervalSize(daysView.TimeIntervalHeight, this.schedulerViewInfo.View, height, this.timeSlotCount);
+            double timeInterval = SchedulerViewHelper.GetTimeInterval(daysView);
+            System.Globalization.CultureInfo culture = SchedulerViewHelper.GetCurrentUICultureInfo(this.schedulerViewInfo.CalendarType);
+            for (int column = 0; column < columnCount; column++)
+            {
+                (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
+                double x = (isRTL ? 0 : rulerWidth) + ((isRTL ? columnCount - 1 - column : column) * cellWidth);
+                string resourceName = resourceIndex < 0 ? string.Empty : ", " + this.schedulerViewInfo.SchedulerResources[resourceIndex].Name;
+                for (int slot = 0; slot < this.timeSlotCount; slot++)
+                {
+                    DateTime time = this.visibleDates[dateIndex].Date.AddHours(daysView.StartHour).AddMinutes(slot * timeInterval);
+                    nodes.Add(new SemanticsNode { Id = nodes.Count, Bounds = new Rect(x, slot * slotHeight, cellWidth, slotHeight), Text = time.ToString("f", culture) + resourceName, OnClick = this.onSemanticsNodeClick });
+                }
+            }
+
+            return nodes;
+        }
+
+        /// <inheritdoc/>
+        protected override void ScrollToCore(SemanticsNode node)
+        {
+            this.scrollTo(node);
         }
 
         #endregion
