@@ -27,7 +27,7 @@ internal static class Program
                 return SchedulerExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, scheduler [day|week|workweek]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, scheduler [day|week|workweek|resources|drag|agenda]");
                 return 2;
         }
     }

@@ -216,7 +216,7 @@ internal static class SchedulerExample
         scheduler.QueryAppointments += (s, e) =>
         {
             Console.WriteLine($"  QueryAppointments for {Dates(e.VisibleDates)}: busy indicator shown {scheduler.Children.OfType<Syncfusion.Maui.Core.BusyIndicator>().Single().IsVisible}, the view takes input {Control(scheduler).IsEnabled}");
-            appointments.Add(new SchedulerAppointment { Subject = "Loaded", StartTime = e.VisibleDates[2].AddHours(14), EndTime = e.VisibleDates[2].AddHours(15) });
+            appointments.Add(new SchedulerAppointment { Subject = "Loaded", StartTime = e.VisibleDates[e.VisibleDates.Count / 2].AddHours(14), EndTime = e.VisibleDates[e.VisibleDates.Count / 2].AddHours(15) });
         };
         scheduler.QueryAppointmentsCommand = new Command(e => Console.WriteLine($"  QueryAppointmentsCommand: {((SchedulerQueryAppointmentsEventArgs)e!).VisibleDates.Count} dates"));
         Console.WriteLine("Forward, with QueryAppointments and its command:");
@@ -227,7 +227,7 @@ internal static class SchedulerExample
 
         // 13. Semantics: the nodes that the views give a screen reader, and a click on a slot's and an appointment's node.
         List<SemanticsNode> nodes = Slots<DayAppointmentsView>(scheduler).GetSemanticsNodes(Slots<DayAppointmentsView>(scheduler).Width, Slots<DayAppointmentsView>(scheduler).Height)!;
-        SemanticsNode slotNode = nodes.First(node => node.Text.Contains(scheduler.VisibleDates[3].ToString("D", CultureInfo.CurrentCulture)) && node.Bounds.Y == 800);
+        SemanticsNode slotNode = nodes.First(node => node.Text.Contains(scheduler.VisibleDates[scheduler.VisibleDates.Count / 2].ToString("D", CultureInfo.CurrentCulture)) && node.Bounds.Y == 800);
         SemanticsNode appointmentNode = nodes.Single(node => node.Text.StartsWith(loaded.Subject));
         List<SemanticsNode> headerNodes = Part<DayHeaderView>(scheduler).GetSemanticsNodes(800, 50)!;
         int slotNodes = Slots<DayView>(scheduler).GetSemanticsNodes(Slots(scheduler).Width, Slots(scheduler).Height)!.Count;
@@ -295,6 +295,10 @@ internal static class SchedulerExample
         scheduler.ResourceView.VisibleResourceCount = -1;
         Program.RunDispatcher();
         Console.WriteLine($"Dan removed, all resources shown: {Cells(header)}; {Placed(scheduler, design, review)}");
+        scheduler.AppointmentDrop += (s, e) => Console.WriteLine($"  AppointmentDrop: {Subject(e.Appointment)} at {Date(e.DropTime)} from {e.SourceResource?.Name} to {e.TargetResource?.Name}");
+        Console.WriteLine($"drag {design.Subject} from Ann's column to Cat's, 3 hours later:");
+        Drag(scheduler, SlotPoint(scheduler, design.StartTime, 0), new Point(4 * Slots(scheduler).Width / 6, 150));
+        Console.WriteLine($"  {Placed(scheduler, design)}, {Times(design)}");
         return 0;
     }
 
@@ -352,7 +356,7 @@ internal static class SchedulerExample
         Console.WriteLine($"long press {locked.Subject} (its drag is cancelled):");
         Drag(scheduler, SlotPoint(scheduler, monday.AddHours(15)), new Point(0, 100));
         Console.WriteLine($"  {locked.Subject} still {Times(locked)}");
-        Console.WriteLine($"drag {design.Subject} an hour up, over the lunch region:");
+        Console.WriteLine($"drag {design.Subject} three hours up, over the lunch region:");
         Drag(scheduler, SlotPoint(scheduler, design.StartTime), new Point(0, -150));
         Console.WriteLine($"  refused: {design.Subject} still {Times(design)}");
 

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using Example;
 using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.Graphics.Internals;
 using Syncfusion.Maui.Scheduler;
 using static Example.SchedulerSample;
 
@@ -283,6 +284,230 @@ public class SfSchedulerTests
         scheduler.MinimumDateTime = new DateTime(2025, 3, 15);
         scheduler.Backward();
         Assert.Equal(15, scheduler.VisibleDates[0].Day);
+    }
+
+    private static SfScheduler ShowResources(SchedulerResourceGroupType groupType, params SchedulerAppointment[] appointments)
+    {
+        var resources = new ObservableCollection<SchedulerResource> { new SchedulerResource { Name = "Ann", Id = 1 }, new SchedulerResource { Name = "Bob", Id = 2 } };
+        var scheduler = new SfScheduler
+        {
+            View = SchedulerView.Day,
+            DaysView = new SchedulerDaysView { NumberOfVisibleDays = 2 },
+            DisplayDate = Wednesday.AddHours(8),
+            AppointmentsSource = new ObservableCollection<SchedulerAppointment>(appointments),
+            ResourceView = new SchedulerResourceView { Resources = resources, ResourceGroupType = groupType },
+        };
+        Host.Show(scheduler, 800, 600);
+        return scheduler;
+    }
+
+    private static void Drag(SfScheduler scheduler, Point start, Point end, PointerDeviceType device = PointerDeviceType.Touch)
+    {
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, device);
+        if (device == PointerDeviceType.Mouse)
+        {
+            Thread.Sleep(320);
+        }
+
+        Host.Run();
+        Pointer(Slots(scheduler), end, PointerActions.Moved, device);
+        Pointer(Slots(scheduler), end, PointerActions.Released, device);
+        Host.Run();
+    }
+
+    [Fact]
+    public void ResourcesShowAColumnEachWithTheirAppointmentsReportTapsAndLayOutAgainOnChanges()
+    {
+        SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2), review = A("Review", Wednesday.AddDays(1).AddHours(9), 1);
+        design.ResourceIds = new ObservableCollection<object> { 1 };
+        review.ResourceIds = new ObservableCollection<object> { 2 };
+        SfScheduler scheduler = ShowResources(SchedulerResourceGroupType.Resource, design, review, A("Nobody's", Wednesday.AddHours(14), 1));
+        ResourceHeaderLayout header = Control(scheduler).Children.OfType<Grid>().Select(grid => ((ScrollView)grid.Children[0]).Content).OfType<ResourceHeaderLayout>().Single();
+        Assert.Equal(new[] { ("Ann", new Rect(0, 0, 375, 50)), ("Bob", new Rect(375, 0, 375, 50)) }, header.GetResourceCells().Select(cell => (cell.Resource.Name, cell.Rect)));
+        Assert.Equal(new Rect(0, 500, 186.5, 99), Rects(scheduler, design).Single());
+        Assert.Equal(new Rect(562.5, 450, 186.5, 49), Rects(scheduler, review).Single());
+        Assert.Equal(2, Slots<DayAppointmentsView>(scheduler).GetSemanticsNodes(750, 1200)!.Count(node => node.Text.StartsWith("Design") || node.Text.StartsWith("Review") || node.Text.StartsWith("Nobody")));
+        var taps = new List<string>();
+        scheduler.Tapped += (s, e) => taps.Add($"{e.Element} {e.Date:dd HH} {e.Resource?.Name}");
+        Tap(Slots(scheduler), SlotPoint(scheduler, Wednesday.AddHours(15), 1));
+        Tap(header, header.GetResourceCells()[0].Rect.Center);
+        Assert.Equal(new[] { "SchedulerCell 12 15 Bob", "ResourceHeader  Ann" }, taps);
+        Assert.Equal(2, scheduler.ResourceView.SelectedResourceId);
+
+        var resources = (ObservableCollection<SchedulerResource>)scheduler.ResourceView.Resources!;
+        resources.Add(new SchedulerResource { Name = "Cat", Id = 3 });
+        resources.Add(new SchedulerResource { Name = "Dan", Id = 4 });
+        resources[1].Name = "Robert";
+        scheduler.ResourceView.VisibleResourceCount = 1;
+        Host.Run();
+        Assert.Equal(new[] { "Ann", "Robert", "Cat", "Dan" }, header.GetResourceCells().Select(cell => cell.Resource.Name));
+        Assert.Equal(3000, Scroll(scheduler).ContentSize.Width);
+        Assert.Equal(new Rect(1125, 450, 374, 49), Rects(scheduler, review).Single());
+        Scroll(scheduler).ScrollToAsync(2250, Scroll(scheduler).ScrollY, false);
+        Host.Run();
+        Assert.Empty(Rects(scheduler, design).Concat(Rects(scheduler, review)));
+        Assert.Equal(1500, Slots<DayView>(scheduler).X);
+        Assert.Equal(2250, ((ScrollView)header.Parent!).ScrollX);
+    }
+
+    [Fact]
+    public void ResourceColumnsMapToDatesAndResourcesByTheirGrouping()
+    {
+        foreach ((SchedulerResourceGroupType groupType, string columns, float annOnThursday) in new[] { (SchedulerResourceGroupType.Resource, "12 Ann, 13 Ann, 12 Bob, 13 Bob", 187.5f), (SchedulerResourceGroupType.Date, "12 Ann, 12 Bob, 13 Ann, 13 Bob", 375f) })
+        {
+            SfScheduler scheduler = ShowResources(groupType);
+            var info = (ISchedulerViewInfo)scheduler;
+            string Columns() => string.Join(", ", Enumerable.Range(0, 4).Select(column => (column * 187.5) + 5).Select(x => $"{SelectionHelper.GetDayViewSelectedDate(new Point(x, 5), info, scheduler.VisibleDates, new List<SchedulerTimeRegion>(), 750, 50, info.IsRTLLayout, 0):dd} {ResourceViewHelper.GetSelectedHorizontalResourceView(info, x, 750)!.Name}"));
+            Assert.Equal(columns, Columns());
+            SelectionHelper.CellSelectionStartXPosition(new RectF(0, 0, 750, 1200), info, scheduler.VisibleDates, Wednesday.AddDays(1), 1, out float width, out float x, false);
+            Assert.Equal((187.5f, annOnThursday), (width, x));
+            scheduler.FlowDirection = FlowDirection.RightToLeft;
+            Host.Run();
+            Assert.Equal(string.Join(", ", columns.Split(", ").Reverse()), Columns());
+        }
+    }
+
+    [Fact]
+    public void HeldAppointmentsDragToTheTimeAndResourceUnderThemUnlessCancelledOrBlocked()
+    {
+        var daysView = new SchedulerDaysView();
+        daysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = Wednesday.AddHours(12), EndTime = Wednesday.AddHours(13), RecurrenceRule = "FREQ=DAILY", EnablePointerInteraction = false });
+        SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2), locked = A("Locked", Wednesday.AddHours(18), 1), daily = A("Standup", Wednesday.AddDays(-3).AddHours(9), 0.5);
+        daily.RecurrenceRule = "FREQ=DAILY";
+        var source = new ObservableCollection<SchedulerAppointment> { design, locked, daily };
+        var scheduler = new SfScheduler { View = SchedulerView.Week, DaysView = daysView, DisplayDate = Wednesday.AddHours(8), AppointmentsSource = source };
+        Host.Show(scheduler, 800, 600);
+        var events = new List<string>();
+        scheduler.AppointmentDragStarting += (s, e) => e.Cancel = e.Appointment == locked;
+        scheduler.AppointmentDragOver += (s, e) => events.Add($"over {e.DraggingTime:dd HH}");
+        scheduler.AppointmentDrop += (s, e) => events.Add($"drop {((SchedulerAppointment)e.Appointment!).Subject} {e.DropTime:dd HH}");
+        double cell = 750 / 7d;
+        Point start = SlotPoint(scheduler, design.StartTime);
+        Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Touch);
+        Pointer(Slots(scheduler), start.Offset(0, 50), PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(Slots(scheduler), start.Offset(0, 50), PointerActions.Released, PointerDeviceType.Touch);
+        Assert.Empty(events);
+        Drag(scheduler, start, start.Offset(cell, 200));
+        Assert.Equal((Wednesday.AddDays(1).AddHours(14), Wednesday.AddDays(1).AddHours(16)), (design.StartTime, design.EndTime));
+        Drag(scheduler, SlotPoint(scheduler, design.StartTime), SlotPoint(scheduler, design.StartTime).Offset(-cell, 0), PointerDeviceType.Mouse);
+        Drag(scheduler, SlotPoint(scheduler, locked.StartTime), SlotPoint(scheduler, locked.StartTime).Offset(0, 100));
+        Drag(scheduler, SlotPoint(scheduler, design.StartTime), SlotPoint(scheduler, design.StartTime).Offset(0, -150));
+        Assert.Equal(new[] { "over 13 14", "drop Design 13 14", "over 12 14", "drop Design 12 14", "over 12 11" }, events);
+        Assert.Equal((Wednesday.AddHours(14), Wednesday.AddHours(18)), (design.StartTime, locked.StartTime));
+        Assert.Empty(scheduler.Children.OfType<DragAppointmentView>());
+
+        Drag(scheduler, SlotPoint(scheduler, Wednesday.AddHours(9)), SlotPoint(scheduler, Wednesday.AddHours(9)).Offset(0, 400));
+        SchedulerAppointment changed = source.Single(appointment => appointment.RecurrenceId != null);
+        Assert.Equal((Wednesday.AddHours(17), daily.Id), (changed.StartTime, changed.RecurrenceId));
+        Assert.Equal(new[] { Wednesday }, daily.RecurrenceExceptionDates!);
+        Assert.Equal(6, scheduler.GetVisibleAppointments(scheduler.VisibleDates[0], scheduler.VisibleDates[6]).Count(appointment => appointment.Subject == "Standup" && appointment.ActualStartTime.Hour == 9));
+    }
+
+    [Fact]
+    public void TheDropTimeFollowsTheMovedTopAndTheColumnUnderThePointerAndEdgesScrollOrNavigate()
+    {
+        SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2);
+        SfScheduler scheduler = Show(SchedulerView.Week, design);
+        var control = (INotifySchedulerLayout)Control(scheduler);
+        Rect rect = Rects(scheduler, design).Single();
+        Point start = rect.Center;
+        Assert.Equal(Wednesday.AddHours(10), control.GetPositionToDateTime(rect, start, start).Item1);
+        Assert.Equal(Wednesday.AddDays(1).AddHours(13.5), control.GetPositionToDateTime(rect, start, start.Offset(750 / 7d, 175)).Item1);
+        Assert.Equal(Wednesday.AddDays(3).AddHours(9), control.GetPositionToDateTime(rect, start, new Point(2000, start.Y - 50)).Item1);
+        Assert.Equal(Wednesday.AddDays(-3), control.GetPositionToDateTime(rect, start, new Point(-20, start.Y - 600)).Item1);
+        var info = new AppointmentViewInfo { Appointment = design, AppointmentViewRect = rect };
+        Assert.Equal(AutoScrollPosition.None, control.GetAutoScrollPosition(info, start, start));
+        Assert.Equal(AutoScrollPosition.Bottom, control.GetAutoScrollPosition(info, start, new Point(start.X, Scroll(scheduler).ScrollY + Scroll(scheduler).Height - 20)));
+        Assert.Equal(AutoScrollPosition.Top, control.GetAutoScrollPosition(info, start, new Point(start.X, Scroll(scheduler).ScrollY + 10)));
+        Assert.Equal(AutoScrollPosition.RightSwipe, control.GetAutoScrollPosition(info, start, start.Offset(750 - rect.Right + 20, 0)));
+        Assert.Equal(AutoScrollPosition.LeftSwipe, control.GetAutoScrollPosition(info, start, start.Offset(-rect.Left - 60, 0)));
+        control.UpdateScrollOnDrag(AutoScrollPosition.RightSwipe);
+        Assert.Equal(new DateTime(2025, 3, 16), scheduler.VisibleDates[0]);
+    }
+
+    [Fact]
+    public void TheAgendaShowsADayRowForEachDayWithAppointmentsAndTheDisplayDateAndTapsAndHoverReachThem()
+    {
+        SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2);
+        var scheduler = new SfScheduler { View = SchedulerView.Agenda, DisplayDate = Wednesday.AddDays(-2), AppointmentsSource = new[] { design } };
+        scheduler.AgendaView.AppointmentTimeFormat = "HH:mm";
+        Host.Show(scheduler, 800, 600);
+        var agenda = (AgendaViewControl)scheduler.SchedulerLayout!;
+        List<AgendaAppointmentView> rows = agenda.Weeks.SelectMany(week => week.DayViews).ToList();
+        Assert.Equal(new[] { Wednesday.AddDays(-2), Wednesday }, rows.Select(row => row.GetDate()));
+        Assert.Equal(new[] { "Mon", "10", "No events" }, TextCanvas.Read(rows[0]));
+        Assert.Equal(new[] { "Wed", "12", "Design", "10:00 - 12:00" }, TextCanvas.Read(rows[1]));
+        Assert.Equal(new[] { "March 2025", "Mar 9 - Mar 15" }, agenda.Weeks[0].GetSemanticsNodes(800, 200)!.Select(node => node.Text));
+        var taps = new List<string>();
+        scheduler.Tapped += (s, e) => taps.Add($"{e.Element} {e.Date:dd}{e.Appointments?.Count()}");
+        Point card = new Point(300, agenda.Weeks[0].Y + rows[1].Y + 25);
+        Tap(agenda, card);
+        Tap(agenda, new Point(30, card.Y));
+        Tap(agenda, new Point(300, agenda.Weeks[0].Y + rows[0].Y + 25));
+        Assert.Equal(new[] { "Appointment 121", "ViewHeader 12", "SchedulerCell 10" }, taps);
+        Hover(agenda, card);
+        Assert.Equal(new Rect(60, card.Y - 25, 735, 50), agenda.HoverRect);
+        scheduler.Forward();
+        Host.Run();
+        Assert.Equal(new DateTime(2025, 4, 1), ((AgendaViewControl)scheduler.SchedulerLayout!).Weeks.Single().DayViews.Single().GetDate());
+    }
+
+    [Fact]
+    public void TheAgendaGroupsTheMonthsDaysIntoWeeksWithAllDayAndSpannedAppointmentsFirst()
+    {
+        SchedulerAppointment trip = A("Trip", Wednesday.AddDays(1), 48, true), night = A("Night", Wednesday.AddHours(22), 9), early = A("Early", Wednesday.AddDays(1).AddHours(7), 1);
+        SchedulerAppointment weekly = A("Weekly", new DateTime(2025, 2, 3, 9, 0, 0), 1);
+        weekly.RecurrenceRule = "FREQ=WEEKLY;BYDAY=MO";
+        var scheduler = new SfScheduler { View = SchedulerView.Agenda, FirstDayOfWeek = DayOfWeek.Monday, DisplayDate = Wednesday, AppointmentsSource = new[] { trip, night, early, weekly } };
+        Host.Show(scheduler, 800, 600);
+        var agenda = (AgendaViewControl)scheduler.SchedulerLayout!;
+        Assert.Equal(31, scheduler.VisibleDates.Count);
+        Assert.Equal(
+            new[] { "Mar 1 - Mar 2:", "Mar 3 - Mar 9: 03 Weekly", "Mar 10 - Mar 16: 10 Weekly, 12 Night, 13 Night Trip Early, 14 Trip", "Mar 17 - Mar 23: 17 Weekly", "Mar 24 - Mar 30: 24 Weekly", "Mar 31 - Mar 31: 31 Weekly" }.Where(week => !week.EndsWith(":")),
+            agenda.Weeks.Select(week => $"{week.GetSemanticsNodes(800, 100)!.Last().Text}: {string.Join(", ", week.DayViews.Select(row => row.GetDate().ToString("dd") + " " + string.Join(" ", row.GetSemanticsNodes(800, 500)!.Skip(1).Select(node => node.Text.Split(',')[0]))))}"));
+    }
+
+    [Fact]
+    public void NewVisibleDatesQueryTheirAppointmentsWithTheViewBusyMeanwhile()
+    {
+        var source = new ObservableCollection<SchedulerAppointment>();
+        SfScheduler scheduler = Show(SchedulerView.Week);
+        scheduler.AppointmentsSource = source;
+        var queries = new List<string>();
+        scheduler.QueryAppointments += (s, e) =>
+        {
+            queries.Add($"{e.VisibleDates[0]:dd}-{e.VisibleDates[^1]:dd} busy {scheduler.ShowBusyIndicator} {scheduler.Children.OfType<Syncfusion.Maui.Core.BusyIndicator>().Single().IsVisible} input {Control(scheduler).IsEnabled} {Slots(scheduler).IsEnabled}");
+            source.Add(A("Loaded", e.VisibleDates[3].AddHours(10), 1));
+        };
+        scheduler.QueryAppointmentsCommand = new Command(e => queries.Add($"command {((SchedulerQueryAppointmentsEventArgs)e!).VisibleDates.Count}"));
+        scheduler.Forward();
+        Host.Run();
+        Assert.Equal(new[] { "16-22 busy True True input False False", "command 7" }, queries);
+        Assert.Equal((false, false, true), (scheduler.ShowBusyIndicator, scheduler.Children.OfType<Syncfusion.Maui.Core.BusyIndicator>().Single().IsVisible, Control(scheduler).IsEnabled));
+        Assert.Single(Rects(scheduler, source.Single()));
+    }
+
+    [Fact]
+    public void SemanticsNodesReadTheSlotsAppointmentsAndHeadersAndTheirClicksSelect()
+    {
+        SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2), trip = A("Trip", Wednesday, 24, true);
+        SfScheduler scheduler = Show(SchedulerView.Week, design, trip);
+        List<SemanticsNode> nodes = Slots<DayAppointmentsView>(scheduler).GetSemanticsNodes(750, 1200)!;
+        Assert.Equal(7 * 24 + 1, nodes.Count);
+        SemanticsNode slot = nodes.Single(node => node.Text == new DateTime(2025, 3, 13, 15, 0, 0).ToString("f"));
+        Assert.Equal(new Rect(4 * 750 / 7d, 750, 750 / 7d, 50), slot.Bounds);
+        Assert.Equal(new Rect(3 * 750 / 7d, 500, (750 / 7d) - 1, 99), nodes.Single(node => node.Text.StartsWith("Design, ")).Bounds);
+        Assert.Equal(new DateTime(2025, 3, 9).ToString("dddd, d MMMM yyyy"), Part<DayHeaderView>(scheduler).GetSemanticsNodes(800, 50)![0].Text);
+        Assert.Contains(Part<AllDayAppointmentsLayout>(scheduler).GetSemanticsNodes(800, 26)!, node => node.Text.StartsWith("Trip, "));
+        slot.OnClick!(slot);
+        Assert.Equal(new DateTime(2025, 3, 13, 15, 0, 0), scheduler.SelectedDate);
+        SemanticsNode appointment = nodes.Single(node => node.Text.StartsWith("Design, "));
+        appointment.OnClick!(appointment);
+        Assert.Same(design, scheduler.SelectedAppointment);
+        SemanticsNode header = Part<DayHeaderView>(scheduler).GetSemanticsNodes(800, 50)![5];
+        scheduler.AllowViewNavigation = true;
+        header.OnClick!(header);
+        Assert.Equal((SchedulerView.Day, new DateTime(2025, 3, 14)), (scheduler.View, scheduler.VisibleDates.Single()));
     }
 
     [Fact]

@@ -1170,23 +1170,21 @@ namespace Syncfusion.Maui.Scheduler
             }
             else if (newValue is SchedulerResourceView resourceView)
             {
-                if (scheduler.observedResourceView != null)
+                if (oldValue is SchedulerResourceView oldResourceView)
                 {
-                    scheduler.observedResourceView.SchedulerPropertyChanged -= scheduler.OnResourceViewPropertyChanged;
+                    oldResourceView.SchedulerPropertyChanged -= scheduler.OnResourceViewPropertyChanged;
                 }
 
-                scheduler.observedResourceView = resourceView;
                 resourceView.SchedulerPropertyChanged += scheduler.OnResourceViewPropertyChanged;
                 scheduler.UpdateResources();
             }
             else if (newValue is SchedulerAgendaView agendaView)
             {
-                if (scheduler.observedAgendaView != null)
+                if (oldValue is SchedulerAgendaView oldAgendaView)
                 {
-                    scheduler.observedAgendaView.SchedulerPropertyChanged -= scheduler.OnAgendaViewPropertyChanged;
+                    oldAgendaView.SchedulerPropertyChanged -= scheduler.OnAgendaViewPropertyChanged;
                 }
 
-                scheduler.observedAgendaView = agendaView;
                 agendaView.SchedulerPropertyChanged += scheduler.OnAgendaViewPropertyChanged;
                 (scheduler.schedulerLayout as AgendaViewControl)?.InvalidateLayout();
             }

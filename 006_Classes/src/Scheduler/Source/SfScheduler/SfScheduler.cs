@@ -334,19 +334,9 @@ namespace Syncfusion.Maui.Scheduler
         private SchedulerDaysView? observedDaysView;
 
         /// <summary>
-        /// The resource view whose property changes are followed.
-        /// </summary>
-        private SchedulerResourceView? observedResourceView;
-
-        /// <summary>
         /// The resource collection whose changes are followed.
         /// </summary>
         private INotifyCollectionChanged? observedResourceSource;
-
-        /// <summary>
-        /// The agenda view whose property changes are followed.
-        /// </summary>
-        private SchedulerAgendaView? observedAgendaView;
 
         /// <summary>
         /// The indicator shown while the scheduler is busy, created when it first shows.
