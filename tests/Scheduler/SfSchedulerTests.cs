@@ -422,7 +422,13 @@ public class SfSchedulerTests
         Assert.Equal(AutoScrollPosition.RightSwipe, control.GetAutoScrollPosition(info, start, start.Offset(750 - rect.Right + 20, 0)));
         Assert.Equal(AutoScrollPosition.LeftSwipe, control.GetAutoScrollPosition(info, start, start.Offset(-rect.Left - 60, 0)));
         control.UpdateScrollOnDrag(AutoScrollPosition.RightSwipe);
-        Assert.Equal(new DateTime(2025, 3, 16), scheduler.VisibleDates[0]);
+        control.UpdateScrollOnDrag(AutoScrollPosition.Bottom);
+        Assert.Equal((new DateTime(2025, 3, 16), 410d), (scheduler.VisibleDates[0], Scroll(scheduler).ScrollY));
+        scheduler.DragDropSettings.AllowNavigation = false;
+        scheduler.DragDropSettings.AllowScroll = false;
+        control.UpdateScrollOnDrag(AutoScrollPosition.LeftSwipe);
+        control.UpdateScrollOnDrag(AutoScrollPosition.Bottom);
+        Assert.Equal((new DateTime(2025, 3, 16), 410d), (scheduler.VisibleDates[0], Scroll(scheduler).ScrollY));
     }
 
     [Fact]
