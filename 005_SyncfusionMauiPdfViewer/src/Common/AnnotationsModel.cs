@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls;
 using View = Microsoft.Maui.Controls.View;
 using System.Linq;
-using Syncfusion.Maui.Core.Carousel;
 using Colors = Microsoft.Maui.Graphics.Colors;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using Size = Microsoft.Maui.Graphics.Size;

@@ -1,4 +1,3 @@
-using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Graphics;
 using System.IO;

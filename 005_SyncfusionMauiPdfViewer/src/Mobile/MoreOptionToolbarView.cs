@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Storage;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Maui.Core;
 using System;

@@ -1,5 +1,7 @@
 using Microsoft.Maui.Controls;
+#if WINDOWS
 using Microsoft.UI.Xaml.Input;
+#endif
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>

@@ -5,7 +5,6 @@ namespace Syncfusion.Maui.PdfViewer
     using Microsoft.Maui;
     using Microsoft.Maui.ApplicationModel;
     using Microsoft.Maui.Graphics;
-    using Syncfusion.Maui.Core.Compatibility.Internals;
 
     /// <summary>
     /// Represents the dialog control for displaying custom content within a dialog box.

@@ -5,15 +5,10 @@ using Syncfusion.Pdf.Interactive;
 using System.Runtime.CompilerServices;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
-using Syncfusion.PdfViewer;
 using Syncfusion.Maui.PdfToImageConverter;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Controls.Shapes;
-using Microsoft.Maui.Platform;
-using Syncfusion.Maui.PdfViewer.Interfaces;
 using Syncfusion.Maui.Core.Internals;
-using Microsoft.Maui.Animations;
-using Syncfusion.Maui.PdfViewer.Platform;
 using Microsoft.Maui.Graphics.Platform;
 using Microsoft.Maui.Dispatching;
 #if ANDROID

@@ -9,7 +9,9 @@ namespace Syncfusion.Maui.PdfViewer
             try
             {
                 bool isScreenReaderOn = false;
+#if WINDOWS
                 isScreenReaderOn = Microsoft.UI.Xaml.Automation.Peers.AutomationPeer.ListenerExists(Microsoft.UI.Xaml.Automation.Peers.AutomationEvents.PropertyChanged);
+#endif
                 return isScreenReaderOn;
             }
             catch (Exception)

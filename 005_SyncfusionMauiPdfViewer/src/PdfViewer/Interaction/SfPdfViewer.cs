@@ -11,12 +11,9 @@ using Syncfusion.Drawing;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Buttons;
-using Syncfusion.Maui.Dialog;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Parsing;
 using Syncfusion.Maui.Themes;
-using Syncfusion.Maui.PdfViewer.Internal;
-using Microsoft.Maui.Storage;
 using Microsoft.Maui.Devices;
 #if IOS || ANDROID
 using Syncfusion.Maui.Toolbar;

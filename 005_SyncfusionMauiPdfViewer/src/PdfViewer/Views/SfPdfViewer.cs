@@ -13,13 +13,10 @@ using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
 using Syncfusion.Pdf.Security;
-using Microsoft.Maui.Controls.PlatformConfiguration;
-using CoreButton = Syncfusion.Maui.Buttons.SfButton;
 using PdfLoadedDocument = Syncfusion.Pdf.Parsing.PdfLoadedDocument;
 using PdfLoadedField = Syncfusion.Pdf.Interactive.PdfLoadedField;
 using PdfLoadedForm = Syncfusion.Pdf.Interactive.PdfLoadedForm;
 using Syncfusion.Pdf.Parsing;
-using Syncfusion.Maui.PdfViewer.Helper;
 
 namespace Syncfusion.Maui.PdfViewer
 {
@@ -175,7 +172,6 @@ namespace Syncfusion.Maui.PdfViewer
 #endif
         }
 
-#if MACCATALYST || WINDOWS
         internal void FocusPDFViewer()
         {
             if (TopToolbarDesktop != null && TopToolbarDesktop.PageEntry != null && !TopToolbarDesktop.PageEntry.IsFocused)
@@ -185,7 +181,6 @@ namespace Syncfusion.Maui.PdfViewer
                 TopToolbarDesktop.PageEntry.IsEnabled = true;
             }
         }
-#endif
 
         #endregion
 

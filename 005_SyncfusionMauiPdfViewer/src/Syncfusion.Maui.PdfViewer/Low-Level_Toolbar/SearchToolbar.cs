@@ -1,10 +1,8 @@
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Layouts;
-using Syncfusion.Maui.PdfViewer.Internal;
 using Syncfusion.Maui.Toolbar;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Microsoft.Maui.Controls.Platform;
 using System.Linq;
 
 namespace Syncfusion.Maui.PdfViewer

@@ -1,23 +1,12 @@
 using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Core.Annotations;
 using Syncfusion.Maui.Core.Internals;
-using Syncfusion.Maui.Toolkit.Commands;
-using Syncfusion.Maui.Core.Carousel;
-using Syncfusion.Maui.Toolkit.TextSearch;
-using Syncfusion.Maui.Toolkit.NavigationDrawer;
 using Syncfusion.Maui.Graphics.Internals;
 using Microsoft.Maui.Controls.Shapes;
-using Syncfusion.Maui.Toolkit.Primitives;
 using Color = Microsoft.Maui.Graphics.Color;
-using Microsoft.Maui.Graphics.Internals;
-using Font = Microsoft.Maui.Font;
 using Application = Microsoft.Maui.Controls.Application;
 using PdfPageSettings = Syncfusion.Pdf.PdfPageSettings;
 using PdfDocument = Syncfusion.Pdf.PdfDocument;
-using Syncfusion.Maui.Toolkit.Carousel;
-using Syncfusion.Maui.Toolkit.Commands;
-using Syncfusion.Maui.PdfToImageConverter.Internals;
-using Syncfusion.Maui.Editors;
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
@@ -28,54 +17,17 @@ namespace Syncfusion.Maui.PdfViewer
         #region Internal Properties
 
         /// <summary>
-        /// Gets or sets ScrollView
+        /// Gets or sets the toast background property.
         /// </summary>
-        internal SfInteractiveScrollViewExt ScrollView { get; set; } = null!;
-
-        /// <summary>
-        /// Gets or sets DocumentView
-        /// </summary>
-        internal PdfDocumentView DocumentView { get; set; } = null!;
-
-        /// <summary>
-        /// Gets or sets single page view container.
-        /// </summary>
-        internal SinglePageViewContainer SinglePageViewContainer { get; set; } = null!;
-
-        /// <summary>
-        /// Gets or sets the annotationview of SfPdfViewer.
-        /// </summary>
-        internal AnnotationsToolbarViewDesktop AnnotationsToolbarViewDesktop { get; set; } = null!;
-
-        /// <summary>
-        /// Gets or sets the StickyNote Dialog.
-        /// </summary>
-        internal StickyNoteDialog StickyNoteDialog { get; set; } = null!;
+        internal Color ToastBackgroundColor { get => (Color)GetValue(ToastBackgroundColorProperty); set => SetValue(ToastBackgroundColorProperty, value); }
 
         /// <summary>
         /// Gets or sets the toast background property.
         /// </summary>
-        internal Color ToastBackgroundColor { get; set; } = null!;
-
-        /// <summary>
-        /// Gets or sets the toast background property.
-        /// </summary>
-        internal Color ToastTextColor { get; set; } = null!;
+        internal Color ToastTextColor { get => (Color)GetValue(ToastTextColorProperty); set => SetValue(ToastTextColorProperty, value); }
 
         #endregion Internal Properties
 
-        #region Private Variables
-        private StickyNoteAnnotation? focusedStickyNote = null;
-        private ViewportManager m_viewportManager = null!;
-        private PdfDocumentManager m_documentManager = null!;
-        private AnnotationsLoader? annotationsLoader = null!;
-        private ChangeTracker? changeTracker = null!;
-        private Microsoft.Maui.Controls.Border? toast;
-        private Microsoft.Maui.Controls.Label? toastText;
-        private SignatureViewOverlay? signatureViewOverlay;
-        private bool modificationMade = false;
-        private bool isAnnotationLoaderInitialized = false;
-        #endregion Private Variables
         #region Private methods 
 
         private void NotifyDocumentLoadingFailed(Exception exception, string? message)

@@ -1,7 +1,6 @@
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Media;
-using Microsoft.Maui.Storage;
 using Syncfusion.Maui.Toolbar;
 using System.Collections.ObjectModel;
 

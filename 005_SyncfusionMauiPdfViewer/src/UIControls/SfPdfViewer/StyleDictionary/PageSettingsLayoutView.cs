@@ -7,12 +7,13 @@ using Syncfusion.Maui.Core;
 using Syncfusion.Maui.ListView;
 using System.Linq;
 using static Syncfusion.Maui.PdfViewer.SfPdfViewer;
+#if WINDOWS
 using WindowsFlowDirection = Microsoft.UI.Xaml.FlowDirection;
+#endif
 using System.ComponentModel;
 using Microsoft.Maui.Devices;
 using Syncfusion.Maui.Toolbar;
 using Syncfusion.Maui.Buttons;
-using Microsoft.Maui.Handlers;
 using Syncfusion.Maui.Themes;
 
 #if ANDROID || IOS 

@@ -11,19 +11,12 @@ using Microsoft.Maui.Controls;
 using Platform = Microsoft.Maui.ApplicationModel.Platform;
 #endif
 using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Platform;
-using Microsoft.Maui.Storage;
 using Syncfusion.Licensing;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Themes;
 using Syncfusion.Maui.Toolbar;
 using Syncfusion.Pdf.Parsing;
-using Syncfusion.PdfViewer.Base;
-using ActivatedEventArgs = Microsoft.Maui.Controls.ActivatedEventArgs;
-using ColorChangedEventArgs = Syncfusion.Maui.Toolbar.ColorChangedEventArgs;
-using ColorPickArgs = Syncfusion.Maui.Toolbar.ColorPickArgs;
-using SwitchChangedEventArgs = Syncfusion.Maui.Toolbar.SwitchChangedEventArgs;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using System.ComponentModel.Design;
 

@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Storage;
 using Microsoft.Maui.Layouts;
 using System.Threading.Tasks;
 using System.ComponentModel;

@@ -1,17 +1,8 @@
-using Syncfusion.Maui.PdfViewer.Platforms.WinUI.Services.Encryption;
-using Syncfusion.Maui.PdfViewer.Platforms.WinUI.CommandManager;
-using Syncfusion.Maui.PdfViewer.Platforms.WinUI;
-using Syncfusion.Maui.Core.Converters;
-using Syncfusion.Maui.Core.Carousel;
 using Syncfusion.Maui.GridCommon.ScrollAxis;
 using Syncfusion.Licensing;
 using Syncfusion.Maui.Core.Internals;
-using Syncfusion.Maui.PdfViewer.Platforms.WinUI.Services.OutlineService;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Themes;
-using Syncfusion.Maui.GridCommon.Helpers;
-using Syncfusion.Maui.GridCommon.Internals;
-using Microsoft.Maui.Handlers;
 using Syncfusion.Maui.SignaturePad;
 
 namespace Syncfusion.Maui.PdfViewer

@@ -8,7 +8,6 @@ using Microsoft.Maui.Layouts;
 #elif WINDOWS
 using Syncfusion.Maui.PdfViewer.Platform.Windows;
 #endif
-using Microsoft.Maui.Controls.Platform;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Maui.Core.Internals;

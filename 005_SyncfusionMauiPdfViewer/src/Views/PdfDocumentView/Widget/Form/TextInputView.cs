@@ -1,4 +1,3 @@
-using Microsoft.Maui.Platform;
 
 #if WINDOWS
 using Microsoft.Maui.Handlers;

@@ -1,4 +1,3 @@
-using Microsoft.Maui.Handlers;
 using Syncfusion.Maui.Core;
 using System.ComponentModel;
 
