@@ -400,7 +400,7 @@ namespace Syncfusion.Maui.PdfViewer
     /// <summary>
     /// Represents a squiggly annotation that provides inline squiggly by using the bounds of the text.
     /// </summary>
-    public class SquigglyAnnotation : Annotation
+    public class SquigglyAnnotation : TextMarkupAnnotation
     {
         internal List<RectF> TextBoundsCollection { get; set; }
 

@@ -14,6 +14,9 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>Gets a value indicating whether Shift is held.</summary>
         public bool IsShiftKeyPressed { get; internal set; }
 
+        /// <summary>Gets a value indicating whether Ctrl (Command on a Mac) is held.</summary>
+        public bool IsCtrlKeyPressed { get; internal set; }
+
         /// <summary>Gets or sets a value indicating whether a listener handled the key.</summary>
         public bool Handled { get; set; }
     }

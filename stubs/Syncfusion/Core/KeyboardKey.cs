@@ -30,5 +30,35 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>The Tab key.</summary>
         Tab,
+
+        /// <summary>The Escape key.</summary>
+        Escape,
+
+        /// <summary>The Delete key.</summary>
+        Delete,
+
+        /// <summary>The plus key of the main keyboard.</summary>
+        OemPlus,
+
+        /// <summary>The minus key of the main keyboard.</summary>
+        OemMinus,
+
+        /// <summary>The C key.</summary>
+        C,
+
+        /// <summary>The Y key.</summary>
+        Y,
+
+        /// <summary>The Z key.</summary>
+        Z,
+
+        /// <summary>The left Shift key.</summary>
+        LeftShift,
+
+        /// <summary>The left Windows key.</summary>
+        WindowsLeft,
+
+        /// <summary>The right Windows key.</summary>
+        WindowsRight,
     }
 }

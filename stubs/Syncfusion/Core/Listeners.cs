@@ -67,6 +67,11 @@ namespace Syncfusion.Maui.Core.Internals
     public interface ITouchListener
     {
         void OnTouch(PointerEventArgs e);
+
+        /// <summary>Called when the mouse wheel turns over the view.</summary>
+        void OnScrollWheel(ScrollEventArgs e)
+        {
+        }
     }
 
     /// <summary>Receives gestures.</summary>
@@ -81,9 +86,9 @@ namespace Syncfusion.Maui.Core.Internals
     }
 
     /// <summary>Registers listeners on views.</summary>
-    public static class GestureDetectorExtensions
+    public static class GestureListenerExtension
     {
-        private static readonly ConditionalWeakTable<View, List<object>> Listeners = new ConditionalWeakTable<View, List<object>>();
+        internal static readonly ConditionalWeakTable<View, List<object>> Listeners = new ConditionalWeakTable<View, List<object>>();
 
         /// <summary>Registers a touch listener.</summary>
         public static void AddTouchListener(this View view, ITouchListener listener) => Add(view, listener);
@@ -97,13 +102,10 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>Removes a gesture listener.</summary>
         public static void RemoveGestureListener(this View view, IGestureListener listener) => Listeners.GetOrCreateValue(view).Remove(listener);
 
-        /// <summary>Registers a keyboard listener.</summary>
-        public static void AddKeyboardListener(this View view, IKeyboardListener listener) => Add(view, listener);
-
         /// <summary>Gets the listeners of a view, for the host that sends input.</summary>
         public static IReadOnlyList<T> GetListeners<T>(this View view) => Listeners.GetOrCreateValue(view).OfType<T>().ToList();
 
-        private static void Add(View view, object listener)
+        internal static void Add(View view, object listener)
         {
             List<object> list = Listeners.GetOrCreateValue(view);
             if (!list.Contains(listener))

@@ -5,9 +5,16 @@ namespace Syncfusion.Maui.Core.Internals
     public class ScrollChangedEventArgs : EventArgs
     {
         public ScrollChangedEventArgs(double scrollX, double scrollY)
+            : this(scrollX, scrollY, 0, 0)
+        {
+        }
+
+        public ScrollChangedEventArgs(double scrollX, double scrollY, double horizontalChange, double verticalChange)
         {
             this.ScrollX = scrollX;
             this.ScrollY = scrollY;
+            this.HorizontalChange = horizontalChange;
+            this.VerticalChange = verticalChange;
         }
 
         /// <summary>Gets the horizontal scroll offset.</summary>
@@ -15,5 +22,11 @@ namespace Syncfusion.Maui.Core.Internals
 
         /// <summary>Gets the vertical scroll offset.</summary>
         public double ScrollY { get; }
+
+        /// <summary>Gets how far the horizontal offset moved.</summary>
+        public double HorizontalChange { get; }
+
+        /// <summary>Gets how far the vertical offset moved.</summary>
+        public double VerticalChange { get; }
     }
 }

@@ -33,7 +33,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         private string printDocumentName = "document";
 
-        private PdfToImageConverter? m_pageContentProvider;
+        private PdfToImageConverter.PdfToImageConverter? m_pageContentProvider;
 
         private float m_scaleFactor = 1;
 
@@ -102,7 +102,7 @@ namespace Syncfusion.Maui.PdfViewer
             m_onPrintTaskcompleted = onPrintTaskCompleted;
 
             // Create a PdfToImageConverter instance
-            m_pageContentProvider = new PdfToImageConverter(inputDocumentStream);
+            m_pageContentProvider = new PdfToImageConverter.PdfToImageConverter(inputDocumentStream);
 
             // Get the active window handle and cast it into nint type
             activeWindow = WinRT.Interop.WindowNative.GetWindowHandle(window);
@@ -209,7 +209,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 Windows.Storage.Streams.IRandomAccessStream stream = await ConvertToRandomAccessStream(pdfPageStream);
 
-                Image pdfPage = new Image();
+                Microsoft.UI.Xaml.Controls.Image pdfPage = new Microsoft.UI.Xaml.Controls.Image();
                 pdfPage.Name = Guid.NewGuid().ToString();
                 BitmapImage bitmap = new BitmapImage();
                 stream.Seek(0);
@@ -239,7 +239,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     Windows.Storage.Streams.IRandomAccessStream randomStream = await ConvertToRandomAccessStream(pdfPageStream);
 
-                    Image pdfPage = new Image();
+                    Microsoft.UI.Xaml.Controls.Image pdfPage = new Microsoft.UI.Xaml.Controls.Image();
                     BitmapImage bitmap = new BitmapImage();
                     randomStream.Seek(0);
                     bitmap.SetSource(randomStream);

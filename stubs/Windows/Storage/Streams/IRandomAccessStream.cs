@@ -9,6 +9,9 @@ namespace Windows.Storage.Streams
         /// <summary>Gets an output stream that writes into this stream from the given position on.</summary>
         IOutputStream GetOutputStreamAt(ulong position);
 
+        /// <summary>Moves the read position.</summary>
+        void Seek(ulong position);
+
         #endregion
     }
 }

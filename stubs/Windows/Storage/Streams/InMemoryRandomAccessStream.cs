@@ -51,6 +51,12 @@ namespace Windows.Storage.Streams
         }
 
         /// <summary>Closes the stream and frees its bytes.</summary>
+        /// <summary>Moves the read position.</summary>
+        public void Seek(ulong position)
+        {
+            this.baseStream.Position = (long)position;
+        }
+
         public void Dispose()
         {
             this.baseStream.Dispose();

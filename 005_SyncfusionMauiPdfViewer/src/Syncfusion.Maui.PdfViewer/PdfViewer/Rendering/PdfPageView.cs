@@ -1680,7 +1680,7 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        private void TextSelectionContextMenu_ItemTapped(object? sender, ItemTappedEventArgs e)
+        private void TextSelectionContextMenu_ItemTapped(object? sender, ContextMenuItemTappedEventArgs e)
         {
             if (sender == null || m_textInfoManager == null)
                 return;

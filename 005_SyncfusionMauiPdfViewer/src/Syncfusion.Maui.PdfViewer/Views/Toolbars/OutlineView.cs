@@ -1651,7 +1651,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="sender">Represents the control.</param>
         /// <param name="e">Provides the event argument data for PropertyChanging event.</param>
-        private void TextInputLayout_PropertyChanging(object? sender, PropertyChangingEventArgs e)
+        private void TextInputLayout_PropertyChanging(object? sender, Microsoft.Maui.Controls.PropertyChangingEventArgs e)
         {
         }
 

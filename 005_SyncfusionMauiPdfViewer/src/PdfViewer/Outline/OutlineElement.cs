@@ -1,0 +1,21 @@
+using Syncfusion.Pdf.Interactive;
+
+namespace Syncfusion.Maui.PdfViewer
+{
+    /// <summary>An entry of the document's outline (bookmarks): where it goes.</summary>
+    public class OutlineElement
+    {
+        /// <summary>Initializes a new instance of the <see cref="OutlineElement"/> class from a PDF bookmark.</summary>
+        internal OutlineElement(PdfBookmark bookmark)
+        {
+            this.PageIndex = bookmark.Destination?.PageIndex ?? 0;
+            this.Destination = bookmark.Destination?.Location ?? new Syncfusion.Drawing.PointF(0, 0);
+        }
+
+        /// <summary>Gets the index (from 0) of the page the entry goes to.</summary>
+        public int PageIndex { get; }
+
+        /// <summary>Gets the point on the page the entry goes to, in PDF points.</summary>
+        public Syncfusion.Drawing.PointF Destination { get; }
+    }
+}
