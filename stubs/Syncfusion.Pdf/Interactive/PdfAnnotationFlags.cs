@@ -1,0 +1,11 @@
+// Stand-in for the maker's PDF library (Syncfusion.Pdf.Interactive): the flags of an annotation (the bits of its /F entry).
+namespace Syncfusion.Pdf.Interactive
+{
+    /// <summary>The flags of an annotation, with the bit values of the PDF's /F entry.</summary>
+    [Flags]
+    public enum PdfAnnotationFlags
+    {
+        /// <summary>The annotation is neither shown nor printed, yet still there (bit 6).</summary>
+        NoView = 32,
+    }
+}
