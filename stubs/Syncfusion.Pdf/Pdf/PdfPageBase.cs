@@ -90,7 +90,7 @@ namespace Syncfusion.Pdf
         /// <summary>Extracts the text of the page as lines of words, each word with the bounds of its characters; returns the lines' text, a line a row.</summary>
         public string ExtractText(out TextLineCollection textLines)
         {
-            TextLineCollection lines = this.document.Read(document => this.ReadLines(document.GetPage(this.Index + 1)));
+            TextLineCollection lines = this.document.Read(document => this.ReadLines(this.ReadPage(document)));
             textLines = lines;
             return string.Join(Environment.NewLine, lines.TextLine.Select(line => line.Text));
         }
@@ -124,22 +124,25 @@ namespace Syncfusion.Pdf
         /// <summary>Gets the text of the page in the order it draws its letters.</summary>
         internal string ExtractPlainText()
         {
-            return this.document.Read(document => document.GetPage(this.Index + 1).Text);
+            return this.document.Read(document => this.ReadPage(document).Text);
         }
 
-        /// <summary>Reads the crop box and the rotation of the page once.</summary>
+        /// <summary>Reads the crop box and the rotation of the page, unless a read of the page has already.</summary>
         private void ReadGeometry()
         {
             if (this.cropBox == null)
             {
-                this.document.Read(document =>
-                {
-                    Page page = document.GetPage(this.Index + 1);
-                    this.rotation = page.Rotation.Value;
-                    this.cropBox = page.CropBox.Bounds;
-                    return page;
-                });
+                this.document.Read(this.ReadPage);
             }
+        }
+
+        /// <summary>Reads the page through PdfPig, keeping its crop box and rotation.</summary>
+        private Page ReadPage(UglyToad.PdfPig.PdfDocument document)
+        {
+            Page page = document.GetPage(this.Index + 1);
+            this.rotation = page.Rotation.Value;
+            this.cropBox = page.CropBox.Bounds;
+            return page;
         }
 
         /// <summary>Reads the annotations of the page; each keeps its place in /Annots for Save.</summary>
@@ -147,7 +150,7 @@ namespace Syncfusion.Pdf
         {
             List<PdfLoadedAnnotation> result = new List<PdfLoadedAnnotation>();
             int position = 0;
-            foreach (Annotation annotation in document.GetPage(this.Index + 1).GetAnnotations())
+            foreach (Annotation annotation in this.ReadPage(document).GetAnnotations())
             {
                 if (annotation.Type != AnnotationType.Widget)
                 {
