@@ -15,9 +15,19 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty MaxLengthProperty = BindableProperty.Create(nameof(MaxLength), typeof(int), typeof(InputView), int.MaxValue, propertyChanged: OnMaxLengthChanged);
         public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create(nameof(IsReadOnly), typeof(bool), typeof(InputView), false);
         public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(InputView), Keyboard.Default);
+        public static readonly BindableProperty FontAutoScalingEnabledProperty = BindableProperty.Create(nameof(FontAutoScalingEnabled), typeof(bool), typeof(InputView), true);
+        public static readonly BindableProperty IsTextPredictionEnabledProperty = BindableProperty.Create(nameof(IsTextPredictionEnabled), typeof(bool), typeof(InputView), true);
+        public static readonly BindableProperty IsSpellCheckEnabledProperty = BindableProperty.Create(nameof(IsSpellCheckEnabled), typeof(bool), typeof(InputView), true);
+        public static readonly BindableProperty CursorPositionProperty = BindableProperty.Create(nameof(CursorPosition), typeof(int), typeof(InputView), 0);
+        public static readonly BindableProperty SelectionLengthProperty = BindableProperty.Create(nameof(SelectionLength), typeof(int), typeof(InputView), 0);
+        public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment), typeof(TextAlignment), typeof(InputView), TextAlignment.Start);
+        public static readonly BindableProperty VerticalTextAlignmentProperty = BindableProperty.Create(nameof(VerticalTextAlignment), typeof(TextAlignment), typeof(InputView), TextAlignment.Center);
 
         /// <summary>Occurs when the text changes.</summary>
         public event EventHandler<TextChangedEventArgs>? TextChanged;
+
+        /// <summary>Occurs when the user finishes the input (Return).</summary>
+        public event EventHandler? Completed;
 
         public string Text { get => (string)this.GetValue(TextProperty); set => this.SetValue(TextProperty, value); }
 
@@ -40,6 +50,26 @@ namespace Microsoft.Maui.Controls
         public bool IsReadOnly { get => (bool)this.GetValue(IsReadOnlyProperty); set => this.SetValue(IsReadOnlyProperty, value); }
 
         public Keyboard Keyboard { get => (Keyboard)this.GetValue(KeyboardProperty); set => this.SetValue(KeyboardProperty, value); }
+
+        public bool FontAutoScalingEnabled { get => (bool)this.GetValue(FontAutoScalingEnabledProperty); set => this.SetValue(FontAutoScalingEnabledProperty, value); }
+
+        public bool IsTextPredictionEnabled { get => (bool)this.GetValue(IsTextPredictionEnabledProperty); set => this.SetValue(IsTextPredictionEnabledProperty, value); }
+
+        public bool IsSpellCheckEnabled { get => (bool)this.GetValue(IsSpellCheckEnabledProperty); set => this.SetValue(IsSpellCheckEnabledProperty, value); }
+
+        public int CursorPosition { get => (int)this.GetValue(CursorPositionProperty); set => this.SetValue(CursorPositionProperty, value); }
+
+        public int SelectionLength { get => (int)this.GetValue(SelectionLengthProperty); set => this.SetValue(SelectionLengthProperty, value); }
+
+        public TextAlignment HorizontalTextAlignment { get => (TextAlignment)this.GetValue(HorizontalTextAlignmentProperty); set => this.SetValue(HorizontalTextAlignmentProperty, value); }
+
+        public TextAlignment VerticalTextAlignment { get => (TextAlignment)this.GetValue(VerticalTextAlignmentProperty); set => this.SetValue(VerticalTextAlignmentProperty, value); }
+
+        /// <summary>Finishes the input, as the platform does when the user presses Return.</summary>
+        public void SendCompleted()
+        {
+            this.Completed?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <inheritdoc/>
         protected override Size MeasureOverride(double widthConstraint, double heightConstraint)

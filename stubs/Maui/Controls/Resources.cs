@@ -107,6 +107,9 @@ namespace Microsoft.Maui.Controls
         /// <summary>Gets or sets a value indicating whether the style applies to derived types.</summary>
         public bool ApplyToDerivedTypes { get; set; }
 
+        /// <summary>Gets the triggers of the style.</summary>
+        public IList<Trigger> Triggers { get; } = new List<Trigger>();
+
         internal void Apply(BindableObject target)
         {
             this.BasedOn?.Apply(target);

@@ -18,6 +18,12 @@ namespace Microsoft.Maui.Controls
         /// <summary>Gets or sets the directions the content scrolls in.</summary>
         public ScrollOrientation Orientation { get => (ScrollOrientation)this.GetValue(OrientationProperty); set => this.SetValue(OrientationProperty, value); }
 
+        /// <summary>Gets or sets when the vertical scroll bar shows.</summary>
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+
+        /// <summary>Gets or sets when the horizontal scroll bar shows.</summary>
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+
         /// <summary>Gets the horizontal scroll position.</summary>
         public double ScrollX { get; private set; }
 

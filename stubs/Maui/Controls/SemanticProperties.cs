@@ -6,6 +6,7 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty DescriptionProperty = BindableProperty.CreateAttached("Description", typeof(string), typeof(SemanticProperties), null);
         public static readonly BindableProperty HintProperty = BindableProperty.CreateAttached("Hint", typeof(string), typeof(SemanticProperties), null);
+        public static readonly BindableProperty HeadingLevelProperty = BindableProperty.CreateAttached("HeadingLevel", typeof(SemanticHeadingLevel), typeof(SemanticProperties), SemanticHeadingLevel.None);
 
         public static string GetDescription(BindableObject bindable) => (string)bindable.GetValue(DescriptionProperty);
 
@@ -14,5 +15,9 @@ namespace Microsoft.Maui.Controls
         public static string GetHint(BindableObject bindable) => (string)bindable.GetValue(HintProperty);
 
         public static void SetHint(BindableObject bindable, string value) => bindable.SetValue(HintProperty, value);
+
+        public static SemanticHeadingLevel GetHeadingLevel(BindableObject bindable) => (SemanticHeadingLevel)bindable.GetValue(HeadingLevelProperty);
+
+        public static void SetHeadingLevel(BindableObject bindable, SemanticHeadingLevel value) => bindable.SetValue(HeadingLevelProperty, value);
     }
 }

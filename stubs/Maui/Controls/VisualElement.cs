@@ -51,6 +51,10 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
+        public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), 0.5d);
+        public static readonly BindableProperty AnchorYProperty = BindableProperty.Create(nameof(AnchorY), typeof(double), typeof(VisualElement), 0.5d);
+        public static readonly BindableProperty ZIndexProperty = BindableProperty.Create(nameof(ZIndex), typeof(int), typeof(VisualElement), 0);
+        public static readonly BindableProperty ShadowProperty = BindableProperty.Create(nameof(Shadow), typeof(Shadow), typeof(VisualElement), null);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnStyleChanged(o as Style, n as Style));
 
         /// <summary>The implicit style: a dynamic resource keyed by the element's type name, as MAUI looks it up.</summary>
@@ -111,6 +115,15 @@ namespace Microsoft.Maui.Controls
         public double TranslationX { get => (double)this.GetValue(TranslationXProperty); set => this.SetValue(TranslationXProperty, value); }
 
         public double TranslationY { get => (double)this.GetValue(TranslationYProperty); set => this.SetValue(TranslationYProperty, value); }
+
+        public double AnchorX { get => (double)this.GetValue(AnchorXProperty); set => this.SetValue(AnchorXProperty, value); }
+
+        public double AnchorY { get => (double)this.GetValue(AnchorYProperty); set => this.SetValue(AnchorYProperty, value); }
+
+        /// <summary>Gets or sets the drawing order among the siblings.</summary>
+        public int ZIndex { get => (int)this.GetValue(ZIndexProperty); set => this.SetValue(ZIndexProperty, value); }
+
+        public Shadow? Shadow { get => (Shadow?)this.GetValue(ShadowProperty); set => this.SetValue(ShadowProperty, value); }
 
         public Style? Style { get => (Style?)this.GetValue(StyleProperty); set => this.SetValue(StyleProperty, value); }
 

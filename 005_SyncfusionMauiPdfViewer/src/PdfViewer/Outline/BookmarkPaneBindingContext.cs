@@ -12,9 +12,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Initializes a new instance of the <see cref="BookmarkPaneBindingContext"/> class from a PDF bookmark.</summary>
         internal BookmarkPaneBindingContext(PdfBookmark bookmark)
         {
-            this.Title = bookmark.Title;
-            this.PageIndex = bookmark.Destination?.PageIndex ?? 0;
-            this.Destination = bookmark.Destination?.Location ?? new Syncfusion.Drawing.PointF(0, 0);
+            this.Title = bookmark.Name;
+            this.PageIndex = bookmark.PageIndex;
+            this.Destination = bookmark.Destination;
             if (bookmark.Count > 0)
             {
                 this.Children = new List<BookmarkPaneBindingContext>();

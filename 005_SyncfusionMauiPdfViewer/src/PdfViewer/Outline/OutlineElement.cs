@@ -8,8 +8,8 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Initializes a new instance of the <see cref="OutlineElement"/> class from a PDF bookmark.</summary>
         internal OutlineElement(PdfBookmark bookmark)
         {
-            this.PageIndex = bookmark.Destination?.PageIndex ?? 0;
-            this.Destination = bookmark.Destination?.Location ?? new Syncfusion.Drawing.PointF(0, 0);
+            this.PageIndex = bookmark.PageIndex;
+            this.Destination = bookmark.Destination;
         }
 
         /// <summary>Gets the index (from 0) of the page the entry goes to.</summary>

@@ -186,7 +186,7 @@ namespace Syncfusion.Maui.PdfViewer
 
                     for (int index = 0; index < word.Glyphs.Count; index++)
                     {
-                        characters.Append(word.Glyphs[index].Text);
+                        characters.Append(index < word.Text.Length ? word.Text[index] : ' ');
                         bounds.Add(word.Glyphs[index].Bounds);
                     }
                 }

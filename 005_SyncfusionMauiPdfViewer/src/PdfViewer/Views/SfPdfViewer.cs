@@ -423,7 +423,7 @@ namespace Syncfusion.Maui.PdfViewer
         }
         private void CreateMessageDialog()
         {
-            messageDialog = new MessageDialog();
+            messageDialog = new PageNavigationErrorDialog();
             messageDialog.MessageDialogSettings = new MessageDialogThemeSettings();
             messageDialog.ApplyStyleForButtons();
             messageDialog.CloseRequested += MessageDialog_CloseRequested;

@@ -850,7 +850,7 @@ public partial class SfPdfViewer : SfView, ITouchListener, IThemeElement
 
     private PasswordDialog? passwordDialog;
 
-    private MessageDialog? messageDialog;
+    private PageNavigationErrorDialog? messageDialog;
 
     private PageNavigationErrorDialog? pageNavigationErrorMessage;
 

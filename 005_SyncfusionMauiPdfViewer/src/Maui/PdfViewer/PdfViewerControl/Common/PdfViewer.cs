@@ -3,7 +3,6 @@ using Syncfusion.Licensing;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Themes;
-using Syncfusion.Maui.SignaturePad;
 
 namespace Syncfusion.Maui.PdfViewer
 {

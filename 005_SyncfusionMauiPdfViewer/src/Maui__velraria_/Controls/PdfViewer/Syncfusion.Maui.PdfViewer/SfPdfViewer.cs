@@ -17,7 +17,6 @@ using System.Net.Mail;
 using Syncfusion.Maui.Themes;
 using Syncfusion.Maui.ListView;
 using Syncfusion.Maui.ListView.Helpers;
-using Syncfusion.Maui.SignaturePad;
 using Syncfusion.Maui.Sliders;
 
 
