@@ -62,5 +62,23 @@ namespace Syncfusion.Maui.PdfViewer
         {
             return !this.IsLocked && (annotation == null || !annotation.IsLocked);
         }
+
+        /// <summary>Gets a property (such as Color, FillColor, Opacity or BorderWidth) of the annotation, or when none, of the settings of the mode; null when it has none.</summary>
+        internal object? GetValue(Annotation? annotation, AnnotationMode mode, string propertyName)
+        {
+            object? target = annotation ?? this.GetType().GetProperty(mode.ToString())?.GetValue(this);
+            return target?.GetType().GetProperty(propertyName)?.GetValue(target);
+        }
+
+        /// <summary>Sets a property of the annotation, or when none, of the settings of the mode, where it has one that can be set.</summary>
+        internal void SetValue(Annotation? annotation, AnnotationMode mode, string propertyName, object value)
+        {
+            object? target = annotation ?? this.GetType().GetProperty(mode.ToString())?.GetValue(this);
+            System.Reflection.PropertyInfo? property = target?.GetType().GetProperty(propertyName);
+            if (property != null && property.CanWrite && property.SetMethod!.IsPublic)
+            {
+                property.SetValue(target, Convert.ChangeType(value, property.PropertyType));
+            }
+        }
     }
 }

@@ -1,6 +1,8 @@
 using Syncfusion.Maui.Core.Annotations;
+#if WINDOWS
 using Windows.Graphics.Imaging;
 using Windows.Storage.Streams;
+#endif
 
 namespace Syncfusion.Maui.PdfViewer
 {
@@ -135,6 +137,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         internal async void CaptureImages()
         {
+#if WINDOWS
             // For custom stamp, image might not render for first time.
             await Task.CompletedTask;
 
@@ -174,10 +177,12 @@ namespace Syncfusion.Maui.PdfViewer
 
                 }
             }
+#endif
         }
 
         internal async void CaptureImage()
         {
+#if WINDOWS
             var annotation = Annotation;
             if (annotation is StampAnnotation stampAnnotation && stampAnnotation.View != null)
             {
@@ -213,8 +218,10 @@ namespace Syncfusion.Maui.PdfViewer
                     }
                 }
             }
+#endif
         }
 
+#if WINDOWS
         /// <summary>
         /// Resize the image to the specified width and height.
         /// </summary>
@@ -271,6 +278,7 @@ namespace Syncfusion.Maui.PdfViewer
                 return imageStream;
             }
         }
+#endif
 
         #endregion
     }
