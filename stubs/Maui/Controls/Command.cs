@@ -15,6 +15,16 @@ namespace Microsoft.Maui.Controls
             this.canExecute = canExecute;
         }
 
+        public Command(Action execute)
+            : this(parameter => execute())
+        {
+        }
+
+        public Command(Action execute, Func<bool> canExecute)
+            : this(parameter => execute(), parameter => canExecute())
+        {
+        }
+
         /// <inheritdoc/>
         public event EventHandler? CanExecuteChanged;
 
