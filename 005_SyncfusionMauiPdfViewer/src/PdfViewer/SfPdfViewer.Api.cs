@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using Microsoft.Maui.Media;
 using Syncfusion.Maui.Core.Internals;
 
 namespace Syncfusion.Maui.PdfViewer

@@ -86,6 +86,15 @@ namespace Microsoft.Maui.Controls
             this.SetValueCore(property, value, true);
         }
 
+        /// <summary>Applies the property's coercion to its current value again.</summary>
+        public void CoerceValue(BindableProperty property)
+        {
+            if (property.CoerceValue != null)
+            {
+                this.SetValueCore(property, this.GetValue(property), false);
+            }
+        }
+
         /// <summary>Sets the value of a read-only property.</summary>
         public void SetValue(BindablePropertyKey propertyKey, object? value)
         {

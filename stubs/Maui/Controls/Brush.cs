@@ -11,6 +11,8 @@ namespace Microsoft.Maui.Controls
         public static Brush Default => defaultBrush ??= new SolidColorBrush(null);
 
         /// <summary>Gets the transparent brush; one instance, as in MAUI.</summary>
+        public static SolidColorBrush Black => new SolidColorBrush(Colors.Black);
+
         public static SolidColorBrush Transparent => transparentBrush ??= new SolidColorBrush(Colors.Transparent);
 
         /// <summary>Gets a value indicating whether the brush paints nothing.</summary>

@@ -42,10 +42,16 @@ namespace Microsoft.Maui.Controls
 
         public object? CommandParameter { get; set; }
 
-        /// <summary>Raises a tap, as the platform does.</summary>
+        public System.Windows.Input.ICommand? Command { get; set; }
+
+        /// <summary>Raises a tap, as the platform does, and runs the command.</summary>
         public void SendTapped(View sender, Point? position = null)
         {
             this.Tapped?.Invoke(sender, new TappedEventArgs(this.CommandParameter, position));
+            if (this.Command?.CanExecute(this.CommandParameter) == true)
+            {
+                this.Command.Execute(this.CommandParameter);
+            }
         }
     }
 }

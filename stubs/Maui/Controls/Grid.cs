@@ -32,6 +32,12 @@ namespace Microsoft.Maui.Controls
         /// <summary>Gets the row definitions.</summary>
         public IList<RowDefinition> RowDefinitions { get; }
 
+        /// <summary>Gets or sets the space between rows.</summary>
+        public double RowSpacing { get; set; }
+
+        /// <summary>Gets or sets the space between columns.</summary>
+        public double ColumnSpacing { get; set; }
+
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
 
         public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
@@ -81,23 +87,26 @@ namespace Microsoft.Maui.Controls
                 }
             }
 
-            this.columnWidths = Distribute(columns, autoWidths, starWidths, widthConstraint);
-            this.rowHeights = Distribute(rows, autoHeights, starHeights, heightConstraint);
-            return new Size(this.columnWidths.Sum(), this.rowHeights.Sum());
+            double columnGaps = this.ColumnSpacing * (columns.Count - 1);
+            double rowGaps = this.RowSpacing * (rows.Count - 1);
+            this.columnWidths = Distribute(columns, autoWidths, starWidths, widthConstraint - columnGaps);
+            this.rowHeights = Distribute(rows, autoHeights, starHeights, heightConstraint - rowGaps);
+            return new Size(this.columnWidths.Sum() + columnGaps, this.rowHeights.Sum() + rowGaps);
         }
 
         internal override void ArrangeChildren(Rect area)
         {
             List<GridLength> columns = this.Columns();
             List<GridLength> rows = this.Rows();
-            double[] widths = Stretch(columns, this.columnWidths, area.Width);
-            double[] heights = Stretch(rows, this.rowHeights, area.Height);
+            double[] widths = Stretch(columns, this.columnWidths, area.Width - (this.ColumnSpacing * (columns.Count - 1)));
+            double[] heights = Stretch(rows, this.rowHeights, area.Height - (this.RowSpacing * (rows.Count - 1)));
             foreach (IView child in this)
             {
                 (int column, int row, int columnSpan, int rowSpan) = this.CellOf(child, columns.Count, rows.Count);
-                double x = area.X + widths.Take(column).Sum();
-                double y = area.Y + heights.Take(row).Sum();
-                child.Arrange(new Rect(x, y, widths.Skip(column).Take(columnSpan).Sum(), heights.Skip(row).Take(rowSpan).Sum()));
+                double x = area.X + widths.Take(column).Sum() + (this.ColumnSpacing * column);
+                double y = area.Y + heights.Take(row).Sum() + (this.RowSpacing * row);
+                double width = widths.Skip(column).Take(columnSpan).Sum() + (this.ColumnSpacing * (columnSpan - 1));
+                child.Arrange(new Rect(x, y, width, heights.Skip(row).Take(rowSpan).Sum() + (this.RowSpacing * (rowSpan - 1))));
             }
         }
 

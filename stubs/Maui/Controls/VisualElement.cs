@@ -40,6 +40,8 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
+        public static readonly BindableProperty MaximumWidthRequestProperty = BindableProperty.Create(nameof(MaximumWidthRequest), typeof(double), typeof(VisualElement), double.PositiveInfinity, propertyChanged: OnSizeRequestChanged);
+        public static readonly BindableProperty MaximumHeightRequestProperty = BindableProperty.Create(nameof(MaximumHeightRequest), typeof(double), typeof(VisualElement), double.PositiveInfinity, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool), typeof(VisualElement), false);
@@ -93,6 +95,10 @@ namespace Microsoft.Maui.Controls
         public double MinimumWidthRequest { get => (double)this.GetValue(MinimumWidthRequestProperty); set => this.SetValue(MinimumWidthRequestProperty, value); }
 
         public double MinimumHeightRequest { get => (double)this.GetValue(MinimumHeightRequestProperty); set => this.SetValue(MinimumHeightRequestProperty, value); }
+
+        public double MaximumWidthRequest { get => (double)this.GetValue(MaximumWidthRequestProperty); set => this.SetValue(MaximumWidthRequestProperty, value); }
+
+        public double MaximumHeightRequest { get => (double)this.GetValue(MaximumHeightRequestProperty); set => this.SetValue(MaximumHeightRequestProperty, value); }
 
         public bool IsVisible { get => (bool)this.GetValue(IsVisibleProperty); set => this.SetValue(IsVisibleProperty, value); }
 
@@ -211,8 +217,8 @@ namespace Microsoft.Maui.Controls
             double width = this.WidthRequest >= 0 ? this.WidthRequest : Math.Max(0, widthConstraint - margin.HorizontalThickness);
             double height = this.HeightRequest >= 0 ? this.HeightRequest : Math.Max(0, heightConstraint - margin.VerticalThickness);
             Size measured = this.MeasureOverride(width, height);
-            double resultWidth = this.WidthRequest >= 0 ? this.WidthRequest : Math.Max(measured.Width, this.MinimumWidthRequest);
-            double resultHeight = this.HeightRequest >= 0 ? this.HeightRequest : Math.Max(measured.Height, this.MinimumHeightRequest);
+            double resultWidth = this.WidthRequest >= 0 ? this.WidthRequest : Math.Min(Math.Max(measured.Width, this.MinimumWidthRequest), this.MaximumWidthRequest);
+            double resultHeight = this.HeightRequest >= 0 ? this.HeightRequest : Math.Min(Math.Max(measured.Height, this.MinimumHeightRequest), this.MaximumHeightRequest);
             return this.DesiredSize = new Size(resultWidth + margin.HorizontalThickness, resultHeight + margin.VerticalThickness);
         }
 

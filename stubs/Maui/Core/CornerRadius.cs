@@ -24,5 +24,7 @@ namespace Microsoft.Maui
         public double BottomLeft { get; }
 
         public double BottomRight { get; }
+
+        public static implicit operator CornerRadius(double uniformRadius) => new CornerRadius(uniformRadius);
     }
 }

@@ -14,6 +14,9 @@ namespace Microsoft.Maui
         /// <summary>Gets the default keyboard.</summary>
         public static Keyboard Default { get; } = new Keyboard(nameof(Default));
 
+        /// <summary>Gets the keyboard of numbers.</summary>
+        public static Keyboard Numeric { get; } = new Keyboard(nameof(Numeric));
+
         public override string ToString() => this.name;
     }
 }

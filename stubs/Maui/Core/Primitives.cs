@@ -1,4 +1,4 @@
-// Stand-in for .NET MAUI's Microsoft.Maui core primitives (Thickness, FlowDirection, FontAttributes, text
+// Stand-in for .NET MAUI's Microsoft.Maui core primitives (Thickness, FlowDirection, text
 // alignment, IView).
 namespace Microsoft.Maui
 {
@@ -60,15 +60,6 @@ namespace Microsoft.Maui
         MatchParent,
         LeftToRight,
         RightToLeft,
-    }
-
-    /// <summary>Font attributes.</summary>
-    [Flags]
-    public enum FontAttributes
-    {
-        None = 0,
-        Bold = 1,
-        Italic = 2,
     }
 
     /// <summary>Text alignment.</summary>

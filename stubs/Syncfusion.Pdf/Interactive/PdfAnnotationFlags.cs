@@ -5,6 +5,9 @@ namespace Syncfusion.Pdf.Interactive
     [Flags]
     public enum PdfAnnotationFlags
     {
+        /// <summary>The annotation is not shown, printed or interacted with (bit 2).</summary>
+        Hidden = 2,
+
         /// <summary>The annotation is neither shown nor printed, yet still there (bit 6).</summary>
         NoView = 32,
     }

@@ -47,9 +47,36 @@ namespace Syncfusion.Maui.Core
 
         public LabelStyle ErrorLabelStyle { get => (LabelStyle)this.GetValue(ErrorLabelStyleProperty); set => this.SetValue(ErrorLabelStyleProperty, value); }
 
-        private double Padding => this.ContainerType == ContainerType.None ? 0 : 12;
+        private double EdgeSpace => this.ContainerType == ContainerType.None ? 0 : 12;
 
-        private double HintHeight => (this.HintLabelStyle.FontSize * 1.2) + Spacing;
+        /// <summary>Gets or sets a value indicating whether the hint shows above the input.</summary>
+        public bool ShowHint { get; set; } = true;
+
+        /// <summary>Gets or sets a value indicating whether space stays for empty helper and error labels (the stand-in keeps none either way).</summary>
+        public bool ReserveSpaceForAssistiveLabels { get; set; } = true;
+
+        /// <summary>Gets or sets the stroke thickness while the input has focus.</summary>
+        public double FocusedStrokeThickness { get; set; } = 2;
+
+        /// <summary>Gets or sets the stroke thickness while the input has no focus.</summary>
+        public double UnfocusedStrokeThickness { get; set; } = 1;
+
+        /// <summary>Gets or sets the space around the input within the container.</summary>
+        public Thickness InputViewPadding { get; set; }
+
+        /// <summary>Gets or sets the background of the container; null for the type's default.</summary>
+        public Brush? ContainerBackground { get; set; }
+
+        /// <summary>Gets or sets the corner radius of the outline.</summary>
+        public CornerRadius OutlineCornerRadius { get; set; } = 4;
+
+        /// <summary>Gets or sets a view shown at the end of the input.</summary>
+        public View? TrailingView { get; set; }
+
+        /// <summary>Gets or sets a value indicating whether a password input has a show/hide toggle.</summary>
+        public bool EnablePasswordVisibilityToggle { get; set; }
+
+        private double HintHeight => this.ShowHint ? (this.HintLabelStyle.FontSize * 1.2) + Spacing : 0;
 
         private string AssistiveText => this.HasError ? this.ErrorText : this.HelperText;
 
@@ -60,14 +87,15 @@ namespace Syncfusion.Maui.Core
         /// <inheritdoc/>
         protected override Size MeasureContent(double widthConstraint, double heightConstraint)
         {
-            double content = this.Content?.Measure(Math.Max(0, widthConstraint - (2 * this.Padding)), double.PositiveInfinity).Height ?? 0;
+            double content = this.Content?.Measure(Math.Max(0, widthConstraint - (2 * this.EdgeSpace)), double.PositiveInfinity).Height ?? 0;
             return new Size(widthConstraint, this.HintHeight + content + (2 * Spacing) + this.AssistiveHeight);
         }
 
         /// <inheritdoc/>
         protected override Size ArrangeContent(Rect bounds)
         {
-            this.Content?.Arrange(new Rect(bounds.X + this.Padding, bounds.Y + this.HintHeight + Spacing, Math.Max(0, bounds.Width - (2 * this.Padding)), this.Content.DesiredSize.Height));
+            Thickness inset = this.InputViewPadding;
+            this.Content?.Arrange(new Rect(bounds.X + this.EdgeSpace + inset.Left, bounds.Y + this.HintHeight + Spacing + inset.Top, Math.Max(0, bounds.Width - (2 * this.EdgeSpace) - inset.HorizontalThickness), this.Content.DesiredSize.Height));
             return bounds.Size;
         }
 
@@ -78,13 +106,20 @@ namespace Syncfusion.Maui.Core
             float top = this.ContainerType == ContainerType.Outlined ? (float)(this.HintHeight / 2) : 0;
             canvas.SaveState();
             canvas.StrokeColor = this.HasError ? this.ErrorLabelStyle.TextColor : this.Content?.IsFocused == true ? this.FocusedStroke : this.Stroke;
+            canvas.StrokeSize = (float)(this.Content?.IsFocused == true ? this.FocusedStrokeThickness : this.UnfocusedStrokeThickness);
+            if (this.ContainerBackground is SolidColorBrush background)
+            {
+                canvas.FillColor = background.Color;
+                canvas.FillRectangle(0, top, dirtyRect.Width, bottom - top);
+            }
+
             if (this.ContainerType == ContainerType.Outlined)
             {
-                canvas.DrawRoundedRectangle(0, top, dirtyRect.Width, bottom - top, 4);
+                canvas.DrawRoundedRectangle(0, top, dirtyRect.Width, bottom - top, (float)this.OutlineCornerRadius.TopLeft);
             }
             else
             {
-                if (this.ContainerType == ContainerType.Filled)
+                if (this.ContainerType == ContainerType.Filled && this.ContainerBackground == null)
                 {
                     canvas.FillColor = Colors.WhiteSmoke;
                     canvas.FillRectangle(0, top, dirtyRect.Width, bottom - top);
@@ -94,10 +129,10 @@ namespace Syncfusion.Maui.Core
             }
 
             canvas.RestoreState();
-            canvas.DrawText(this.Hint ?? string.Empty, new Rect(this.Padding, 0, dirtyRect.Width - (2 * this.Padding), this.HintHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.HintLabelStyle);
+            canvas.DrawText(this.Hint ?? string.Empty, new Rect(this.EdgeSpace, 0, dirtyRect.Width - (2 * this.EdgeSpace), this.HintHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.HintLabelStyle);
             if (this.AssistiveHeight > 0)
             {
-                canvas.DrawText(this.AssistiveText, new Rect(this.Padding, bottom, dirtyRect.Width - (2 * this.Padding), this.AssistiveHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.AssistiveStyle);
+                canvas.DrawText(this.AssistiveText, new Rect(this.EdgeSpace, bottom, dirtyRect.Width - (2 * this.EdgeSpace), this.AssistiveHeight), HorizontalAlignment.Left, VerticalAlignment.Center, this.AssistiveStyle);
             }
         }
 

@@ -26,11 +26,11 @@ namespace Syncfusion.Maui.Core
             Size size = this.Measure(ownerBounds.Width, ownerBounds.Height);
             double x = this.Position switch
             {
-                TooltipPosition.Left => targetBounds.Left - Gap - size.Width,
+                TooltipPosition.Left or TooltipPosition.Start => targetBounds.Left - Gap - size.Width,
                 TooltipPosition.Right => targetBounds.Right + Gap,
                 _ => targetBounds.Center.X - (size.Width / 2),
             };
-            double y = this.Position == TooltipPosition.Bottom ? targetBounds.Bottom + Gap : targetBounds.Center.Y - (size.Height / 2);
+            double y = this.Position == TooltipPosition.Bottom ? targetBounds.Bottom + Gap : this.Position == TooltipPosition.Top ? targetBounds.Top - Gap - size.Height : targetBounds.Center.Y - (size.Height / 2);
             x = Math.Clamp(x, ownerBounds.Left, Math.Max(ownerBounds.Left, ownerBounds.Right - size.Width));
             y = Math.Clamp(y, ownerBounds.Top, Math.Max(ownerBounds.Top, ownerBounds.Bottom - size.Height));
             this.TooltipRect = new Rect(x, y, size.Width, size.Height);

@@ -24,6 +24,9 @@ namespace Syncfusion.Maui.Core
             this.children = new ChildCollection(this);
         }
 
+        /// <summary>Gets or sets the space between the view's edges and its children.</summary>
+        public Thickness Padding { get; set; }
+
         /// <summary>Gets the children.</summary>
         public IList<View> Children => this.children;
 
@@ -125,12 +128,13 @@ namespace Syncfusion.Maui.Core
             return new Size(width, height);
         }
 
-        /// <summary>Arranges the content; by default every child at its absolute layout bounds, or over the bounds when it has none.</summary>
+        /// <summary>Arranges the content; by default every child at its absolute layout bounds, or over the bounds within the padding when it has none.</summary>
         protected virtual Size ArrangeContent(Rect bounds)
         {
+            Rect inner = new Rect(bounds.X + this.Padding.Left, bounds.Y + this.Padding.Top, Math.Max(0, bounds.Width - this.Padding.HorizontalThickness), Math.Max(0, bounds.Height - this.Padding.VerticalThickness));
             foreach (View child in this.children)
             {
-                child.Arrange(child.IsSet(AbsoluteLayout.LayoutBoundsProperty) ? AbsoluteLayout.GetChildBounds(child, bounds) : bounds);
+                child.Arrange(child.IsSet(AbsoluteLayout.LayoutBoundsProperty) ? AbsoluteLayout.GetChildBounds(child, bounds) : inner);
             }
 
             return bounds.Size;

@@ -7,5 +7,7 @@ namespace Syncfusion.Maui.Core
         Left,
         Right,
         Bottom,
+        Top,
+        Start,
     }
 }

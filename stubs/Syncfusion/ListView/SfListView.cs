@@ -59,6 +59,12 @@ namespace Syncfusion.Maui.ListView
         /// <summary>Gets the view that holds the item views.</summary>
         internal VisualContainer Container { get; } = new VisualContainer();
 
+        /// <summary>Makes the item views of the range again; the stand-in makes them all again.</summary>
+        public void RefreshItem(int startIndex, int endIndex, bool canReload)
+        {
+            this.RefreshItem();
+        }
+
         /// <summary>Makes the item views again.</summary>
         public void RefreshItem()
         {

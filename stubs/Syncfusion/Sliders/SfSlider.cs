@@ -19,6 +19,9 @@ namespace Syncfusion.Maui.Sliders
 
         public double Value { get => (double)this.GetValue(ValueProperty); set => this.SetValue(ValueProperty, value); }
 
+        /// <summary>Gets or sets the distance between the ticks and labels (0 for none).</summary>
+        public double Interval { get; set; }
+
         public SliderTrackStyle TrackStyle { get; set; } = new SliderTrackStyle();
 
         public SliderThumbStyle ThumbStyle { get; set; } = new SliderThumbStyle();

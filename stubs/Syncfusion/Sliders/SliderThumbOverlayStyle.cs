@@ -5,5 +5,7 @@ namespace Syncfusion.Maui.Sliders
     public class SliderThumbOverlayStyle : BindableObject
     {
         public Brush? Fill { get; set; }
+
+        public double Radius { get; set; } = 12;
     }
 }

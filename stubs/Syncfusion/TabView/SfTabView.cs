@@ -45,6 +45,12 @@ namespace Syncfusion.Maui.TabView
         /// <summary>Gets or sets a value indicating whether a swipe changes the tab.</summary>
         public bool EnableSwiping { get; set; }
 
+        /// <summary>Gets or sets the alignment of the header texts.</summary>
+        public TextAlignment HeaderHorizontalTextAlignment { get; set; } = TextAlignment.Center;
+
+        /// <summary>Gets or sets whether the selection indicator fits the header text or the whole header.</summary>
+        public IndicatorWidthMode IndicatorWidthMode { get; set; }
+
         /// <inheritdoc/>
         protected override Size ArrangeContent(Rect bounds)
         {

@@ -30,6 +30,7 @@ namespace Syncfusion.Maui.PdfViewer
                 return;
             }
 
+#if WINDOWS
             if (this.Handler is Microsoft.Maui.Handlers.EditorHandler handler)
             {
 #if WINDOWS
@@ -39,6 +40,7 @@ namespace Syncfusion.Maui.PdfViewer
                 };
 #endif
             }
+#endif
 
             base.OnHandlerChanged();
         }

@@ -28,6 +28,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         protected override void OnHandlerChanged()
         {
+#if WINDOWS
             if (this.Handler is Microsoft.Maui.Handlers.EntryHandler handler)
             {
 #if WINDOWS
@@ -38,6 +39,7 @@ namespace Syncfusion.Maui.PdfViewer
                 handler.PlatformView.KeyDown += OnWindowsKeyDown;
 #endif
             }
+#endif
 
             base.OnHandlerChanged();
         }

@@ -975,7 +975,7 @@ namespace Syncfusion.Maui.PdfViewer
                         var shapeView = view as ShapeDrawableView;
                         if (shapeView != null)
                         {
-                            shapeView.BorderStyle = polygonAnno.BorderStyle;
+                            shapeView.BorderStyle = (Syncfusion.Maui.Core.Annotations.BorderStyle)polygonAnno.BorderStyle;
                         }
                         view.InvalidateDrawable();
                     }
@@ -1004,7 +1004,7 @@ namespace Syncfusion.Maui.PdfViewer
                     var shapeView = view as ShapeDrawableView;
                     if (shapeView != null)
                     {
-                        shapeView.BorderStyle = square.BorderStyle;
+                        shapeView.BorderStyle = (Syncfusion.Maui.Core.Annotations.BorderStyle)square.BorderStyle;
                     }
                     view.InvalidateDrawable();
                 }

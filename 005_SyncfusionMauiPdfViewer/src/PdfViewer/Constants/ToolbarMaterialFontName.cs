@@ -66,6 +66,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>The glyph of the Key icon.</summary>
         internal const string Key = "\uE7B0";
 
+        /// <summary>The glyph of the drop-down arrow beside an icon.</summary>
+        internal const string DropDown = "\uE70D";
+
         /// <summary>The glyph of the LeftArrow icon.</summary>
         internal const string LeftArrow = "\uE707";
 

@@ -89,6 +89,8 @@ namespace Syncfusion.Maui.PdfViewer
             }
 
             SfPdfViewer viewer = this.pdfViewer;
+            Toolbar? existing = name == "Highlight" ? viewer.HighlightAnnotationToolbarViewDesktop : name == "Underline" ? viewer.UnderlineAnnotationToolbarViewDesktop
+                : name == "StrikeOut" ? viewer.StrikeOutAnnotationToolbarViewDesktop : viewer.SquigglyAnnotationToolbarViewDesktop;
             Toolbar toolbar;
             switch (name)
             {
@@ -110,9 +112,9 @@ namespace Syncfusion.Maui.PdfViewer
                     break;
             }
 
-            if (viewer.Toolbars != null && !viewer.Toolbars.Contains(toolbar))
+            if (existing == null)
             {
-                viewer.Toolbars.Add(toolbar);
+                viewer.Toolbars?.Add(toolbar);
             }
 
             viewer.RenderToolbarView(toolbar, true);

@@ -790,7 +790,7 @@ namespace Syncfusion.Maui.PdfViewer
                     CornerRadius = 16
                 }
             };
-            button.SetBinding(VisibleProperty, BindingHelper.CreateBinding<OutlineElementCustomBookmarkIconConverter, bool>("IsEnabled", outlineElementCustomBookmarkIconConverter => outlineElementCustomBookmarkIconConverter.IsEnabled, converter: inverseBooleanConverter, source: this.outlineElementCustomBookmarkIconConverter));
+            button.SetBinding(IsVisibleProperty, BindingHelper.CreateBinding<OutlineElementCustomBookmarkIconConverter, bool>("IsEnabled", outlineElementCustomBookmarkIconConverter => outlineElementCustomBookmarkIconConverter.IsEnabled, converter: inverseBooleanConverter, source: this.outlineElementCustomBookmarkIconConverter));
             return button;
         }
 
@@ -1056,7 +1056,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
             };
             Microsoft.Maui.Controls.ToolTipProperties.SetText(button, customBookmarkText);
-            button.SetBinding(VisibleProperty, BindingHelper.CreateBinding<OutlineElementCustomBookmarkIconConverter, bool>("IsEnabled", outlineElementCustomBookmarkIconConverter => outlineElementCustomBookmarkIconConverter.IsEnabled, source: this.outlineElementCustomBookmarkIconConverter));
+            button.SetBinding(IsVisibleProperty, BindingHelper.CreateBinding<OutlineElementCustomBookmarkIconConverter, bool>("IsEnabled", outlineElementCustomBookmarkIconConverter => outlineElementCustomBookmarkIconConverter.IsEnabled, source: this.outlineElementCustomBookmarkIconConverter));
             SfPdfViewerExtensions.SetAccessibility(button, "Add Custom Bookmark", "");
             button.AutomationId = "CustomBookmarksAddButton";
             button.Clicked += this.CustomBookmarkButton_Clicked;
@@ -1639,7 +1639,7 @@ namespace Syncfusion.Maui.PdfViewer
             textInputLayout.TrailingView = closeButton;
             closeButton.Clicked += (sender, e) => (customEntry).Text = string.Empty;
             customEntry.SetBinding(Entry.TextProperty, BindingHelper.CreateBinding(nameof(CustomBookmarkBindingContext.Bookmark) + "." + nameof(Syncfusion.Pdf.Interactive.PdfBookmark.Name), (CustomBookmarkBindingContext item) => item.Bookmark?.Name, mode: BindingMode.OneWay, source: this));
-            textInputLayout.SetBinding(VisibleProperty, BindingHelper.CreateBinding<CustomBookmarkBindingContext, bool>(nameof(CustomBookmarkBindingContext.IsAllowEdit), (CustomBookmarkBindingContext item) => (item.IsAllowEdit)));
+            textInputLayout.SetBinding(IsVisibleProperty, BindingHelper.CreateBinding<CustomBookmarkBindingContext, bool>(nameof(CustomBookmarkBindingContext.IsAllowEdit), (CustomBookmarkBindingContext item) => (item.IsAllowEdit)));
             textInputLayout.SetValue(Grid.ColumnSpanProperty, 2);
             grid.Children.Add(textInputLayout);
             viewCell.View = grid;
@@ -1859,7 +1859,7 @@ namespace Syncfusion.Maui.PdfViewer
             expandButton.SetBinding(VisualElement.RotationProperty, BindingHelper.CreateBinding<OutlineView, FlowDirection>(nameof(FlowDirection), (item) => item.FlowDirection, converter: flowDirectionToRotationConverter, source: this));
             expandButton.SetBinding(Button.TextProperty, BindingHelper.CreateBinding(nameof(BookmarkPaneBindingContext.IsExpanded), (BookmarkPaneBindingContext view) => view.IsExpanded, converter: this.outlineElementExpandIconConverter));
             expandButton.SetBinding(Button.CommandParameterProperty, BindingHelper.CreateBinding<object, object>("Self", (item) => item, (item, value) => { }));
-            expandButton.SetBinding(VisibleProperty, BindingHelper.CreateBinding(nameof(BookmarkPaneBindingContext.HasChildren), (BookmarkPaneBindingContext viewModel) => viewModel.HasChildren));
+            expandButton.SetBinding(IsVisibleProperty, BindingHelper.CreateBinding(nameof(BookmarkPaneBindingContext.HasChildren), (BookmarkPaneBindingContext viewModel) => viewModel.HasChildren));
             expandButton.SetValue(Grid.ColumnProperty, 0);
             expandButton.Clicked += this.ExpandButton_Clicked;
 

@@ -434,7 +434,7 @@ namespace Syncfusion.Maui.PdfViewer
 
                     normalState.Setters.Add(new Setter
                     {
-                        Property = OpacityProperty,
+                        Property = VisualElement.OpacityProperty,
                         Value = 1
                     });
 
@@ -445,7 +445,7 @@ namespace Syncfusion.Maui.PdfViewer
 
                     disabledState.Setters.Add(new Setter
                     {
-                        Property = OpacityProperty,
+                        Property = VisualElement.OpacityProperty,
                         Value = 0.5
                     });
 
@@ -486,7 +486,7 @@ namespace Syncfusion.Maui.PdfViewer
 
                     normalState.Setters.Add(new Setter
                     {
-                        Property = OpacityProperty,
+                        Property = VisualElement.OpacityProperty,
                         Value = 1
                     });
 
@@ -497,7 +497,7 @@ namespace Syncfusion.Maui.PdfViewer
 
                     disabledState.Setters.Add(new Setter
                     {
-                        Property = OpacityProperty,
+                        Property = VisualElement.OpacityProperty,
                         Value = 0.5
                     });
 
@@ -718,7 +718,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             normalState.Setters.Add(new Setter
             {
-                Property = OpacityProperty,
+                Property = VisualElement.OpacityProperty,
                 Value = 1
             });
 
@@ -741,7 +741,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             disabledState.Setters.Add(new Setter
             {
-                Property = OpacityProperty,
+                Property = VisualElement.OpacityProperty,
                 Value = 0.5
             });
 

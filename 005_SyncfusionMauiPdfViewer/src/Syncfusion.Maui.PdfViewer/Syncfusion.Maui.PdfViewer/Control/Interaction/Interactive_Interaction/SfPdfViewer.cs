@@ -647,7 +647,7 @@ namespace Syncfusion.Maui.PdfViewer
                         this.StickyNoteDialog.EditButton.IsVisible = true;
                 }
             }
-            OpenOrCloseAnnotationEditToolbar(this.SelectedAnnotation);
+            OpenOrCloseAnnotationEditToolbar(this.SelectedAnnotation, true);
             if (this.changeTracker == null || !this.changeTracker.UndoRedoOperationInProgress)
                 this.AnnotationSelected?.Invoke(this, e);
 
