@@ -23,9 +23,11 @@ internal static class Program
                 return TreeViewExample.Run(rest);
             case "dataform":
                 return DataFormExample.Run(rest);
+            case "pdfviewer":
+                return PdfViewerExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, pdfviewer <file.pdf> [password]");
                 return 2;
         }
     }

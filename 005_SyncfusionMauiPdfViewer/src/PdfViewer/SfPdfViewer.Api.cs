@@ -24,9 +24,9 @@ namespace Syncfusion.Maui.PdfViewer
         {
             IsOutlineViewVisibleProperty = BindableProperty.Create(nameof(IsOutlineViewVisible), typeof(bool), typeof(SfPdfViewer), false, propertyChanged: (b, o, n) => ((SfPdfViewer)b).OnIsOutlineViewVisibleChanged((bool)n));
             ShowToolbarsProperty = BindableProperty.Create(nameof(ShowToolbars), typeof(bool), typeof(SfPdfViewer), true, propertyChanged: (b, o, n) => ((SfPdfViewer)b).OnShowToolbarsChanged((bool)n));
-            MinZoomFactorProperty = BindableProperty.Create(nameof(MinZoomFactor), typeof(double), typeof(SfPdfViewer), 0.25, propertyChanged: OnZoomLimitChanged);
-            MaxZoomFactorProperty = BindableProperty.Create(nameof(MaxZoomFactor), typeof(double), typeof(SfPdfViewer), 4d, propertyChanged: OnZoomLimitChanged);
-            ZoomFactorProperty = BindableProperty.Create(nameof(ZoomFactor), typeof(double), typeof(SfPdfViewer), 1d, BindingMode.TwoWay, propertyChanged: OnZoomChanged, coerceValue: (b, v) => Math.Clamp((double)v, ((SfPdfViewer)b).MinZoomFactor, Math.Max(((SfPdfViewer)b).MinZoomFactor, ((SfPdfViewer)b).MaxZoomFactor)));
+            MinZoomFactorProperty = BindableProperty.Create(nameof(MinZoomFactor), typeof(double), typeof(SfPdfViewer), 0.25, propertyChanged: OnZoomLimitChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedMinZoom(v) ?? v);
+            MaxZoomFactorProperty = BindableProperty.Create(nameof(MaxZoomFactor), typeof(double), typeof(SfPdfViewer), 4d, propertyChanged: OnZoomLimitChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedMaxZoom(v) ?? v);
+            ZoomFactorProperty = BindableProperty.Create(nameof(ZoomFactor), typeof(double), typeof(SfPdfViewer), 1d, BindingMode.TwoWay, propertyChanged: OnZoomChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedZoom(v) ?? v);
             PageNumberProperty = BindableProperty.Create(nameof(PageNumber), typeof(int), typeof(SfPdfViewer), 0);
             PageCountProperty = BindableProperty.Create(nameof(PageCount), typeof(int), typeof(SfPdfViewer), 0);
             DocumentSourceProperty = BindableProperty.Create(nameof(DocumentSource), typeof(object), typeof(SfPdfViewer), null, propertyChanged: (b, o, n) => ((SfPdfViewer)b).OnDocumentSourceChanged(n));
@@ -138,7 +138,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets or sets the largest zoom factor.</summary>
         public double MaxZoomFactor { get => (double)this.GetValue(MaxZoomFactorProperty); set => this.SetValue(MaxZoomFactorProperty, value); }
 
-        /// <summary>Gets or sets the zoom factor, kept within <see cref="MinZoomFactor"/> and <see cref="MaxZoomFactor"/>.</summary>
+        /// <summary>Gets or sets the zoom factor, kept within <see cref="MinZoomFactor"/> and <see cref="MaxZoomFactor"/> by the scroll view's coercion.</summary>
         public double ZoomFactor { get => (double)this.GetValue(ZoomFactorProperty); set => this.SetValue(ZoomFactorProperty, value); }
 
         /// <summary>Gets the number (from 1) of the current page; 0 when no document is loaded.</summary>
@@ -588,9 +588,14 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Readies the viewer to load a document: the document manager, the document view with its managers, the scroll view and the scroll head.</summary>
+        /// <summary>Readies the viewer to load a document: the loaded one unloaded, the document manager, the document view with its managers, the scroll view and the scroll head.</summary>
         internal void CheckReadyToLoad(string? password)
         {
+            if (this.m_isDocumentLoaded || this.m_documentManager?.LoadedDocument != null)
+            {
+                this.Unload();
+            }
+
             this.m_password = password;
             this.CheckDocumentManagerReady();
             this.CheckViewportManagerReady();

@@ -1,5 +1,7 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Dispatching: a dispatcher queue that the host runs. Time on it is
-// virtual: delayed work and timers run when the host's run reaches their due time.
+// virtual: delayed work and timers run when the host's run reaches their due time. A host whose control works on other
+// threads makes its dispatcher the UI thread's (BecomeMain): work from other threads then queues to it, threads of the
+// pool without a dispatcher use it, and awaits on the UI thread come back through it, as on a platform's UI thread.
 namespace Microsoft.Maui.Dispatching
 {
     /// <summary>Queues work for the UI thread.</summary>
@@ -36,19 +38,33 @@ namespace Microsoft.Maui.Dispatching
         [ThreadStatic]
         private static Dispatcher? current;
 
+        private static Dispatcher? main;
+
         private readonly List<(TimeSpan Due, long Order, Action Action)> queue = new List<(TimeSpan, long, Action)>();
+        private readonly int ownerThreadId = Environment.CurrentManagedThreadId;
         private long order;
+        private bool isMain;
 
         /// <summary>Gets the virtual time of the dispatcher.</summary>
         public TimeSpan Now { get; private set; }
 
         /// <inheritdoc/>
-        public bool IsDispatchRequired => false;
+        public bool IsDispatchRequired => this.isMain && Environment.CurrentManagedThreadId != this.ownerThreadId;
 
-        /// <summary>Gets the dispatcher of the calling thread.</summary>
+        /// <summary>Gets the dispatcher of the calling thread; a thread of the pool without one gets the UI thread's, if a host made one.</summary>
         public static IDispatcher? GetForCurrentThread()
         {
-            return current ??= new Dispatcher();
+            return current ?? (Thread.CurrentThread.IsThreadPoolThread && main != null ? main : current = new Dispatcher());
+        }
+
+        /// <summary>Makes this (the calling thread's) dispatcher the UI thread's until the returned scope is disposed.</summary>
+        public IDisposable BecomeMain()
+        {
+            SynchronizationContext? previous = SynchronizationContext.Current;
+            main = this;
+            this.isMain = true;
+            SynchronizationContext.SetSynchronizationContext(new DispatcherContext(this));
+            return new MainScope(this, previous);
         }
 
         /// <inheritdoc/>
@@ -60,7 +76,11 @@ namespace Microsoft.Maui.Dispatching
         /// <inheritdoc/>
         public bool DispatchDelayed(TimeSpan delay, Action action)
         {
-            this.queue.Add((this.Now + delay, this.order++, action));
+            lock (this.queue)
+            {
+                this.queue.Add((this.Now + delay, this.order++, action));
+            }
+
             return true;
         }
 
@@ -76,15 +96,25 @@ namespace Microsoft.Maui.Dispatching
         {
             TimeSpan end = this.Now + (limit ?? TimeSpan.FromMinutes(10));
             int count = 0;
-            while (this.queue.Count > 0)
+            while (true)
             {
-                var next = this.queue.MinBy(item => (item.Due, item.Order));
-                if (next.Due > end)
+                (TimeSpan Due, long Order, Action Action) next;
+                lock (this.queue)
                 {
-                    break;
+                    if (this.queue.Count == 0)
+                    {
+                        break;
+                    }
+
+                    next = this.queue.MinBy(item => (item.Due, item.Order));
+                    if (next.Due > end)
+                    {
+                        break;
+                    }
+
+                    this.queue.Remove(next);
                 }
 
-                this.queue.Remove(next);
                 if (next.Due > this.Now)
                 {
                     this.Now = next.Due;
@@ -100,6 +130,47 @@ namespace Microsoft.Maui.Dispatching
             }
 
             return count;
+        }
+
+        /// <summary>Posts the continuations of awaits on the UI thread to the dispatcher.</summary>
+        private sealed class DispatcherContext : SynchronizationContext
+        {
+            private readonly Dispatcher dispatcher;
+
+            public DispatcherContext(Dispatcher dispatcher)
+            {
+                this.dispatcher = dispatcher;
+            }
+
+            public override void Post(SendOrPostCallback d, object? state) => this.dispatcher.Dispatch(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object? state) => d(state);
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
+
+        /// <summary>Ends the UI thread's role of a dispatcher.</summary>
+        private sealed class MainScope : IDisposable
+        {
+            private readonly Dispatcher dispatcher;
+            private readonly SynchronizationContext? previous;
+
+            public MainScope(Dispatcher dispatcher, SynchronizationContext? previous)
+            {
+                this.dispatcher = dispatcher;
+                this.previous = previous;
+            }
+
+            public void Dispose()
+            {
+                this.dispatcher.isMain = false;
+                if (main == this.dispatcher)
+                {
+                    main = null;
+                }
+
+                SynchronizationContext.SetSynchronizationContext(this.previous);
+            }
         }
 
         private sealed class DispatcherTimer : IDispatcherTimer

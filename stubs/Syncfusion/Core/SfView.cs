@@ -173,7 +173,7 @@ namespace Syncfusion.Maui.Core
             protected override void InsertItem(int index, View item)
             {
                 base.InsertItem(index, item);
-                item.Parent = this.owner;
+                this.owner.OnChildAdded(item);
                 this.owner.InvalidateMeasure();
             }
 
@@ -181,11 +181,7 @@ namespace Syncfusion.Maui.Core
             {
                 View item = this[index];
                 base.RemoveItem(index);
-                if (item.Parent == this.owner)
-                {
-                    item.Parent = null;
-                }
-
+                this.owner.OnChildRemoved(item, index);
                 this.owner.InvalidateMeasure();
             }
 

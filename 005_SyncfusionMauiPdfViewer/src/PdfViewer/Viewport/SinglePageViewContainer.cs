@@ -527,6 +527,10 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 this.Arrange(this.Frame);
             }
+            else if (this.viewWidth > 0 && this.viewHeight > 0)
+            {
+                this.Arrange(new Rect(0, 0, this.viewWidth, this.viewHeight));
+            }
         }
 
         /// <summary>Gets the page views of the shown pages.</summary>
