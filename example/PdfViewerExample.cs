@@ -181,13 +181,16 @@ internal static class PdfViewerExample
             return;
         }
 
-        Load(viewer, $"password dialog: \"{password}\" submitted", () =>
-        {
-            entry.Text = password;
-            entry.SendCompleted();
-        });
-        SfTextInputLayout? box = FindAll<SfTextInputLayout>(viewer.ScrollViewGridDesktop!).FirstOrDefault();
-        Console.WriteLine($"  password dialog {(box?.HasError == true ? "notes: " + box.ErrorText : "closed")}");
+        Console.WriteLine($" password dialog: \"{password}\" submitted:");
+        SfTextInputLayout box = FindAll<SfTextInputLayout>(viewer.ScrollViewGridDesktop!).First();
+        bool loaded = false;
+        EventHandler<EventArgs> onLoaded = (s, e) => loaded = true;
+        viewer.DocumentLoaded += onLoaded;
+        entry.Text = password;
+        entry.SendCompleted();
+        RunUntil(() => loaded || box.HasError);
+        viewer.DocumentLoaded -= onLoaded;
+        Console.WriteLine($"  password dialog {(box.HasError ? "notes: " + box.ErrorText : "closed")}");
     }
 
     /// <summary>Taps the scroll head and submits a page number in the go-to-page dialog.</summary>

@@ -170,7 +170,7 @@ namespace Tests
         #region Helpers
 
         /// <summary>Makes a PDF of pages 300 points wide and of the given heights, each with a red top-left quarter; with a user password if given.</summary>
-        private static MemoryStream MakePdf(string? password, params double[] heights)
+        internal static MemoryStream MakePdf(string? password, params double[] heights)
         {
             PdfSharp.Pdf.PdfDocument document = new PdfSharp.Pdf.PdfDocument();
             foreach (double height in heights)

@@ -51,10 +51,11 @@ namespace Microsoft.Maui.Dispatching
         /// <inheritdoc/>
         public bool IsDispatchRequired => this.isMain && Environment.CurrentManagedThreadId != this.ownerThreadId;
 
-        /// <summary>Gets the dispatcher of the calling thread; a thread of the pool without one gets the UI thread's, if a host made one.</summary>
+        /// <summary>Gets the dispatcher of the calling thread; a thread of the pool gets the UI thread's while a host made one.</summary>
         public static IDispatcher? GetForCurrentThread()
         {
-            return current ?? (Thread.CurrentThread.IsThreadPoolThread && main != null ? main : current = new Dispatcher());
+            Dispatcher? ui = main;
+            return ui != null && Thread.CurrentThread.IsThreadPoolThread && Environment.CurrentManagedThreadId != ui.ownerThreadId ? ui : current ??= new Dispatcher();
         }
 
         /// <summary>Makes this (the calling thread's) dispatcher the UI thread's until the returned scope is disposed.</summary>
