@@ -269,6 +269,7 @@ internal static class PdfViewerExample
     /// <summary>Writes the image the viewer rendered for the first page.</summary>
     private static void SaveFirstPage(SfPdfViewer viewer, string fileName)
     {
+        RunUntil(() => RenderedPages(viewer).Contains(1), 5000);
         PdfPageView? page = viewer.DocumentView.Children.OfType<PdfPageView>().FirstOrDefault(p => p.PageNumber == 1);
         if (page?.Children.OfType<PdfPageContentView>().FirstOrDefault()?.Source is StreamImageSource source)
         {
@@ -308,18 +309,6 @@ internal static class PdfViewerExample
     /// <summary>Runs the dispatcher until the condition holds or the time (ms) is up; the viewer works on other threads meanwhile.</summary>
     private static bool RunUntil(Func<bool> condition, int timeout = 10000)
     {
-        var watch = System.Diagnostics.Stopwatch.StartNew();
-        while (watch.ElapsedMilliseconds < timeout)
-        {
-            Program.RunDispatcher();
-            if (condition())
-            {
-                return true;
-            }
-
-            Thread.Sleep(10);
-        }
-
-        return false;
+        return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromMilliseconds(timeout));
     }
 }

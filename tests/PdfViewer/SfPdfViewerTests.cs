@@ -242,19 +242,7 @@ namespace Tests
         /// <summary>Runs the dispatcher until the condition holds, for up to 10 s; the viewer works on other threads meanwhile.</summary>
         private static bool RunUntil(Func<bool> condition)
         {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 10000)
-            {
-                Host.Run();
-                if (condition())
-                {
-                    return true;
-                }
-
-                Thread.Sleep(10);
-            }
-
-            return false;
+            return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromSeconds(10));
         }
 
         /// <summary>Types the text into the entry and completes it.</summary>

@@ -58,6 +58,24 @@ namespace Microsoft.Maui.Dispatching
             return ui != null && Thread.CurrentThread.IsThreadPoolThread && Environment.CurrentManagedThreadId != ui.ownerThreadId ? ui : current ??= new Dispatcher();
         }
 
+        /// <summary>Runs the dispatcher until the condition holds or the real time is up, while other threads work; returns whether it held.</summary>
+        public bool RunUntil(Func<bool> condition, TimeSpan timeout)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.Elapsed < timeout)
+            {
+                this.Run();
+                if (condition())
+                {
+                    return true;
+                }
+
+                Thread.Sleep(10);
+            }
+
+            return false;
+        }
+
         /// <summary>Makes this (the calling thread's) dispatcher the UI thread's until the returned scope is disposed.</summary>
         public IDisposable BecomeMain()
         {
