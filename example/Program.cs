@@ -27,9 +27,11 @@ internal static class Program
                 return ImageEditorExample.Run(rest);
             case "scheduler":
                 return SchedulerExample.Run(rest);
+            case "pdfviewer":
+                return PdfViewerExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder], scheduler [day|week|workweek|resources|drag|agenda]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder], scheduler [day|week|workweek|resources|drag|agenda], pdfviewer <file.pdf> [password]");
                 return 2;
         }
     }

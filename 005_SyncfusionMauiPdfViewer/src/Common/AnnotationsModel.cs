@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls;
 using View = Microsoft.Maui.Controls.View;
 using System.Linq;
-using Syncfusion.Maui.Core.Carousel;
 using Colors = Microsoft.Maui.Graphics.Colors;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using Size = Microsoft.Maui.Graphics.Size;
@@ -401,7 +400,7 @@ namespace Syncfusion.Maui.PdfViewer
     /// <summary>
     /// Represents a squiggly annotation that provides inline squiggly by using the bounds of the text.
     /// </summary>
-    public class SquigglyAnnotation : Annotation
+    public class SquigglyAnnotation : TextMarkupAnnotation
     {
         internal List<RectF> TextBoundsCollection { get; set; }
 

@@ -1,25 +1,39 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Controls.Grid: children in the cells of columns and rows (absolute, auto or
 // star sizes), spanning cells, with spacing between them. Without row definitions the grid is one row as tall as its
-// tallest child; star rows take their children's height in the measure and share the space left in the arrange.
+// tallest child; star rows take their children's height in the measure and share the space left in the arrange. A change
+// of a definition, or of a child's cell, lays the grid out again.
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+
 namespace Microsoft.Maui.Controls
 {
     /// <summary>Places children in the cells of columns and rows.</summary>
     public class Grid : Layout
     {
-        public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
-        public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
+        public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0, propertyChanged: OnCellChanged);
+        public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0, propertyChanged: OnCellChanged);
+        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1, propertyChanged: OnCellChanged);
+        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1, propertyChanged: OnCellChanged);
         public static readonly BindableProperty ColumnSpacingProperty = BindableProperty.Create(nameof(ColumnSpacing), typeof(double), typeof(Grid), 0d, propertyChanged: (b, o, n) => ((Grid)b).InvalidateMeasure());
         public static readonly BindableProperty RowSpacingProperty = BindableProperty.Create(nameof(RowSpacing), typeof(double), typeof(Grid), 0d, propertyChanged: (b, o, n) => ((Grid)b).InvalidateMeasure());
 
         private double[] columnWidths = Array.Empty<double>();
 
+        public Grid()
+        {
+            var columns = new ObservableCollection<ColumnDefinition>();
+            var rows = new ObservableCollection<RowDefinition>();
+            columns.CollectionChanged += this.OnDefinitionsChanged;
+            rows.CollectionChanged += this.OnDefinitionsChanged;
+            this.ColumnDefinitions = columns;
+            this.RowDefinitions = rows;
+        }
+
         /// <summary>Gets the column definitions.</summary>
-        public IList<ColumnDefinition> ColumnDefinitions { get; } = new List<ColumnDefinition>();
+        public IList<ColumnDefinition> ColumnDefinitions { get; }
 
         /// <summary>Gets the row definitions.</summary>
-        public IList<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
+        public IList<RowDefinition> RowDefinitions { get; }
 
         /// <summary>Gets or sets the space between columns.</summary>
         public double ColumnSpacing { get => (double)this.GetValue(ColumnSpacingProperty); set => this.SetValue(ColumnSpacingProperty, value); }
@@ -42,6 +56,12 @@ namespace Microsoft.Maui.Controls
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
 
         public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
+
+        /// <summary>Adds a row definition.</summary>
+        public void AddRowDefinition(RowDefinition definition) => this.RowDefinitions.Add(definition);
+
+        /// <summary>Adds a column definition.</summary>
+        public void AddColumnDefinition(ColumnDefinition definition) => this.ColumnDefinitions.Add(definition);
 
         internal override Size MeasureChildren(double widthConstraint, double heightConstraint)
         {
@@ -192,6 +212,21 @@ namespace Microsoft.Maui.Controls
 
             int index = Math.Clamp((int)bindable.GetValue(indexProperty), 0, count - 1);
             return (index, Math.Clamp((int)bindable.GetValue(spanProperty), 1, count - index));
+        }
+
+        private static void OnCellChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((bindable as Element)?.Parent as Grid)?.InvalidateMeasure();
+        }
+
+        private void OnDefinitionsChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (BindableObject definition in e.NewItems?.OfType<BindableObject>() ?? Enumerable.Empty<BindableObject>())
+            {
+                definition.PropertyChanged += (s, args) => this.InvalidateMeasure();
+            }
+
+            this.InvalidateMeasure();
         }
     }
 }

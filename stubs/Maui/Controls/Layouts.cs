@@ -161,6 +161,9 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, -1, -1), propertyChanged: (bindable, oldValue, newValue) => ((bindable as Element)?.Parent as Layout)?.InvalidateMeasure());
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
 
+        /// <summary>The width or height of layout bounds that sizes the child to its own measure.</summary>
+        public const double AutoSize = -1;
+
         public static void SetLayoutBounds(BindableObject bindable, Rect bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
 
         public static Rect GetLayoutBounds(BindableObject bindable) => (Rect)bindable.GetValue(LayoutBoundsProperty);

@@ -40,13 +40,15 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double), typeof(VisualElement), -1d, propertyChanged: OnSizeRequestChanged);
+        public static readonly BindableProperty MaximumWidthRequestProperty = BindableProperty.Create(nameof(MaximumWidthRequest), typeof(double), typeof(VisualElement), double.PositiveInfinity, propertyChanged: OnSizeRequestChanged);
+        public static readonly BindableProperty MaximumHeightRequestProperty = BindableProperty.Create(nameof(MaximumHeightRequest), typeof(double), typeof(VisualElement), double.PositiveInfinity, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool), typeof(VisualElement), false);
         public static readonly BindableProperty OpacityProperty = BindableProperty.Create(nameof(Opacity), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), null);
         public static readonly BindableProperty BackgroundProperty = BindableProperty.Create(nameof(Background), typeof(Brush), typeof(VisualElement), null);
-        public static readonly BindableProperty FlowDirectionProperty = BindableProperty.Create(nameof(FlowDirection), typeof(FlowDirection), typeof(VisualElement), FlowDirection.MatchParent);
+        public static readonly BindableProperty FlowDirectionProperty = BindableProperty.Create(nameof(FlowDirection), typeof(FlowDirection), typeof(VisualElement), FlowDirection.MatchParent, propertyChanged: OnSizeRequestChanged);
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty RotationXProperty = BindableProperty.Create(nameof(RotationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty RotationYProperty = BindableProperty.Create(nameof(RotationY), typeof(double), typeof(VisualElement), 0d);
@@ -55,7 +57,10 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty ScaleYProperty = BindableProperty.Create(nameof(ScaleY), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
+        public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), 0.5d);
+        public static readonly BindableProperty AnchorYProperty = BindableProperty.Create(nameof(AnchorY), typeof(double), typeof(VisualElement), 0.5d);
         public static readonly BindableProperty ZIndexProperty = BindableProperty.Create(nameof(ZIndex), typeof(int), typeof(VisualElement), 0);
+        public static readonly BindableProperty ShadowProperty = BindableProperty.Create(nameof(Shadow), typeof(Shadow), typeof(VisualElement), null);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null, propertyChanged: (b, o, n) => ((VisualElement)b).OnStyleChanged(o as Style, n as Style));
 
         /// <summary>The implicit style: a dynamic resource keyed by the element's type name, as MAUI looks it up.</summary>
@@ -95,6 +100,10 @@ namespace Microsoft.Maui.Controls
 
         public double MinimumHeightRequest { get => (double)this.GetValue(MinimumHeightRequestProperty); set => this.SetValue(MinimumHeightRequestProperty, value); }
 
+        public double MaximumWidthRequest { get => (double)this.GetValue(MaximumWidthRequestProperty); set => this.SetValue(MaximumWidthRequestProperty, value); }
+
+        public double MaximumHeightRequest { get => (double)this.GetValue(MaximumHeightRequestProperty); set => this.SetValue(MaximumHeightRequestProperty, value); }
+
         public bool IsVisible { get => (bool)this.GetValue(IsVisibleProperty); set => this.SetValue(IsVisibleProperty, value); }
 
         public bool IsEnabled { get => (bool)this.GetValue(IsEnabledProperty); set => this.SetValue(IsEnabledProperty, value); }
@@ -125,8 +134,14 @@ namespace Microsoft.Maui.Controls
 
         public double TranslationY { get => (double)this.GetValue(TranslationYProperty); set => this.SetValue(TranslationYProperty, value); }
 
-        /// <summary>Gets or sets the order in which overlapping siblings are drawn and hit (higher on top).</summary>
+        public double AnchorX { get => (double)this.GetValue(AnchorXProperty); set => this.SetValue(AnchorXProperty, value); }
+
+        public double AnchorY { get => (double)this.GetValue(AnchorYProperty); set => this.SetValue(AnchorYProperty, value); }
+
+        /// <summary>Gets or sets the drawing order among the siblings.</summary>
         public int ZIndex { get => (int)this.GetValue(ZIndexProperty); set => this.SetValue(ZIndexProperty, value); }
+
+        public Shadow? Shadow { get => (Shadow?)this.GetValue(ShadowProperty); set => this.SetValue(ShadowProperty, value); }
 
         public Style? Style { get => (Style?)this.GetValue(StyleProperty); set => this.SetValue(StyleProperty, value); }
 
@@ -214,8 +229,8 @@ namespace Microsoft.Maui.Controls
             double width = this.WidthRequest >= 0 ? this.WidthRequest : Math.Max(0, widthConstraint - margin.HorizontalThickness);
             double height = this.HeightRequest >= 0 ? this.HeightRequest : Math.Max(0, heightConstraint - margin.VerticalThickness);
             Size measured = this.MeasureOverride(width, height);
-            double resultWidth = this.WidthRequest >= 0 ? this.WidthRequest : Math.Max(measured.Width, this.MinimumWidthRequest);
-            double resultHeight = this.HeightRequest >= 0 ? this.HeightRequest : Math.Max(measured.Height, this.MinimumHeightRequest);
+            double resultWidth = this.WidthRequest >= 0 ? this.WidthRequest : Math.Min(Math.Max(measured.Width, this.MinimumWidthRequest), this.MaximumWidthRequest);
+            double resultHeight = this.HeightRequest >= 0 ? this.HeightRequest : Math.Min(Math.Max(measured.Height, this.MinimumHeightRequest), this.MaximumHeightRequest);
             return this.DesiredSize = new Size(resultWidth + margin.HorizontalThickness, resultHeight + margin.VerticalThickness);
         }
 

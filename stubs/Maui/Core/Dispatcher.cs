@@ -1,7 +1,9 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Dispatching: a dispatcher queue that the host runs. Time on it is
 // virtual: delayed work and timers run when the host's run reaches their due time. While it runs it is the thread's
 // synchronization context, as the UI thread's is: an await in work it runs comes back to the queue, and the run waits
-// for the async void methods begun in it to end.
+// for the async void methods begun in it to end. A host whose control works on other threads makes its dispatcher the
+// UI thread's (BecomeMain) and runs it until its own condition holds (RunUntil): work from other threads then queues to
+// it, threads of the pool use it, and awaits on the UI thread come back through it, as on a platform's UI thread.
 namespace Microsoft.Maui.Dispatching
 {
     /// <summary>Queues work for the UI thread.</summary>
@@ -38,11 +40,15 @@ namespace Microsoft.Maui.Dispatching
         [ThreadStatic]
         private static Dispatcher? current;
 
+        private static Dispatcher? main;
+
         private readonly List<(TimeSpan Due, long Order, Action Action)> queue = new List<(TimeSpan, long, Action)>();
         private readonly AutoResetEvent posted = new AutoResetEvent(false);
         private readonly DispatcherSynchronizationContext context;
+        private readonly int ownerThreadId = Environment.CurrentManagedThreadId;
         private long order;
         private int operations;
+        private bool isMain;
 
         private Dispatcher()
         {
@@ -53,12 +59,41 @@ namespace Microsoft.Maui.Dispatching
         public TimeSpan Now { get; private set; }
 
         /// <inheritdoc/>
-        public bool IsDispatchRequired => false;
+        public bool IsDispatchRequired => this.isMain && Environment.CurrentManagedThreadId != this.ownerThreadId;
 
-        /// <summary>Gets the dispatcher of the calling thread.</summary>
+        /// <summary>Gets the dispatcher of the calling thread; a thread of the pool gets the UI thread's while a host made one.</summary>
         public static IDispatcher? GetForCurrentThread()
         {
-            return current ??= new Dispatcher();
+            Dispatcher? ui = main;
+            return ui != null && Thread.CurrentThread.IsThreadPoolThread && Environment.CurrentManagedThreadId != ui.ownerThreadId ? ui : current ??= new Dispatcher();
+        }
+
+        /// <summary>Runs the dispatcher until the condition holds or the real time is up, while other threads work; returns whether it held.</summary>
+        public bool RunUntil(Func<bool> condition, TimeSpan timeout)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.Elapsed < timeout)
+            {
+                this.Run();
+                if (condition())
+                {
+                    return true;
+                }
+
+                Thread.Sleep(10);
+            }
+
+            return false;
+        }
+
+        /// <summary>Makes this (the calling thread's) dispatcher the UI thread's until the returned scope is disposed.</summary>
+        public IDisposable BecomeMain()
+        {
+            SynchronizationContext? previous = SynchronizationContext.Current;
+            main = this;
+            this.isMain = true;
+            SynchronizationContext.SetSynchronizationContext(this.context);
+            return new MainScope(this, previous);
         }
 
         /// <inheritdoc/>
@@ -109,8 +144,9 @@ namespace Microsoft.Maui.Dispatching
 
                     if (next.Action == null || next.Due > end)
                     {
-                        // Work awaited in an async void method comes back from another thread; wait for it a while.
-                        if (Volatile.Read(ref this.operations) > 0 && this.posted.WaitOne(TimeSpan.FromSeconds(10)))
+                        // Work awaited in an async void method comes back from another thread; wait for it a while (the UI
+                        // thread's dispatcher is run until the host's condition instead).
+                        if (!this.isMain && Volatile.Read(ref this.operations) > 0 && this.posted.WaitOne(TimeSpan.FromSeconds(10)))
                         {
                             continue;
                         }
@@ -155,6 +191,8 @@ namespace Microsoft.Maui.Dispatching
                 this.dispatcher.Dispatch(() => d(state));
             }
 
+            public override void Send(SendOrPostCallback d, object? state) => d(state);
+
             public override void OperationStarted()
             {
                 Interlocked.Increment(ref this.dispatcher.operations);
@@ -167,6 +205,30 @@ namespace Microsoft.Maui.Dispatching
             }
 
             public override SynchronizationContext CreateCopy() => this;
+        }
+
+        /// <summary>Ends the UI thread's role of a dispatcher.</summary>
+        private sealed class MainScope : IDisposable
+        {
+            private readonly Dispatcher dispatcher;
+            private readonly SynchronizationContext? previous;
+
+            public MainScope(Dispatcher dispatcher, SynchronizationContext? previous)
+            {
+                this.dispatcher = dispatcher;
+                this.previous = previous;
+            }
+
+            public void Dispose()
+            {
+                this.dispatcher.isMain = false;
+                if (main == this.dispatcher)
+                {
+                    main = null;
+                }
+
+                SynchronizationContext.SetSynchronizationContext(this.previous);
+            }
         }
 
         private sealed class DispatcherTimer : IDispatcherTimer

@@ -26,7 +26,7 @@ namespace Syncfusion.Maui.Core
             Size size = this.Measure(ownerBounds.Width, ownerBounds.Height);
             double x = this.Position switch
             {
-                TooltipPosition.Left => targetBounds.Left - Gap - size.Width,
+                TooltipPosition.Left or TooltipPosition.Start => targetBounds.Left - Gap - size.Width,
                 TooltipPosition.Right => targetBounds.Right + Gap,
                 _ => targetBounds.Center.X - (size.Width / 2),
             };

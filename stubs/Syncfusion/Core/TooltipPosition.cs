@@ -8,5 +8,6 @@ namespace Syncfusion.Maui.Core
         Right,
         Top,
         Bottom,
+        Start,
     }
 }

@@ -1,5 +1,7 @@
 using Microsoft.Maui.Controls;
+#if WINDOWS
 using Microsoft.UI.Xaml.Input;
+#endif
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
@@ -26,6 +28,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         protected override void OnHandlerChanged()
         {
+#if WINDOWS
             if (this.Handler is Microsoft.Maui.Handlers.EntryHandler handler)
             {
 #if WINDOWS
@@ -36,6 +39,7 @@ namespace Syncfusion.Maui.PdfViewer
                 handler.PlatformView.KeyDown += OnWindowsKeyDown;
 #endif
             }
+#endif
 
             base.OnHandlerChanged();
         }

@@ -8,7 +8,6 @@ using Microsoft.Maui.Layouts;
 #elif WINDOWS
 using Syncfusion.Maui.PdfViewer.Platform.Windows;
 #endif
-using Microsoft.Maui.Controls.Platform;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Maui.Core.Internals;
@@ -18,7 +17,6 @@ using System.Net.Mail;
 using Syncfusion.Maui.Themes;
 using Syncfusion.Maui.ListView;
 using Syncfusion.Maui.ListView.Helpers;
-using Syncfusion.Maui.SignaturePad;
 using Syncfusion.Maui.Sliders;
 
 
