@@ -9,7 +9,7 @@ using Syncfusion.Maui.PdfViewer;
 namespace Example;
 
 /// <summary>Shows a PDF in an SfPdfViewer.</summary>
-internal static class PdfViewerExample
+internal static partial class PdfViewerExample
 {
     /// <summary>Runs the example; the arguments are the PDF file and, for a protected one, its password.</summary>
     internal static int Run(string[] args)
@@ -18,6 +18,11 @@ internal static class PdfViewerExample
         {
             Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password]");
             return 2;
+        }
+
+        if (args.Length > 1 && args[1] == "annotations")
+        {
+            return RunAnnotations(args[0]);
         }
 
         using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();

@@ -71,7 +71,7 @@ namespace Syncfusion.Maui.PdfViewer
             var previousThickness = this.BorderWidth;
             base.SetThickness(thickness);
 
-            if (previousThickness == 0)
+            if (previousThickness != thickness)
             {
                 this.UpdateBounds();
                 if (InitialBounds == ChangingBounds)
@@ -223,7 +223,7 @@ namespace Syncfusion.Maui.PdfViewer
             var previousThickness = this.BorderWidth;
             base.SetThickness(thickness);
 
-            if (previousThickness == 0)
+            if (previousThickness != thickness)
             {
                 this.UpdateBounds();
                 if (InitialBounds == ChangingBounds)

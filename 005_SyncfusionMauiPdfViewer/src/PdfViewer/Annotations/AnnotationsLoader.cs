@@ -25,6 +25,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>The annotation mode.</summary>
         private AnnotationMode annotationMode;
 
+        /// <summary>The sticky note the pointer entered last.</summary>
+        private StickyNoteAnnotation? hoveredStickyNote;
+
         /// <summary>The page layout mode.</summary>
         private PageLayoutMode pageLayoutMode;
 
@@ -37,7 +40,6 @@ namespace Syncfusion.Maui.PdfViewer
         {
             this.dispatcher = Dispatcher.GetForCurrentThread();
             this.Annotations = new ObservableCollection<Annotation>();
-            this.Annotations.CollectionChanged += this.Annotations_CollectionChanged;
             this.FormFields = new ObservableCollection<FormField>();
             this.FormFields.CollectionChanged += this.FormFields_CollectionChanged;
             this.FormWidgets = new ObservableCollection<Widget>();
@@ -396,6 +398,7 @@ namespace Syncfusion.Maui.PdfViewer
             if (this.Annotations != null && !this.Annotations.Contains(annotation))
             {
                 this.Annotations.Add(annotation);
+                this.Forward(annotation);
             }
 
             this.removedAnnotations.Remove(annotation);
@@ -469,6 +472,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Raises <see cref="StickyNotePointerEntered"/>.</summary>
         internal void OnStickyNotePointerEntered(StickyNoteAnnotation annotation)
         {
+            this.hoveredStickyNote = annotation;
             this.StickyNotePointerEntered?.Invoke(this, new AnnotationEventArgs(annotation));
         }
 
@@ -478,10 +482,14 @@ namespace Syncfusion.Maui.PdfViewer
             this.StickyNoteSelected?.Invoke(this, new AnnotationEventArgs(annotation));
         }
 
-        /// <summary>Raises <see cref="StickyNotePointerExited"/>.</summary>
+        /// <summary>Raises <see cref="StickyNotePointerExited"/> for the sticky note the pointer entered last.</summary>
         internal void OnStickyNotePointerExited()
         {
-            this.StickyNotePointerExited?.Invoke(this, null!);
+            if (this.hoveredStickyNote != null)
+            {
+                this.StickyNotePointerExited?.Invoke(this, new AnnotationEventArgs(this.hoveredStickyNote));
+                this.hoveredStickyNote = null;
+            }
         }
 
         /// <summary>Places a copy of the chosen signature with its centre at the tapped point and raises <see cref="PageTappedToAddSignature"/>.</summary>
@@ -556,6 +564,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 annotation.ZOrder = this.Annotations!.Count(existing => existing.PageNumber == pageNumber);
                 this.Annotations.Add(annotation);
+                this.Forward(annotation);
                 pageView?.AddOrQueueAnnotation(annotation);
             }
         }
@@ -626,20 +635,13 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Passes on the property changes of the annotations while they are in the collection.</summary>
-        private void Annotations_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        /// <summary>Passes on the property changes of an annotation that the loader took in (read, imported or drawn); the viewer listens itself to those it is given.</summary>
+        private void Forward(Annotation annotation)
         {
-            foreach (Annotation annotation in e.OldItems?.OfType<Annotation>() ?? Enumerable.Empty<Annotation>())
-            {
-                annotation.PropertyChanged -= this.Annotation_PropertyChanged;
-                annotation.PropertyChanging -= this.Annotation_PropertyChanging;
-            }
-
-            foreach (Annotation annotation in e.NewItems?.OfType<Annotation>() ?? Enumerable.Empty<Annotation>())
-            {
-                annotation.PropertyChanged += this.Annotation_PropertyChanged;
-                annotation.PropertyChanging += this.Annotation_PropertyChanging;
-            }
+            annotation.PropertyChanged -= this.Annotation_PropertyChanged;
+            annotation.PropertyChanging -= this.Annotation_PropertyChanging;
+            annotation.PropertyChanged += this.Annotation_PropertyChanged;
+            annotation.PropertyChanging += this.Annotation_PropertyChanging;
         }
 
         /// <summary>Passes on the property and focus changes of the form fields and their widgets while they are in the collection.</summary>

@@ -895,9 +895,7 @@ public partial class SfPdfViewer : SfView, ITouchListener, IThemeElement
         #region Set resource accessor assembly
         LocalizationResourceAccessor.InitializeDefaultResource("Syncfusion.Maui.PdfViewer.Resources.SfPdfViewer");
         #endregion
-#if ANDROID || IOS || MACCATALYST || WINDOWS
         this.AddTouchListener(this);
-#endif
         if (this.ScrollViewGridDesktop != null)
             this.ScrollViewGridDesktop.SizeChanged += ScrollViewGridDesktop_SizeChanged;
         this.HandlerChanged += SfPdfViewer_HandlerChanged;

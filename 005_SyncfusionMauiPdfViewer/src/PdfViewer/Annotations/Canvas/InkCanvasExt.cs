@@ -36,9 +36,14 @@ namespace Syncfusion.Maui.PdfViewer
             this.InvalidateDrawable();
         }
 
-        /// <summary>Draws a stroke from press to release.</summary>
+        /// <summary>Draws a stroke from press to release; in stylus mode only a stylus draws.</summary>
         public override void OnTouch(PointerEventArgs e)
         {
+            if (this.Settings.Ink.TouchScreenInputMode == TouchScreenInputMode.Stylus && e.PointerDeviceType != PointerDeviceType.Stylus)
+            {
+                return;
+            }
+
             if (e.Action == PointerActions.Pressed)
             {
                 this.stroke = new List<float> { (float)e.TouchPoint.X, (float)e.TouchPoint.Y };

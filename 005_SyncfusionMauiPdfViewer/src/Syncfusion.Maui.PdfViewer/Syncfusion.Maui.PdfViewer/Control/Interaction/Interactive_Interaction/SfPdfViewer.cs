@@ -562,7 +562,7 @@ namespace Syncfusion.Maui.PdfViewer
             if ((this.SelectedAnnotation is StickyNoteAnnotation || this.SelectedAnnotation is FreeTextAnnotation) && ScrollView != null && ScrollView.m_panZoomListener != null)
             {
                 ScrollView.m_panZoomListener.AllowDoubleTapZoom = false;
-                for (int i = 0; i < this.SinglePageViewContainer.Pages.Length; i++)
+                for (int i = 0; i < this.SinglePageViewContainer?.Pages.Length; i++)
                 {
                     SinglePageScrollView singlePageScrollView = this.SinglePageViewContainer.Pages[i];
                     if (singlePageScrollView != null && singlePageScrollView.m_panZoomListener != null)

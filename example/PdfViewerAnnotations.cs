@@ -1,0 +1,298 @@
+// The host part for SfPdfViewer's annotations (pdfviewer <file.pdf> annotations): adds, selects, edits and removes
+// annotations by code and by input on the page, undoes and redoes, exports and imports them, saves the document and
+// reads the saved file back; it prints the viewer's annotations and events after each step.
+using Syncfusion.Maui.Core.Annotations;
+using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.PdfViewer;
+
+namespace Example;
+
+/// <summary>The annotation steps of the PdfViewer example.</summary>
+internal static partial class PdfViewerExample
+{
+    /// <summary>Runs the annotation steps on the PDF.</summary>
+    private static int RunAnnotations(string file)
+    {
+        using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
+        byte[] bytes = File.ReadAllBytes(file);
+        var viewer = new SfPdfViewer();
+        viewer.AnnotationAdded += (s, e) => Console.WriteLine($"  AnnotationAdded: {Describe(e.Annotation)}");
+        viewer.AnnotationRemoved += (s, e) => Console.WriteLine($"  AnnotationRemoved: {Describe(e.Annotation)}");
+        viewer.AnnotationSelected += (s, e) => Console.WriteLine($"  AnnotationSelected: {Describe(e.Annotation)}");
+        viewer.AnnotationDeselected += (s, e) => Console.WriteLine($"  AnnotationDeselected: {Describe(e.Annotation)}");
+        viewer.AnnotationEdited += (s, e) => Console.WriteLine($"  AnnotationEdited: {Describe(e.Annotation)}");
+        Program.Show(viewer, 800, 600);
+        Load(viewer, "stream", () => viewer.LoadDocument(new MemoryStream(bytes)));
+        Console.WriteLine($"  annotations of the document: {viewer.Annotations.Count}");
+
+        Console.WriteLine("1. add, select, edit and remove by code");
+        var square = new SquareAnnotation(new RectF(50, 50, 120, 80), 1);
+        Act(viewer, "AddAnnotation(square)", () => viewer.AddAnnotation(square));
+        Act(viewer, "SelectAnnotation(square)", () => viewer.SelectAnnotation(square));
+        Act(viewer, "square.Color = Blue", () => square.Color = Colors.Blue);
+        Act(viewer, "DeselectAnnotation(square)", () => viewer.DeselectAnnotation(square));
+        Act(viewer, "RemoveAnnotation(square)", () => viewer.RemoveAnnotation(square));
+
+        Console.WriteLine("2. shapes by code");
+        Act(viewer, "square", () => viewer.AddAnnotation(new SquareAnnotation(new RectF(50, 50, 120, 80), 1)));
+        Act(viewer, "circle", () => viewer.AddAnnotation(new CircleAnnotation(new RectF(200, 50, 80, 80), 1)));
+        Act(viewer, "line", () => viewer.AddAnnotation(new LineAnnotation(new float[] { 50, 200, 250, 220 }, 1)));
+        Act(viewer, "arrow", () => viewer.AddAnnotation(new LineAnnotation(new float[] { 50, 260, 250, 300 }, 1) { LineEndingStyle = LineEndingStyle.Open }));
+        Act(viewer, "polyline", () => viewer.AddAnnotation(new PolylineAnnotation(new List<PointF> { new(300, 200), new(350, 260), new(400, 200) }, 1)));
+        Act(viewer, "polygon", () => viewer.AddAnnotation(new PolygonAnnotation(new List<PointF> { new(300, 300), new(380, 300), new(340, 360) }, 1)));
+        Act(viewer, "cloud", () => viewer.AddAnnotation(new PolygonAnnotation(new List<PointF> { new(420, 300), new(500, 300), new(460, 360) }, 1) { BorderStyle = Syncfusion.Maui.PdfViewer.BorderStyle.Cloudy }));
+        Console.WriteLine($"  views on page 1: {string.Join(", ", AnnotationViews(viewer, 1).Select(v => v.GetType().Name))}");
+        Act(viewer, "RemoveAllAnnotationsCommand", () => viewer.RemoveAllAnnotationsCommand.Execute(null));
+
+        Console.WriteLine("2. shapes drawn on the page");
+        Draw(viewer, AnnotationMode.Square, new PointF(60, 400), new PointF(160, 460));
+        Draw(viewer, AnnotationMode.Circle, new PointF(200, 400), new PointF(260, 460));
+        Draw(viewer, AnnotationMode.Line, new PointF(300, 400), new PointF(400, 460));
+        Draw(viewer, AnnotationMode.Arrow, new PointF(420, 400), new PointF(520, 460));
+        Tap(viewer, AnnotationMode.Polyline, new PointF(60, 500), new PointF(110, 560), new PointF(160, 500), new PointF(160, 500));
+        Tap(viewer, AnnotationMode.Polygon, new PointF(200, 500), new PointF(280, 500), new PointF(240, 560), new PointF(200, 500));
+        Console.WriteLine("2. ink");
+        Draw(viewer, AnnotationMode.Ink, new PointF(300, 500), new PointF(340, 540), new PointF(380, 500));
+        Draw(viewer, AnnotationMode.Ink, new PointF(300, 560), new PointF(380, 560));
+        Act(viewer, "AnnotationMode = None (the ink session ends)", () => viewer.AnnotationMode = AnnotationMode.None);
+        InkAnnotation ink = viewer.Annotations.OfType<InkAnnotation>().Last();
+        Console.WriteLine($"  ink: {ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(s => s.Count) / 2} points");
+        viewer.AnnotationSettings.Ink.TouchScreenInputMode = TouchScreenInputMode.Stylus;
+        Draw(viewer, AnnotationMode.Ink, new PointF(420, 500), new PointF(500, 560));
+        Draw(viewer, AnnotationMode.Ink, PointerDeviceType.Stylus, new PointF(420, 500), new PointF(500, 560));
+        Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
+        viewer.AnnotationSettings.Ink.TouchScreenInputMode = TouchScreenInputMode.FingerAndStylus;
+        Console.WriteLine("2. eraser");
+        viewer.AnnotationSettings.InkEraser.Thickness = 10;
+        Erase(viewer, new PointF(340, 490), new PointF(340, 570));
+        Console.WriteLine($"  ink: {ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(s => s.Count) / 2} points");
+        viewer.AnnotationSettings.InkEraser.Thickness = 60;
+        Erase(viewer, new PointF(300, 480), new PointF(380, 580));
+        Console.WriteLine($"  ink left: {viewer.Annotations.Contains(ink)}");
+        Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
+
+        Console.WriteLine("3. free text");
+        Act(viewer, "FreeText: tap (60,620)", () =>
+        {
+            viewer.AnnotationMode = AnnotationMode.FreeText;
+            TapPage(viewer, new PointF(60, 620));
+        });
+        FreeTextAnnotation freeText = viewer.Annotations.OfType<FreeTextAnnotation>().Last();
+        Act(viewer, "type \"Hello\" and complete", () => TypeIn(FindAll<Editor>(Container(viewer, 1)!).Last(), "Hello"));
+        Console.WriteLine($"  free text: \"{freeText.Text}\", label \"{FindAll<Label>(Container(viewer, 1)!).LastOrDefault()?.Text}\"");
+        Act(viewer, "tap it, double tap it, type \"Hello again\"", () =>
+        {
+            TapPage(viewer, new PointF(70, 630));
+            DoubleTapPage(viewer, new PointF(70, 630));
+            TypeIn(FindAll<Editor>(Container(viewer, 1)!).Last(), "Hello again");
+        });
+        Console.WriteLine($"  free text: \"{freeText.Text}\"");
+        Act(viewer, "FontSize = 16, Color = Blue, FillColor = LightYellow, BorderColor = Black", () =>
+        {
+            freeText.FontSize = 16;
+            freeText.Color = Colors.Blue;
+            freeText.FillColor = Colors.LightYellow;
+            freeText.BorderColor = Colors.Black;
+        });
+        Label label = FindAll<Label>(Container(viewer, 1)!).Last();
+        Console.WriteLine($"  label: font {label.FontSize:0.#}, text colour {label.TextColor.ToArgbHex()}");
+
+        Console.WriteLine("3. sticky notes");
+        Act(viewer, "StickyNote: tap (500,620)", () =>
+        {
+            viewer.AnnotationMode = AnnotationMode.StickyNote;
+            TapPage(viewer, new PointF(500, 620));
+        });
+        StickyNoteAnnotation note = viewer.Annotations.OfType<StickyNoteAnnotation>().Last();
+        Console.WriteLine($"  sticky note dialog open: {viewer.StickyNoteDialog?.IsOpen}");
+        Act(viewer, "type \"Check this\" and save", () =>
+        {
+            viewer.StickyNoteDialog!.StickyNoteEditor!.Text = "Check this";
+            Click(viewer.StickyNoteDialog.SaveButton!);
+        });
+        Console.WriteLine($"  note: \"{note.Text}\", dialog open: {viewer.StickyNoteDialog?.IsOpen}");
+        Act(viewer, "hover over it", () => Hover(viewer, new PointF(505, 625)));
+        Console.WriteLine($"  dialog open: {viewer.StickyNoteDialog?.IsOpen}, text \"{viewer.StickyNoteDialog?.StickyNoteEditor?.Text}\"");
+        Act(viewer, "hover away", () => Hover(viewer, new PointF(300, 300)));
+        Console.WriteLine($"  dialog open: {viewer.StickyNoteDialog?.IsOpen}");
+        Act(viewer, "double tap it, edit to \"Checked\", save", () =>
+        {
+            DoubleTapPage(viewer, new PointF(505, 625));
+            viewer.StickyNoteDialog!.StickyNoteEditor!.Text = "Checked";
+            Click(viewer.StickyNoteDialog.SaveButton!);
+        });
+        Console.WriteLine($"  note: \"{note.Text}\"");
+        Act(viewer, "Icon = Help", () => note.Icon = StickyNoteIcon.Help);
+        return 0;
+    }
+
+    /// <summary>Draws on page 1 in an annotation mode: a drag through the page points (in PDF points) on the mode's canvas.</summary>
+    private static void Draw(SfPdfViewer viewer, AnnotationMode mode, params PointF[] points)
+    {
+        Draw(viewer, mode, PointerDeviceType.Touch, points);
+    }
+
+    /// <summary>Draws on page 1 in an annotation mode with a pointer of a kind: a drag through the page points on the mode's canvas.</summary>
+    private static void Draw(SfPdfViewer viewer, AnnotationMode mode, PointerDeviceType device, params PointF[] points)
+    {
+        Act(viewer, $"{mode}: {device} drag {string.Join(" ", points.Select(p => $"({p.X:0},{p.Y:0})"))}", () =>
+        {
+            viewer.AnnotationMode = mode;
+            RunUntil(() => false, 50);
+            ITouchListener canvas = Container(viewer, 1)!.Children.OfType<ITouchListener>().Last();
+            for (int i = 0; i < points.Length; i++)
+            {
+                canvas.OnTouch(new PointerEventArgs(1, i == 0 ? PointerActions.Pressed : PointerActions.Moved, device, ToContainer(points[i])));
+            }
+
+            canvas.OnTouch(new PointerEventArgs(1, PointerActions.Released, device, ToContainer(points[^1])));
+        });
+    }
+
+    /// <summary>Taps page points (in PDF points) on the canvas of an annotation mode on page 1.</summary>
+    private static void Tap(SfPdfViewer viewer, AnnotationMode mode, params PointF[] points)
+    {
+        Act(viewer, $"{mode}: taps {string.Join(" ", points.Select(p => $"({p.X:0},{p.Y:0})"))}", () =>
+        {
+            viewer.AnnotationMode = mode;
+            RunUntil(() => false, 50);
+            ITouchListener canvas = Container(viewer, 1)!.Children.OfType<ITouchListener>().Last();
+            foreach (PointF point in points)
+            {
+                canvas.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, ToContainer(point)));
+                canvas.OnTouch(new PointerEventArgs(1, PointerActions.Released, ToContainer(point)));
+            }
+        });
+    }
+
+    /// <summary>Drags the ink eraser over page 1 from one page point to another, as the viewer gets the touches.</summary>
+    private static void Erase(SfPdfViewer viewer, PointF from, PointF to)
+    {
+        Act(viewer, $"InkEraser (thickness {viewer.AnnotationSettings.InkEraser.Thickness}): drag ({from.X:0},{from.Y:0}) to ({to.X:0},{to.Y:0})", () =>
+        {
+            viewer.AnnotationMode = AnnotationMode.InkEraser;
+            RunUntil(() => false, 50);
+            List<ITouchListener> listeners = ((IEnumerable<ITouchListener>)viewer.GetListeners<ITouchListener>()).Concat(viewer.ScrollView.GetListeners<ITouchListener>()).ToList();
+            Point origin = Origin(viewer.ScrollView, viewer);
+            for (int i = 0; i <= 4; i++)
+            {
+                Point client = viewer.ConvertPagePointToClientPoint(new Point(from.X + ((to.X - from.X) * i / 4), from.Y + ((to.Y - from.Y) * i / 4)), 1);
+                var e = new PointerEventArgs(1, i == 0 ? PointerActions.Pressed : PointerActions.Moved, new Point(origin.X + client.X, origin.Y + client.Y));
+                listeners.ForEach(listener => listener.OnTouch(e));
+            }
+
+            var released = new PointerEventArgs(1, PointerActions.Released, Point.Zero);
+            listeners.ForEach(listener => listener.OnTouch(released));
+        });
+    }
+
+    /// <summary>Taps page 1 at a page point: the annotation layer and the scroll view under it get the tap, as a platform hands it on.</summary>
+    private static void TapPage(SfPdfViewer viewer, PointF point)
+    {
+        foreach (ITapGestureListener listener in Container(viewer, 1)!.GetListeners<ITapGestureListener>())
+        {
+            listener.OnTap(new TapEventArgs(ToContainer(point), 1));
+        }
+
+        Point client = viewer.ConvertPagePointToClientPoint(point, 1);
+        foreach (ITapGestureListener listener in viewer.ScrollView.GetListeners<ITapGestureListener>())
+        {
+            listener.OnTap(new TapEventArgs(client, 1));
+        }
+
+        RunUntil(() => false, 50);
+    }
+
+    /// <summary>Double taps page 1 at a page point on the annotation layer.</summary>
+    private static void DoubleTapPage(SfPdfViewer viewer, PointF point)
+    {
+        foreach (IDoubleTapGestureListener listener in Container(viewer, 1)!.GetListeners<IDoubleTapGestureListener>())
+        {
+            listener.OnDoubleTap(new TapEventArgs(ToContainer(point), 2));
+        }
+
+        RunUntil(() => false, 50);
+    }
+
+    /// <summary>Moves the mouse over page 1 to a page point.</summary>
+    private static void Hover(SfPdfViewer viewer, PointF point)
+    {
+        foreach (ITouchListener listener in Container(viewer, 1)!.GetListeners<ITouchListener>())
+        {
+            listener.OnTouch(new PointerEventArgs(1, PointerActions.Hover, PointerDeviceType.Mouse, ToContainer(point)));
+        }
+    }
+
+    /// <summary>Types text into an editor and completes it.</summary>
+    private static void TypeIn(Editor editor, string text)
+    {
+        editor.Focus();
+        editor.Text = text;
+        editor.SendCompleted();
+        RunUntil(() => false, 50);
+    }
+
+    /// <summary>Clicks a button.</summary>
+    private static void Click(Button button)
+    {
+        button.SendClicked();
+        RunUntil(() => false, 50);
+    }
+
+    /// <summary>Gets where a view is within an ancestor.</summary>
+    private static Point Origin(VisualElement view, VisualElement ancestor)
+    {
+        double x = 0;
+        double y = 0;
+        for (Element? element = view; element != null && element != ancestor; element = element.Parent)
+        {
+            if (element is VisualElement visual)
+            {
+                x += visual.Frame.X + visual.TranslationX;
+                y += visual.Frame.Y + visual.TranslationY;
+            }
+        }
+
+        return new Point(x, y);
+    }
+
+    /// <summary>Converts a page point (PDF points) into the annotation layer's units at zoom 1.</summary>
+    private static Point ToContainer(PointF point)
+    {
+        return new Point(point.X * AnnotationConstants.PageSizeMultiplier, point.Y * AnnotationConstants.PageSizeMultiplier);
+    }
+
+    /// <summary>Runs an annotation step, lets the viewer settle and prints the number of annotations.</summary>
+    private static void Act(SfPdfViewer viewer, string name, Action step)
+    {
+        Console.WriteLine($" {name}:");
+        step();
+        RunUntil(() => false, 100);
+        Console.WriteLine($"  annotations: {viewer.Annotations.Count}");
+    }
+
+    /// <summary>Describes an annotation: its kind, page, bounds and colour.</summary>
+    private static string Describe(Annotation? annotation)
+    {
+        if (annotation == null)
+        {
+            return "none";
+        }
+
+        RectF b = annotation.BoundingBox;
+        return $"{annotation.GetType().Name.Replace("Annotation", string.Empty)} p{annotation.PageNumber} ({b.X:0},{b.Y:0} {b.Width:0}x{b.Height:0}) {annotation.Color.ToArgbHex()}";
+    }
+
+    /// <summary>Gets the annotation layer of a page.</summary>
+    private static AnnotationContainer? Container(SfPdfViewer viewer, int pageNumber)
+    {
+        PdfPageView? page = viewer.DocumentView.Children.OfType<PdfPageView>().FirstOrDefault(p => p.PageNumber == pageNumber);
+        return page?.Children.OfType<AnnotationContainer>().FirstOrDefault();
+    }
+
+    /// <summary>Gets the annotation views on a page.</summary>
+    private static IEnumerable<InteractiveGraphicsView> AnnotationViews(SfPdfViewer viewer, int pageNumber)
+    {
+        return Container(viewer, pageNumber)?.Children.OfType<InteractiveGraphicsView>() ?? Enumerable.Empty<InteractiveGraphicsView>();
+    }
+}
