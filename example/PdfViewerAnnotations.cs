@@ -123,7 +123,105 @@ internal static partial class PdfViewerExample
         });
         Console.WriteLine($"  note: \"{note.Text}\"");
         Act(viewer, "Icon = Help", () => note.Icon = StickyNoteIcon.Help);
+
+        Console.WriteLine("3. stamps");
+        Act(viewer, "a stamp of each StampType on page 2", () =>
+        {
+            foreach (StampType type in Enum.GetValues<StampType>())
+            {
+                viewer.AddAnnotation(new StampAnnotation(type, 2, new PointF(40 + ((int)type % 3 * 180), 40 + ((int)type / 3 * 60))));
+            }
+        });
+        Console.WriteLine($"  stamp texts: {string.Join(", ", AnnotationViews(viewer, 2).SelectMany(v => FindAll<Label>(v)).Select(l => l.Text))}");
+        Act(viewer, "Annotations, Stamps, Standard Stamps, \"Confidential\", tap (300,700)", () =>
+        {
+            ShowAnnotationsToolbar(viewer);
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Standard Stamps");
+            TapListItem(FindAll<Syncfusion.Maui.ListView.SfListView>(viewer.StandardStampListView!).First(), 3);
+            Console.WriteLine($"  AnnotationMode {viewer.AnnotationMode}");
+            TapPage(viewer, new PointF(300, 700));
+        });
+        Console.WriteLine($"  placed: {viewer.Annotations.OfType<StampAnnotation>().Last().StampType}");
+        Act(viewer, "Stamps, Create Stamps, type \"REVIEWED\", Apply, tap (300,740)", () =>
+        {
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Create Stamps");
+            Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog?.IsVisible == true && viewer.CustomStampViewDialog.Parent != null}");
+            Entry entry = FindAll<Entry>(viewer.CustomStampViewDialog!).First();
+            entry.Text = "REVIEWED";
+            RunUntil(() => false, 50);
+            Click(FindAll<Button>(viewer.CustomStampViewDialog!).First(b => b.Text == "Apply"));
+            RunUntil(() => viewer.AnnotationMode == AnnotationMode.Stamp, 2000);
+            Console.WriteLine($"  AnnotationMode {viewer.AnnotationMode}, custom stamps: {string.Join(", ", viewer.CustomStampListView!.StampsData!.CustomStampItems!.Select(s => $"{s.LabelText} ({s.StampImageStream?.Length} bytes of PNG)"))}");
+            TapPage(viewer, new PointF(300, 740));
+        });
+        Act(viewer, "Stamps, Custom Stamps, \"REVIEWED\", tap (300,640)", () =>
+        {
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Custom Stamps");
+            TapListItem(FindAll<Syncfusion.Maui.ListView.SfListView>(viewer.CustomStampListView!).First(), 0);
+            TapPage(viewer, new PointF(300, 640));
+        });
+        Act(viewer, "Stamps, Custom Stamps, delete \"REVIEWED\"", () =>
+        {
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Custom Stamps");
+            Click(FindAll<Button>(viewer.CustomStampListView!).First(b => b.Parent is Grid));
+        });
+        Console.WriteLine($"  custom stamps left: {viewer.CustomStampListView!.StampsData!.CustomStampItems!.Count}");
+        Act(viewer, "a stamp from an image stream and one from a view", () =>
+        {
+            viewer.AddAnnotation(new StampAnnotation(MakePng(120, 40, SkiaSharp.SKColors.SeaGreen), 2, new RectF(40, 400, 120, 40)));
+            viewer.AddAnnotation(new StampAnnotation(new Label { Text = "SEEN", TextColor = Colors.Purple }, 2, new RectF(200, 400, 80, 30)));
+        });
         return 0;
+    }
+
+    /// <summary>Makes a PNG of one colour.</summary>
+    private static MemoryStream MakePng(int width, int height, SkiaSharp.SKColor color)
+    {
+        using var bitmap = new SkiaSharp.SKBitmap(width, height);
+        bitmap.Erase(color);
+        return new MemoryStream(bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray());
+    }
+
+    /// <summary>Gets one of the viewer's toolbars by name.</summary>
+    private static Syncfusion.Maui.PdfViewer.Toolbar Toolbar(SfPdfViewer viewer, string name)
+    {
+        return Enumerable.Range(0, viewer.Toolbars.Count).Select(i => viewer.Toolbars[i]).First(t => t.Name == name);
+    }
+
+    /// <summary>Taps Annotations on the primary toolbar until the annotation toolbar shows (a tap hides it when it shows).</summary>
+    private static void ShowAnnotationsToolbar(SfPdfViewer viewer)
+    {
+        for (int i = 0; i < 2 && Toolbar(viewer, "AnnotationsToolbar").ScrollableToolbar is { } toolbar && !(toolbar.IsVisible && toolbar.Height > 0); i++)
+        {
+            TapToolbar(Toolbar(viewer, "PrimaryToolbar"), "Annotations");
+        }
+    }
+
+    /// <summary>Taps an item of a toolbar by name.</summary>
+    private static void TapToolbar(Syncfusion.Maui.PdfViewer.Toolbar pdfToolbar, string itemName)
+    {
+        Syncfusion.Maui.Toolbar.SfToolbar toolbar = pdfToolbar.ScrollableToolbar;
+        RunUntil(() => false, 50);
+        Syncfusion.Maui.Toolbar.SfToolbarItem item = toolbar.Items!.OfType<Syncfusion.Maui.Toolbar.SfToolbarItem>().First(i => i.Name == itemName);
+        foreach (ITapGestureListener listener in toolbar.ToolbarLayout.GetListeners<ITapGestureListener>())
+        {
+            listener.OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
+        }
+
+        RunUntil(() => false, 50);
+    }
+
+    /// <summary>Taps the item of a list at an index.</summary>
+    private static void TapListItem(Syncfusion.Maui.ListView.SfListView list, int index)
+    {
+        RunUntil(() => false, 50);
+        View item = FindAll<View>(list).Where(v => v.BindingContext != null && v.BindingContext != list.BindingContext && v.Parent is not View { BindingContext: var c } || true).Skip(0).First();
+        list.OnTap(new TapEventArgs(new Point(10, (index * list.ItemSize) + (list.ItemSize / 2)), 1));
+        RunUntil(() => false, 50);
     }
 
     /// <summary>Draws on page 1 in an annotation mode: a drag through the page points (in PDF points) on the mode's canvas.</summary>

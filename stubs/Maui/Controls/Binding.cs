@@ -98,6 +98,12 @@ namespace Microsoft.Maui.Controls
                 value = string.Format(CultureInfo.CurrentCulture, this.StringFormat, value);
             }
 
+            // As MAUI, a null that a value-type property can't take is not applied.
+            if (value == null && property.ReturnType.IsValueType && Nullable.GetUnderlyingType(property.ReturnType) == null)
+            {
+                return;
+            }
+
             this.updating = true;
             try
             {

@@ -101,8 +101,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 if (this.SecondaryToolbarGridViewDesktop != null && this.AnnotationsToolbarViewDesktop != null && this.AnnotationsToolbarViewDesktop.ScrollableToolbar != null)
                 {
-                    this.SecondaryToolbarGridViewDesktop.IsVisible = true;
-                    this.AnnotationsToolbarViewDesktop.ScrollableToolbar.IsVisible = true;
+                    this.EnsureSecondaryToolbarVisible();
                 }
                 if (this.CustomStampListView != null)
                     this.CustomStampListView.CustomStamp = false;
