@@ -1,6 +1,7 @@
 // The host part for SfPdfViewer's annotations (pdfviewer <file.pdf> annotations): adds, selects, edits and removes
 // annotations by code and by input on the page, undoes and redoes, exports and imports them, saves the document and
 // reads the saved file back; it prints the viewer's annotations and events after each step.
+using Microsoft.Maui.Devices;
 using Syncfusion.Maui.Core.Annotations;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
@@ -21,6 +22,15 @@ internal static partial class PdfViewerExample
         viewer.AnnotationSelected += (s, e) => Console.WriteLine($"  AnnotationSelected: {Describe(e.Annotation)}");
         viewer.AnnotationDeselected += (s, e) => Console.WriteLine($"  AnnotationDeselected: {Describe(e.Annotation)}");
         viewer.AnnotationEdited += (s, e) => Console.WriteLine($"  AnnotationEdited: {Describe(e.Annotation)}");
+        bool cancelStamp = false;
+        viewer.FreeTextModalViewAppearing += (s, e) => Console.WriteLine($"  FreeTextModalViewAppearing: {Describe(e.Annotation)}");
+        viewer.FreeTextModalViewDisappearing += (s, e) => Console.WriteLine("  FreeTextModalViewDisappearing");
+        viewer.StickyNoteModalViewAppearing += (s, e) => Console.WriteLine($"  StickyNoteModalViewAppearing: {Describe(e.Annotation)}");
+        viewer.StickyNoteModalViewDisappearing += (s, e) => Console.WriteLine("  StickyNoteModalViewDisappearing");
+        viewer.CustomStampModalViewAppearing += (s, e) => Console.WriteLine($"  CustomStampModalViewAppearing{((e.Cancel = cancelStamp) ? ", cancelled" : string.Empty)}");
+        viewer.CustomStampModalViewDisappearing += (s, e) => Console.WriteLine("  CustomStampModalViewDisappearing");
+        viewer.SignatureModalViewAppearing += (s, e) => Console.WriteLine("  SignatureModalViewAppearing");
+        viewer.SignatureModalViewDisappearing += (s, e) => Console.WriteLine("  SignatureModalViewDisappearing");
         Program.Show(viewer, 800, 600);
         Load(viewer, "stream", () => viewer.LoadDocument(new MemoryStream(bytes)));
         Console.WriteLine($"  annotations of the document: {viewer.Annotations.Count}");
@@ -175,7 +185,142 @@ internal static partial class PdfViewerExample
             viewer.AddAnnotation(new StampAnnotation(MakePng(120, 40, SkiaSharp.SKColors.SeaGreen), 2, new RectF(40, 400, 120, 40)));
             viewer.AddAnnotation(new StampAnnotation(new Label { Text = "SEEN", TextColor = Colors.Purple }, 2, new RectF(200, 400, 80, 30)));
         });
+
+        Console.WriteLine("4. move, resize and restyle");
+        var box = new SquareAnnotation(new RectF(60, 80, 100, 60), 1);
+        Act(viewer, "AddAnnotation(square), tap it", () =>
+        {
+            viewer.AddAnnotation(box);
+            TapPage(viewer, new PointF(110, 110));
+        });
+        Act(viewer, "drag it by (50,30)", () => DragOnPage(viewer, new PointF(110, 110), new PointF(160, 140)));
+        Act(viewer, "drag its bottom right handle by (40,20)", () => DragOnPage(viewer, Corner(viewer, box), new PointF(Corner(viewer, box).X + 40, Corner(viewer, box).Y + 20)));
+        Act(viewer, "Color = Green, FillColor = Yellow, BorderWidth = 4, Opacity = 0.5, BorderStyle = Cloudy", () =>
+        {
+            box.Color = Colors.Green;
+            box.FillColor = Colors.Yellow;
+            box.BorderWidth = 4;
+            box.Opacity = 0.5f;
+            box.BorderStyle = Syncfusion.Maui.PdfViewer.BorderStyle.Cloudy;
+        });
+        ShapeDrawableView boxView = AnnotationViews(viewer, 1).OfType<ShapeDrawableView>().Single(v => ((IAnnotationView)v).Annotation == box);
+        Console.WriteLine($"  view: stroke {boxView.StrokeColor.ToArgbHex()}, fill {boxView.FillColor.ToArgbHex()}, thickness {boxView.StrokeThickness}, opacity {boxView.Opacity}, border {boxView.BorderStyle}");
+        viewer.AnnotationSettings.Square.Color = Colors.Blue;
+        viewer.AnnotationSettings.Square.BorderWidth = 3;
+        viewer.AnnotationSettings.Square.Opacity = 0.8f;
+        Draw(viewer, AnnotationMode.Square, new PointF(300, 80), new PointF(380, 140));
+        SquareAnnotation drawn = viewer.Annotations.OfType<SquareAnnotation>().Last();
+        Console.WriteLine($"  with the defaults Square.Color = Blue, BorderWidth = 3, Opacity = 0.8: {drawn.Color.ToArgbHex()}, {drawn.BorderWidth}, {drawn.Opacity}");
+        Act(viewer, "AnnotationMode = None, Hidden = true, tap it", () =>
+        {
+            viewer.AnnotationMode = AnnotationMode.None;
+            drawn.Hidden = true;
+            TapPage(viewer, new PointF(340, 110));
+        });
+        Console.WriteLine($"  selected: {drawn.IsSelected}, view shown: {AnnotationViews(viewer, 1).Single(v => ((IAnnotationView)v).Annotation == drawn).IsVisible}");
+        Act(viewer, "Hidden = false, IsLocked = true, tap it, drag it, Color = Black", () =>
+        {
+            drawn.Hidden = false;
+            drawn.IsLocked = true;
+            TapPage(viewer, new PointF(340, 110));
+            DragOnPage(viewer, new PointF(340, 110), new PointF(400, 200));
+            drawn.Color = Colors.Black;
+        });
+        Console.WriteLine($"  locked: {Describe(drawn)}");
+        drawn.IsLocked = false;
+        Act(viewer, "AnnotationSettings.IsLocked = true, RemoveAnnotation", () =>
+        {
+            viewer.AnnotationSettings.IsLocked = true;
+            viewer.RemoveAnnotation(drawn);
+        });
+        viewer.AnnotationSettings.IsLocked = false;
+
+        Console.WriteLine("5. undo and redo");
+        var ring = new CircleAnnotation(new RectF(450, 80, 60, 60), 1);
+        Act(viewer, "AddAnnotation(circle)", () => viewer.AddAnnotation(ring));
+        Act(viewer, "UndoCommand", () => viewer.UndoCommand.Execute(null));
+        Act(viewer, "RedoCommand", () => viewer.RedoCommand.Execute(null));
+        Act(viewer, "RemoveAnnotation(circle)", () => viewer.RemoveAnnotation(ring));
+        Act(viewer, "Ctrl+Z", () => Key(viewer, KeyboardKey.Z));
+        Act(viewer, "Ctrl+Y", () => Key(viewer, KeyboardKey.Y));
+        Act(viewer, "Ctrl+Z", () => Key(viewer, KeyboardKey.Z));
+        Act(viewer, "circle.Color = Green, BorderWidth = 5", () =>
+        {
+            ring.Color = Colors.Green;
+            ring.BorderWidth = 5;
+        });
+        Act(viewer, "Undo", viewer.Undo);
+        Console.WriteLine($"  circle: {Describe(ring)}, border width {ring.BorderWidth}");
+        Act(viewer, "Undo", viewer.Undo);
+        Console.WriteLine($"  circle: {Describe(ring)}, border width {ring.BorderWidth}");
+        Act(viewer, "Redo", viewer.Redo);
+        Console.WriteLine($"  circle: {Describe(ring)}, border width {ring.BorderWidth}");
+        Act(viewer, "tap the circle, drag it by (-100,100)", () =>
+        {
+            TapPage(viewer, new PointF(480, 110));
+            DragOnPage(viewer, new PointF(480, 110), new PointF(380, 210));
+        });
+        Act(viewer, "Undo", viewer.Undo);
+        Console.WriteLine($"  circle: {Describe(ring)}");
+        Draw(viewer, AnnotationMode.Ink, new PointF(450, 250), new PointF(470, 260), new PointF(490, 270), new PointF(510, 280), new PointF(530, 290));
+        Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
+        InkAnnotation scribble = viewer.Annotations.OfType<InkAnnotation>().Last();
+        Erase(viewer, new PointF(490, 240), new PointF(490, 300));
+        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Act(viewer, "Undo", viewer.Undo);
+        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Act(viewer, "Redo", viewer.Redo);
+        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
+
+        Console.WriteLine("8. modal views");
+        Act(viewer, "on a phone: tap the free text, double tap it, type \"Hi\", OK", () =>
+        {
+            DeviceInfo.Idiom = DeviceIdiom.Phone;
+            TapPage(viewer, new PointF(70, 630));
+            DoubleTapPage(viewer, new PointF(70, 630));
+            Editor editor = FindAll<Editor>(viewer).Single(e => e.AutomationId == "FreeTextDialogEditor");
+            editor.Text = "Hi";
+            Click(FindAll<Button>(editor.Parent!.Parent!.Parent!).Last());
+            DeviceInfo.Idiom = DeviceIdiom.Desktop;
+        });
+        Console.WriteLine($"  free text: \"{freeText.Text}\"");
+        Act(viewer, "Stamps, Create Stamps, close the dialog", () =>
+        {
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Create Stamps");
+            Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog!.IsVisible}");
+            Click(FindAll<Button>(viewer.CustomStampViewDialog!).First());
+        });
+        cancelStamp = true;
+        Act(viewer, "Stamps, Create Stamps (the handler cancels)", () =>
+        {
+            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.StampContextMenu!, "Create Stamps");
+        });
+        Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog!.IsVisible}");
+        Act(viewer, "AnnotationMode = Signature", () => viewer.AnnotationMode = AnnotationMode.Signature);
+        Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
         return 0;
+    }
+
+    /// <summary>Drags on the annotation layer of page 1 from one page point to another.</summary>
+    private static void DragOnPage(SfPdfViewer viewer, PointF from, PointF to)
+    {
+        RunUntil(() => false, 50);
+        ITouchListener layer = Container(viewer, 1)!;
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, PointerDeviceType.Mouse, ToContainer(from)));
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Moved, PointerDeviceType.Mouse, ToContainer(new PointF((from.X + to.X) / 2, (from.Y + to.Y) / 2))));
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Moved, PointerDeviceType.Mouse, ToContainer(to)));
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Released, PointerDeviceType.Mouse, ToContainer(to)));
+    }
+
+    /// <summary>Gets the bottom right resize handle of an annotation's selected view, in page points.</summary>
+    private static PointF Corner(SfPdfViewer viewer, Annotation annotation)
+    {
+        InteractiveGraphicsView view = AnnotationViews(viewer, annotation.PageNumber).Single(v => ((IAnnotationView)v).Annotation == annotation);
+        PointF handle = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)(view.Width * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius), (float)(view.Height * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius)))[4];
+        return new PointF(handle.X / (float)AnnotationConstants.PageSizeMultiplier, handle.Y / (float)AnnotationConstants.PageSizeMultiplier);
     }
 
     /// <summary>Makes a PNG of one colour.</summary>
@@ -287,6 +432,7 @@ internal static partial class PdfViewerExample
     /// <summary>Taps page 1 at a page point: the annotation layer and the scroll view under it get the tap, as a platform hands it on.</summary>
     private static void TapPage(SfPdfViewer viewer, PointF point)
     {
+        RunUntil(() => false, 50);
         foreach (ITapGestureListener listener in Container(viewer, 1)!.GetListeners<ITapGestureListener>())
         {
             listener.OnTap(new TapEventArgs(ToContainer(point), 1));

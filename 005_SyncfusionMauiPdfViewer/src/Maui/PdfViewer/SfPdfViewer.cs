@@ -79,6 +79,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             this.StickyNoteDialog?.Reset();
             CloseDialog(this.StickyNoteDialog!, false);
+            OnStickyNoteModalViewDisappearing(EventArgs.Empty);
             if (this.AnnotationMode == AnnotationMode.StickyNote)
             {
                 this.AnnotationMode = AnnotationMode.None;
@@ -92,6 +93,7 @@ namespace Syncfusion.Maui.PdfViewer
         private void StickyNoteDialog_CloseRequested(object? sender, EventArgs e)
         {
             CloseDialog(this.StickyNoteDialog!, false);
+            OnStickyNoteModalViewDisappearing(EventArgs.Empty);
             DeselectAnnotation(SelectedAnnotation);
             if (this.AnnotationMode == AnnotationMode.StickyNote)
             {
@@ -137,6 +139,9 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (annotation is StickyNoteAnnotation stickyNote)
             {
+                var appearing = new AnnotationModalViewAppearingEventArgs(stickyNote);
+                if (!isHovered && !isSelected) OnStickyNoteModalViewAppearing(appearing);
+                if (appearing.Cancel) return;
                 if (this.StickyNoteDialog == null)
                 {
                     CreateStickyNoteDialog();

@@ -1868,6 +1868,12 @@ namespace Syncfusion.Maui.PdfViewer
                             var freeTextView1 = freeTextView.Annotation as FreeTextAnnotation;
                             if (freeTextView1 != null && !(freeTextView1.IsLocked))
                             {
+                                if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone)
+                                {
+                                    (this.Parent as PdfPageView)?.OnFreeTextDoubleTapped(freeTextView1);
+                                    return;
+                                }
+
                                 ActiveFreeText = freeTextView;
                                 EnableEditingMode(freeTextView);
                                 return;
