@@ -301,6 +301,61 @@ internal static partial class PdfViewerExample
         Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog!.IsVisible}");
         Act(viewer, "AnnotationMode = Signature", () => viewer.AnnotationMode = AnnotationMode.Signature);
         Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
+        Console.WriteLine("6. export and import");
+        var xfdf = new MemoryStream();
+        var json = new MemoryStream();
+        var some = new MemoryStream();
+        Act(viewer, "ExportAnnotations(XFdf), ExportAnnotationsAsync(Json), ExportAnnotations(Json, [circle, free text])", () =>
+        {
+            viewer.ExportAnnotations(xfdf, AnnotationDataFormat.XFdf);
+            Task export = viewer.ExportAnnotationsAsync(json, AnnotationDataFormat.Json);
+            RunUntil(() => export.IsCompleted);
+            viewer.ExportAnnotations(some, AnnotationDataFormat.Json, new List<Annotation> { ring, freeText });
+        });
+        List<string> elements = System.Xml.Linq.XDocument.Load(new MemoryStream(xfdf.ToArray())).Root!.Elements().SelectMany(annots => annots.Elements()).Select(e => e.Name.LocalName).ToList();
+        Console.WriteLine($"  XFDF: {xfdf.Length} bytes, {elements.Count} annotations ({string.Join(", ", elements.GroupBy(e => e).Select(g => $"{g.Count()} {g.Key}"))})");
+        Console.WriteLine($"  JSON: {json.Length} bytes, {CountJson(json)} annotations; the two chosen: {CountJson(some)}");
+        string other = Path.Combine(Path.GetTempPath(), "pdfviewer-annotations-blank.pdf");
+        MakeBlankPdf(other, 3);
+        Load(viewer, $"another document ({Path.GetFileName(other)}, 3 blank pages)", () => viewer.LoadDocument(File.OpenRead(other)));
+        Console.WriteLine($"  annotations: {viewer.Annotations.Count}");
+        Act(viewer, "ImportAnnotations(XFdf)", () => viewer.ImportAnnotations(new MemoryStream(xfdf.ToArray()), AnnotationDataFormat.XFdf));
+        Console.WriteLine($"  by kind: {Kinds(viewer.Annotations)}");
+        Act(viewer, "RemoveAllAnnotations, ImportAnnotationsAsync(Json)", () =>
+        {
+            viewer.RemoveAllAnnotations();
+            Task import = viewer.ImportAnnotationsAsync(new MemoryStream(json.ToArray()), AnnotationDataFormat.Json);
+            RunUntil(() => import.IsCompleted);
+        });
+        Console.WriteLine($"  by kind: {Kinds(viewer.Annotations)}");
+
+        Console.WriteLine("7. save");
+        string saved = Path.Combine(Path.GetTempPath(), "pdfviewer-annotations-saved.pdf");
+        var viaAsync = new MemoryStream();
+        var viaCommand = new MemoryStream();
+        Act(viewer, "SaveDocument, SaveDocumentAsync, SaveDocumentCommand", () =>
+        {
+            using (FileStream file = File.Create(saved))
+            {
+                viewer.SaveDocument(file);
+            }
+
+            Task save = viewer.SaveDocumentAsync(viaAsync);
+            RunUntil(() => save.IsCompleted);
+            viewer.SaveDocumentCommand.Execute(viaCommand);
+        });
+        Console.WriteLine($"  {saved}: {new FileInfo(saved).Length} bytes; async {viaAsync.Length} bytes; command {viaCommand.Length} bytes");
+        Load(viewer, "the saved file", () => viewer.LoadDocument(File.OpenRead(saved)));
+        RunUntil(() => false, 1000);
+        Console.WriteLine($"  annotations: {viewer.Annotations.Count}, by kind: {Kinds(viewer.Annotations)}");
+        foreach (Annotation annotation in viewer.Annotations.Where(a => a.PageNumber == 1).Take(12))
+        {
+            Console.WriteLine($"   {Describe(annotation)}");
+        }
+
+        Console.WriteLine($"  views on page 1: {AnnotationViews(viewer, 1).Count()}");
+        Load(viewer, "the document again", () => viewer.LoadDocument(new MemoryStream(bytes)));
+
         return 0;
     }
 
@@ -321,6 +376,31 @@ internal static partial class PdfViewerExample
         InteractiveGraphicsView view = AnnotationViews(viewer, annotation.PageNumber).Single(v => ((IAnnotationView)v).Annotation == annotation);
         PointF handle = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)(view.Width * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius), (float)(view.Height * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius)))[4];
         return new PointF(handle.X / (float)AnnotationConstants.PageSizeMultiplier, handle.Y / (float)AnnotationConstants.PageSizeMultiplier);
+    }
+
+    /// <summary>Counts the annotations of JSON annotation data.</summary>
+    private static int CountJson(MemoryStream json)
+    {
+        using System.Text.Json.JsonDocument document = System.Text.Json.JsonDocument.Parse(json.ToArray());
+        return document.RootElement.GetProperty("annotations").GetArrayLength();
+    }
+
+    /// <summary>Counts annotations by kind.</summary>
+    private static string Kinds(IEnumerable<Annotation> annotations)
+    {
+        return string.Join(", ", annotations.GroupBy(a => a.GetType().Name.Replace("Annotation", string.Empty)).Select(g => $"{g.Count()} {g.Key}"));
+    }
+
+    /// <summary>Writes a PDF of blank A4 pages with PDFsharp.</summary>
+    private static void MakeBlankPdf(string path, int pages)
+    {
+        using var document = new PdfSharp.Pdf.PdfDocument();
+        for (int i = 0; i < pages; i++)
+        {
+            document.AddPage();
+        }
+
+        document.Save(path);
     }
 
     /// <summary>Makes a PNG of one colour.</summary>

@@ -10,5 +10,8 @@ namespace Syncfusion.Pdf.Interactive
 
         /// <summary>The annotation is neither shown nor printed, yet still there (bit 6).</summary>
         NoView = 32,
+
+        /// <summary>The annotation can't be moved, resized or deleted (bit 8).</summary>
+        Locked = 128,
     }
 }

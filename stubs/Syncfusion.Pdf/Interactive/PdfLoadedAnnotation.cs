@@ -3,8 +3,8 @@ using Syncfusion.Drawing;
 
 namespace Syncfusion.Pdf.Interactive
 {
-    /// <summary>An annotation of a page: its bounds (points, origin at the top left of the unrotated page), its text and its flags; Save writes changed flags.</summary>
-    public class PdfLoadedAnnotation
+    /// <summary>An annotation of a page as loaded, with its place in the page's /Annots array; Save writes changed flags.</summary>
+    public class PdfLoadedAnnotation : PdfAnnotation
     {
         #region Fields
 
@@ -15,11 +15,11 @@ namespace Syncfusion.Pdf.Interactive
 
         #region Constructor
 
-        /// <summary>Creates the annotation at a place of its page's /Annots array.</summary>
-        internal PdfLoadedAnnotation(int position, RectangleF bounds, string text, int flags)
+        /// <summary>Creates the annotation at a place of its page's /Annots array (-1: imported, not in the file yet).</summary>
+        internal PdfLoadedAnnotation(int position, RectangleF bounds, string text, int flags, PdfAnnotationType type = PdfAnnotationType.Other)
+            : base(type, bounds)
         {
             this.Position = position;
-            this.Bounds = bounds;
             this.Text = text;
             this.loadedFlags = (PdfAnnotationFlags)flags;
             this.AnnotationFlags = this.loadedFlags;
@@ -29,16 +29,7 @@ namespace Syncfusion.Pdf.Interactive
 
         #region Properties
 
-        /// <summary>Gets the bounds of the annotation (its /Rect).</summary>
-        public RectangleF Bounds { get; }
-
-        /// <summary>Gets the text of the annotation (its /Contents).</summary>
-        public string Text { get; }
-
-        /// <summary>Gets or sets the flags (its /F).</summary>
-        public PdfAnnotationFlags AnnotationFlags { get; set; }
-
-        /// <summary>Gets the place of the annotation in its page's /Annots array.</summary>
+        /// <summary>Gets the place of the annotation in its page's /Annots array, or -1.</summary>
         internal int Position { get; }
 
         /// <summary>Gets whether the flags differ from the loaded ones.</summary>

@@ -10,7 +10,7 @@ namespace Syncfusion.Pdf.Interactive
 
         /// <summary>Creates the annotation with the intent its /IT names.</summary>
         internal PdfLoadedFreeTextAnnotation(int position, RectangleF bounds, string text, int flags, string intent)
-            : base(position, bounds, text, flags)
+            : base(position, bounds, text, flags, PdfAnnotationType.FreeText)
         {
             this.AnnotationIntent = Enum.TryParse(intent, out PdfAnnotationIntent value) ? value : PdfAnnotationIntent.None;
         }

@@ -10,10 +10,11 @@ namespace Syncfusion.Pdf.Interactive
 
         /// <summary>Creates the annotation with the stamp its /Name names ("Approved", "#Approved" or "SBApproved").</summary>
         internal PdfLoadedRubberStampAnnotation(int position, RectangleF bounds, string text, int flags, string name)
-            : base(position, bounds, text, flags)
+            : base(position, bounds, text, flags, PdfAnnotationType.RubberStamp)
         {
             name = name.TrimStart('#');
             name = name.StartsWith("SB", StringComparison.Ordinal) ? name.Substring(2) : name;
+            this.IconName = name;
             this.Icon = Enum.TryParse(name, true, out PdfRubberStampAnnotationIcon icon) ? icon : PdfRubberStampAnnotationIcon.Draft;
         }
 

@@ -146,6 +146,8 @@ namespace Syncfusion.Pdf.Parsing
                 page.SaveAnnotationFlags(target.Pages[page.Index]);
             }
 
+            PdfAnnotationWriter.Write(this, target);
+
             if (this.Form != null)
             {
                 List<PdfLoadedField> removed = this.loadedFields.Where(field => !this.Form.Fields.Contains(field)).ToList();
@@ -168,6 +170,18 @@ namespace Syncfusion.Pdf.Parsing
             }
 
             target.Save(stream, false);
+        }
+
+        /// <summary>Writes the annotations of the pages (only the given ones, when given) to a stream as XFDF or JSON.</summary>
+        public void ExportAnnotations(Stream stream, AnnotationDataFormat format, IEnumerable<PdfAnnotation>? annotations = null)
+        {
+            PdfAnnotationData.Export(this, stream, format, annotations);
+        }
+
+        /// <summary>Reads annotations from XFDF or JSON and adds each to its page; returns the annotations added.</summary>
+        public List<PdfAnnotation> ImportAnnotations(Stream stream, AnnotationDataFormat format)
+        {
+            return PdfAnnotationData.Import(this, stream, format);
         }
 
         /// <summary>Closes the document and releases the file it read.</summary>

@@ -37,7 +37,7 @@ namespace Syncfusion.Pdf
         private int rotation;
 
         /// <summary>The annotations, read on first use.</summary>
-        private List<PdfLoadedAnnotation>? annotations;
+        private PdfLoadedAnnotationCollection? annotations;
 
         #endregion
 
@@ -67,8 +67,11 @@ namespace Syncfusion.Pdf
             }
         }
 
-        /// <summary>Gets the annotations of the page, in the order of its /Annots array; the widgets of form fields belong to the form and are not among them.</summary>
-        public IReadOnlyList<PdfLoadedAnnotation> Annotations => this.annotations ??= this.document.Read(this.ReadAnnotations);
+        /// <summary>Gets the annotations of the page, in the order of its /Annots array, and those added since; the widgets of form fields belong to the form and are not among them.</summary>
+        public PdfLoadedAnnotationCollection Annotations => this.annotations ??= new PdfLoadedAnnotationCollection(this.document.Read(this.ReadAnnotations));
+
+        /// <summary>Gets the annotations if they were read, else null.</summary>
+        internal PdfLoadedAnnotationCollection? LoadedAnnotations => this.annotations;
 
         /// <summary>Gets the index of the page in its document.</summary>
         internal int Index { get; }
@@ -102,6 +105,27 @@ namespace Syncfusion.Pdf
             return new RectangleF((float)(rectangle.Left - crop.Left), (float)(crop.Top - rectangle.Top), (float)rectangle.Width, (float)rectangle.Height);
         }
 
+        /// <summary>Turns page bounds into a rectangle of default user space: left, bottom, right, top.</summary>
+        internal float[] FromPageBounds(RectangleF bounds)
+        {
+            float[] corners = this.FromPagePoints(new[] { bounds.X, bounds.Y + bounds.Height, bounds.Right, bounds.Y });
+            return corners;
+        }
+
+        /// <summary>Turns x and y values of page points into default user space.</summary>
+        internal float[] FromPagePoints(float[] values)
+        {
+            PdfRectangle crop = this.CropBox;
+            return values.Select((value, index) => (float)(index % 2 == 0 ? value + crop.Left : crop.Top - value)).ToArray();
+        }
+
+        /// <summary>Turns x and y values of default user space into page points.</summary>
+        internal float[] ToPagePoints(float[] values)
+        {
+            PdfRectangle crop = this.CropBox;
+            return values.Select((value, index) => (float)(index % 2 == 0 ? value - crop.Left : crop.Top - value)).ToArray();
+        }
+
         /// <summary>Turns a point of default user space into a page point.</summary>
         internal PointF ToPagePoint(double x, double y)
         {
@@ -113,7 +137,7 @@ namespace Syncfusion.Pdf
         internal void SaveAnnotationFlags(SharpPage page)
         {
             SharpArray? annots = page.Elements.GetArray("/Annots");
-            foreach (PdfLoadedAnnotation annotation in this.annotations?.Where(item => item.IsFlagsChanged) ?? Enumerable.Empty<PdfLoadedAnnotation>())
+            foreach (PdfLoadedAnnotation annotation in this.annotations?.OfType<PdfLoadedAnnotation>().Where(item => item.IsFlagsChanged && item.Position >= 0) ?? Enumerable.Empty<PdfLoadedAnnotation>())
             {
                 PdfSharp.Pdf.PdfItem item = annots!.Elements[annotation.Position];
                 SharpDictionary? target = item is SharpReference reference ? reference.Value as SharpDictionary : item as SharpDictionary;
@@ -146,23 +170,15 @@ namespace Syncfusion.Pdf
         }
 
         /// <summary>Reads the annotations of the page; each keeps its place in /Annots for Save.</summary>
-        private List<PdfLoadedAnnotation> ReadAnnotations(UglyToad.PdfPig.PdfDocument document)
+        private List<PdfAnnotation> ReadAnnotations(UglyToad.PdfPig.PdfDocument document)
         {
-            List<PdfLoadedAnnotation> result = new List<PdfLoadedAnnotation>();
+            List<PdfAnnotation> result = new List<PdfAnnotation>();
             int position = 0;
             foreach (Annotation annotation in this.ReadPage(document).GetAnnotations())
             {
                 if (annotation.Type != AnnotationType.Widget)
                 {
-                    RectangleF bounds = this.ToPageBounds(this.document.ReadRectangle(annotation.AnnotationDictionary));
-                    int flags = (int)annotation.Flags;
-                    string name = this.document.Resolve<NameToken>(annotation.AnnotationDictionary.Data.GetValueOrDefault(annotation.Type == AnnotationType.Stamp ? "Name" : "IT"))?.Data ?? string.Empty;
-                    result.Add(annotation.Type switch
-                    {
-                        AnnotationType.FreeText => new PdfLoadedFreeTextAnnotation(position, bounds, annotation.Content ?? string.Empty, flags, name),
-                        AnnotationType.Stamp => new PdfLoadedRubberStampAnnotation(position, bounds, annotation.Content ?? string.Empty, flags, name),
-                        _ => new PdfLoadedAnnotation(position, bounds, annotation.Content ?? string.Empty, flags),
-                    });
+                    result.Add(PdfAnnotationReader.Read(this.document, this, annotation, position));
                 }
 
                 position++;

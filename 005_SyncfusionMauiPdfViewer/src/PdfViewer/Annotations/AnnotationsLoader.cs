@@ -16,8 +16,14 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>The page view that last showed each page (by page number); its annotations and widgets are on it.</summary>
         private readonly Dictionary<int, PdfPageView> pageViews = new Dictionary<int, PdfPageView>();
 
-        /// <summary>The annotations loaded from the document and removed in the viewer since.</summary>
+        /// <summary>The annotations removed in the viewer since they were last written to the document.</summary>
         private readonly List<Annotation> removedAnnotations = new List<Annotation>();
+
+        /// <summary>The PDF annotation (and its page index) that each viewer annotation was read from, imported from or last written to.</summary>
+        private readonly Dictionary<Annotation, (PdfAnnotation Pdf, int PageIndex)> sources = new Dictionary<Annotation, (PdfAnnotation Pdf, int PageIndex)>();
+
+        /// <summary>The annotations changed since they were last written to the document.</summary>
+        private readonly HashSet<Annotation> changedAnnotations = new HashSet<Annotation>();
 
         /// <summary>The document manager of the loaded document.</summary>
         private PdfDocumentManager? documentManager;
@@ -40,6 +46,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             this.dispatcher = Dispatcher.GetForCurrentThread();
             this.Annotations = new ObservableCollection<Annotation>();
+            this.Annotations.CollectionChanged += this.Annotations_CollectionChanged;
             this.FormFields = new ObservableCollection<FormField>();
             this.FormFields.CollectionChanged += this.FormFields_CollectionChanged;
             this.FormWidgets = new ObservableCollection<Widget>();
@@ -223,32 +230,20 @@ namespace Syncfusion.Maui.PdfViewer
             this.CustomBookmarks ??= new ObservableCollection<Bookmark>();
         }
 
-        /// <summary>Reads the annotations of a page that the viewer draws itself (free text and stamps); runs off the UI thread.</summary>
+        /// <summary>Reads the annotations of a page that the viewer draws itself; runs off the UI thread.</summary>
         internal void LoadAnnotations(Syncfusion.Pdf.PdfPageBase page, int pageNumber, CancellationToken token)
         {
-            List<Annotation> annotations = new List<Annotation>();
-            foreach (PdfLoadedAnnotation loaded in page.Annotations)
+            List<(Annotation, PdfAnnotation)> annotations = new List<(Annotation, PdfAnnotation)>();
+            foreach (PdfAnnotation loaded in page.Annotations.ToList())
             {
                 if (token.IsCancellationRequested)
                 {
                     return;
                 }
 
-                RectF bounds = new RectF(loaded.Bounds.X, loaded.Bounds.Y, loaded.Bounds.Width, loaded.Bounds.Height);
-                Annotation? annotation = null;
-                if (loaded is PdfLoadedFreeTextAnnotation)
+                if (AnnotationsConverter.ToAnnotation(loaded, pageNumber) is Annotation annotation)
                 {
-                    annotation = new FreeTextAnnotation(loaded.Text, pageNumber, bounds);
-                }
-                else if (loaded is PdfLoadedRubberStampAnnotation stamp)
-                {
-                    annotation = new StampAnnotation(bounds, pageNumber, stamp);
-                }
-
-                if (annotation != null)
-                {
-                    annotation.Hidden = (loaded.AnnotationFlags & (PdfAnnotationFlags.Hidden | PdfAnnotationFlags.NoView)) != 0;
-                    annotations.Add(annotation);
+                    annotations.Add((annotation, loaded));
                 }
             }
 
@@ -345,20 +340,24 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Notes that an annotation was removed from, or added back to, the document.</summary>
         internal void UpdateRemovedAnnotationCollection(Annotation annotation, bool removed)
         {
-            if (removed)
+            lock (this.sources)
             {
-                this.removedAnnotations.Add(annotation);
-            }
-            else
-            {
-                this.removedAnnotations.Remove(annotation);
+                if (removed)
+                {
+                    this.removedAnnotations.Add(annotation);
+                }
+                else
+                {
+                    this.removedAnnotations.Remove(annotation);
+                }
             }
         }
 
-        /// <summary>Writes the loaded document to the stream.</summary>
+        /// <summary>Writes the loaded document to the stream, with the viewer's annotations.</summary>
         internal void Save(Stream stream, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
+            this.ApplyAnnotations();
             this.documentManager?.LoadedDocument?.Save(stream);
         }
 
@@ -368,16 +367,45 @@ namespace Syncfusion.Maui.PdfViewer
             this.Save(stream, token);
         }
 
-        /// <summary>Writes annotations in a data format; the PDF library stand-in has no annotation data writer.</summary>
+        /// <summary>Writes the viewer's annotations (only the given ones, when given) in a data format: XFDF or JSON.</summary>
         internal void ExportAnnotations(Stream stream, AnnotationDataFormat format, CancellationToken token, List<Annotation>? annotations)
         {
-            throw new NotSupportedException("The PDF library stand-in exports no annotation data (" + format + ").");
+            token.ThrowIfCancellationRequested();
+            if (this.documentManager?.LoadedDocument is Syncfusion.Pdf.Parsing.PdfLoadedDocument document)
+            {
+                this.ApplyAnnotations();
+                lock (this.sources)
+                {
+                    document.ExportAnnotations(stream, (Syncfusion.Pdf.Parsing.AnnotationDataFormat)format, annotations?.Where(this.sources.ContainsKey).Select(annotation => this.sources[annotation].Pdf).ToList());
+                }
+            }
         }
 
-        /// <summary>Reads annotations from a data format; the PDF library stand-in has no annotation data reader.</summary>
+        /// <summary>Reads annotations in a data format (XFDF or JSON) into the document and returns them as the viewer's, to be added.</summary>
         internal List<Annotation>? ImportAndGetAnnotations(Stream stream, AnnotationDataFormat format, CancellationToken token)
         {
-            throw new NotSupportedException("The PDF library stand-in imports no annotation data (" + format + ").");
+            token.ThrowIfCancellationRequested();
+            if (this.documentManager?.LoadedDocument is not Syncfusion.Pdf.Parsing.PdfLoadedDocument document)
+            {
+                return null;
+            }
+
+            List<Annotation> imported = new List<Annotation>();
+            lock (this.sources)
+            {
+                foreach (PdfAnnotation pdf in document.ImportAnnotations(stream, (Syncfusion.Pdf.Parsing.AnnotationDataFormat)format))
+                {
+                    int pageIndex = document.Pages.ToList().FindIndex(page => page.Annotations.Contains(pdf));
+                    if (AnnotationsConverter.ToAnnotation(pdf, pageIndex + 1) is Annotation annotation)
+                    {
+                        this.sources[annotation] = (pdf, pageIndex);
+                        this.Forward(annotation);
+                        imported.Add(annotation);
+                    }
+                }
+            }
+
+            return imported;
         }
 
         /// <summary>Writes the form data in a data format; the PDF library stand-in has no form data writer.</summary>
@@ -401,7 +429,7 @@ namespace Syncfusion.Maui.PdfViewer
                 this.Forward(annotation);
             }
 
-            this.removedAnnotations.Remove(annotation);
+            this.UpdateRemovedAnnotationCollection(annotation, false);
             if (annotation is InkAnnotation ink && this.AnnotationMode == AnnotationMode.Ink && this.Settings?.Ink.AggregateInkStrokes == true)
             {
                 ink.State = InkState.Wet;
@@ -545,6 +573,8 @@ namespace Syncfusion.Maui.PdfViewer
             this.UnconfirmedInks?.Clear();
             this.CustomBookmarks?.Clear();
             this.removedAnnotations.Clear();
+            this.sources.Clear();
+            this.changedAnnotations.Clear();
             this.pageViews.Clear();
             this.IsPolylineOrPolygonStarted = false;
         }
@@ -557,15 +587,77 @@ namespace Syncfusion.Maui.PdfViewer
         }
 
         /// <summary>Adds annotations read off the UI thread, and hands them to the view that shows their page.</summary>
-        private void AddLoadedAnnotations(int pageNumber, List<Annotation> annotations)
+        private void AddLoadedAnnotations(int pageNumber, List<(Annotation Annotation, PdfAnnotation Pdf)> annotations)
         {
             this.pageViews.TryGetValue(pageNumber, out PdfPageView? pageView);
-            foreach (Annotation annotation in annotations)
+            foreach ((Annotation annotation, PdfAnnotation pdf) in annotations)
             {
                 annotation.ZOrder = this.Annotations!.Count(existing => existing.PageNumber == pageNumber);
+                lock (this.sources)
+                {
+                    this.sources[annotation] = (pdf, pageNumber - 1);
+                }
+
                 this.Annotations.Add(annotation);
                 this.Forward(annotation);
                 pageView?.AddOrQueueAnnotation(annotation);
+            }
+        }
+
+        /// <summary>Brings the document's annotations in step with the viewer's: the removed and changed ones are taken out of their pages, the new and changed ones added as written now.</summary>
+        private void ApplyAnnotations()
+        {
+            if (this.documentManager?.LoadedDocument is not Syncfusion.Pdf.Parsing.PdfLoadedDocument document || this.Annotations == null)
+            {
+                return;
+            }
+
+            lock (this.sources)
+            {
+                foreach (Annotation annotation in this.removedAnnotations.Concat(this.changedAnnotations).Where(this.sources.ContainsKey).ToList())
+                {
+                    (PdfAnnotation pdf, int pageIndex) = this.sources[annotation];
+                    document.Pages[pageIndex].Annotations.Remove(pdf);
+                    this.sources.Remove(annotation);
+                }
+
+                this.removedAnnotations.Clear();
+                this.changedAnnotations.Clear();
+                foreach (Annotation annotation in this.Annotations.ToList().Where(annotation => !this.sources.ContainsKey(annotation) && annotation.PageNumber >= 1 && annotation.PageNumber <= document.PageCount))
+                {
+                    if (AnnotationsConverter.ToPdf(annotation) is PdfAnnotation pdf)
+                    {
+                        document.Pages[annotation.PageNumber - 1].Annotations.Add(pdf);
+                        this.sources[annotation] = (pdf, annotation.PageNumber - 1);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Notes the changes of the annotations in the collection, to write them again.</summary>
+        private void Annotations_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (Annotation annotation in e.OldItems?.OfType<Annotation>() ?? Enumerable.Empty<Annotation>())
+            {
+                annotation.PropertyChanged -= this.Annotation_Changed;
+            }
+
+            foreach (Annotation annotation in e.NewItems?.OfType<Annotation>() ?? Enumerable.Empty<Annotation>())
+            {
+                annotation.PropertyChanged -= this.Annotation_Changed;
+                annotation.PropertyChanged += this.Annotation_Changed;
+            }
+        }
+
+        /// <summary>Notes that an annotation changed, unless only its view is to be drawn again.</summary>
+        private void Annotation_Changed(object? sender, PropertyChangedEventArgs e)
+        {
+            if (sender is Annotation annotation && e.PropertyName != nameof(Annotation.MarkAnnotationViewDirty))
+            {
+                lock (this.sources)
+                {
+                    this.changedAnnotations.Add(annotation);
+                }
             }
         }
 
