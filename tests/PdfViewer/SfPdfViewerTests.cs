@@ -6,7 +6,7 @@ using Syncfusion.Maui.PdfViewer;
 namespace Tests
 {
     /// <summary>SfPdfViewer as a host joins it: shown in a window on a thread whose dispatcher is the UI thread's, PDFs made with PDFsharp, input fed to the listeners.</summary>
-    public class SfPdfViewerTests
+    public partial class SfPdfViewerTests
     {
         #region Fields
 
@@ -216,8 +216,8 @@ namespace Tests
 
         #region Methods
 
-        /// <summary>Runs a test on a thread of its own, as an app's UI thread, with a viewer shown; rethrows what the test threw.</summary>
-        private void OnUiThread(Action test)
+        /// <summary>Runs a test on a thread of its own, as an app's UI thread, with a viewer shown (400 wide, or as given); rethrows what the test threw.</summary>
+        private void OnUiThread(Action test, double width = 400)
         {
             System.Runtime.ExceptionServices.ExceptionDispatchInfo? failure = null;
             var thread = new Thread(() =>
@@ -226,7 +226,7 @@ namespace Tests
                 try
                 {
                     this.viewer = new SfPdfViewer();
-                    Host.Show(this.viewer, 400, 600);
+                    Host.Show(this.viewer, width, 600);
                     test();
                 }
                 catch (Exception exception)
@@ -245,8 +245,8 @@ namespace Tests
             return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromSeconds(10));
         }
 
-        /// <summary>Types the text into the entry and completes it.</summary>
-        private static void Submit(Entry entry, string text)
+        /// <summary>Types the text into the entry (or editor) and completes it.</summary>
+        private static void Submit(InputView entry, string text)
         {
             entry.Text = text;
             entry.SendCompleted();
