@@ -66,7 +66,7 @@ internal static partial class PdfViewerExample
         Draw(viewer, AnnotationMode.Ink, new PointF(300, 560), new PointF(380, 560));
         Act(viewer, "AnnotationMode = None (the ink session ends)", () => viewer.AnnotationMode = AnnotationMode.None);
         InkAnnotation ink = viewer.Annotations.OfType<InkAnnotation>().Last();
-        Console.WriteLine($"  ink: {ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(s => s.Count) / 2} points");
+        Console.WriteLine($"  ink: {Strokes(ink)}");
         viewer.AnnotationSettings.Ink.TouchScreenInputMode = TouchScreenInputMode.Stylus;
         Draw(viewer, AnnotationMode.Ink, new PointF(420, 500), new PointF(500, 560));
         Draw(viewer, AnnotationMode.Ink, PointerDeviceType.Stylus, new PointF(420, 500), new PointF(500, 560));
@@ -75,7 +75,7 @@ internal static partial class PdfViewerExample
         Console.WriteLine("2. eraser");
         viewer.AnnotationSettings.InkEraser.Thickness = 10;
         Erase(viewer, new PointF(340, 490), new PointF(340, 570));
-        Console.WriteLine($"  ink: {ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(s => s.Count) / 2} points");
+        Console.WriteLine($"  ink: {Strokes(ink)}");
         viewer.AnnotationSettings.InkEraser.Thickness = 60;
         Erase(viewer, new PointF(300, 480), new PointF(380, 580));
         Console.WriteLine($"  ink left: {viewer.Annotations.Contains(ink)}");
@@ -266,11 +266,11 @@ internal static partial class PdfViewerExample
         Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
         InkAnnotation scribble = viewer.Annotations.OfType<InkAnnotation>().Last();
         Erase(viewer, new PointF(490, 240), new PointF(490, 300));
-        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Console.WriteLine($"  ink: {Strokes(scribble)}");
         Act(viewer, "Undo", viewer.Undo);
-        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Console.WriteLine($"  ink: {Strokes(scribble)}");
         Act(viewer, "Redo", viewer.Redo);
-        Console.WriteLine($"  ink: {scribble.PointsCollection.Count} strokes, {scribble.PointsCollection.Sum(s => s.Count) / 2} points");
+        Console.WriteLine($"  ink: {Strokes(scribble)}");
         Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
 
         Console.WriteLine("8. modal views");
@@ -376,6 +376,12 @@ internal static partial class PdfViewerExample
         InteractiveGraphicsView view = AnnotationViews(viewer, annotation.PageNumber).Single(v => ((IAnnotationView)v).Annotation == annotation);
         PointF handle = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)(view.Width * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius), (float)(view.Height * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius)))[4];
         return new PointF(handle.X / (float)AnnotationConstants.PageSizeMultiplier, handle.Y / (float)AnnotationConstants.PageSizeMultiplier);
+    }
+
+    /// <summary>Tells the strokes and points of an ink.</summary>
+    private static string Strokes(InkAnnotation ink)
+    {
+        return $"{ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(stroke => stroke.Count) / 2} points";
     }
 
     /// <summary>Counts the annotations of JSON annotation data.</summary>

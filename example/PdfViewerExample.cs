@@ -16,7 +16,7 @@ internal static partial class PdfViewerExample
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|annotations]");
             return 2;
         }
 
