@@ -27,6 +27,9 @@ namespace Syncfusion.Pdf.Interactive
         /// <summary>Gets the background fill, or null when the button sets none.</summary>
         public PdfBrush? BackBrush { get; }
 
+        /// <summary>Gets the place the button's go-to action leads to, or null when it has none.</summary>
+        public PdfDestination? Destination { get; internal set; }
+
         #endregion
     }
 }

@@ -8,22 +8,30 @@ namespace Syncfusion.Pdf.Interactive
     {
         #region Constructor
 
-        /// <summary>Creates a check box field with the index of its widget that is on.</summary>
-        internal PdfLoadedCheckBoxField(string name, AcroFieldBase field, List<PdfLoadedWidget> widgets, int selectedIndex)
+        /// <summary>Creates a check box field with the index of its widget that is on and the mark it shows.</summary>
+        internal PdfLoadedCheckBoxField(string name, AcroFieldBase field, List<PdfLoadedWidget> widgets, int selectedIndex, PdfCheckBoxStyle style)
             : base(name, field, widgets)
         {
             this.SelectedIndex = selectedIndex;
+            this.Style = style;
         }
 
         #endregion
 
         #region Properties
 
-        /// <summary>Gets whether the check box is checked.</summary>
-        public bool Checked => this.SelectedIndex >= 0;
+        /// <summary>Gets or sets whether the check box is checked; checking an unchecked one turns its first widget on.</summary>
+        public bool Checked
+        {
+            get => this.SelectedIndex >= 0;
+            set => this.SelectedIndex = value ? Math.Max(0, this.SelectedIndex) : -1;
+        }
 
-        /// <summary>Gets the index of the widget that is on, or -1.</summary>
-        public int SelectedIndex { get; }
+        /// <summary>Gets or sets the index of the widget that is on, or -1; Save writes it.</summary>
+        public int SelectedIndex { get; set; }
+
+        /// <summary>Gets the mark a checked box shows.</summary>
+        public PdfCheckBoxStyle Style { get; }
 
         #endregion
     }

@@ -6,6 +6,13 @@ namespace Syncfusion.Pdf.Interactive
     /// <summary>A combo box field: its items and the one chosen.</summary>
     public class PdfLoadedComboBoxField : PdfLoadedField
     {
+        #region Fields
+
+        /// <summary>The chosen value.</summary>
+        private string selectedValue;
+
+        #endregion
+
         #region Constructor
 
         /// <summary>Creates a combo box field from its /Opt and /V (or /I).</summary>
@@ -13,7 +20,7 @@ namespace Syncfusion.Pdf.Interactive
             : base(name, field, widgets)
         {
             this.Items = field.Options.Select(option => option.Name).ToArray();
-            this.SelectedValue = field.SelectedOptions?.FirstOrDefault() ?? string.Empty;
+            this.selectedValue = field.SelectedOptions?.FirstOrDefault() ?? string.Empty;
             this.SelectedIndex = field.SelectedOptionIndices?.Count > 0
                 ? field.SelectedOptionIndices[0]
                 : field.Options.ToList().FindIndex(option => option.Name == this.SelectedValue || option.ExportValue == this.SelectedValue);
@@ -27,10 +34,18 @@ namespace Syncfusion.Pdf.Interactive
         public string[] Items { get; }
 
         /// <summary>Gets the index of the chosen item, or -1 when none is chosen or the text typed is not an item.</summary>
-        public int SelectedIndex { get; }
+        public int SelectedIndex { get; private set; }
 
-        /// <summary>Gets the chosen value (an item, or the text typed into an editable combo box).</summary>
-        public string SelectedValue { get; }
+        /// <summary>Gets or sets the chosen value (an item, or the text typed into an editable combo box); Save writes it.</summary>
+        public string SelectedValue
+        {
+            get => this.selectedValue;
+            set
+            {
+                this.selectedValue = value;
+                this.SelectedIndex = Array.IndexOf(this.Items, value);
+            }
+        }
 
         #endregion
     }

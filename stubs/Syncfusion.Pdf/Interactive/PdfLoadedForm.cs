@@ -1,9 +1,13 @@
 // Stand-in for the maker's PDF library (Syncfusion.Pdf.Interactive): the interactive form of a loaded document, read through PdfPig; Save takes fields out through PDFsharp.
 using System.Globalization;
 using System.Text;
+using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Parsing;
+using UglyToad.PdfPig.Actions;
 using UglyToad.PdfPig.AcroForms;
 using UglyToad.PdfPig.AcroForms.Fields;
+using UglyToad.PdfPig.Annotations;
+using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Tokens;
 using PdfItem = PdfSharp.Pdf.PdfItem;
 using SharpArray = PdfSharp.Pdf.PdfArray;
@@ -38,6 +42,18 @@ namespace Syncfusion.Pdf.Interactive
         #endregion
 
         #region Methods
+
+        /// <summary>Writes the values of the fields to a stream in a data format, the form named as given (XFDF and FDF say it).</summary>
+        public void ExportData(Stream stream, DataFormat format, string formName)
+        {
+            PdfFormData.Export(this.Fields, stream, format, formName);
+        }
+
+        /// <summary>Reads field values in a data format from a stream into the fields of those names; a name that is no field, or a value that its field does not take, throws unless the import goes on past errors.</summary>
+        public void ImportData(Stream stream, DataFormat format, bool continueImportOnError)
+        {
+            PdfFormData.Import(this.Fields, stream, format, continueImportOnError);
+        }
 
         /// <summary>Takes fields out of the copy that Save writes: out of the AcroForm, and their widgets out of their pages; a signature field set to flatten is first drawn into its pages.</summary>
         internal static void RemoveFields(SharpDocument target, List<PdfLoadedField> fields)
@@ -88,13 +104,13 @@ namespace Syncfusion.Pdf.Interactive
         }
 
         /// <summary>Gets the dictionary that an item is or refers to.</summary>
-        private static SharpDictionary? GetDictionary(PdfItem? item)
+        internal static SharpDictionary? GetDictionary(PdfItem? item)
         {
             return item is SharpReference reference ? reference.Value as SharpDictionary : item as SharpDictionary;
         }
 
         /// <summary>Maps the full names of the terminal fields under an array of fields to the field, its parent array and its item there.</summary>
-        private static void CollectFields(SharpArray fields, string parentName, Dictionary<string, (SharpDictionary, SharpArray, PdfItem)> terminals)
+        internal static void CollectFields(SharpArray fields, string parentName, Dictionary<string, (SharpDictionary, SharpArray, PdfItem)> terminals)
         {
             foreach (PdfItem item in fields.Elements)
             {
@@ -171,15 +187,15 @@ namespace Syncfusion.Pdf.Interactive
             string name = JoinName(parentName, field.Information.PartialName ?? string.Empty);
             PdfLoadedField? loaded = field switch
             {
-                AcroTextField text => new PdfLoadedTextBoxField(name, text, CreateWidgets(document, text), ReadQuadding(document, form, text), ReadFontSize(document, form, text)),
-                AcroCheckboxField box => new PdfLoadedCheckBoxField(name, box, CreateWidgets(document, box), box.IsChecked ? 0 : -1),
-                AcroRadioButtonField radio => new PdfLoadedRadioButtonListField(name, radio, CreateWidgets(document, radio), radio.IsSelected ? 0 : -1),
-                AcroCheckboxesField boxes => new PdfLoadedCheckBoxField(name, boxes, CreateWidgets(document, boxes.Children.ToArray()), IndexOfOn(boxes.Children)),
-                AcroRadioButtonsField radios => new PdfLoadedRadioButtonListField(name, radios, CreateWidgets(document, radios.Children.ToArray()), IndexOfOn(radios.Children)),
-                AcroComboBoxField combo => new PdfLoadedComboBoxField(name, combo, CreateWidgets(document, combo)),
-                AcroListBoxField list => new PdfLoadedListBoxField(name, list, CreateWidgets(document, list)),
-                AcroPushButtonField button => CreateButton(document, name, button),
-                AcroSignatureField signature => new PdfLoadedSignatureField(name, signature, CreateWidgets(document, signature), document.Resolve<DictionaryToken>(signature.Dictionary.Data.GetValueOrDefault("V")) != null),
+                AcroTextField text => new PdfLoadedTextBoxField(name, text, CreateWidgets(document, form, text), ReadQuadding(document, form, text), ReadFontSize(document, form, text)),
+                AcroCheckboxField box => new PdfLoadedCheckBoxField(name, box, CreateWidgets(document, form, box), box.IsChecked ? 0 : -1, ReadStyle(document, box)),
+                AcroRadioButtonField radio => new PdfLoadedRadioButtonListField(name, radio, CreateWidgets(document, form, radio), radio.IsSelected ? 0 : -1),
+                AcroCheckboxesField boxes => new PdfLoadedCheckBoxField(name, boxes, CreateWidgets(document, form, boxes.Children.ToArray()), IndexOfOn(boxes.Children), ReadStyle(document, boxes.Children[0])),
+                AcroRadioButtonsField radios => new PdfLoadedRadioButtonListField(name, radios, CreateWidgets(document, form, radios.Children.ToArray()), IndexOfOn(radios.Children)),
+                AcroComboBoxField combo => new PdfLoadedComboBoxField(name, combo, CreateWidgets(document, form, combo)),
+                AcroListBoxField list => new PdfLoadedListBoxField(name, list, CreateWidgets(document, form, list)),
+                AcroPushButtonField button => CreateButton(document, form, name, button),
+                AcroSignatureField signature => new PdfLoadedSignatureField(name, signature, CreateWidgets(document, form, signature), document.Resolve<DictionaryToken>(signature.Dictionary.Data.GetValueOrDefault("V")) != null),
                 _ => null,
             };
             if (loaded != null)
@@ -201,8 +217,8 @@ namespace Syncfusion.Pdf.Interactive
             return widgets.ToList().FindIndex(widget => widget is AcroCheckboxField { IsChecked: true } || widget is AcroRadioButtonField { IsSelected: true });
         }
 
-        /// <summary>Makes a widget of each field dictionary that is one: its page, bounds, on-state name and hidden flag.</summary>
-        private static List<PdfLoadedWidget> CreateWidgets(PdfLoadedDocument document, params AcroFieldBase[] fields)
+        /// <summary>Makes a widget of each field dictionary that is one: its page, bounds, on-state name, hidden flag, colours (/MK, and the text colour of the /DA of it, its parent or the form) and border width (/BS /W).</summary>
+        private static List<PdfLoadedWidget> CreateWidgets(PdfLoadedDocument document, DictionaryToken form, params AcroFieldBase[] fields)
         {
             List<PdfLoadedWidget> widgets = new List<PdfLoadedWidget>();
             foreach (AcroFieldBase field in fields)
@@ -212,19 +228,61 @@ namespace Syncfusion.Pdf.Interactive
                 DictionaryToken? appearance = document.Resolve<DictionaryToken>(document.Resolve<DictionaryToken>(field.Dictionary.Data.GetValueOrDefault("AP"))?.Data.GetValueOrDefault("N"));
                 string value = appearance?.Data.Keys.FirstOrDefault(key => key != "Off") ?? string.Empty;
                 int flags = document.Resolve<NumericToken>(field.Dictionary.Data.GetValueOrDefault("F"))?.Int ?? 0;
-                widgets.Add(new PdfLoadedWidget(pageIndex, bounds, value, (flags & (2 | 32)) != 0));
+                DictionaryToken? look = document.Resolve<DictionaryToken>(field.Dictionary.Data.GetValueOrDefault("MK"));
+                DictionaryToken? parent = document.Resolve<DictionaryToken>(field.Dictionary.Data.GetValueOrDefault("Parent"));
+                string[] textAppearance = ReadAppearance(document, field.Dictionary.Data.GetValueOrDefault("DA") ?? parent?.Data.GetValueOrDefault("DA") ?? form.Data.GetValueOrDefault("DA"));
+                int colorOperator = Array.FindLastIndex(textAppearance, part => part == "g" || part == "rg" || part == "k");
+                int colorCount = colorOperator < 0 ? 0 : textAppearance[colorOperator] == "g" ? 1 : textAppearance[colorOperator] == "rg" ? 3 : 4;
+                double[] textColor = colorOperator >= colorCount ? textAppearance[(colorOperator - colorCount)..colorOperator].Select(part => double.TryParse(part, NumberStyles.Float, CultureInfo.InvariantCulture, out double component) ? component : 0).ToArray() : Array.Empty<double>();
+                widgets.Add(new PdfLoadedWidget(pageIndex, bounds, value, (flags & (2 | 32)) != 0)
+                {
+                    BackColor = ReadColor(document, look?.Data.GetValueOrDefault("BG")),
+                    BorderColor = ReadColor(document, look?.Data.GetValueOrDefault("BC")),
+                    ForeColor = PdfColor.FromComponents(textColor),
+                    BorderWidth = (float)(document.Resolve<NumericToken>(document.Resolve<DictionaryToken>(field.Dictionary.Data.GetValueOrDefault("BS"))?.Data.GetValueOrDefault("W"))?.Double ?? 1),
+                });
             }
 
             return widgets;
         }
 
-        /// <summary>Makes a button field with its caption and background from its /MK.</summary>
-        private static PdfLoadedButtonField CreateButton(PdfLoadedDocument document, string name, AcroPushButtonField button)
+        /// <summary>Reads a colour array (gray, RGB or CMYK); none or an empty array gives an empty colour.</summary>
+        private static PdfColor ReadColor(PdfLoadedDocument document, IToken? token)
+        {
+            return PdfColor.FromComponents(document.Resolve<ArrayToken>(token)?.Data.Select(item => document.Resolve<NumericToken>(item)?.Double ?? 0).ToList() ?? new List<double>());
+        }
+
+        /// <summary>Reads the mark of a check box from the ZapfDingbats character of its /MK /CA.</summary>
+        private static PdfCheckBoxStyle ReadStyle(PdfLoadedDocument document, AcroFieldBase box)
+        {
+            string character = document.Resolve<StringToken>(document.Resolve<DictionaryToken>(box.Dictionary.Data.GetValueOrDefault("MK"))?.Data.GetValueOrDefault("CA"))?.Data ?? "4";
+            return character switch
+            {
+                "l" => PdfCheckBoxStyle.Circle,
+                "8" => PdfCheckBoxStyle.Cross,
+                "u" => PdfCheckBoxStyle.Diamond,
+                "n" => PdfCheckBoxStyle.Square,
+                "H" => PdfCheckBoxStyle.Star,
+                _ => PdfCheckBoxStyle.Check,
+            };
+        }
+
+        /// <summary>Makes a button field with its caption and background from its /MK, and the place its go-to action leads to.</summary>
+        private static PdfLoadedButtonField CreateButton(PdfLoadedDocument document, DictionaryToken form, string name, AcroPushButtonField button)
         {
             DictionaryToken? look = document.Resolve<DictionaryToken>(button.Dictionary.Data.GetValueOrDefault("MK"));
             string text = document.Resolve<StringToken>(look?.Data.GetValueOrDefault("CA"))?.Data ?? string.Empty;
             bool hasBackground = document.Resolve<ArrayToken>(look?.Data.GetValueOrDefault("BG"))?.Length > 0;
-            return new PdfLoadedButtonField(name, button, CreateWidgets(document, button), text, hasBackground);
+            PdfDestination? destination = null;
+            if (button.PageNumber is int pageNumber && pageNumber >= 1 && pageNumber <= document.PageCount)
+            {
+                PdfRectangle rectangle = document.ReadRectangle(button.Dictionary);
+                destination = document.Read(pig => pig.GetPage(pageNumber).GetAnnotations()
+                    .Where(widget => widget.Type == AnnotationType.Widget && widget.Rectangle.Left == rectangle.Left && widget.Rectangle.Bottom == rectangle.Bottom)
+                    .Select(widget => document.ToDestination((widget.Action as GoToAction)?.Destination)).FirstOrDefault(place => place != null));
+            }
+
+            return new PdfLoadedButtonField(name, button, CreateWidgets(document, form, button), text, hasBackground) { Destination = destination };
         }
 
         /// <summary>Reads the quadding of a text field: its /Q, else the form's.</summary>
@@ -237,10 +295,15 @@ namespace Syncfusion.Pdf.Interactive
         /// <summary>Reads the font size of a text field from the operand of Tf in its /DA, else in the form's; 0 sizes the text to fit.</summary>
         private static float ReadFontSize(PdfLoadedDocument document, DictionaryToken form, AcroFieldBase field)
         {
-            string appearance = document.Resolve<StringToken>(field.Dictionary.Data.GetValueOrDefault("DA") ?? form.Data.GetValueOrDefault("DA"))?.Data ?? string.Empty;
-            string[] parts = appearance.Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = ReadAppearance(document, field.Dictionary.Data.GetValueOrDefault("DA") ?? form.Data.GetValueOrDefault("DA"));
             int operatorIndex = Array.IndexOf(parts, "Tf");
             return operatorIndex >= 1 && float.TryParse(parts[operatorIndex - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float size) ? size : 0;
+        }
+
+        /// <summary>Splits a default appearance string (/DA) into its operands and operators.</summary>
+        private static string[] ReadAppearance(PdfLoadedDocument document, IToken? token)
+        {
+            return (document.Resolve<StringToken>(token)?.Data ?? string.Empty).Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries);
         }
 
         #endregion

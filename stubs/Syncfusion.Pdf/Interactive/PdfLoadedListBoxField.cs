@@ -27,8 +27,8 @@ namespace Syncfusion.Pdf.Interactive
         /// <summary>Gets the items to choose from.</summary>
         public string[] Items { get; }
 
-        /// <summary>Gets the indexes of the chosen items.</summary>
-        public int[] SelectedIndexes { get; }
+        /// <summary>Gets or sets the indexes of the chosen items; Save writes them.</summary>
+        public int[] SelectedIndexes { get; set; }
 
         /// <summary>Gets whether more than one item may be chosen.</summary>
         public bool MultiSelect { get; }

@@ -19,8 +19,8 @@ namespace Syncfusion.Pdf.Interactive
 
         #region Properties
 
-        /// <summary>Gets the index of the selected button, or -1.</summary>
-        public int SelectedIndex { get; }
+        /// <summary>Gets or sets the index of the selected button, or -1; Save writes it.</summary>
+        public int SelectedIndex { get; set; }
 
         #endregion
     }

@@ -25,8 +25,8 @@ namespace Syncfusion.Pdf.Interactive
 
         #region Properties
 
-        /// <summary>Gets the text (the field's /V).</summary>
-        public string Text { get; }
+        /// <summary>Gets or sets the text (the field's /V); Save writes it.</summary>
+        public string Text { get; set; }
 
         /// <summary>Gets the most characters the field takes, or 0 for no limit.</summary>
         public int MaxLength { get; }

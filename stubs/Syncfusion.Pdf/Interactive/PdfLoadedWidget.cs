@@ -1,5 +1,6 @@
 // Stand-in for the maker's PDF library (Syncfusion.Pdf.Interactive): a widget of a loaded form field, where the field shows on a page.
 using Syncfusion.Drawing;
+using Syncfusion.Pdf.Graphics;
 
 namespace Syncfusion.Pdf.Interactive
 {
@@ -32,6 +33,18 @@ namespace Syncfusion.Pdf.Interactive
 
         /// <summary>Gets whether the widget is hidden (its /F has the Hidden or NoView flag).</summary>
         public bool Hidden { get; }
+
+        /// <summary>Gets the background colour (its /MK /BG), empty for none.</summary>
+        public PdfColor BackColor { get; internal set; }
+
+        /// <summary>Gets the border colour (its /MK /BC), empty for none.</summary>
+        public PdfColor BorderColor { get; internal set; }
+
+        /// <summary>Gets the colour of the text (the colour operator of the field's /DA), empty when it sets none.</summary>
+        public PdfColor ForeColor { get; internal set; }
+
+        /// <summary>Gets the border width in points (its /BS /W, 1 when it sets none).</summary>
+        public float BorderWidth { get; internal set; } = 1;
 
         #endregion
     }

@@ -6,6 +6,7 @@ using UglyToad.PdfPig;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Exceptions;
 using UglyToad.PdfPig.Outline;
+using UglyToad.PdfPig.Outline.Destinations;
 using UglyToad.PdfPig.Tokens;
 using UglyToad.PdfPig.Writer;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
@@ -135,7 +136,7 @@ namespace Syncfusion.Pdf.Parsing
 
         #region Methods
 
-        /// <summary>Writes the document to a stream: the original file with the annotation flags set, the fields removed from the form taken out, the signature fields to flatten drawn into their pages, and, when a password opened it, encrypted again with that password and the permissions set.</summary>
+        /// <summary>Writes the document to a stream: the original file with the annotation flags set, the fields removed from the form taken out, the signature fields to flatten drawn into their pages, the field values written, and, when a password opened it, encrypted again with that password and the permissions set.</summary>
         public void Save(Stream stream)
         {
             byte[] source = this.IsEncrypted ? this.Read(this.Decrypt) : this.data;
@@ -151,6 +152,7 @@ namespace Syncfusion.Pdf.Parsing
                 List<PdfLoadedField> removed = this.loadedFields.Where(field => !this.Form.Fields.Contains(field)).ToList();
                 removed.AddRange(this.Form.Fields.OfType<PdfLoadedSignatureField>().Where(field => field.Flatten));
                 PdfLoadedForm.RemoveFields(target, removed);
+                PdfFormValueWriter.WriteValues(target, this.Form.Fields);
             }
 
             if (this.IsEncrypted && !string.IsNullOrEmpty(this.password))
@@ -219,6 +221,18 @@ namespace Syncfusion.Pdf.Parsing
             return values.Length == 4
                 ? new PdfRectangle(Math.Min(values[0], values[2]), Math.Min(values[1], values[3]), Math.Max(values[0], values[2]), Math.Max(values[1], values[3]))
                 : default;
+        }
+
+        /// <summary>Gets the page and point (from the page's top left; the page's top left corner where the destination gives none) of a destination, or null when it leads to no page of this file.</summary>
+        internal PdfDestination? ToDestination(ExplicitDestination? destination)
+        {
+            if (destination == null || destination.PageNumber < 1 || destination.PageNumber > this.Pages.Count)
+            {
+                return null;
+            }
+
+            PdfPageBase page = this.Pages[destination.PageNumber - 1];
+            return new PdfDestination(destination.PageNumber - 1, page.ToPagePoint(destination.Coordinates.Left ?? page.CropBox.Left, destination.Coordinates.Top ?? page.CropBox.Top));
         }
 
         /// <summary>Reads a whole stream from its start and puts it back at its start, so that it can be read again.</summary>

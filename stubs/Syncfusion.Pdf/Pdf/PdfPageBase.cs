@@ -161,6 +161,7 @@ namespace Syncfusion.Pdf
                     {
                         AnnotationType.FreeText => new PdfLoadedFreeTextAnnotation(position, bounds, annotation.Content ?? string.Empty, flags, name),
                         AnnotationType.Stamp => new PdfLoadedRubberStampAnnotation(position, bounds, annotation.Content ?? string.Empty, flags, name),
+                        AnnotationType.Link => this.CreateLink(position, bounds, flags, annotation.Action),
                         _ => new PdfLoadedAnnotation(position, bounds, annotation.Content ?? string.Empty, flags),
                     });
                 }
@@ -169,6 +170,15 @@ namespace Syncfusion.Pdf
             }
 
             return result;
+        }
+
+        /// <summary>Makes a link annotation of what its action does: open a web address or go to a place of the document; other links are plain annotations.</summary>
+        private PdfLoadedAnnotation CreateLink(int position, RectangleF bounds, int flags, UglyToad.PdfPig.Actions.PdfAction? action)
+        {
+            PdfDestination? destination = this.document.ToDestination((action as UglyToad.PdfPig.Actions.GoToAction)?.Destination);
+            return action is UglyToad.PdfPig.Actions.UriAction { Uri: string uri } ? new PdfLoadedUriAnnotation(position, bounds, flags, uri)
+                : destination != null ? new PdfLoadedDocumentLinkAnnotation(position, bounds, flags, destination)
+                : new PdfLoadedAnnotation(position, bounds, string.Empty, flags);
         }
 
         /// <summary>Groups the letters of a page into lines (a new line where the baseline moves or the text goes back), words (split at spaces and at gaps wider than 0.15 of the font size, each space its own word) and glyphs (one a character).</summary>
