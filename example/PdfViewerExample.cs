@@ -16,8 +16,13 @@ internal static class PdfViewerExample
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|forms]");
             return 2;
+        }
+
+        if (args.Length > 1 && args[1] == "forms")
+        {
+            return PdfViewerForms.Run(args[0]);
         }
 
         using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();

@@ -321,9 +321,31 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Adds the link views of a page; the PDF library stand-in reads no link annotations, so no page has any.</summary>
+        /// <summary>Adds a link view over each link of a page that goes to a web address or a place in the document, once a view.</summary>
         internal void RenderLinkAnnotations(PdfPageView pageView)
         {
+            Syncfusion.Pdf.Parsing.PdfLoadedDocument? document = this.documentManager?.LoadedDocument;
+            if (document == null || pageView.PageNumber < 1 || pageView.PageNumber > document.PageCount || pageView.Children.OfType<LinkView>().Any())
+            {
+                return;
+            }
+
+            double scale = AnnotationConstants.PageSizeMultiplier;
+            foreach (PdfLoadedAnnotation link in document.Pages[pageView.PageNumber - 1].Annotations.Where(link => link is PdfLoadedUriAnnotation || link is PdfLoadedDocumentLinkAnnotation))
+            {
+                Rect bounds = new Rect(link.Bounds.X, link.Bounds.Y, link.Bounds.Width, link.Bounds.Height);
+                PdfDestination? destination = (link as PdfLoadedDocumentLinkAnnotation)?.Destination;
+                LinkView view = new LinkView
+                {
+                    Uri = (link as PdfLoadedUriAnnotation)?.Uri,
+                    Destination = destination == null ? null : new Point(destination.Location.X, destination.Location.Y),
+                    DestinationPageNumber = destination == null ? 0 : destination.PageIndex + 1,
+                    PageNumber = pageView.PageNumber,
+                    UnscaledBounds = bounds,
+                };
+                pageView.Children.Add(view);
+                AbsoluteLayout.SetLayoutBounds(view, new Rect(bounds.X * scale, bounds.Y * scale, bounds.Width * scale, bounds.Height * scale));
+            }
         }
 
         /// <summary>Marks every annotation's view for drawing again at the new zoom; the page view clears the mark when drawn.</summary>
@@ -353,10 +375,11 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Writes the loaded document to the stream.</summary>
+        /// <summary>Writes the loaded document to the stream, with the form fields' values.</summary>
         internal void Save(Stream stream, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
+            this.WriteFormFieldValues();
             this.documentManager?.LoadedDocument?.Save(stream);
         }
 
@@ -378,16 +401,32 @@ namespace Syncfusion.Maui.PdfViewer
             throw new NotSupportedException("The PDF library stand-in imports no annotation data (" + format + ").");
         }
 
-        /// <summary>Writes the form data in a data format; the PDF library stand-in has no form data writer.</summary>
+        /// <summary>Writes the values of the form fields to the stream in a data format.</summary>
         internal void ExportFormData(Stream stream, DataFormat format, CancellationToken token)
         {
-            throw new NotSupportedException("The PDF library stand-in exports no form data (" + format + ").");
+            token.ThrowIfCancellationRequested();
+            this.WriteFormFieldValues();
+            this.documentManager?.LoadedDocument?.Form?.ExportData(stream, ToLibraryFormat(format), string.Empty);
         }
 
-        /// <summary>Reads form data from a data format; the PDF library stand-in has no form data reader.</summary>
+        /// <summary>Reads field values in a data format from the stream into the form fields; what the data do not name keeps its value.</summary>
         internal void ImportFormData(Stream stream, DataFormat format, bool continueImportOnError, CancellationToken token)
         {
-            throw new NotSupportedException("The PDF library stand-in imports no form data (" + format + ").");
+            PdfLoadedForm? form = this.documentManager?.LoadedDocument?.Form;
+            if (form == null || token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            this.WriteFormFieldValues();
+            form.ImportData(stream, ToLibraryFormat(format), continueImportOnError);
+            foreach (FormField field in this.FormFields)
+            {
+                if (form.Fields.FirstOrDefault(loaded => loaded.Name == field.Name) is PdfLoadedField loaded)
+                {
+                    ReadFormFieldValue(field, loaded);
+                }
+            }
         }
 
         /// <summary>Takes an annotation the user added: into the collection (once), into the ink session when inks aggregate, and raises <see cref="AnnotationAdded"/>.</summary>
@@ -484,7 +523,7 @@ namespace Syncfusion.Maui.PdfViewer
             this.StickyNotePointerExited?.Invoke(this, null!);
         }
 
-        /// <summary>Places a copy of the chosen signature with its centre at the tapped point and raises <see cref="PageTappedToAddSignature"/>.</summary>
+        /// <summary>Places a copy of the chosen signature (drawn, typed or an image) with its centre at the tapped point, once, and raises <see cref="PageTappedToAddSignature"/>.</summary>
         internal void OnTapToAddSignature(int pageNumber, Syncfusion.Drawing.PointF point)
         {
             Annotation? signature = null;
@@ -495,6 +534,10 @@ namespace Syncfusion.Maui.PdfViewer
                 float dy = point.Y - bounds.Center.Y;
                 List<List<float>> points = ink.PointsCollection.Select(stroke => stroke.Select((value, index) => value + (index % 2 == 0 ? dx : dy)).ToList()).ToList();
                 signature = new InkAnnotation(points, pageNumber) { Color = ink.Color, BorderWidth = ink.BorderWidth, IsSignature = true };
+            }
+            else if (SignatureHelper.CurrentSignatureItem is StampAnnotation { Stream: null, View: Border { Content: Label typed } })
+            {
+                signature = new StampAnnotation(pageNumber, new Point(point.X, point.Y), typed.Text, typed.FontFamily, typed.TextColor);
             }
             else if (SignatureHelper.CurrentSignatureItem is StampAnnotation stamp && stamp.Stream != null)
             {
@@ -508,6 +551,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             if (signature != null)
             {
+                SignatureHelper.CurrentSignatureItem = null;
                 this.PageTappedToAddSignature?.Invoke(this, new AnnotationEventArgs(signature));
             }
         }
@@ -560,7 +604,7 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Creates the form field of a loaded field with a widget for each of its widgets.</summary>
+        /// <summary>Creates the form field of a loaded field, with its value and a widget (colours and border as the PDF sets them) for each of its widgets.</summary>
         private FormField? CreateFormField(PdfLoadedField loaded)
         {
             int pageNumber = loaded.Widgets.Count > 0 ? loaded.Widgets[0].PageIndex + 1 : 0;
@@ -568,36 +612,31 @@ namespace Syncfusion.Maui.PdfViewer
             switch (loaded)
             {
                 case PdfLoadedTextBoxField text:
-                    field = new TextFormField(text.Name, pageNumber) { Text = text.Text, TextAlignment = text.TextAlignment, FontSize = text.FontSize, IsPassword = text.Password, MaxLength = text.MaxLength, IsMultiLine = text.Multiline };
+                    field = new TextFormField(text.Name, pageNumber) { TextAlignment = text.TextAlignment, FontSize = text.FontSize, IsPassword = text.Password, MaxLength = text.MaxLength, IsMultiLine = text.Multiline };
                     break;
                 case PdfLoadedCheckBoxField checkBox:
-                    field = new CheckboxFormField(checkBox.Name, pageNumber) { IsChecked = checkBox.Checked };
+                    field = new CheckboxFormField(checkBox.Name, pageNumber) { IsMutuallyExclusive = checkBox.Widgets.Count > 1, Style = Enum.Parse<CheckBoxStyle>(checkBox.Style.ToString()) };
                     break;
                 case PdfLoadedRadioButtonListField radio:
-                    field = new RadioButtonFormField(radio.Name, pageNumber) { SelectedItem = radio.SelectedIndex >= 0 && radio.SelectedIndex < radio.Widgets.Count ? radio.Widgets[radio.SelectedIndex].Value : null };
+                    field = new RadioButtonFormField(radio.Name, pageNumber);
                     break;
                 case PdfLoadedComboBoxField comboBox:
-                    field = new ComboBoxFormField(comboBox.Name, pageNumber, comboBox.Items) { SelectedItem = comboBox.SelectedIndex >= 0 ? comboBox.SelectedValue : null };
+                    field = new ComboBoxFormField(comboBox.Name, pageNumber, comboBox.Items);
                     break;
                 case PdfLoadedListBoxField listBox:
-                    ListBoxFormField list = new ListBoxFormField(listBox.Name, pageNumber, listBox.Items.ToList()) { IsMultiSelect = listBox.MultiSelect };
-                    foreach (int index in listBox.SelectedIndexes.Where(index => index >= 0 && index < listBox.Items.Length))
-                    {
-                        list.SelectedItems.Add(listBox.Items[index]);
-                    }
-
-                    field = list;
+                    field = new ListBoxFormField(listBox.Name, pageNumber, listBox.Items.ToList()) { IsMultiSelect = listBox.MultiSelect };
                     break;
                 case PdfLoadedSignatureField signature:
                     field = new SignatureFormField(signature.Name, pageNumber);
                     break;
                 case PdfLoadedButtonField button:
-                    field = new ButtonFormField(button.Name, pageNumber) { Text = button.Text, BackBrush = button.BackBrush };
+                    field = new ButtonFormField(button.Name, pageNumber) { Text = button.Text, BackBrush = button.BackBrush, Destination = button.Destination };
                     break;
                 default:
                     return null;
             }
 
+            ReadFormFieldValue(field, loaded);
             field.ReadOnly = loaded.ReadOnly;
             field.IsRequired = loaded.Required;
             foreach (PdfLoadedWidget loadedWidget in loaded.Widgets.Where(widget => widget.PageIndex >= 0))
@@ -606,11 +645,97 @@ namespace Syncfusion.Maui.PdfViewer
                 Widget widget = field is RadioButtonFormField ? new RadioButtonWidget(field, bounds, loadedWidget.PageIndex, loadedWidget.Value)
                     : field is CheckboxFormField ? new CheckBoxWidget(field, bounds, loadedWidget.PageIndex)
                     : new Widget(field, bounds, loadedWidget.PageIndex);
+                widget.SetBackgroundColor(ToColor(loadedWidget.BackColor, Colors.Transparent));
+                widget.SetBorderColor(ToColor(loadedWidget.BorderColor, Colors.Transparent));
+                widget.SetForegroundColor(ToColor(loadedWidget.ForeColor, Colors.Black));
+                widget.SetBorderWidth(loadedWidget.BorderWidth);
                 field.Widgets.Add(widget);
             }
 
             field.IsHidden = field.Widgets.Count > 0 && loaded.Widgets.All(widget => widget.Hidden);
             return field;
+        }
+
+        /// <summary>Gives a form field the value of its loaded field.</summary>
+        private static void ReadFormFieldValue(FormField field, PdfLoadedField loaded)
+        {
+            switch (field, loaded)
+            {
+                case (TextFormField text, PdfLoadedTextBoxField loadedText):
+                    text.Text = loadedText.Text;
+                    break;
+                case (CheckboxFormField checkBox, PdfLoadedCheckBoxField loadedCheckBox):
+                    if (checkBox.IsMutuallyExclusive)
+                    {
+                        checkBox.CheckedIndex = loadedCheckBox.SelectedIndex;
+                    }
+                    else
+                    {
+                        checkBox.IsChecked = loadedCheckBox.Checked;
+                    }
+
+                    break;
+                case (RadioButtonFormField radio, PdfLoadedRadioButtonListField loadedRadio):
+                    radio.SelectedItem = loadedRadio.SelectedIndex >= 0 && loadedRadio.SelectedIndex < loadedRadio.Widgets.Count ? loadedRadio.Widgets[loadedRadio.SelectedIndex].Value : null;
+                    break;
+                case (ComboBoxFormField comboBox, PdfLoadedComboBoxField loadedComboBox):
+                    comboBox.SelectedItem = loadedComboBox.SelectedIndex >= 0 ? loadedComboBox.SelectedValue : null;
+                    break;
+                case (ListBoxFormField listBox, PdfLoadedListBoxField loadedListBox):
+                    string[] items = loadedListBox.SelectedIndexes.Where(index => index >= 0 && index < loadedListBox.Items.Length).Select(index => loadedListBox.Items[index]).ToArray();
+                    if (!listBox.SelectedItems.SequenceEqual(items))
+                    {
+                        listBox.SelectedItems.Clear();
+                        items.ToList().ForEach(listBox.SelectedItems.Add);
+                    }
+
+                    break;
+            }
+        }
+
+        /// <summary>Gives the loaded document's fields the values of the form fields, for Save and export.</summary>
+        private void WriteFormFieldValues()
+        {
+            PdfLoadedForm? form = this.documentManager?.LoadedDocument?.Form;
+            foreach (FormField field in form == null ? new List<FormField>() : this.FormFields.ToList())
+            {
+                switch (field, form!.Fields.FirstOrDefault(loaded => loaded.Name == field.Name))
+                {
+                    case (TextFormField text, PdfLoadedTextBoxField loadedText):
+                        loadedText.Text = text.Text;
+                        break;
+                    case (CheckboxFormField checkBox, PdfLoadedCheckBoxField loadedCheckBox):
+                        loadedCheckBox.SelectedIndex = checkBox.IsMutuallyExclusive ? checkBox.CheckedIndex : checkBox.IsChecked ? Math.Max(0, loadedCheckBox.SelectedIndex) : -1;
+                        break;
+                    case (RadioButtonFormField radio, PdfLoadedRadioButtonListField loadedRadio):
+                        loadedRadio.SelectedIndex = loadedRadio.Widgets.ToList().FindIndex(widget => widget.Value == radio.SelectedItem);
+                        break;
+                    case (ComboBoxFormField comboBox, PdfLoadedComboBoxField loadedComboBox):
+                        loadedComboBox.SelectedValue = comboBox.SelectedItem ?? string.Empty;
+                        break;
+                    case (ListBoxFormField listBox, PdfLoadedListBoxField loadedListBox):
+                        loadedListBox.SelectedIndexes = listBox.SelectedItems.Select(item => Array.IndexOf(loadedListBox.Items, item)).Where(index => index >= 0).ToArray();
+                        break;
+                }
+            }
+        }
+
+        /// <summary>Gets the PDF library's data format of the viewer's.</summary>
+        private static Syncfusion.Pdf.Parsing.DataFormat ToLibraryFormat(DataFormat format)
+        {
+            return format switch
+            {
+                DataFormat.Fdf => Syncfusion.Pdf.Parsing.DataFormat.Fdf,
+                DataFormat.Json => Syncfusion.Pdf.Parsing.DataFormat.Json,
+                DataFormat.Xml => Syncfusion.Pdf.Parsing.DataFormat.Xml,
+                _ => Syncfusion.Pdf.Parsing.DataFormat.Xfdf,
+            };
+        }
+
+        /// <summary>Gets the colour of a PDF colour, or the given one when it is empty.</summary>
+        private static Color ToColor(Syncfusion.Pdf.Graphics.PdfColor color, Color empty)
+        {
+            return color.IsEmpty ? empty : Color.FromRgb(color.R, color.G, color.B);
         }
 
         /// <summary>Runs the action on the UI thread: now when called there, else through its dispatcher.</summary>

@@ -1,15 +1,18 @@
 namespace Syncfusion.Maui.PdfViewer
 {
-    /// <summary>The signature overlay: a pad to draw a signature (for a signature field, or to place with a tap), and the list of the signatures made before.</summary>
+    /// <summary>The signature overlay: a pad to draw a signature or a box to type one (for a signature field, or to place with a tap), and the list of the signatures made before.</summary>
     internal class SignatureViewOverlay : SemiTransparentBackgroundView
     {
         #region Fields
 
-        /// <summary>The signatures made, newest last.</summary>
-        private readonly List<InkAnnotation> signatures = new List<InkAnnotation>();
+        /// <summary>The signatures made (drawn ink or typed stamps), newest last.</summary>
+        private readonly List<Annotation> signatures = new List<Annotation>();
 
         /// <summary>The pad.</summary>
         private SignaturePadView? pad;
+
+        /// <summary>The box a signature is typed into, used when nothing is drawn on the pad.</summary>
+        private Entry? typedSignature;
 
         /// <summary>The field to sign, if any.</summary>
         private SignatureFormField? fieldToSign;
@@ -51,13 +54,14 @@ namespace Syncfusion.Maui.PdfViewer
             }
 
             this.pad = new SignaturePadView { HeightRequest = 200, WidthRequest = 400 };
+            this.typedSignature = new Entry { Placeholder = SfPdfViewerResources.GetLocalizedString("TypeSignaturePlaceHolder"), AutomationId = "SignatureText" };
             Button clear = new Button { Text = SfPdfViewerResources.GetLocalizedString("Clear"), AutomationId = "SignatureClear" };
             clear.Clicked += (sender, e) => this.pad?.ClearStrokes();
             Button create = new Button { Text = SfPdfViewerResources.GetLocalizedString("Create"), AutomationId = "SignatureCreate" };
             create.Clicked += this.Create_Clicked;
             Button close = new Button { Text = SfPdfViewerResources.GetLocalizedString("Close"), AutomationId = "SignatureClose" };
             close.Clicked += (sender, e) => this.CloseRequested?.Invoke(this, EventArgs.Empty);
-            this.Content = new VerticalStackLayout { this.pad, new HorizontalStackLayout { close, clear, create } };
+            this.Content = new VerticalStackLayout { this.pad, this.typedSignature, new HorizontalStackLayout { close, clear, create } };
             this.IsVisible = true;
             return false;
         }
@@ -68,7 +72,7 @@ namespace Syncfusion.Maui.PdfViewer
             VerticalStackLayout list = new VerticalStackLayout { Margin = new Thickness(this.listMargin, 0, 0, 0), BackgroundColor = Colors.White, HorizontalOptions = LayoutOptions.Start };
             for (int i = 0; i < this.signatures.Count; i++)
             {
-                InkAnnotation signature = this.signatures[i];
+                Annotation signature = this.signatures[i];
                 Button button = new Button { Text = SfPdfViewerResources.GetLocalizedString("Signature") + " " + (i + 1) };
                 button.Clicked += (sender, e) => this.OnSignatureCreated(signature);
                 list.Add(button);
@@ -87,11 +91,12 @@ namespace Syncfusion.Maui.PdfViewer
             this.listMargin = margin;
         }
 
-        /// <summary>Hides the overlay.</summary>
+        /// <summary>Hides the overlay and takes it off the viewer, which adds it again to show it.</summary>
         internal void Hide()
         {
             this.IsVisible = false;
             this.fieldToSign = null;
+            (this.Parent as Syncfusion.Maui.Core.SfView)?.Children.Remove(this);
         }
 
         /// <summary>Lets go of what the overlay holds.</summary>
@@ -99,31 +104,24 @@ namespace Syncfusion.Maui.PdfViewer
         {
             this.signatures.Clear();
             this.pad = null;
+            this.typedSignature = null;
             this.Content = null;
         }
 
-        /// <summary>Makes an ink signature of the pad's strokes: fitted into the field to sign, or kept to place with a tap.</summary>
+        /// <summary>Makes a signature of the pad's strokes (ink) or, when nothing is drawn, of the typed text (a stamp): fitted into the field to sign, or kept to place with a tap.</summary>
         private void Create_Clicked(object? sender, EventArgs e)
         {
-            if (this.pad == null || this.pad.Strokes.Count == 0)
+            Color color = this.pad?.StrokeColor ?? Colors.Black;
+            Annotation? signature = this.pad?.Strokes.Count > 0 ? new InkAnnotation(this.pad.Strokes.Select(stroke => stroke.ToList()).ToList(), 0) { IsSignature = true, Color = color, BorderWidth = 2 }
+                : !string.IsNullOrEmpty(this.typedSignature?.Text) ? new StampAnnotation(Point.Zero, this.typedSignature.Text, string.Empty, color) : null;
+            if (signature == null)
             {
                 return;
             }
 
-            List<List<float>> strokes = this.pad.Strokes.Select(stroke => stroke.ToList()).ToList();
-            InkAnnotation signature = new InkAnnotation(strokes, 0) { IsSignature = true, Color = this.pad.StrokeColor, BorderWidth = 2 };
             if (this.fieldToSign != null && this.fieldToSign.Widgets.Count > 0)
             {
-                Widget widget = this.fieldToSign.Widgets[0];
-                RectF from = signature.BoundingBox;
-                float scale = Math.Min(widget.Bounds.Width / Math.Max(from.Width, 1), widget.Bounds.Height / Math.Max(from.Height, 1));
-                List<List<float>> fitted = strokes.Select(stroke => stroke.Select((value, index) => index % 2 == 0
-                    ? widget.Bounds.X + ((value - from.X) * scale)
-                    : widget.Bounds.Y + ((value - from.Y) * scale)).ToList()).ToList();
-                InkAnnotation fieldSignature = new InkAnnotation(fitted, widget.PageIndex + 1) { IsSignature = true, IsFormFieldSignature = true, Color = signature.Color, BorderWidth = 2 };
-                this.fieldToSign.AssociatedSignature = fieldSignature;
-                this.fieldToSign.Signature = fieldSignature;
-                this.SignatureCreated?.Invoke(this, new SignatureCreationCompletedEventArgs(fieldSignature, false));
+                this.Sign(this.fieldToSign, signature);
                 this.CloseRequested?.Invoke(this, EventArgs.Empty);
                 return;
             }
@@ -132,12 +130,43 @@ namespace Syncfusion.Maui.PdfViewer
             this.OnSignatureCreated(signature);
         }
 
+        /// <summary>Signs a field with a copy of a signature fitted into its first widget: ink scaled into it, a typed stamp measured where it goes and then fitted.</summary>
+        private void Sign(SignatureFormField field, Annotation signature)
+        {
+            Widget widget = field.Widgets[0];
+            Annotation fieldSignature;
+            if (signature is InkAnnotation ink)
+            {
+                RectF from = ink.BoundingBox;
+                float scale = Math.Min(widget.Bounds.Width / Math.Max(from.Width, 1), widget.Bounds.Height / Math.Max(from.Height, 1));
+                List<List<float>> fitted = ink.PointsCollection.Select(stroke => stroke.Select((value, index) => index % 2 == 0
+                    ? widget.Bounds.X + ((value - from.X) * scale)
+                    : widget.Bounds.Y + ((value - from.Y) * scale)).ToList()).ToList();
+                fieldSignature = new InkAnnotation(fitted, widget.PageIndex + 1) { IsSignature = true, IsFormFieldSignature = true, Color = ink.Color, BorderWidth = 2 };
+            }
+            else
+            {
+                fieldSignature = new StampAnnotation(widget.PageIndex + 1, new Point(widget.Bounds.Center.X, widget.Bounds.Center.Y), this.typedSignature!.Text, string.Empty, this.pad?.StrokeColor ?? Colors.Black) { IsFormFieldSignature = true };
+            }
+
+            field.AssociatedSignature = fieldSignature;
+            field.Signature = fieldSignature;
+            RectF measured = fieldSignature.BoundingBox;
+            if (fieldSignature is StampAnnotation stamp && measured.Width > 0 && measured.Height > 0)
+            {
+                float scale = Math.Min(widget.Bounds.Width / measured.Width, widget.Bounds.Height / measured.Height);
+                stamp.SignatureBounds = new RectF(widget.Bounds.Center.X - (measured.Width * scale / 2), widget.Bounds.Center.Y - (measured.Height * scale / 2), measured.Width * scale, measured.Height * scale);
+            }
+
+            this.SignatureCreated?.Invoke(this, new SignatureCreationCompletedEventArgs(fieldSignature, false));
+        }
+
         /// <summary>Picks the signature to place with the next tap and closes the overlay.</summary>
-        private void OnSignatureCreated(InkAnnotation signature)
+        private void OnSignatureCreated(Annotation signature)
         {
             SignatureHelper.CurrentSignatureItem = signature;
             this.SignatureCreated?.Invoke(this, new SignatureCreationCompletedEventArgs(signature, true));
-            this.Hide();
+            this.CloseRequested?.Invoke(this, EventArgs.Empty);
         }
 
         #endregion

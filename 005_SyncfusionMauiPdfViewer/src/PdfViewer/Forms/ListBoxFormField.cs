@@ -5,12 +5,20 @@ namespace Syncfusion.Maui.PdfViewer
     /// <summary>A list box form field: one or (when multi-select) several items chosen from a list.</summary>
     public class ListBoxFormField : FormField
     {
+        /// <summary>The chosen items as they were after the last change.</summary>
+        private ObservableCollection<string> selection = new ObservableCollection<string>();
+
         /// <summary>Initializes a new instance of the <see cref="ListBoxFormField"/> class.</summary>
         internal ListBoxFormField(string name, int pageNumber, List<string> items)
             : base(name, pageNumber)
         {
             this.Items = items;
-            this.SelectedItems.CollectionChanged += (sender, e) => this.OnPropertyChanged(nameof(this.SelectedItems), null, this.SelectedItems);
+            this.SelectedItems.CollectionChanged += (sender, e) =>
+            {
+                ObservableCollection<string> oldValue = this.selection;
+                this.selection = new ObservableCollection<string>(this.SelectedItems);
+                this.OnPropertyChanged(nameof(this.SelectedItems), oldValue, new ObservableCollection<string>(this.selection));
+            };
         }
 
         /// <summary>Occurs when a key goes down while the list is being edited.</summary>

@@ -46,7 +46,11 @@ namespace Syncfusion.Maui.PdfViewer
             switch (record.FormField)
             {
                 case ListBoxFormField listBox when record.PropertyName == null || record.PropertyName == nameof(ListBoxFormField.SelectedItems):
-                    listBox.SelectedItems.Clear();
+                    if (listBox.SelectedItems.Count > 0)
+                    {
+                        listBox.SelectedItems.Clear();
+                    }
+
                     foreach (string item in value as IEnumerable<string> ?? Array.Empty<string>())
                     {
                         listBox.SelectedItems.Add(item);

@@ -305,6 +305,8 @@ namespace Syncfusion.Maui.PdfViewer
                     this.AnnotationsToolbarViewDesktop.SignatureButton.Background = DesktopToolbarIconIsPressedColor;
                 }
                 ShowSignatureDialog(null);
+                if (this.AnnotationMode != annotationMode)
+                    return;
             }
             else
             {

@@ -50,7 +50,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     var oldValue = borderWidth;
                     borderWidth = value;
-                    this.OnPropertyChanged(nameof(BorderWidth));
+                    this.OnPropertyChanged(nameof(BorderWidth), oldValue, value);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     var oldValue = borderColor;
                     borderColor = value;
-                    this.OnPropertyChanged(nameof(BorderColor));
+                    this.OnPropertyChanged(nameof(BorderColor), oldValue, value);
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     var oldValue = backgroundColor;
                     backgroundColor = value;
-                    this.OnPropertyChanged(nameof(BackgroundColor));
+                    this.OnPropertyChanged(nameof(BackgroundColor), oldValue, value);
                 }
             }
         }
@@ -101,7 +101,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     var oldValue = foregroundColor;
                     foregroundColor = value;
-                    this.OnPropertyChanged(nameof(ForegroundColor));
+                    this.OnPropertyChanged(nameof(ForegroundColor), oldValue, value);
                 }
             }
         }
@@ -131,9 +131,9 @@ namespace Syncfusion.Maui.PdfViewer
             this.foregroundColor = foregroundColor;            
         }
 
-        internal void OnPropertyChanged(string propertyName)
+        internal void OnPropertyChanged(string propertyName, object? oldValue = null, object? newValue = null)
         {
-            var e = new PropertyChangedEventArgs(propertyName);
+            var e = new FormFieldPropertyChangedEventArgs(propertyName, oldValue, newValue);
             PropertyChanged?.Invoke(this, e);
         }
     }

@@ -32,6 +32,7 @@ namespace Syncfusion.Maui.PdfViewer
                     widget => widget.ForegroundColor));
                 this.HorizontalTextAlignment = TextBoxWidgetView.GetTextAlignment(textField.TextAlignment);
                 this.textFieldWidget = fieldWidget;
+                this.Text = textField.Text;
                 this.FontSize = textField.FontSize * AnnotationConstants.PageSizeMultiplier;
                 this.TextChanged += TextInputView_TextChanged;
                 this.IsPassword = textField.IsPassword;
