@@ -1,16 +1,21 @@
 // The form PDF of the pdfviewer forms example, which the tests compile too: two pages written with PDFsharp, the first with
 // a field of each kind (text boxes: required and styled, read-only, hidden; a check box, three radio buttons, a combo box,
-// a list box, a button that goes to the second page, a signature field) and two links (to the second page, to a web page).
+// a list box, a button that goes to the second page, a signature field) and two links (to the second page, to a web page);
+// and the host's ways to load it, find a page's views and send taps to a page and strokes to the signature pad.
 using PdfSharp.Pdf;
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.PdfViewer;
+using Microsoft.Maui.Dispatching;
 using PdfSharp.Drawing;
 
 namespace Example;
 
-/// <summary>Writes the form PDF of the forms example.</summary>
+/// <summary>Writes the form PDF of the forms example, and gives the host's access to the viewer.</summary>
 internal static class PdfFormsSample
 {
     /// <summary>The web page the hyperlink goes to.</summary>
-    internal const string Uri = "https://www.syncfusion.com/";
+    internal const string HyperlinkUri = "https://www.syncfusion.com/";
 
     /// <summary>The height of a page in points.</summary>
     private const double PageHeight = 600;
@@ -49,7 +54,7 @@ internal static class PdfFormsSample
         AddField(document, first, fields, "/Btn", "Next", new XRect(40, 360, 80, 24), null, ("/Ff", 65536), ("/MK", Dictionary(document, ("/CA", "Next"), ("/BG", new[] { 0.8, 0.8, 1 }))), ("/A", goTo));
         AddField(document, first, fields, "/Sig", "Sign", new XRect(40, 400, 200, 60), null);
         AddAnnotation(document, first, new XRect(260, 40, 100, 20), null, ("/Subtype", "/Link"), ("/Dest", Destination(document, second, 300)));
-        AddAnnotation(document, first, new XRect(260, 80, 100, 20), null, ("/Subtype", "/Link"), ("/A", Dictionary(document, ("/S", "/URI"), ("/URI", Uri))));
+        AddAnnotation(document, first, new XRect(260, 80, 100, 20), null, ("/Subtype", "/Link"), ("/A", Dictionary(document, ("/S", "/URI"), ("/URI", HyperlinkUri))));
         document.Internals.Catalog.Elements["/AcroForm"] = Dictionary(document, ("/Fields", fields));
         MemoryStream stream = new MemoryStream();
         document.Save(stream, false);
@@ -120,5 +125,84 @@ internal static class PdfFormsSample
         }
 
         return dictionary;
+    }
+
+    /// <summary>Loads a PDF and runs the dispatcher until it is loaded and its form fields are read.</summary>
+    internal static void LoadAndWait(SfPdfViewer viewer, byte[] bytes)
+    {
+        bool done = false;
+        EventHandler<EventArgs> loaded = (s, e) => done = true;
+        viewer.DocumentLoaded += loaded;
+        viewer.LoadDocument(new MemoryStream(bytes));
+        RunUntil(() => done);
+        RunUntil(() => false, 500);
+        viewer.DocumentLoaded -= loaded;
+    }
+
+    /// <summary>Taps a page at a point (in page points from its top left) through its annotation layer, as the platform would: a press, a release, a tap.</summary>
+    internal static void Tap(SfPdfViewer viewer, int pageNumber, Point point)
+    {
+        AnnotationContainerExt layer = PageView(viewer, pageNumber).Children.OfType<AnnotationContainerExt>().Single();
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, point));
+        layer.OnTouch(new PointerEventArgs(1, PointerActions.Released, point));
+        ((ITapGestureListener)layer).OnTap(new TapEventArgs(point, 1));
+    }
+
+    /// <summary>Draws a stroke through the points on the signature pad.</summary>
+    internal static void Draw(SfPdfViewer viewer, params Point[] points)
+    {
+        ITouchListener pad = FindAll<SignaturePadView>(viewer).Single();
+        pad.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, points[0]));
+        foreach (Point point in points.Skip(1))
+        {
+            pad.OnTouch(new PointerEventArgs(1, PointerActions.Moved, point));
+        }
+
+        pad.OnTouch(new PointerEventArgs(1, PointerActions.Released, points[^1]));
+    }
+
+    /// <summary>Gets the view of a field's first widget.</summary>
+    internal static FormWidgetView WidgetView(SfPdfViewer viewer, string name)
+    {
+        return WidgetViews(viewer).First(view => view.Widget.Field.Name == name);
+    }
+
+    /// <summary>Gets the view of a page in the continuous layout.</summary>
+    internal static PdfPageView PageView(SfPdfViewer viewer, int pageNumber)
+    {
+        return viewer.DocumentView.Children.OfType<PdfPageView>().First(page => page.PageNumber == pageNumber);
+    }
+
+    /// <summary>Gets the link views of a page.</summary>
+    internal static List<LinkView> Links(SfPdfViewer viewer, int pageNumber)
+    {
+        return viewer.DocumentView.Children.OfType<PdfPageView>().Where(page => page.PageNumber == pageNumber).SelectMany(page => page.Children.OfType<LinkView>()).ToList();
+    }
+
+    /// <summary>Gets the form widget views of the pages shown.</summary>
+    internal static IEnumerable<FormWidgetView> WidgetViews(SfPdfViewer viewer)
+    {
+        return viewer.DocumentView.Children.OfType<PdfPageView>().SelectMany(page => FindAll<FormWidgetView>(page));
+    }
+
+    /// <summary>Finds the views of a type in a view's tree.</summary>
+    internal static IEnumerable<T> FindAll<T>(Element root)
+        where T : Element
+    {
+        IEnumerable<Element> children = root switch
+        {
+            SfView view => view.Children,
+            Layout layout => layout.Children.OfType<Element>(),
+            ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
+            Border border when border.Content != null => new[] { (Element)border.Content },
+            _ => Enumerable.Empty<Element>(),
+        };
+        return (root is T found ? new[] { found } : Enumerable.Empty<T>()).Concat(children.SelectMany(FindAll<T>));
+    }
+
+    /// <summary>Runs the dispatcher until the condition holds or the time (ms) is up; the viewer works on other threads meanwhile.</summary>
+    internal static bool RunUntil(Func<bool> condition, int timeout = 10000)
+    {
+        return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromMilliseconds(timeout));
     }
 }

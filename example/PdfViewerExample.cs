@@ -5,6 +5,7 @@
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Example;
 
@@ -283,37 +284,5 @@ internal static class PdfViewerExample
             image.CopyTo(file);
             Console.WriteLine($"  first page as rendered: {fileName} ({file.Length} bytes)");
         }
-    }
-
-    /// <summary>Finds the views of a type in a view's tree.</summary>
-    private static IEnumerable<T> FindAll<T>(Element root)
-        where T : Element
-    {
-        if (root is T found)
-        {
-            yield return found;
-        }
-
-        IEnumerable<Element> children = root switch
-        {
-            SfView view => view.Children,
-            Layout layout => layout.Children.OfType<Element>(),
-            ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
-            Border border when border.Content != null => new[] { (Element)border.Content },
-            _ => Enumerable.Empty<Element>(),
-        };
-        foreach (Element child in children)
-        {
-            foreach (T item in FindAll<T>(child))
-            {
-                yield return item;
-            }
-        }
-    }
-
-    /// <summary>Runs the dispatcher until the condition holds or the time (ms) is up; the viewer works on other threads meanwhile.</summary>
-    private static bool RunUntil(Func<bool> condition, int timeout = 10000)
-    {
-        return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromMilliseconds(timeout));
     }
 }

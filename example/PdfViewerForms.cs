@@ -7,6 +7,7 @@ using SkiaSharp;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Example;
 
@@ -48,8 +49,9 @@ internal static class PdfViewerForms
         }
 
         Console.WriteLine("2. fill the fields");
+        EventHandler<FormFieldValueChangedEventArgs> valueChanged = (s, e) => Console.WriteLine($"  FormFieldValueChanged: {e.FormField.Name} {Value(e.OldValue)} -> {Value(e.NewValue)}");
         viewer.FormFieldFocusChanged += (s, e) => Console.WriteLine($"  FormFieldFocusChanged: {e.FormField.Name} {(e.HasFocus ? "gained" : "lost")} focus");
-        viewer.FormFieldValueChanged += (s, e) => Console.WriteLine($"  FormFieldValueChanged: {e.FormField.Name} {Value(e.OldValue)} -> {Value(e.NewValue)}");
+        viewer.FormFieldValueChanged += valueChanged;
         TextInputView name = FindAll<TextInputView>(WidgetView(viewer, "Name")).Single();
         Step(viewer, "tap Name, type \"John\", leave it", () =>
         {
@@ -85,6 +87,7 @@ internal static class PdfViewerForms
         Step(viewer, "RedoCommand", () => viewer.RedoCommand.Execute(null));
         Console.WriteLine($"  {Values(viewer)}");
 
+        viewer.FormFieldValueChanged -= valueChanged;
         Console.WriteLine("3. form data");
         Step(viewer, "ClearFormData(2): the fields of page 2 (none)", () => viewer.ClearFormData(2));
         Console.WriteLine($"  {Values(viewer)}");
@@ -97,7 +100,7 @@ internal static class PdfViewerForms
             bool async = format == DataFormat.Json || format == DataFormat.Xml;
             MemoryStream data = new MemoryStream();
             Step(viewer, $"ExportFormData{(async ? "Async" : string.Empty)}({format})", () => Wait(async ? viewer.ExportFormDataAsync(data, format) : Task.Run(() => viewer.ExportFormData(data, format))));
-            Console.WriteLine($"  {data.Length} bytes: {string.Join(" ", System.Text.Encoding.UTF8.GetString(data.ToArray()).Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries)).Substring(0, 110)}...");
+            Console.WriteLine($"  {data.Length} bytes: {string.Join(" ", System.Text.Encoding.UTF8.GetString(data.ToArray()).TrimStart('\uFEFF').Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries)).Substring(0, 110)}...");
             viewer.ClearFormData();
             Step(viewer, $"ClearFormData(), ImportFormData{(async ? "Async" : string.Empty)}({format})", () => Wait(async ? viewer.ImportFormDataAsync(new MemoryStream(data.ToArray()), format) : Task.Run(() => viewer.ImportFormData(new MemoryStream(data.ToArray()), format))));
             Console.WriteLine($"  {Values(viewer)}");
@@ -186,28 +189,6 @@ internal static class PdfViewerForms
         return 0;
     }
 
-    /// <summary>Taps a page at a point (in page points from its top left) through its annotation layer, as the platform would: a press, a release, a tap.</summary>
-    private static void Tap(SfPdfViewer viewer, int pageNumber, Point point)
-    {
-        AnnotationContainerExt layer = PageView(viewer, pageNumber).Children.OfType<AnnotationContainerExt>().Single();
-        layer.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, point));
-        layer.OnTouch(new PointerEventArgs(1, PointerActions.Released, point));
-        ((ITapGestureListener)layer).OnTap(new TapEventArgs(point, 1));
-    }
-
-    /// <summary>Draws a stroke through the points on the signature pad.</summary>
-    private static void Draw(SfPdfViewer viewer, params Point[] points)
-    {
-        ITouchListener pad = FindAll<SignaturePadView>(viewer).Single();
-        pad.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, points[0]));
-        foreach (Point point in points.Skip(1))
-        {
-            pad.OnTouch(new PointerEventArgs(1, PointerActions.Moved, point));
-        }
-
-        pad.OnTouch(new PointerEventArgs(1, PointerActions.Released, points[^1]));
-    }
-
     /// <summary>Clicks a button of the signature dialog.</summary>
     private static void ClickSignatureButton(SfPdfViewer viewer, string automationId)
     {
@@ -232,12 +213,6 @@ internal static class PdfViewerForms
     {
         RectF bounds = annotation.BoundingBox;
         return $"{annotation.GetType().Name} on page {annotation.PageNumber} at {bounds.X:0},{bounds.Y:0} {bounds.Width:0}x{bounds.Height:0}";
-    }
-
-    /// <summary>Gets the view of a field's first widget.</summary>
-    private static FormWidgetView WidgetView(SfPdfViewer viewer, string name)
-    {
-        return WidgetViews(viewer).First(view => view.Widget.Field.Name == name);
     }
 
     /// <summary>Writes a field value: a list's items in brackets.</summary>
@@ -312,16 +287,10 @@ internal static class PdfViewerForms
         return entry != null ? $", entry \"{entry.Text}\"" : label != null ? $", label \"{label.Text}\"" : string.Empty;
     }
 
-    /// <summary>Loads a PDF and waits until it is loaded and its form fields read.</summary>
+    /// <summary>Loads a PDF, waits until its form fields are read and prints what it holds.</summary>
     private static void Load(SfPdfViewer viewer, byte[] bytes)
     {
-        bool done = false;
-        EventHandler<EventArgs> loaded = (s, e) => done = true;
-        viewer.DocumentLoaded += loaded;
-        viewer.LoadDocument(new MemoryStream(bytes));
-        RunUntil(() => done);
-        RunUntil(() => false, 500);
-        viewer.DocumentLoaded -= loaded;
+        LoadAndWait(viewer, bytes);
         Console.WriteLine($" loaded: {viewer.PageCount} pages, {viewer.FormFields.Count} form fields");
     }
 
@@ -331,44 +300,5 @@ internal static class PdfViewerForms
         step();
         RunUntil(() => false, 300);
         Console.WriteLine($" {name}: page {viewer.PageNumber}, offset {viewer.HorizontalOffset:0},{viewer.VerticalOffset:0}");
-    }
-
-    /// <summary>Gets the view of a page in the continuous layout.</summary>
-    private static PdfPageView PageView(SfPdfViewer viewer, int pageNumber)
-    {
-        return viewer.DocumentView.Children.OfType<PdfPageView>().First(page => page.PageNumber == pageNumber);
-    }
-
-    /// <summary>Gets the link views of a page.</summary>
-    private static List<LinkView> Links(SfPdfViewer viewer, int pageNumber)
-    {
-        return viewer.DocumentView.Children.OfType<PdfPageView>().Where(page => page.PageNumber == pageNumber).SelectMany(page => page.Children.OfType<LinkView>()).ToList();
-    }
-
-    /// <summary>Gets the form widget views of the pages shown.</summary>
-    private static IEnumerable<FormWidgetView> WidgetViews(SfPdfViewer viewer)
-    {
-        return viewer.DocumentView.Children.OfType<PdfPageView>().SelectMany(page => FindAll<FormWidgetView>(page));
-    }
-
-    /// <summary>Finds the views of a type in a view's tree.</summary>
-    private static IEnumerable<T> FindAll<T>(Element root)
-        where T : Element
-    {
-        IEnumerable<Element> children = root switch
-        {
-            SfView view => view.Children,
-            Layout layout => layout.Children.OfType<Element>(),
-            ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
-            Border border when border.Content != null => new[] { (Element)border.Content },
-            _ => Enumerable.Empty<Element>(),
-        };
-        return (root is T found ? new[] { found } : Enumerable.Empty<T>()).Concat(children.SelectMany(FindAll<T>));
-    }
-
-    /// <summary>Runs the dispatcher until the condition holds or the time (ms) is up; the viewer works on other threads meanwhile.</summary>
-    private static bool RunUntil(Func<bool> condition, int timeout = 10000)
-    {
-        return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromMilliseconds(timeout));
     }
 }

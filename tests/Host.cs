@@ -24,6 +24,27 @@ internal static class Host
     {
         ((Dispatcher)Dispatcher.GetForCurrentThread()!).Run(span);
     }
+
+    /// <summary>Runs a test on a thread of its own whose dispatcher is the UI thread's, as an app's UI thread; rethrows what the test threw.</summary>
+    internal static void OnUiThread(Action test)
+    {
+        System.Runtime.ExceptionServices.ExceptionDispatchInfo? failure = null;
+        Thread thread = new Thread(() =>
+        {
+            using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
+            try
+            {
+                test();
+            }
+            catch (Exception exception)
+            {
+                failure = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception);
+            }
+        });
+        thread.Start();
+        Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
+        failure?.Throw();
+    }
 }
 
 /// <summary>A canvas that records the calls made on it, with the fill and stroke colours in force.</summary>

@@ -1,7 +1,7 @@
-using Microsoft.Maui.Dispatching;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Tests
 {
@@ -219,30 +219,12 @@ namespace Tests
         /// <summary>Runs a test on a thread of its own, as an app's UI thread, with a viewer shown; rethrows what the test threw.</summary>
         private void OnUiThread(Action test)
         {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo? failure = null;
-            var thread = new Thread(() =>
+            Host.OnUiThread(() =>
             {
-                using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
-                try
-                {
-                    this.viewer = new SfPdfViewer();
-                    Host.Show(this.viewer, 400, 600);
-                    test();
-                }
-                catch (Exception exception)
-                {
-                    failure = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception);
-                }
+                this.viewer = new SfPdfViewer();
+                Host.Show(this.viewer, 400, 600);
+                test();
             });
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
-            failure?.Throw();
-        }
-
-        /// <summary>Runs the dispatcher until the condition holds, for up to 10 s; the viewer works on other threads meanwhile.</summary>
-        private static bool RunUntil(Func<bool> condition)
-        {
-            return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromSeconds(10));
         }
 
         /// <summary>Types the text into the entry and completes it.</summary>
@@ -250,21 +232,6 @@ namespace Tests
         {
             entry.Text = text;
             entry.SendCompleted();
-        }
-
-        /// <summary>Finds the views of a type in a view's tree.</summary>
-        private static IEnumerable<T> FindAll<T>(Element root)
-            where T : Element
-        {
-            IEnumerable<Element> children = root switch
-            {
-                SfView view => view.Children,
-                Layout layout => layout.Children.OfType<Element>(),
-                ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
-                Border border when border.Content != null => new[] { (Element)border.Content },
-                _ => Enumerable.Empty<Element>(),
-            };
-            return (root is T found ? new[] { found } : Enumerable.Empty<T>()).Concat(children.SelectMany(FindAll<T>));
         }
 
         /// <summary>Starts a load and runs until the document is loaded, failed or needs a password.</summary>

@@ -112,7 +112,7 @@ namespace Syncfusion.Pdf.Interactive
         }
 
         /// <summary>Gives a field values; false when it takes none of them: a check box or radio button that is no on state (nor Off), a combo box
-        /// or list box item it does not have, or more than one item for a list box that chooses one.</summary>
+        /// or list box item it does not have (an empty value chooses none), or more than one item for a list box that chooses one.</summary>
         private static bool SetValues(PdfLoadedField field, List<string> values)
         {
             string value = values.FirstOrDefault() ?? string.Empty;
@@ -128,7 +128,7 @@ namespace Syncfusion.Pdf.Interactive
                 case PdfLoadedRadioButtonListField radio when value == "Off" || state >= 0:
                     radio.SelectedIndex = state;
                     return true;
-                case PdfLoadedComboBoxField combo when combo.Items.Contains(value):
+                case PdfLoadedComboBoxField combo when value.Length == 0 || combo.Items.Contains(value):
                     combo.SelectedValue = value;
                     return true;
                 case PdfLoadedListBoxField list:
