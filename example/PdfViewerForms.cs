@@ -44,7 +44,7 @@ internal static class PdfViewerForms
             Console.WriteLine($"  {Describe(field)}");
             foreach (FormWidgetView view in WidgetViews(viewer).Where(view => view.Widget.Field == field))
             {
-                Console.WriteLine($"    {view.GetType().Name} at {view.Frame.X:0},{view.Frame.Y:0} {view.Frame.Width:0}x{view.Frame.Height:0}, background {view.BackgroundColor?.ToArgbHex()}, border {view.Widget.BorderWidth} {view.Widget.BorderColor.ToArgbHex()} {(view is RadioButtonWidgetView ? string.Empty : " drawn " + DrawnBorder(view))}, visible {view.IsVisible}{Shows(view)}");
+                Console.WriteLine($"    {view.GetType().Name} at {view.Frame.X:0},{view.Frame.Y:0} {view.Frame.Width:0}x{view.Frame.Height:0}, background {view.BackgroundColor?.ToArgbHex()}, border {view.Widget.BorderWidth} {view.Widget.BorderColor.ToArgbHex()}{(view is RadioButtonWidgetView ? string.Empty : " drawn " + DrawnBorder(view))}, visible {view.IsVisible}{Shows(view)}");
             }
         }
 
