@@ -27,7 +27,7 @@ namespace Syncfusion.Pdf.Interactive
         /// <summary>Writes the values of the fields that hold one (not buttons or signatures) in the format.</summary>
         internal static void Export(IEnumerable<PdfLoadedField> fields, Stream stream, DataFormat format, string formName)
         {
-            List<(string Name, List<string> Values, bool IsList)> data = fields.Select(field => (field.Name, GetValues(field)!, field is PdfLoadedListBoxField)).Where(entry => entry.Item2 != null).ToList();
+            List<(PdfLoadedField Field, string Name, List<string> Values)> data = fields.Select(field => (field, field.Name, GetValues(field)!)).Where(entry => entry.Item3 != null).ToList();
             switch (format)
             {
                 case DataFormat.Xfdf:
@@ -41,9 +41,9 @@ namespace Syncfusion.Pdf.Interactive
                     using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
                     {
                         writer.WriteStartObject();
-                        foreach ((string name, List<string> values, bool isList) in data)
+                        foreach ((PdfLoadedField field, string name, List<string> values) in data)
                         {
-                            if (isList)
+                            if (field is PdfLoadedListBoxField)
                             {
                                 writer.WriteStartArray(name);
                                 values.ForEach(writer.WriteStringValue);
@@ -60,14 +60,14 @@ namespace Syncfusion.Pdf.Interactive
 
                     break;
                 case DataFormat.Fdf:
-                    IToken[] items = fields.Where(field => GetValues(field) != null).Select(field => (IToken)new DictionaryToken(new Dictionary<NameToken, IToken>
+                    IToken[] items = data.Select(entry => (IToken)new DictionaryToken(new Dictionary<NameToken, IToken>
                     {
-                        [NameToken.T] = new StringToken(field.Name),
-                        [NameToken.V] = field switch
+                        [NameToken.T] = new StringToken(entry.Name),
+                        [NameToken.V] = entry.Field switch
                         {
-                            PdfLoadedListBoxField => new ArrayToken(GetValues(field)!.Select(value => (IToken)new StringToken(value)).ToList()),
-                            PdfLoadedCheckBoxField or PdfLoadedRadioButtonListField => NameToken.Create(GetValues(field)![0]),
-                            _ => new StringToken(GetValues(field)![0]),
+                            PdfLoadedListBoxField => new ArrayToken(entry.Values.Select(value => (IToken)new StringToken(value)).ToList()),
+                            PdfLoadedCheckBoxField or PdfLoadedRadioButtonListField => NameToken.Create(entry.Values[0]),
+                            _ => new StringToken(entry.Values[0]),
                         },
                     })).ToArray();
                     DictionaryToken body = new DictionaryToken(new Dictionary<NameToken, IToken> { [NameToken.F] = new StringToken(formName), [NameToken.Create("Fields")] = new ArrayToken(items) });

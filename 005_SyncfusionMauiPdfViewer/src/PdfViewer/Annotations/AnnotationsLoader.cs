@@ -537,7 +537,7 @@ namespace Syncfusion.Maui.PdfViewer
             }
             else if (SignatureHelper.CurrentSignatureItem is StampAnnotation { Stream: null, View: Border { Content: Label typed } })
             {
-                signature = new StampAnnotation(pageNumber, new Point(point.X, point.Y), typed.Text, typed.FontFamily, typed.TextColor);
+                signature = new StampAnnotation(pageNumber, new Point(point.X, point.Y), typed.Text, typed.FontFamily ?? string.Empty, typed.TextColor);
             }
             else if (SignatureHelper.CurrentSignatureItem is StampAnnotation stamp && stamp.Stream != null)
             {
@@ -697,9 +697,14 @@ namespace Syncfusion.Maui.PdfViewer
         private void WriteFormFieldValues()
         {
             PdfLoadedForm? form = this.documentManager?.LoadedDocument?.Form;
-            foreach (FormField field in form == null ? new List<FormField>() : this.FormFields.ToList())
+            if (form == null)
             {
-                switch (field, form!.Fields.FirstOrDefault(loaded => loaded.Name == field.Name))
+                return;
+            }
+
+            foreach (FormField field in this.FormFields.ToList())
+            {
+                switch (field, form.Fields.FirstOrDefault(loaded => loaded.Name == field.Name))
                 {
                     case (TextFormField text, PdfLoadedTextBoxField loadedText):
                         loadedText.Text = text.Text;
