@@ -9,18 +9,23 @@ using Syncfusion.Maui.PdfViewer;
 namespace Example;
 
 /// <summary>Shows a PDF in an SfPdfViewer.</summary>
-internal static class PdfViewerExample
+internal static partial class PdfViewerExample
 {
     /// <summary>Runs the example; the arguments are the PDF file and, for a protected one, its password.</summary>
     internal static int Run(string[] args)
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|toolbars]");
             return 2;
         }
 
         using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
+        if (args.Length > 1 && args[1] == "toolbars")
+        {
+            return RunToolbars(File.ReadAllBytes(args[0]));
+        }
+
         byte[] bytes = File.ReadAllBytes(args[0]);
         string? password = args.Length > 1 ? args[1] : null;
         var viewer = new SfPdfViewer();

@@ -27,7 +27,7 @@ namespace Syncfusion.Maui.PdfViewer
             MinZoomFactorProperty = BindableProperty.Create(nameof(MinZoomFactor), typeof(double), typeof(SfPdfViewer), 0.25, propertyChanged: OnZoomLimitChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedMinZoom(v) ?? v);
             MaxZoomFactorProperty = BindableProperty.Create(nameof(MaxZoomFactor), typeof(double), typeof(SfPdfViewer), 4d, propertyChanged: OnZoomLimitChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedMaxZoom(v) ?? v);
             ZoomFactorProperty = BindableProperty.Create(nameof(ZoomFactor), typeof(double), typeof(SfPdfViewer), 1d, BindingMode.TwoWay, propertyChanged: OnZoomChanged, coerceValue: (b, v) => ((SfPdfViewer)b).ScrollView?.GetCoercedZoom(v) ?? v);
-            PageNumberProperty = BindableProperty.Create(nameof(PageNumber), typeof(int), typeof(SfPdfViewer), 0);
+            PageNumberProperty = BindableProperty.Create(nameof(PageNumber), typeof(int), typeof(SfPdfViewer), 0, propertyChanged: (b, o, n) => ((SfPdfViewer)b).TopToolbarDesktop?.UpdatePageEntry());
             PageCountProperty = BindableProperty.Create(nameof(PageCount), typeof(int), typeof(SfPdfViewer), 0);
             DocumentSourceProperty = BindableProperty.Create(nameof(DocumentSource), typeof(object), typeof(SfPdfViewer), null, propertyChanged: (b, o, n) => ((SfPdfViewer)b).OnDocumentSourceChanged(n));
             AnnotationModeProperty = BindableProperty.Create(nameof(AnnotationMode), typeof(AnnotationMode), typeof(SfPdfViewer), AnnotationMode.None, propertyChanged: (b, o, n) => ((SfPdfViewer)b).OnAnnotationModeChanged((AnnotationMode)n));
@@ -714,7 +714,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Creates the desktop annotation toolbar row once, hidden.</summary>
         internal void InitializeAnnotationToolbarViewDesktop()
         {
-            if (this.SecondaryToolbarGridViewDesktop != null || this.AnnotationsToolbarViewDesktop != null || this.ToolbarGridView == null)
+            if (this.SecondaryToolbarGridViewDesktop != null || this.AnnotationsToolbarViewDesktop != null || this.PrimaryToolbarGridViewDesktop == null || this.ToolbarGridView == null)
             {
                 return;
             }
@@ -875,26 +875,16 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Shows or hides the desktop toolbar rows.</summary>
+        /// <summary>Shows or hides the toolbars of the layout.</summary>
         private void OnShowToolbarsChanged(bool showToolbars)
         {
-            if (this.ToolbarGridView != null)
+            if (showToolbars)
             {
-                this.ToolbarGridView.RowDefinitions[0].Height = new GridLength(showToolbars ? 56 : 0);
-                if (!showToolbars)
-                {
-                    this.ToolbarGridView.RowDefinitions[1].Height = new GridLength(0);
-                }
+                this.ShowToolbar();
             }
-
-            if (this.PrimaryToolbarGridViewDesktop != null)
+            else
             {
-                this.PrimaryToolbarGridViewDesktop.IsVisible = showToolbars;
-            }
-
-            if (this.SecondaryToolbarGridViewDesktop != null && !showToolbars)
-            {
-                this.SecondaryToolbarGridViewDesktop.IsVisible = false;
+                this.HideToolbar();
             }
         }
 

@@ -1638,7 +1638,7 @@ namespace Syncfusion.Maui.PdfViewer
             };
             textInputLayout.TrailingView = closeButton;
             closeButton.Clicked += (sender, e) => (customEntry).Text = string.Empty;
-            customEntry.SetBinding(Entry.TextProperty, BindingHelper.CreateBinding(nameof(CustomBookmarkBindingContext.Bookmark) + "." + nameof(Syncfusion.Pdf.Interactive.PdfBookmark.Name), (CustomBookmarkBindingContext item) => item.Bookmark?.Name, mode: BindingMode.OneWay, source: this));
+            customEntry.SetBinding(Entry.TextProperty, BindingHelper.CreateBinding(nameof(CustomBookmarkBindingContext.Bookmark) + "." + nameof(Syncfusion.Pdf.Interactive.PdfBookmark.Name), (CustomBookmarkBindingContext item) => item.Bookmark?.Name, mode: BindingMode.OneWay));
             textInputLayout.SetBinding(IsVisibleProperty, BindingHelper.CreateBinding<CustomBookmarkBindingContext, bool>(nameof(CustomBookmarkBindingContext.IsAllowEdit), (CustomBookmarkBindingContext item) => (item.IsAllowEdit)));
             textInputLayout.SetValue(Grid.ColumnSpanProperty, 2);
             grid.Children.Add(textInputLayout);

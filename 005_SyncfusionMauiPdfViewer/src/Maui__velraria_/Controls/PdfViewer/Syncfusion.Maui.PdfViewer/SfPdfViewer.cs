@@ -223,7 +223,7 @@ namespace Syncfusion.Maui.PdfViewer
             ToolbarGridView.RowDefinitions.Add(new RowDefinition { Height = new GridLength(56, GridUnitType.Absolute) });
             ToolbarGridView.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Absolute) });
             ToolbarGridView.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-            InitializeDesktopToolbarLayout();
+            if (DeviceInfo.Current.Idiom == DeviceIdiom.Desktop) InitializeDesktopToolbarLayout(); else InitializeMobileToolbarLayout();
             InitializeAnnotationToolbarViewDesktop();
             AddLoadingIndicator();
             InitializeCommands();
@@ -298,6 +298,8 @@ namespace Syncfusion.Maui.PdfViewer
                 EnsureSecondaryToolbarVisible();
                 if (pdfViewerToolbar.ScrollableToolbar != null) pdfViewerToolbar.ScrollableToolbar.IsVisible = IsVisible;
             }
+            else if (pdfViewerToolbar != null)
+                RenderToolbarViewMobile(pdfViewerToolbar, IsVisible);
             if (SelectedAnnotation != null)
             {
                 if (SelectedAnnotation is StampAnnotation)

@@ -189,6 +189,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
 
                 pdfViewer.AnnotationMode = AnnotationMode.Highlight;
+                pdfViewer.RenderToolbarView(pdfViewer.HighlightEditToolbarViewMobile, true);
 
                 if (pdfViewer.MoreOptionToolbarLayoutViewMobile != null)
                 {
@@ -204,6 +205,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
 
                 pdfViewer.AnnotationMode = AnnotationMode.Underline;
+                pdfViewer.RenderToolbarView(pdfViewer.UnderlineEditToolbarViewMobile, true);
 
                 if (pdfViewer.MoreOptionToolbarLayoutViewMobile != null)
                 {
@@ -219,6 +221,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
 
                 pdfViewer.AnnotationMode = AnnotationMode.StrikeOut;
+                pdfViewer.RenderToolbarView(pdfViewer.StrikeOutEditToolbarViewMobile, true);
 
                 if (pdfViewer.MoreOptionToolbarLayoutViewMobile != null)
                 {
@@ -234,6 +237,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
 
                 pdfViewer.AnnotationMode = AnnotationMode.Squiggly;
+                pdfViewer.RenderToolbarView(pdfViewer.SquigglyEditToolbarViewMobile, true);
 
                 if (pdfViewer.MoreOptionToolbarLayoutViewMobile != null)
                 {
