@@ -78,9 +78,12 @@ internal static partial class PdfViewerExample
         PdfToolbar circle = viewer.CircleSecondaryAnnotationToolbarViewDesktop!;
         Console.WriteLine($"  {Secondary(viewer)}");
         Tap(viewer, circle, "ColorPicker");
-        Console.WriteLine($"  stroke and fill palette open {viewer.StrokeAndFillColorPalette?.IsVisible}");
+        FindAll<Button>(viewer.StrokeAndFillColorPalette!).First(b => b.AutomationId == "Color#1108FF").SendClicked();
+        FindAll<Button>(viewer.StrokeAndFillColorPalette!).First(b => b.AutomationId == "FillColor#F3F500").SendClicked();
+        Console.WriteLine($"  stroke and fill palette open {viewer.StrokeAndFillColorPalette?.IsVisible}, blue and yellow picked: circle settings stroke {viewer.AnnotationSettings.Circle.Color.ToArgbHex()}, fill {viewer.AnnotationSettings.Circle.FillColor.ToArgbHex()}");
         Tap(viewer, circle, "Thickness");
-        Console.WriteLine($"  thickness palette open {viewer.ThicknessPalette?.IsVisible}");
+        FindAll<Syncfusion.Maui.Sliders.SfSlider>(viewer.ThicknessPalette!).Single().SetValueByUser(6);
+        Console.WriteLine($"  thickness palette open {viewer.ThicknessPalette?.IsVisible}, stroke palette open {viewer.StrokeAndFillColorPalette?.IsVisible}, slid to 6: circle settings border width {viewer.AnnotationSettings.Circle.BorderWidth}");
         Tap(viewer, annotations, "Stamps");
         Console.WriteLine($"  stamp menu open {viewer.StampMoreOptionLayoutViewDesktop?.IsVisible}: {Items(viewer.StampContextMenu!)}");
         Tap(viewer, annotations, "Signature");
@@ -300,6 +303,15 @@ internal static partial class PdfViewerExample
         Console.WriteLine($"  {SecondaryMobile(phone)}");
         Tap(phone, bottom, "Stamp");
         Console.WriteLine($"  stamp dialog shown {phone.StampViewDialogMobile?.IsVisible}");
+        phone.ShowToolbars = false;
+        Program.RunDispatcher();
+        Console.WriteLine($" ShowToolbars = false: {Rows(phone)}, top shown {phone.TopToolbarGridViewMobile!.IsVisible}, bottom shown {phone.BottomToolbarGridViewMobile!.IsVisible}");
+        phone.ShowToolbars = true;
+        Program.RunDispatcher();
+        Console.WriteLine($" ShowToolbars = true: {Rows(phone)}, top shown {phone.TopToolbarGridViewMobile.IsVisible}, bottom shown {phone.BottomToolbarGridViewMobile.IsVisible}");
+        phone.UnloadDocument();
+        Program.RunDispatcher();
+        Console.WriteLine($" UnloadDocument: top: {Items(top)}; bottom: {Items(bottom)}");
         Microsoft.Maui.Devices.DeviceInfo.Idiom = Microsoft.Maui.Devices.DeviceIdiom.Desktop;
     }
 

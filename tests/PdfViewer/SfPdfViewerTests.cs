@@ -6,7 +6,7 @@ using Syncfusion.Maui.PdfViewer;
 namespace Tests
 {
     /// <summary>SfPdfViewer as a host joins it: shown in a window on a thread whose dispatcher is the UI thread's, PDFs made with PDFsharp, input fed to the listeners.</summary>
-    public class SfPdfViewerTests
+    public partial class SfPdfViewerTests
     {
         #region Fields
 
