@@ -113,11 +113,10 @@ internal static partial class PdfViewerExample
         search.IsVisible = true;
 
         Console.WriteLine("5. outline and bookmarks");
-        viewer.IsOutlineViewVisible = true;
-        RunUntil(() => false, 300);
+        Tap(viewer, primary, "Outline");
         OutlineView outline = viewer.OutlineView!;
         SfListView list = FindAll<SfListView>(outline).First();
-        Console.WriteLine($" IsOutlineViewVisible = true: panel shown {outline.Parent != null}; {Outline(list)}");
+        Console.WriteLine($"  panel shown {outline.Parent != null}; {Outline(list)}");
         BookmarkPaneBindingContext parent = list.ItemsSource!.Cast<BookmarkPaneBindingContext>().First(b => b.HasChildren);
         Expand(list, parent);
         Console.WriteLine($" expand \"{parent.Title}\": {Outline(list)}");
@@ -166,6 +165,10 @@ internal static partial class PdfViewerExample
         FindAll<Button>(outline).First(b => b.AutomationId == "OutlinesCloseButton").SendClicked();
         RunUntil(() => false, 300);
         Console.WriteLine($" close button: panel shown {outline.Parent != null}, IsOutlineViewVisible {viewer.IsOutlineViewVisible}");
+        Tap(viewer, primary, "Outline");
+        viewer.IsOutlineViewVisible = false;
+        RunUntil(() => false, 300);
+        Console.WriteLine($" IsOutlineViewVisible = false: panel shown {outline.Parent != null}");
 
         Console.WriteLine("6. print");
         string folder = Path.Combine(Path.GetTempPath(), "pdfviewer-print");
