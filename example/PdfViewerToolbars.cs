@@ -282,24 +282,19 @@ internal static partial class PdfViewerExample
         Tap(phone, top, "MoreItem");
         View mobilePrint = ItemView(phone.MoreOptionToolbarViewMobile!, "Print")!;
         Print(mobilePrint, "tap MoreOptionToolbar/Print", folder, () => Tap(phone, phone.MoreOptionToolbarViewMobile!, "Print"));
-        foreach (string tool in new[] { "Ink", "FreeText", "Eraser", "StickyNote" })
+        var taps = new (Func<PdfToolbar> Toolbar, string Item)[]
         {
-            Tap(phone, bottom, tool);
+            (() => bottom, "Ink"), (() => bottom, "FreeText"), (() => bottom, "Eraser"), (() => bottom, "StickyNote"),
+            (() => phone.StickyNoteEditToolbarViewMobile!, "SecondaryAnnotationBackIcon"), (() => bottom, "TextMarkup"),
+            (() => phone.TextMarkupToolbarViewMobile!, "Highlight"), (() => phone.HighlightEditToolbarViewMobile!, "SecondaryAnnotationBackIcon"),
+            (() => bottom, "Shape"), (() => phone.ShapeAnnotationsToolbarViewMobile!, "Circle"),
+        };
+        foreach ((Func<PdfToolbar> toolbar, string item) in taps)
+        {
+            Tap(phone, toolbar(), item);
             Console.WriteLine($"  {SecondaryMobile(phone)}");
         }
 
-        Tap(phone, phone.StickyNoteEditToolbarViewMobile!, "SecondaryAnnotationBackIcon");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
-        Tap(phone, bottom, "TextMarkup");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
-        Tap(phone, phone.TextMarkupToolbarViewMobile!, "Highlight");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
-        Tap(phone, phone.HighlightEditToolbarViewMobile!, "SecondaryAnnotationBackIcon");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
-        Tap(phone, bottom, "Shape");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
-        Tap(phone, phone.ShapeAnnotationsToolbarViewMobile!, "Circle");
-        Console.WriteLine($"  {SecondaryMobile(phone)}");
         Tap(phone, phone.CircleEditToolbarViewMobile!, "StokeColor");
         Console.WriteLine($"  colour toolbar shown {phone.ColorToolbarViewMobile?.FixedToolbarView?.IsVisible}");
         Tap(phone, phone.CircleEditToolbarViewMobile!, "SecondaryAnnotationBackIcon");
