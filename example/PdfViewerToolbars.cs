@@ -38,25 +38,27 @@ internal static partial class PdfViewerExample
         Tap(viewer, viewer.ViewModeOptionsDesktop!, "Page by page");
         Tap(viewer, primary, "Page layout mode");
         Tap(viewer, viewer.ViewModeOptionsDesktop!, "Continuous page");
-        Tap(viewer, primary, "Search");
-        Console.WriteLine($"  search dialog shown {viewer.SearchDialog?.IsVisible}");
-        Tap(viewer, primary, "Search");
-        Console.WriteLine($"  search dialog shown {viewer.SearchDialog?.IsVisible}");
+        for (int i = 0; i < 2; i++)
+        {
+            Tap(viewer, primary, "Search");
+            Console.WriteLine($"  search dialog shown {viewer.SearchDialog?.IsVisible}");
+        }
         Hover(viewer, primary, "Next page", PointerActions.Entered);
         Hover(viewer, primary, "Next page", PointerActions.Pressed);
         Hover(viewer, primary, "Next page", PointerActions.Exited);
-        viewer.ShowToolbars = false;
-        Program.RunDispatcher();
-        Console.WriteLine($" ShowToolbars = false: {Rows(viewer)}");
-        viewer.ShowToolbars = true;
-        Program.RunDispatcher();
-        Console.WriteLine($" ShowToolbars = true: {Rows(viewer)}");
-        primary.IsVisible = false;
-        Program.RunDispatcher();
-        Console.WriteLine($" PrimaryToolbar.IsVisible = false: {Rows(viewer)}");
-        primary.IsVisible = true;
-        Program.RunDispatcher();
-        Console.WriteLine($" PrimaryToolbar.IsVisible = true: {Rows(viewer)}");
+        foreach (bool show in new[] { false, true })
+        {
+            viewer.ShowToolbars = show;
+            Program.RunDispatcher();
+            Console.WriteLine($" ShowToolbars = {show}: {Rows(viewer)}");
+        }
+
+        foreach (bool show in new[] { false, true })
+        {
+            primary.IsVisible = show;
+            Program.RunDispatcher();
+            Console.WriteLine($" PrimaryToolbar.IsVisible = {show}: {Rows(viewer)}");
+        }
 
         Console.WriteLine("2. annotation toolbar row");
         Tap(viewer, primary, "Annotations");
@@ -265,10 +267,11 @@ internal static partial class PdfViewerExample
         Console.WriteLine($" ZoomFactor = 2: top: {Items(top)}");
         Tap(phone, top, "ZoomMode");
         Tap(phone, phone.ZoomModeToolbarMobile!, "FitToWidth");
-        Tap(phone, top, "Search");
-        Console.WriteLine($"  search toolbar shown {phone.SearchToolbarViewMobile?.ScrollableToolbar?.IsVisible}");
-        Tap(phone, top, "Search");
-        Console.WriteLine($"  search toolbar shown {phone.SearchToolbarViewMobile?.ScrollableToolbar?.IsVisible}");
+        for (int i = 0; i < 2; i++)
+        {
+            Tap(phone, top, "Search");
+            Console.WriteLine($"  search toolbar shown {phone.SearchToolbarViewMobile?.ScrollableToolbar?.IsVisible}");
+        }
         Tap(phone, top, "MoreItem");
         Console.WriteLine($"  more menu open {phone.MoreOptionToolbarLayoutViewMobile?.IsVisible}: {Items(phone.MoreOptionToolbarViewMobile!)}");
         Tap(phone, phone.MoreOptionToolbarViewMobile!, "Outline");
@@ -301,12 +304,12 @@ internal static partial class PdfViewerExample
         Console.WriteLine($"  {SecondaryMobile(phone)}");
         Tap(phone, bottom, "Stamp");
         Console.WriteLine($"  stamp dialog shown {phone.StampViewDialogMobile?.IsVisible}");
-        phone.ShowToolbars = false;
-        Program.RunDispatcher();
-        Console.WriteLine($" ShowToolbars = false: {Rows(phone)}, top shown {phone.TopToolbarGridViewMobile!.IsVisible}, bottom shown {phone.BottomToolbarGridViewMobile!.IsVisible}");
-        phone.ShowToolbars = true;
-        Program.RunDispatcher();
-        Console.WriteLine($" ShowToolbars = true: {Rows(phone)}, top shown {phone.TopToolbarGridViewMobile.IsVisible}, bottom shown {phone.BottomToolbarGridViewMobile.IsVisible}");
+        foreach (bool show in new[] { false, true })
+        {
+            phone.ShowToolbars = show;
+            Program.RunDispatcher();
+            Console.WriteLine($" ShowToolbars = {show}: {Rows(phone)}, top shown {phone.TopToolbarGridViewMobile!.IsVisible}, bottom shown {phone.BottomToolbarGridViewMobile!.IsVisible}");
+        }
         phone.UnloadDocument();
         Program.RunDispatcher();
         Console.WriteLine($" UnloadDocument: top: {Items(top)}; bottom: {Items(bottom)}");
