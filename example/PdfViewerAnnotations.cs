@@ -5,6 +5,7 @@ using Microsoft.Maui.Devices;
 using Syncfusion.Maui.Core.Annotations;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Example;
 

@@ -5,6 +5,7 @@
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Example;
 
@@ -16,7 +17,7 @@ internal static partial class PdfViewerExample
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|annotations]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|annotations|forms|toolbars]");
             return 2;
         }
 
@@ -25,7 +26,17 @@ internal static partial class PdfViewerExample
             return RunAnnotations(args[0]);
         }
 
+        if (args.Length > 1 && args[1] == "forms")
+        {
+            return PdfViewerForms.Run(args[0]);
+        }
+
         using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
+        if (args.Length > 1 && args[1] == "toolbars")
+        {
+            return RunToolbars(File.ReadAllBytes(args[0]));
+        }
+
         byte[] bytes = File.ReadAllBytes(args[0]);
         string? password = args.Length > 1 ? args[1] : null;
         var viewer = new SfPdfViewer();
@@ -283,37 +294,5 @@ internal static partial class PdfViewerExample
             image.CopyTo(file);
             Console.WriteLine($"  first page as rendered: {fileName} ({file.Length} bytes)");
         }
-    }
-
-    /// <summary>Finds the views of a type in a view's tree.</summary>
-    private static IEnumerable<T> FindAll<T>(Element root)
-        where T : Element
-    {
-        if (root is T found)
-        {
-            yield return found;
-        }
-
-        IEnumerable<Element> children = root switch
-        {
-            SfView view => view.Children,
-            Layout layout => layout.Children.OfType<Element>(),
-            ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
-            Border border when border.Content != null => new[] { (Element)border.Content },
-            _ => Enumerable.Empty<Element>(),
-        };
-        foreach (Element child in children)
-        {
-            foreach (T item in FindAll<T>(child))
-            {
-                yield return item;
-            }
-        }
-    }
-
-    /// <summary>Runs the dispatcher until the condition holds or the time (ms) is up; the viewer works on other threads meanwhile.</summary>
-    private static bool RunUntil(Func<bool> condition, int timeout = 10000)
-    {
-        return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromMilliseconds(timeout));
     }
 }

@@ -1,6 +1,7 @@
 using Syncfusion.Maui.Core.Annotations;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Tests
 {

@@ -1,7 +1,7 @@
 // Stand-in for the maker's PDF library (Syncfusion.Pdf.Interactive): an annotation of a page, read from the file or made
-// to be added. Bounds and points are in points, with the origin at the top left of the unrotated page; colours are RGB
-// components from 0 to 1 (none: empty).
+// to be added. Bounds and points are in points, with the origin at the top left of the unrotated page.
 using Syncfusion.Drawing;
+using Syncfusion.Pdf.Graphics;
 
 namespace Syncfusion.Pdf.Interactive
 {
@@ -34,10 +34,10 @@ namespace Syncfusion.Pdf.Interactive
         public PdfAnnotationFlags AnnotationFlags { get; set; }
 
         /// <summary>Gets or sets the stroke colour (its /C).</summary>
-        public float[] Color { get; set; } = Array.Empty<float>();
+        public PdfColor Color { get; set; }
 
         /// <summary>Gets or sets the fill colour (its /IC).</summary>
-        public float[] InnerColor { get; set; } = Array.Empty<float>();
+        public PdfColor InnerColor { get; set; }
 
         /// <summary>Gets or sets the opacity (its /CA).</summary>
         public float Opacity { get; set; } = 1;
@@ -73,7 +73,7 @@ namespace Syncfusion.Pdf.Interactive
         public float FontSize { get; set; }
 
         /// <summary>Gets or sets the text colour of free text (from its /DA).</summary>
-        public float[] TextColor { get; set; } = Array.Empty<float>();
+        public PdfColor TextColor { get; set; }
 
         /// <summary>Gets or sets the PNG that a custom stamp shows (the image of its appearance), or null.</summary>
         public byte[]? Image { get; set; }

@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Text.RegularExpressions;
 using SkiaSharp;
 using Syncfusion.Drawing;
+using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Parsing;
 using UglyToad.PdfPig.Annotations;
 using UglyToad.PdfPig.Tokens;
@@ -36,8 +37,8 @@ namespace Syncfusion.Pdf.Interactive
             string name = document.Resolve<NameToken>(Get(dictionary, type == PdfAnnotationType.FreeText ? "IT" : "Name"))?.Data ?? string.Empty;
             PdfLoadedAnnotation result = Create(type, position, page.ToPageBounds(document.ReadRectangle(dictionary)), annotation.Content ?? string.Empty, (int)annotation.Flags, name);
             result.IconName = type == PdfAnnotationType.FreeText ? string.Empty : name;
-            result.Color = Numbers(document, Get(dictionary, "C"));
-            result.InnerColor = Numbers(document, Get(dictionary, "IC"));
+            result.Color = PdfColor.FromComponents(Numbers(document, Get(dictionary, "C")).Select(value => (double)value).ToList());
+            result.InnerColor = PdfColor.FromComponents(Numbers(document, Get(dictionary, "IC")).Select(value => (double)value).ToList());
             result.Opacity = Numbers(document, Get(dictionary, "CA")).FirstOrDefault(1);
             DictionaryToken? style = document.Resolve<DictionaryToken>(Get(dictionary, "BS"));
             float[] border = Numbers(document, Get(dictionary, "Border"));
@@ -60,7 +61,7 @@ namespace Syncfusion.Pdf.Interactive
             Match size = Regex.Match(appearance, @"([\d.]+)\s+Tf");
             Match color = Regex.Match(appearance, @"([\d.]+)\s+([\d.]+)\s+([\d.]+)\s+rg");
             result.FontSize = size.Success ? float.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
-            result.TextColor = color.Success ? color.Groups.Values.Skip(1).Select(group => float.Parse(group.Value, CultureInfo.InvariantCulture)).ToArray() : Array.Empty<float>();
+            result.TextColor = color.Success ? PdfColor.FromComponents(color.Groups.Values.Skip(1).Select(group => double.Parse(group.Value, CultureInfo.InvariantCulture)).ToList()) : default;
             result.Image = type == PdfAnnotationType.RubberStamp ? ReadImage(document, dictionary) : null;
             return result;
         }

@@ -6,6 +6,7 @@ using PdfSharp.Pdf;
 using PdfSharp.Pdf.Advanced;
 using SkiaSharp;
 using Syncfusion.Drawing;
+using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Parsing;
 
 namespace Syncfusion.Pdf.Interactive
@@ -55,14 +56,14 @@ namespace Syncfusion.Pdf.Interactive
                 dictionary.Elements.SetName("/Name", "/" + annotation.IconName);
             }
 
-            if (annotation.Color.Length > 0)
+            if (!annotation.Color.IsEmpty)
             {
-                dictionary.Elements["/C"] = Numbers(target, annotation.Color);
+                dictionary.Elements["/C"] = Numbers(target, Components(annotation.Color));
             }
 
-            if (annotation.InnerColor.Length > 0)
+            if (!annotation.InnerColor.IsEmpty)
             {
-                dictionary.Elements["/IC"] = Numbers(target, annotation.InnerColor);
+                dictionary.Elements["/IC"] = Numbers(target, Components(annotation.InnerColor));
             }
 
             PdfDictionary border = new PdfDictionary(target);
@@ -98,8 +99,7 @@ namespace Syncfusion.Pdf.Interactive
 
             if (annotation.Type == PdfAnnotationType.FreeText)
             {
-                float[] color = annotation.TextColor.Length == 3 ? annotation.TextColor : new float[] { 0, 0, 0 };
-                dictionary.Elements.SetString("/DA", string.Format(CultureInfo.InvariantCulture, "/Helv {0} Tf {1} {2} {3} rg", annotation.FontSize, color[0], color[1], color[2]));
+                dictionary.Elements.SetString("/DA", PdfAnnotationData.FreeTextAppearance(annotation));
             }
 
             if (annotation.Image != null)
@@ -163,6 +163,12 @@ namespace Syncfusion.Pdf.Interactive
             image.CreateStream(compressed.ToArray());
             target.Internals.AddObject(image);
             return image;
+        }
+
+        /// <summary>Gets the components (0 to 1) of a colour.</summary>
+        private static float[] Components(PdfColor color)
+        {
+            return new[] { color.R / 255f, color.G / 255f, color.B / 255f };
         }
 
         /// <summary>Sets a text entry unless the text is empty.</summary>

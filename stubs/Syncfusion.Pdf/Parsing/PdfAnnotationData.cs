@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Text.Json;
 using System.Xml.Linq;
 using Syncfusion.Drawing;
+using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
 using UglyToad.PdfPig.Core;
 
@@ -138,8 +139,7 @@ namespace Syncfusion.Pdf.Parsing
 
             if (annotation.Type == PdfAnnotationType.FreeText)
             {
-                float[] color = annotation.TextColor.Length == 3 ? annotation.TextColor : new float[] { 0, 0, 0 };
-                values["defaultappearance"] = string.Format(CultureInfo.InvariantCulture, "/Helv {0} Tf {1} {2} {3} rg", annotation.FontSize, color[0], color[1], color[2]);
+                values["defaultappearance"] = FreeTextAppearance(annotation);
             }
 
             return values;
@@ -182,10 +182,17 @@ namespace Syncfusion.Pdf.Parsing
             string[] appearance = values.GetValueOrDefault("defaultappearance", string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries);
             int tf = Array.IndexOf(appearance, "Tf");
             annotation.FontSize = tf > 0 ? float.Parse(appearance[tf - 1], CultureInfo.InvariantCulture) : 0;
-            annotation.TextColor = appearance.Length > 3 && appearance[^1] == "rg" ? appearance[^4..^1].Select(value => float.Parse(value, CultureInfo.InvariantCulture)).ToArray() : Array.Empty<float>();
+            annotation.TextColor = appearance.Length > 3 && appearance[^1] == "rg" ? PdfColor.FromComponents(appearance[^4..^1].Select(value => double.Parse(value, CultureInfo.InvariantCulture)).ToList()) : default;
             string image = values.GetValueOrDefault("imagedata", string.Empty);
             annotation.Image = image.Length > 0 ? Convert.FromBase64String(image.Substring(image.IndexOf(',') + 1)) : null;
             return annotation;
+        }
+
+        /// <summary>Gets the default appearance of free text: its font size and text colour (black when none).</summary>
+        internal static string FreeTextAppearance(PdfAnnotation annotation)
+        {
+            PdfColor color = annotation.TextColor;
+            return string.Format(CultureInfo.InvariantCulture, "/Helv {0} Tf {1:0.###} {2:0.###} {3:0.###} rg", annotation.FontSize, color.R / 255f, color.G / 255f, color.B / 255f);
         }
 
         /// <summary>Adds a value unless it is empty.</summary>
@@ -215,17 +222,17 @@ namespace Syncfusion.Pdf.Parsing
             return (text ?? string.Empty).Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(value => float.Parse(value, CultureInfo.InvariantCulture)).ToArray();
         }
 
-        /// <summary>Writes RGB components as #RRGGBB; none as empty.</summary>
-        private static string ToHex(float[] color)
+        /// <summary>Writes a colour as #RRGGBB; none as empty.</summary>
+        private static string ToHex(PdfColor color)
         {
-            float[] rgb = color.Length == 1 ? new[] { color[0], color[0], color[0] } : color;
-            return rgb.Length == 3 ? "#" + string.Concat(rgb.Select(value => ((int)Math.Round(Math.Clamp(value, 0, 1) * 255)).ToString("X2", CultureInfo.InvariantCulture))) : string.Empty;
+            return color.IsEmpty ? string.Empty : string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
         }
 
-        /// <summary>Reads #RRGGBB into RGB components; none as empty.</summary>
-        private static float[] FromHex(string? hex)
+        /// <summary>Reads #RRGGBB into a colour; none as empty.</summary>
+        private static PdfColor FromHex(string? hex)
         {
-            return hex is { Length: 7 } ? new[] { 1, 3, 5 }.Select(at => int.Parse(hex.Substring(at, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture) / 255f).ToArray() : Array.Empty<float>();
+            byte Byte(int at) => byte.Parse(hex!.Substring(at, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            return hex is { Length: 7 } ? new PdfColor(Byte(1), Byte(3), Byte(5)) : default;
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Interactive;
 using PdfRectangle = Syncfusion.Drawing.RectangleF;
 
@@ -44,7 +45,7 @@ namespace Syncfusion.Maui.PdfViewer
                 case PdfAnnotationType.FreeText:
                     FreeTextAnnotation freeText = new FreeTextAnnotation(pdf.Text, pageNumber, bounds);
                     freeText.FontSize = pdf.FontSize > 0 ? pdf.FontSize : freeText.FontSize;
-                    freeText.BorderColor = ToColor(pdf.Color) ?? freeText.BorderColor;
+                    freeText.BorderColor = AnnotationsLoader.ToColor(pdf.Color, freeText.BorderColor);
                     freeText.BorderWidth = pdf.BorderWidth;
                     annotation = freeText;
                     break;
@@ -77,15 +78,15 @@ namespace Syncfusion.Maui.PdfViewer
             if (annotation is ShapeAnnotation shape)
             {
                 shape.SetThickness(pdf.BorderWidth);
-                shape.SetFillColor(ToColor(pdf.InnerColor) ?? Colors.Transparent);
+                shape.SetFillColor(AnnotationsLoader.ToColor(pdf.InnerColor, Colors.Transparent));
             }
             else if (annotation is InkAnnotation ink)
             {
                 ink.SetThickness(pdf.BorderWidth);
             }
 
-            annotation.SetColor(ToColor(annotation is FreeTextAnnotation ? pdf.TextColor : pdf.Color) ?? annotation.Color);
-            annotation.SetFillColor(annotation is FreeTextAnnotation ? ToColor(pdf.InnerColor) ?? Colors.Transparent : annotation.FillColor);
+            annotation.SetColor(AnnotationsLoader.ToColor(annotation is FreeTextAnnotation ? pdf.TextColor : pdf.Color, annotation.Color));
+            annotation.SetFillColor(annotation is FreeTextAnnotation ? AnnotationsLoader.ToColor(pdf.InnerColor, Colors.Transparent) : annotation.FillColor);
             annotation.SetOpacity(pdf.Opacity);
             annotation.Author = pdf.Author;
             annotation.Name = pdf.Name;
@@ -122,8 +123,8 @@ namespace Syncfusion.Maui.PdfViewer
             RectF bounds = annotation.BoundingBox;
             PdfAnnotation pdf = new PdfAnnotation(type, new PdfRectangle(bounds.X, bounds.Y, bounds.Width, bounds.Height))
             {
-                Color = ToRgb(annotation.Color),
-                InnerColor = ToRgb(annotation.FillColor),
+                Color = ToPdfColor(annotation.Color),
+                InnerColor = ToPdfColor(annotation.FillColor),
                 Opacity = annotation.Opacity < 0 ? 1 : annotation.Opacity,
                 Author = annotation.Author,
                 Name = annotation.Name,
@@ -150,8 +151,8 @@ namespace Syncfusion.Maui.PdfViewer
                 case FreeTextAnnotation freeText:
                     pdf.Text = freeText.Text;
                     pdf.FontSize = freeText.FontSize;
-                    pdf.TextColor = ToRgb(freeText.Color);
-                    pdf.Color = ToRgb(freeText.BorderColor);
+                    pdf.TextColor = ToPdfColor(freeText.Color);
+                    pdf.Color = ToPdfColor(freeText.BorderColor);
                     pdf.BorderWidth = Math.Max(0, freeText.BorderWidth);
                     break;
                 case StickyNoteAnnotation note:
@@ -195,17 +196,11 @@ namespace Syncfusion.Maui.PdfViewer
             return copy.ToArray();
         }
 
-        /// <summary>Gets the RGB components of a colour; a transparent one has none.</summary>
-        private static float[] ToRgb(Color color)
+        /// <summary>Gets the PDF colour of a colour; a transparent one gives none.</summary>
+        private static PdfColor ToPdfColor(Color color)
         {
-            return color.Alpha == 0 ? Array.Empty<float>() : new[] { color.Red, color.Green, color.Blue };
-        }
-
-        /// <summary>Gets the colour of RGB (or grey) components; none gives null.</summary>
-        private static Color? ToColor(float[] components)
-        {
-            int[] rgb = (components.Length == 1 ? new[] { components[0], components[0], components[0] } : components).Select(value => (int)Math.Round(value * 255)).ToArray();
-            return rgb.Length == 3 ? Color.FromRgb(rgb[0], rgb[1], rgb[2]) : null;
+            color.ToRgb(out byte red, out byte green, out byte blue);
+            return color.Alpha == 0 ? default : new PdfColor(red, green, blue);
         }
 
         #endregion
