@@ -9,14 +9,14 @@ using Syncfusion.Maui.PdfViewer;
 namespace Example;
 
 /// <summary>Shows a PDF in an SfPdfViewer.</summary>
-internal static class PdfViewerExample
+internal static partial class PdfViewerExample
 {
     /// <summary>Runs the example; the arguments are the PDF file and, for a protected one, its password.</summary>
     internal static int Run(string[] args)
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password | search [text]]");
             return 2;
         }
 
@@ -29,6 +29,10 @@ internal static class PdfViewerExample
         viewer.DocumentUnloaded += (s, e) => Console.WriteLine("  DocumentUnloaded");
         viewer.PasswordRequested += (s, e) => Console.WriteLine("  PasswordRequested");
         Program.Show(viewer, 800, 600);
+        if (password == "search")
+        {
+            return RunSearch(viewer, bytes, args.Length > 2 ? args[2] : "the");
+        }
 
         if (password == null)
         {

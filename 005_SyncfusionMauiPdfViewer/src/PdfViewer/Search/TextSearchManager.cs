@@ -117,20 +117,20 @@ namespace Syncfusion.Maui.PdfViewer
             this.IsSearchProgressing = false;
         }
 
-        /// <summary>Makes the next match current, after the last the first.</summary>
+        /// <summary>Makes the next match current, after the last the first; a lone match stays current.</summary>
         internal void GoToNextMatch()
         {
-            if (this.matches.Count > 0)
+            if (this.matches.Count > 1)
             {
                 this.SetCurrentMatch((this.currentMatch + 1) % this.matches.Count);
                 this.CurrentMatchChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
-        /// <summary>Makes the previous match current, before the first the last.</summary>
+        /// <summary>Makes the previous match current, before the first the last; a lone match stays current.</summary>
         internal void GoToPreviousMatch()
         {
-            if (this.matches.Count > 0)
+            if (this.matches.Count > 1)
             {
                 this.SetCurrentMatch((this.currentMatch - 1 + this.matches.Count) % this.matches.Count);
                 this.CurrentMatchChanged?.Invoke(this, EventArgs.Empty);
@@ -175,15 +175,9 @@ namespace Syncfusion.Maui.PdfViewer
             foreach (TextLine line in lines.TextLine)
             {
                 var characters = new StringBuilder();
-                var bounds = new List<Syncfusion.Drawing.RectangleF?>();
+                var bounds = new List<Syncfusion.Drawing.RectangleF>();
                 foreach (TextWord word in line.WordCollection)
                 {
-                    if (characters.Length > 0)
-                    {
-                        characters.Append(' ');
-                        bounds.Add(null);
-                    }
-
                     for (int index = 0; index < word.Glyphs.Count; index++)
                     {
                         characters.Append(index < word.Text.Length ? word.Text[index] : ' ');
@@ -194,12 +188,7 @@ namespace Syncfusion.Maui.PdfViewer
                 string lineText = characters.ToString();
                 for (int at = lineText.IndexOf(text, comparison); at >= 0; at = lineText.IndexOf(text, at + text.Length, comparison))
                 {
-                    var glyphs = bounds.Skip(at).Take(text.Length).OfType<Syncfusion.Drawing.RectangleF>().ToList();
-                    if (glyphs.Count == 0)
-                    {
-                        continue;
-                    }
-
+                    var glyphs = bounds.Skip(at).Take(text.Length).ToList();
                     float left = glyphs.Min(glyph => glyph.X);
                     float top = glyphs.Min(glyph => glyph.Y);
                     float right = glyphs.Max(glyph => glyph.X + glyph.Width);

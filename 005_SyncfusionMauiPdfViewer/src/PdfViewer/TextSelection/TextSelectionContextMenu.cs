@@ -42,11 +42,10 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        /// <summary>Removes all items.</summary>
+        /// <summary>Forgets the place the menu was shown at; its items stay for the next selection.</summary>
         internal void Clear()
         {
-            this.itemsGrid.Children.Clear();
-            this.itemsGrid.RowDefinitions.Clear();
+            AbsoluteLayout.SetLayoutBounds(this, Rect.Zero);
         }
 
         #endregion

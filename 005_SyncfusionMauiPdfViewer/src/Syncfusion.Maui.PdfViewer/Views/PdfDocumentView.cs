@@ -334,7 +334,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         private int GetChildIndex(int pageIndex)
         {
-            return m_blankPageViewIndexes?.IndexOf(pageIndex) ?? -1;
+            return Children.IndexOf(Children.OfType<PdfPageView>().FirstOrDefault(page => page.PageNumber == pageIndex + 1)!);
         }
 
         private void RefreshContent(int pageIndex)

@@ -1398,7 +1398,7 @@ namespace Syncfusion.Maui.PdfViewer
             if (this.m_textInfoManager == null)
                 return;
 
-            if (annotationsLoader == null || !(this.annotationsLoader.AnnotationMode != AnnotationMode.None && this.annotationsLoader.AnnotationMode != AnnotationMode.Squiggly && this.annotationsLoader.AnnotationMode != AnnotationMode.StrikeOut && this.annotationsLoader.AnnotationMode != AnnotationMode.Underline && this.annotationsLoader.AnnotationMode != AnnotationMode.Highlight))
+            if (annotationsLoader == null || (this.annotationsLoader.AnnotationMode != AnnotationMode.None && this.annotationsLoader.AnnotationMode != AnnotationMode.Squiggly && this.annotationsLoader.AnnotationMode != AnnotationMode.StrikeOut && this.annotationsLoader.AnnotationMode != AnnotationMode.Underline && this.annotationsLoader.AnnotationMode != AnnotationMode.Highlight))
                 return;
 
             this.HandleReleasedAction(e);
