@@ -3,6 +3,7 @@
 // and a drag of the end bubble, copies it (context menu, Ctrl+C, CopySelectedText), and turns selections into text markups.
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.Controls.Shapes;
+using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
 using Syncfusion.Maui.Toolbar;
@@ -74,6 +75,8 @@ internal static partial class PdfViewerExample
         Console.WriteLine($" the primary toolbar's Search: search dialog shown {dialog.IsVisible}");
         SearchInDialog(dialog, $"Enter \"{text}\"", () => Enter(dialog.TextEntry!, text));
         SearchInDialog(dialog, "next", () => FindAll<Button>(dialog).First(b => b.Command == dialog.GoToNextMatchCommand).SendClicked());
+        SearchInDialog(dialog, $"Enter \"{capital}\"", () => Enter(dialog.TextEntry!, capital));
+        SearchInDialog(dialog, "tap Match Case", () => FindAll<SfCheckBox>(dialog).Single().GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(new Point(8, 8), 1)));
         SearchInDialog(dialog, "Enter \"zqxj-no-such-text\"", () => Enter(dialog.TextEntry!, "zqxj-no-such-text"));
         dialog.Close();
         Program.RunDispatcher();

@@ -14,7 +14,7 @@ namespace Tests
         private const string Password = "secret";
 
         /// <summary>The viewer of the running test, 400 x 600, shown.</summary>
-        private SfPdfViewer viewer = null!;
+        internal SfPdfViewer viewer = null!;
 
         #endregion
 
@@ -217,7 +217,7 @@ namespace Tests
         #region Methods
 
         /// <summary>Runs a test on a thread of its own, as an app's UI thread, with a viewer shown; rethrows what the test threw.</summary>
-        private void OnUiThread(Action test)
+        internal void OnUiThread(Action test)
         {
             System.Runtime.ExceptionServices.ExceptionDispatchInfo? failure = null;
             var thread = new Thread(() =>
@@ -240,7 +240,7 @@ namespace Tests
         }
 
         /// <summary>Runs the dispatcher until the condition holds, for up to 10 s; the viewer works on other threads meanwhile.</summary>
-        private static bool RunUntil(Func<bool> condition)
+        internal static bool RunUntil(Func<bool> condition)
         {
             return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromSeconds(10));
         }
@@ -253,7 +253,7 @@ namespace Tests
         }
 
         /// <summary>Finds the views of a type in a view's tree.</summary>
-        private static IEnumerable<T> FindAll<T>(Element root)
+        internal static IEnumerable<T> FindAll<T>(Element root)
             where T : Element
         {
             IEnumerable<Element> children = root switch
@@ -268,7 +268,7 @@ namespace Tests
         }
 
         /// <summary>Starts a load and runs until the document is loaded, failed or needs a password.</summary>
-        private void Load(Action load)
+        internal void Load(Action load)
         {
             bool done = false;
             EventHandler<EventArgs> loaded = (s, e) => done = true;
@@ -286,13 +286,13 @@ namespace Tests
         }
 
         /// <summary>Gets the view of a page in the continuous layout.</summary>
-        private PdfPageView? PageView(int pageNumber)
+        internal PdfPageView? PageView(int pageNumber)
         {
             return this.viewer.DocumentView.Children.OfType<PdfPageView>().FirstOrDefault(page => page.PageNumber == pageNumber);
         }
 
         /// <summary>Presses a key with Ctrl on the viewer.</summary>
-        private void Key(KeyboardKey key)
+        internal void Key(KeyboardKey key)
         {
             foreach (IKeyboardListener listener in this.viewer.GetListeners<IKeyboardListener>())
             {
