@@ -260,11 +260,18 @@ namespace Tests
             });
         }
 
-        /// <summary>Loads the two-page text PDF and waits until the first page's annotation container, which takes the touches, is there.</summary>
+        /// <summary>Loads the two-page text PDF and waits until the first page takes touches and has its text, which is read on another thread (a long press selects then; a tap clears it).</summary>
         private void Load()
         {
             this.host.Load(() => this.Viewer.LoadDocument(MakeTextPdf(new[] { FirstLine, SecondLine }, new[] { "Omega gamma" })));
-            SfPdfViewerTests.RunUntil(() => this.host.PageView(1)?.Children.OfType<AnnotationContainerExt>().Any() == true);
+            PdfPageView? page = null;
+            SfPdfViewerTests.RunUntil(() => (page = this.host.PageView(1))?.Children.OfType<AnnotationContainerExt>().Any() == true);
+            SfPdfViewerTests.RunUntil(() =>
+            {
+                page!.GetListeners<ILongPressGestureListener>().Single().OnLongPress(new LongPressEventArgs(Beta));
+                return this.Selection(page).Any();
+            });
+            page!.Children.OfType<AnnotationContainerExt>().Single().GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(Point.Zero, 1));
             Host.Run();
         }
 
