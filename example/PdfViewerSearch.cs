@@ -7,6 +7,7 @@ using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
 using Syncfusion.Maui.Toolbar;
+using static Example.PdfFormsSample;
 using ShapeRectangle = Microsoft.Maui.Controls.Shapes.Rectangle;
 
 namespace Example;

@@ -5,11 +5,12 @@ using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
 using Syncfusion.Maui.Toolbar;
+using static Example.PdfFormsSample;
 using ShapeRectangle = Microsoft.Maui.Controls.Shapes.Rectangle;
 
 namespace Tests
 {
-    /// <summary>SfPdfViewer's text jobs (search, selection and copy, text markups) on a PDF whose text is known, driven as <see cref="SfPdfViewerTests"/> drives the viewer.</summary>
+    /// <summary>SfPdfViewer's text jobs (search, selection and copy, text markups) on a PDF whose text is known, shown on a UI thread of its own as the other viewer tests do.</summary>
     public class SfPdfViewerSearchTests
     {
         #region Fields
@@ -26,15 +27,8 @@ namespace Tests
         /// <summary>The last letter of "delta" on the first page.</summary>
         private static readonly Point Delta = new Point(88, 50);
 
-        /// <summary>The viewer's host, with its thread, loading and input helpers.</summary>
-        private readonly SfPdfViewerTests host = new SfPdfViewerTests();
-
-        #endregion
-
-        #region Properties
-
-        /// <summary>Gets the viewer of the running test.</summary>
-        private SfPdfViewer Viewer => this.host.viewer;
+        /// <summary>The viewer of the running test, 400 x 600, shown.</summary>
+        private SfPdfViewer viewer = null!;
 
         #endregion
 
@@ -45,8 +39,8 @@ namespace Tests
         public void SearchTextAsync_HighlightsAndStepsThroughTheMatches() => this.OnLoaded(() =>
         {
             int progress = 0;
-            this.Viewer.TextSearchProgress += (s, e) => progress = e.TotalPagesSearched;
-            TextSearchSettings colors = this.Viewer.TextSearchSettings;
+            this.viewer.TextSearchProgress += (s, e) => progress = e.TotalPagesSearched;
+            TextSearchSettings colors = this.viewer.TextSearchSettings;
 
             TextSearchResult result = this.Search("gamma", TextSearchOptions.None)!;
             Color[] first = this.Highlights(1).Select(h => h.Color).ToArray();
@@ -71,17 +65,17 @@ namespace Tests
         [Fact]
         public void SearchDialogAndSearchToolbar_RunTheSearch() => this.OnLoaded(() =>
         {
-            SfToolbar primary = (SfToolbar)this.Viewer.TopToolbarDesktop!.ScrollableToolbar!;
+            SfToolbar primary = (SfToolbar)this.viewer.TopToolbarDesktop!.ScrollableToolbar!;
             SfToolbarItem search = primary.Items!.OfType<SfToolbarItem>().Single(item => item.Name == "Search");
             primary.ToolbarLayout.GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(search.DefaultView!.Bounds.Center, 1));
-            SearchDialog dialog = this.Viewer.SearchDialog!;
+            SearchDialog dialog = this.viewer.SearchDialog!;
             Enter(dialog.TextEntry!, "gamma");
             string found = Status(dialog);
-            SfPdfViewerTests.FindAll<SfCheckBox>(dialog).Single().GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(Point.Zero, 1));
+            FindAll<SfCheckBox>(dialog).Single().GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(Point.Zero, 1));
             Wait();
             string matchCase = Status(dialog);
             dialog.Close();
-            var toolbar = new SearchToolbar(this.Viewer);
+            var toolbar = new SearchToolbar(this.viewer);
             Enter(toolbar.searchEntry!, "gamma");
             string? toast = this.Toast();
             Enter(toolbar.searchEntry!, "gamma");
@@ -92,27 +86,29 @@ namespace Tests
             Assert.Equal("2 / 3", this.Toast());
         });
 
-        /// <summary>A long press selects a word and a drag of the end bubble extends it; the context menu's Copy, Ctrl+C and CopySelectedText copy it; with text selection off a long press selects nothing.</summary>
+        /// <summary>A long press selects a word and a drag of the end bubble extends it (a toast shown before the page views came does not hide them); the context menu's Copy, Ctrl+C and CopySelectedText copy it; with text selection off a long press selects nothing.</summary>
         [Fact]
         public void SelectText_LongPressAndDrag_SelectsAndCopies() => this.OnLoaded(() =>
         {
             var selected = new List<string>();
-            this.Viewer.TextSelectionChanged += (s, e) => selected.Add(e.SelectedText.Trim());
-            this.Viewer.ShowToast("a toast before the pages", LayoutOptions.Center);
+            this.viewer.TextSelectionChanged += (s, e) => selected.Add(e.SelectedText.Trim());
+            this.viewer.ShowToast("a toast before the pages", LayoutOptions.Center);
             this.Load();
-            PdfPageView page = this.host.PageView(1)!;
+            PdfPageView page = PageView(this.viewer, 1);
 
             this.Select(page, Beta, Delta);
             string[] menu = ContextMenu(page).Select(button => button.Text).ToArray();
             ContextMenu(page).Single(button => button.Text == "Copy").SendClicked();
             string? copied = Clipboard.GetTextAsync().Result;
             this.Select(page, Beta, null);
-            this.host.Key(KeyboardKey.C);
+            Clipboard.SetTextAsync(null);
+            this.viewer.GetListeners<IKeyboardListener>().ToList().ForEach(listener => listener.OnPreviewKeyDown(new KeyEventArgs(KeyboardKey.C) { IsCtrlKeyPressed = true }));
             string? keyed = Clipboard.GetTextAsync().Result;
             this.Select(page, Beta, null);
-            this.Viewer.CopySelectedText();
+            Clipboard.SetTextAsync(null);
+            this.viewer.CopySelectedText();
             string? byCode = Clipboard.GetTextAsync().Result;
-            this.Viewer.EnableTextSelection = false;
+            this.viewer.EnableTextSelection = false;
             this.Select(page, Delta, null);
 
             Assert.Equal(new[] { "beta", "beta Gamma" + Environment.NewLine + "gamma delta", "beta", "beta" }, selected);
@@ -127,17 +123,17 @@ namespace Tests
         public void TextMarkup_FromTheSelection() => this.OnLoaded(() =>
         {
             var added = new List<Annotation>();
-            this.Viewer.AnnotationAdded += (s, e) => added.Add(e.Annotation);
-            PdfPageView page = this.host.PageView(1)!;
+            this.viewer.AnnotationAdded += (s, e) => added.Add(e.Annotation);
+            PdfPageView page = PageView(this.viewer, 1);
             ITouchListener touch = page.Children.OfType<AnnotationContainerExt>().Single().GetListeners<ITouchListener>().Single();
 
-            this.Viewer.AnnotationMode = AnnotationMode.Highlight;
+            this.viewer.AnnotationMode = AnnotationMode.Highlight;
             foreach ((PointerActions action, Point point) in new[] { (PointerActions.Pressed, Beta), (PointerActions.Moved, Beta.Offset(2, 0)), (PointerActions.Moved, Delta), (PointerActions.Released, Delta) })
             {
                 touch.OnTouch(new PointerEventArgs(1, action, PointerDeviceType.Mouse, point));
             }
 
-            this.Viewer.AnnotationMode = AnnotationMode.None;
+            this.viewer.AnnotationMode = AnnotationMode.None;
             this.Select(page, Beta, null);
             ContextMenu(page).Single(button => button.Text == "Underline").SendClicked();
             Host.Run();
@@ -147,7 +143,7 @@ namespace Tests
             Assert.Equal(2, ((HighlightAnnotation)added[0]).TextBoundsCollection.Count);
             Assert.Single(((UnderlineAnnotation)added[1]).TextBoundsCollection);
             Assert.Equal(new[] { 2, 1 }, views.Select(view => view.Children.Count));
-            Assert.Equal(added, this.Viewer.Annotations);
+            Assert.Equal(added, this.viewer.Annotations);
         });
 
         #endregion
@@ -184,13 +180,13 @@ namespace Tests
         {
             var cancel = new CancellationTokenSource();
             int pages = 0;
-            this.Viewer.TextSearchProgress += (s, e) =>
+            this.viewer.TextSearchProgress += (s, e) =>
             {
                 pages = e.TotalPagesSearched;
                 cancel.Cancel();
             };
-            Task<TextSearchResult?> search = this.Viewer.SearchTextAsync("gamma", TextSearchOptions.None, cancel);
-            SfPdfViewerTests.RunUntil(() => search.IsCompleted);
+            Task<TextSearchResult?> search = this.viewer.SearchTextAsync("gamma", TextSearchOptions.None, cancel);
+            RunUntil(() => search.IsCompleted);
             (int Pages, int Matches) cancelled = (pages, search.Result!.TotalMatchesCount);
 
             TextSearchResult lone = this.Search("Alpha", TextSearchOptions.None)!;
@@ -198,7 +194,7 @@ namespace Tests
             Host.Run();
 
             Assert.Equal((1, 2), cancelled);
-            Assert.Equal(this.Viewer.TextSearchSettings.CurrentMatchHighlightColor, this.Highlights(1).Single().Color);
+            Assert.Equal(this.viewer.TextSearchSettings.CurrentMatchHighlightColor, this.Highlights(1).Single().Color);
         });
 
         /// <summary>A selection dragged from a word to a lower line takes the rest of the first line and the start of the last; the end bubble does not pass the start.</summary>
@@ -206,8 +202,8 @@ namespace Tests
         public void SelectText_AcrossLines_TakesTheLinesBetweenTheEnds() => this.OnLoaded(() =>
         {
             string text = string.Empty;
-            this.Viewer.TextSelectionChanged += (s, e) => text = e.SelectedText.Trim();
-            PdfPageView page = this.host.PageView(1)!;
+            this.viewer.TextSelectionChanged += (s, e) => text = e.SelectedText.Trim();
+            PdfPageView page = PageView(this.viewer, 1);
 
             this.Select(page, Beta, Delta);
             Rect[] lines = this.Selection(page).ToArray();
@@ -223,7 +219,7 @@ namespace Tests
         #region Methods
 
         /// <summary>Makes a PDF of 300 x 200 pt pages whose lines are written in Helvetica 12 pt, 14 pt apart, from (20, 40) pt.</summary>
-        internal static MemoryStream MakeTextPdf(params string[][] pages)
+        internal static byte[] MakeTextPdf(params string[][] pages)
         {
             var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", string.Empty, "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
             var kids = new List<string>();
@@ -247,14 +243,16 @@ namespace Tests
             int xref = pdf.Length;
             pdf.Append($"xref\n0 {objects.Count + 1}\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(offset => $"{offset:D10} 00000 n \n")));
             pdf.Append($"trailer\n<< /Size {objects.Count + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
-            return new MemoryStream(Encoding.ASCII.GetBytes(pdf.ToString()));
+            return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
         /// <summary>Runs a test on the host's UI thread with the two-page text PDF loaded.</summary>
         private void OnLoaded(Action test)
         {
-            this.host.OnUiThread(() =>
+            Host.OnUiThread(() =>
             {
+                this.viewer = new SfPdfViewer();
+                Host.Show(this.viewer, 400, 600);
                 this.Load();
                 test();
             });
@@ -263,10 +261,10 @@ namespace Tests
         /// <summary>Loads the two-page text PDF and waits until the first page takes touches and has its text, which is read on another thread (a long press selects then; a tap clears it).</summary>
         private void Load()
         {
-            this.host.Load(() => this.Viewer.LoadDocument(MakeTextPdf(new[] { FirstLine, SecondLine }, new[] { "Omega gamma" })));
+            LoadAndWait(this.viewer, MakeTextPdf(new[] { FirstLine, SecondLine }, new[] { "Omega gamma" }));
             PdfPageView? page = null;
-            SfPdfViewerTests.RunUntil(() => (page = this.host.PageView(1))?.Children.OfType<AnnotationContainerExt>().Any() == true);
-            SfPdfViewerTests.RunUntil(() =>
+            RunUntil(() => (page = this.viewer.DocumentView.Children.OfType<PdfPageView>().FirstOrDefault(view => view.PageNumber == 1))?.Children.OfType<AnnotationContainerExt>().Any() == true);
+            RunUntil(() =>
             {
                 page!.GetListeners<ILongPressGestureListener>().Single().OnLongPress(new LongPressEventArgs(Beta));
                 return this.Selection(page).Any();
@@ -278,8 +276,8 @@ namespace Tests
         /// <summary>Searches the text to the end and lets the page views show the highlights.</summary>
         private TextSearchResult? Search(string text, TextSearchOptions options)
         {
-            Task<TextSearchResult?> search = this.Viewer.SearchTextAsync(text, options);
-            SfPdfViewerTests.RunUntil(() => search.IsCompleted);
+            Task<TextSearchResult?> search = this.viewer.SearchTextAsync(text, options);
+            RunUntil(() => search.IsCompleted);
             Host.Run();
             return search.Result;
         }
@@ -294,14 +292,14 @@ namespace Tests
         /// <summary>Gets the search highlights of a page with their colours, in the order of the matches.</summary>
         private List<(Color Color, Rect Bounds)> Highlights(int pageNumber)
         {
-            Color[] colors = { this.Viewer.TextSearchSettings.CurrentMatchHighlightColor, this.Viewer.TextSearchSettings.OtherMatchesHighlightColor };
-            return Rectangles(this.host.PageView(pageNumber)!).Where(r => colors.Contains(r.Color)).ToList();
+            Color[] colors = { this.viewer.TextSearchSettings.CurrentMatchHighlightColor, this.viewer.TextSearchSettings.OtherMatchesHighlightColor };
+            return Rectangles(PageView(this.viewer, pageNumber)).Where(r => colors.Contains(r.Color)).ToList();
         }
 
         /// <summary>Gets the selection rectangles of a page.</summary>
         private IEnumerable<Rect> Selection(PdfPageView page)
         {
-            return Rectangles(page).Where(r => r.Color.Equals(this.Viewer.TextSelectionSettings.HighlightColor)).Select(r => r.Bounds);
+            return Rectangles(page).Where(r => r.Color.Equals(this.viewer.TextSelectionSettings.HighlightColor)).Select(r => r.Bounds);
         }
 
         /// <summary>Selects the word at a point by a long press (when a point is given) and drags the end bubble to a point (when one is given).</summary>
@@ -330,7 +328,7 @@ namespace Tests
         /// <summary>Gets the text the viewer's toast shows.</summary>
         private string? Toast()
         {
-            return SfPdfViewerTests.FindAll<Label>(this.Viewer.DocumentView).FirstOrDefault(label => label.AutomationId == "toastText")?.Text;
+            return FindAll<Label>(this.viewer.DocumentView).FirstOrDefault(label => label.AutomationId == "toastText")?.Text;
         }
 
         /// <summary>Gets the rectangles a page shows with their colours (a changed fill over the background colour).</summary>
@@ -348,7 +346,7 @@ namespace Tests
         /// <summary>Gets the status "current / total" that the search dialog shows.</summary>
         private static string Status(SearchDialog dialog)
         {
-            return SfPdfViewerTests.FindAll<Label>(dialog).Select(label => label.Text).First(text => text?.Contains(" / ") == true);
+            return FindAll<Label>(dialog).Select(label => label.Text).First(text => text?.Contains(" / ") == true);
         }
 
         /// <summary>Types a text into an entry, presses Enter and lets the search run.</summary>
@@ -362,7 +360,7 @@ namespace Tests
         /// <summary>Runs the dispatcher for a second of real time, while a search runs on another thread.</summary>
         private static void Wait()
         {
-            ((Microsoft.Maui.Dispatching.Dispatcher)Microsoft.Maui.Dispatching.Dispatcher.GetForCurrentThread()!).RunUntil(() => false, TimeSpan.FromSeconds(1));
+            RunUntil(() => false, 1000);
         }
 
         #endregion

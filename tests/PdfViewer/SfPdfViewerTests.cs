@@ -1,7 +1,7 @@
-using Microsoft.Maui.Dispatching;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
+using static Example.PdfFormsSample;
 
 namespace Tests
 {
@@ -14,7 +14,7 @@ namespace Tests
         private const string Password = "secret";
 
         /// <summary>The viewer of the running test, 400 x 600, shown.</summary>
-        internal SfPdfViewer viewer = null!;
+        private SfPdfViewer viewer = null!;
 
         #endregion
 
@@ -217,32 +217,14 @@ namespace Tests
         #region Methods
 
         /// <summary>Runs a test on a thread of its own, as an app's UI thread, with a viewer shown; rethrows what the test threw.</summary>
-        internal void OnUiThread(Action test)
+        private void OnUiThread(Action test)
         {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo? failure = null;
-            var thread = new Thread(() =>
+            Host.OnUiThread(() =>
             {
-                using IDisposable ui = ((Dispatcher)Dispatcher.GetForCurrentThread()!).BecomeMain();
-                try
-                {
-                    this.viewer = new SfPdfViewer();
-                    Host.Show(this.viewer, 400, 600);
-                    test();
-                }
-                catch (Exception exception)
-                {
-                    failure = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception);
-                }
+                this.viewer = new SfPdfViewer();
+                Host.Show(this.viewer, 400, 600);
+                test();
             });
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
-            failure?.Throw();
-        }
-
-        /// <summary>Runs the dispatcher until the condition holds, for up to 10 s; the viewer works on other threads meanwhile.</summary>
-        internal static bool RunUntil(Func<bool> condition)
-        {
-            return ((Dispatcher)Dispatcher.GetForCurrentThread()!).RunUntil(condition, TimeSpan.FromSeconds(10));
         }
 
         /// <summary>Types the text into the entry and completes it.</summary>
@@ -252,23 +234,8 @@ namespace Tests
             entry.SendCompleted();
         }
 
-        /// <summary>Finds the views of a type in a view's tree.</summary>
-        internal static IEnumerable<T> FindAll<T>(Element root)
-            where T : Element
-        {
-            IEnumerable<Element> children = root switch
-            {
-                SfView view => view.Children,
-                Layout layout => layout.Children.OfType<Element>(),
-                ScrollView scroll when scroll.Content != null => new[] { scroll.Content },
-                Border border when border.Content != null => new[] { (Element)border.Content },
-                _ => Enumerable.Empty<Element>(),
-            };
-            return (root is T found ? new[] { found } : Enumerable.Empty<T>()).Concat(children.SelectMany(FindAll<T>));
-        }
-
         /// <summary>Starts a load and runs until the document is loaded, failed or needs a password.</summary>
-        internal void Load(Action load)
+        private void Load(Action load)
         {
             bool done = false;
             EventHandler<EventArgs> loaded = (s, e) => done = true;
@@ -286,13 +253,13 @@ namespace Tests
         }
 
         /// <summary>Gets the view of a page in the continuous layout.</summary>
-        internal PdfPageView? PageView(int pageNumber)
+        private PdfPageView? PageView(int pageNumber)
         {
             return this.viewer.DocumentView.Children.OfType<PdfPageView>().FirstOrDefault(page => page.PageNumber == pageNumber);
         }
 
         /// <summary>Presses a key with Ctrl on the viewer.</summary>
-        internal void Key(KeyboardKey key)
+        private void Key(KeyboardKey key)
         {
             foreach (IKeyboardListener listener in this.viewer.GetListeners<IKeyboardListener>())
             {
