@@ -17,7 +17,7 @@ internal static partial class PdfViewerExample
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|forms|toolbars]");
+            Console.Error.WriteLine("usage: pdfviewer <file.pdf> [password|forms|toolbars|search [text]]");
             return 2;
         }
 
@@ -40,6 +40,10 @@ internal static partial class PdfViewerExample
         viewer.DocumentUnloaded += (s, e) => Console.WriteLine("  DocumentUnloaded");
         viewer.PasswordRequested += (s, e) => Console.WriteLine("  PasswordRequested");
         Program.Show(viewer, 800, 600);
+        if (password == "search")
+        {
+            return RunSearch(viewer, bytes, args.Length > 2 ? args[2] : "the");
+        }
 
         if (password == null)
         {
