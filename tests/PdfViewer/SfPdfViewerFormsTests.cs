@@ -120,6 +120,7 @@ namespace Tests
         {
             List<string> clicked = new List<string>();
             this.viewer.HyperlinkClicked += (s, e) => clicked.Add(e.Uri);
+            Assert.True(RunUntil(() => Links(this.viewer, 1).Count == 2));
 
             Tap(this.viewer, 1, new Point(310, 50));
             RunUntil(() => this.viewer.PageNumber == 2);
