@@ -121,13 +121,19 @@ namespace Tests
             this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400, 200)));
             View button = this.viewer.TopToolbarDesktop!.Print!;
             Assert.True(RunUntil(() => button.IsEnabled));
+            var states = new List<(bool Enabled, int Pages)>();
+            button.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(View.IsEnabled))
+                {
+                    states.Add((button.IsEnabled, Directory.GetFiles(folder).Length));
+                }
+            };
 
             Tap(this.viewer.Toolbars.GetByName("PrimaryToolbar")!, "Print");
-            bool disabled = !button.IsEnabled;
 
             Assert.True(RunUntil(() => button.IsEnabled));
-            Assert.True(disabled);
-            Assert.Equal(2, Directory.GetFiles(folder).Length);
+            Assert.Equal(new[] { (false, 0), (true, 2) }, states);
         });
 
         #endregion

@@ -230,11 +230,17 @@ namespace Syncfusion.Maui.PdfViewer
             this.CustomBookmarks ??= new ObservableCollection<Bookmark>();
         }
 
-        /// <summary>Reads the annotations of a page that the viewer draws itself; runs off the UI thread.</summary>
+        /// <summary>Reads the annotations of a page that the viewer draws itself, but those it wrote or imported into the page already; runs off the UI thread.</summary>
         internal void LoadAnnotations(Syncfusion.Pdf.PdfPageBase page, int pageNumber, CancellationToken token)
         {
             List<(Annotation, PdfAnnotation)> annotations = new List<(Annotation, PdfAnnotation)>();
-            foreach (PdfAnnotation loaded in page.Annotations.ToList())
+            List<PdfAnnotation> pageAnnotations;
+            lock (this.sources)
+            {
+                pageAnnotations = page.Annotations.Except(this.sources.Values.Select(source => source.Pdf)).ToList();
+            }
+
+            foreach (PdfAnnotation loaded in pageAnnotations)
             {
                 if (token.IsCancellationRequested)
                 {
@@ -249,7 +255,14 @@ namespace Syncfusion.Maui.PdfViewer
 
             if (annotations.Count > 0)
             {
-                this.RunOnUIThread(() => this.AddLoadedAnnotations(pageNumber, annotations));
+                this.RunOnUIThread(() =>
+                {
+                    // An unload cancels the token: what was read for an unloaded document is not added.
+                    if (!token.IsCancellationRequested)
+                    {
+                        this.AddLoadedAnnotations(pageNumber, annotations);
+                    }
+                });
             }
         }
 
@@ -278,6 +291,11 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.RunOnUIThread(() =>
             {
+                if (token.IsCancellationRequested)
+                {
+                    return;
+                }
+
                 foreach (FormField field in fields)
                 {
                     this.FormFields.Add(field);
@@ -514,11 +532,11 @@ namespace Syncfusion.Maui.PdfViewer
             this.InkErased?.Invoke(this, args);
         }
 
-        /// <summary>Raises <see cref="LinkTapped"/> when the link's kind of navigation is on.</summary>
+        /// <summary>Raises <see cref="LinkTapped"/> when the link's kind of navigation is on, once a tap: the page's second look at the tap, while its layer marks the click handled, raises none.</summary>
         internal void OnLinkTapped(LinkView linkView)
         {
             bool isHyperlink = !string.IsNullOrEmpty(linkView.Uri);
-            if ((isHyperlink && this.EnableHyperlinkNavigation) || (!isHyperlink && this.EnableDocumentLinkNavigation))
+            if ((linkView.Parent as PdfPageView)?.CanInvokeHyperlinkEvent() != false && ((isHyperlink && this.EnableHyperlinkNavigation) || (!isHyperlink && this.EnableDocumentLinkNavigation)))
             {
                 this.LinkTapped?.Invoke(this, new LinkTappedEventArgs(linkView));
             }
