@@ -123,7 +123,7 @@ namespace Syncfusion.Maui.PdfViewer
         #endregion
         #region Private Variables
 
-        Dictionary<int, TextLineCollection?> pageText = new();
+        System.Collections.Concurrent.ConcurrentDictionary<int, TextLineCollection?> pageText = new();
 
         #endregion
         #region Internal Method
@@ -437,7 +437,7 @@ namespace Syncfusion.Maui.PdfViewer
                                 return;
                             }
                             var document = documentManager.LoadedDocument;
-                            pageText.Add(pageNumber, textLineCollection);
+                            pageText.TryAdd(pageNumber, textLineCollection);
                             if (tokenSource.IsCancellationRequested)
                             {
                                 tokenSource.Dispose();

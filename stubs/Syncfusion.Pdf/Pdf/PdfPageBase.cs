@@ -67,8 +67,8 @@ namespace Syncfusion.Pdf
             }
         }
 
-        /// <summary>Gets the annotations of the page, in the order of its /Annots array, and those added since; the widgets of form fields belong to the form and are not among them.</summary>
-        public PdfLoadedAnnotationCollection Annotations => this.annotations ??= new PdfLoadedAnnotationCollection(this.document.Read(this.ReadAnnotations));
+        /// <summary>Gets the annotations of the page, in the order of its /Annots array, and those added since; the widgets of form fields belong to the form and are not among them. Threads that ask at once get the one collection, read under the document's lock.</summary>
+        public PdfLoadedAnnotationCollection Annotations => this.annotations ?? this.document.Read(document => this.annotations ??= new PdfLoadedAnnotationCollection(this.ReadAnnotations(document)));
 
         /// <summary>Gets the annotations if they were read, else null.</summary>
         internal PdfLoadedAnnotationCollection? LoadedAnnotations => this.annotations;
