@@ -64,7 +64,8 @@ namespace Microsoft.UI.Xaml.Printing
             }
 
             this.AddPages?.Invoke(this, new AddPagesEventArgs());
-            await this.addPagesDone.Task.ConfigureAwait(false);
+            // Back on the app's thread: the printer takes the pages once the app's AddPages handler has returned.
+            await this.addPagesDone.Task;
             return this.pages.ToList();
         }
     }
