@@ -148,6 +148,14 @@ internal static class PdfFormsSample
         ((ITapGestureListener)layer).OnTap(new TapEventArgs(point, 1));
     }
 
+    /// <summary>Taps a toolbar's item by name where its bar shows it (the overlay bar, else the scrollable one).</summary>
+    internal static void TapToolbarItem(Syncfusion.Maui.PdfViewer.Toolbar toolbar, string name)
+    {
+        Syncfusion.Maui.Toolbar.SfToolbar bar = toolbar.OverlayToolbar ?? toolbar.ScrollableToolbar;
+        Syncfusion.Maui.Toolbar.SfToolbarItem item = bar.Items.OfType<Syncfusion.Maui.Toolbar.SfToolbarItem>().Single(i => i.Name == name);
+        bar.ToolbarLayout.GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
+    }
+
     /// <summary>Draws a stroke through the points on the signature pad.</summary>
     internal static void Draw(SfPdfViewer viewer, params Point[] points)
     {

@@ -147,7 +147,7 @@ internal static partial class PdfViewerExample
         Act(viewer, "Annotations, Stamps, Standard Stamps, \"Confidential\", tap (300,700)", () =>
         {
             ShowAnnotationsToolbar(viewer);
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Standard Stamps");
             TapListItem(FindAll<Syncfusion.Maui.ListView.SfListView>(viewer.StandardStampListView!).First(), 3);
             Console.WriteLine($"  AnnotationMode {viewer.AnnotationMode}");
@@ -156,7 +156,7 @@ internal static partial class PdfViewerExample
         Console.WriteLine($"  placed: {viewer.Annotations.OfType<StampAnnotation>().Last().StampType}");
         Act(viewer, "Stamps, Create Stamps, type \"REVIEWED\", Apply, tap (300,740)", () =>
         {
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Create Stamps");
             Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog?.IsVisible == true && viewer.CustomStampViewDialog.Parent != null}");
             Entry entry = FindAll<Entry>(viewer.CustomStampViewDialog!).First();
@@ -169,14 +169,14 @@ internal static partial class PdfViewerExample
         });
         Act(viewer, "Stamps, Custom Stamps, \"REVIEWED\", tap (300,640)", () =>
         {
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Custom Stamps");
             TapListItem(FindAll<Syncfusion.Maui.ListView.SfListView>(viewer.CustomStampListView!).First(), 0);
             TapPage(viewer, new PointF(300, 640));
         });
         Act(viewer, "Stamps, Custom Stamps, delete \"REVIEWED\"", () =>
         {
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Custom Stamps");
             Click(FindAll<Button>(viewer.CustomStampListView!).First(b => b.Parent is Grid));
         });
@@ -288,7 +288,7 @@ internal static partial class PdfViewerExample
         Console.WriteLine($"  free text: \"{freeText.Text}\"");
         Act(viewer, "Stamps, Create Stamps, close the dialog", () =>
         {
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Create Stamps");
             Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog!.IsVisible}");
             Click(FindAll<Button>(viewer.CustomStampViewDialog!).First());
@@ -296,7 +296,7 @@ internal static partial class PdfViewerExample
         cancelStamp = true;
         Act(viewer, "Stamps, Create Stamps (the handler cancels)", () =>
         {
-            TapToolbar(Toolbar(viewer, "AnnotationsToolbar"), "Stamps");
+            TapToolbar(viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             TapToolbar(viewer.StampContextMenu!, "Create Stamps");
         });
         Console.WriteLine($"  custom stamp dialog shown: {viewer.CustomStampViewDialog!.IsVisible}");
@@ -418,32 +418,20 @@ internal static partial class PdfViewerExample
         return new MemoryStream(bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray());
     }
 
-    /// <summary>Gets one of the viewer's toolbars by name.</summary>
-    private static Syncfusion.Maui.PdfViewer.Toolbar Toolbar(SfPdfViewer viewer, string name)
-    {
-        return Enumerable.Range(0, viewer.Toolbars.Count).Select(i => viewer.Toolbars[i]).First(t => t.Name == name);
-    }
-
     /// <summary>Taps Annotations on the primary toolbar until the annotation toolbar shows (a tap hides it when it shows).</summary>
     private static void ShowAnnotationsToolbar(SfPdfViewer viewer)
     {
-        for (int i = 0; i < 2 && Toolbar(viewer, "AnnotationsToolbar").ScrollableToolbar is { } toolbar && !(toolbar.IsVisible && toolbar.Height > 0); i++)
+        for (int i = 0; i < 2 && viewer.Toolbars.GetByName("AnnotationsToolbar")!.ScrollableToolbar is { } toolbar && !(toolbar.IsVisible && toolbar.Height > 0); i++)
         {
-            TapToolbar(Toolbar(viewer, "PrimaryToolbar"), "Annotations");
+            TapToolbar(viewer.Toolbars.GetByName("PrimaryToolbar")!, "Annotations");
         }
     }
 
     /// <summary>Taps an item of a toolbar by name.</summary>
     private static void TapToolbar(Syncfusion.Maui.PdfViewer.Toolbar pdfToolbar, string itemName)
     {
-        Syncfusion.Maui.Toolbar.SfToolbar toolbar = pdfToolbar.ScrollableToolbar;
         RunUntil(() => false, 50);
-        Syncfusion.Maui.Toolbar.SfToolbarItem item = toolbar.Items!.OfType<Syncfusion.Maui.Toolbar.SfToolbarItem>().First(i => i.Name == itemName);
-        foreach (ITapGestureListener listener in toolbar.ToolbarLayout.GetListeners<ITapGestureListener>())
-        {
-            listener.OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
-        }
-
+        TapToolbarItem(pdfToolbar, itemName);
         RunUntil(() => false, 50);
     }
 

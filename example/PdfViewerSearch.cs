@@ -6,7 +6,6 @@ using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
-using Syncfusion.Maui.Toolbar;
 using static Example.PdfFormsSample;
 using ShapeRectangle = Microsoft.Maui.Controls.Shapes.Rectangle;
 
@@ -64,13 +63,7 @@ internal static partial class PdfViewerExample
         RunUntil(() => false, 200);
         Console.WriteLine($" SearchTextCommand(\"{text}\"): {last?.TotalMatchesCount} matches, highlights shown {Highlights(viewer).Count()}");
 
-        SfToolbar primary = (SfToolbar)viewer.TopToolbarDesktop!.ScrollableToolbar!;
-        SfToolbarItem searchItem = primary.Items!.OfType<SfToolbarItem>().First(item => item.Name == "Search");
-        foreach (ITapGestureListener listener in primary.ToolbarLayout.GetListeners<ITapGestureListener>())
-        {
-            listener.OnTap(new TapEventArgs(searchItem.DefaultView!.Bounds.Center, 1));
-        }
-
+        TapToolbarItem(viewer.TopToolbarDesktop!, "Search");
         Program.RunDispatcher();
         SearchDialog dialog = viewer.SearchDialog!;
         Console.WriteLine($" the primary toolbar's Search: search dialog shown {dialog.IsVisible}");

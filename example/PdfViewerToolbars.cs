@@ -367,13 +367,7 @@ internal static partial class PdfViewerExample
     /// <summary>Taps a toolbar's item where its bar shows it, lets the viewer settle and prints what it shows.</summary>
     private static void Tap(SfPdfViewer viewer, PdfToolbar toolbar, string name)
     {
-        SfToolbar bar = toolbar.OverlayToolbar ?? toolbar.ScrollableToolbar;
-        SfToolbarItem item = bar.Items.OfType<SfToolbarItem>().First(i => i.Name == name);
-        foreach (ITapGestureListener listener in bar.ToolbarLayout.GetListeners<ITapGestureListener>())
-        {
-            listener.OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
-        }
-
+        TapToolbarItem(toolbar, name);
         RunUntil(() => false, 300);
         string entry = viewer.TopToolbarDesktop?.PageEntry is CustomizedEntry pageEntry ? $", page entry \"{pageEntry.Text}\"" : string.Empty;
         Console.WriteLine($" tap {toolbar.Name}/{name}: page {viewer.PageNumber}/{viewer.PageCount}{entry}, zoom {viewer.ZoomFactor:0.##} ({viewer.ZoomMode}), {viewer.PageLayoutMode}, annotation mode {viewer.AnnotationMode}, outline {viewer.IsOutlineViewVisible}");

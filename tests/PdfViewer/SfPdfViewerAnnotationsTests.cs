@@ -134,9 +134,9 @@ namespace Tests
         {
             this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
 
-            this.TapToolbar(this.Toolbar("PrimaryToolbar"), "Annotations");
-            this.TapToolbar(this.Toolbar("AnnotationsToolbar"), "Stamps");
-            this.TapToolbar(this.viewer.StampContextMenu!, "Standard Stamps");
+            Tap(this.viewer.Toolbars.GetByName("PrimaryToolbar")!, "Annotations");
+            Tap(this.viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
+            Tap(this.viewer.StampContextMenu!, "Standard Stamps");
             FindAll<Syncfusion.Maui.ListView.SfListView>(this.viewer.StandardStampListView!).Single().OnTap(new TapEventArgs(new Point(10, 60), 1));
             this.TapScrollView(new PointF(150, 200));
 
@@ -290,9 +290,9 @@ namespace Tests
             this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
             this.viewer.CustomStampModalViewAppearing += (s, e) => e.Cancel = true;
 
-            this.TapToolbar(this.Toolbar("PrimaryToolbar"), "Annotations");
-            this.TapToolbar(this.Toolbar("AnnotationsToolbar"), "Stamps");
-            this.TapToolbar(this.viewer.StampContextMenu!, "Create Stamps");
+            Tap(this.viewer.Toolbars.GetByName("PrimaryToolbar")!, "Annotations");
+            Tap(this.viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
+            Tap(this.viewer.StampContextMenu!, "Create Stamps");
 
             Assert.False(this.viewer.CustomStampViewDialog!.IsVisible && this.viewer.CustomStampViewDialog.Parent != null);
         }, 800);
@@ -412,21 +412,6 @@ namespace Tests
             listeners.ForEach(listener => listener.OnTouch(new PointerEventArgs(1, PointerActions.Pressed, inViewer)));
             listeners.ForEach(listener => listener.OnTouch(new PointerEventArgs(1, PointerActions.Moved, inViewer)));
             listeners.ForEach(listener => listener.OnTouch(new PointerEventArgs(1, PointerActions.Released, inViewer)));
-            Host.Run();
-        }
-
-        /// <summary>Gets one of the viewer's toolbars by name.</summary>
-        private Syncfusion.Maui.PdfViewer.Toolbar Toolbar(string name)
-        {
-            return Enumerable.Range(0, this.viewer.Toolbars.Count).Select(i => this.viewer.Toolbars[i]).Single(toolbar => toolbar.Name == name);
-        }
-
-        /// <summary>Taps an item of a toolbar by name.</summary>
-        private void TapToolbar(Syncfusion.Maui.PdfViewer.Toolbar toolbar, string name)
-        {
-            Host.Run();
-            Syncfusion.Maui.Toolbar.SfToolbarItem item = toolbar.ScrollableToolbar.Items!.OfType<Syncfusion.Maui.Toolbar.SfToolbarItem>().Single(i => i.Name == name);
-            toolbar.ScrollableToolbar.ToolbarLayout.GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
             Host.Run();
         }
 

@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
-using Syncfusion.Maui.Toolbar;
 using static Example.PdfFormsSample;
 using ShapeRectangle = Microsoft.Maui.Controls.Shapes.Rectangle;
 
@@ -65,9 +64,7 @@ namespace Tests
         [Fact]
         public void SearchDialogAndSearchToolbar_RunTheSearch() => this.OnLoaded(() =>
         {
-            SfToolbar primary = (SfToolbar)this.viewer.TopToolbarDesktop!.ScrollableToolbar!;
-            SfToolbarItem search = primary.Items!.OfType<SfToolbarItem>().Single(item => item.Name == "Search");
-            primary.ToolbarLayout.GetListeners<ITapGestureListener>().Single().OnTap(new TapEventArgs(search.DefaultView!.Bounds.Center, 1));
+            TapToolbarItem(this.viewer.TopToolbarDesktop!, "Search");
             SearchDialog dialog = this.viewer.SearchDialog!;
             Enter(dialog.TextEntry!, "gamma");
             string found = Status(dialog);

@@ -236,16 +236,11 @@ namespace Tests
             return folder;
         }
 
-        /// <summary>Taps a toolbar's item where its bar shows it and lets the viewer settle.</summary>
+        /// <summary>Lets the viewer lay its toolbars out, taps a toolbar's item where its bar shows it and lets the viewer settle.</summary>
         private static void Tap(PdfToolbar toolbar, string name)
         {
-            SfToolbar bar = toolbar.OverlayToolbar ?? toolbar.ScrollableToolbar;
-            SfToolbarItem item = bar.Items.OfType<SfToolbarItem>().First(i => i.Name == name);
-            foreach (ITapGestureListener listener in bar.ToolbarLayout.GetListeners<ITapGestureListener>())
-            {
-                listener.OnTap(new TapEventArgs(item.DefaultView!.Bounds.Center, 1));
-            }
-
+            Host.Run();
+            TapToolbarItem(toolbar, name);
             Host.Run();
         }
 
