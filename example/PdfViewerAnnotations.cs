@@ -439,7 +439,6 @@ internal static partial class PdfViewerExample
     private static void TapListItem(Syncfusion.Maui.ListView.SfListView list, int index)
     {
         RunUntil(() => false, 50);
-        View item = FindAll<View>(list).Where(v => v.BindingContext != null && v.BindingContext != list.BindingContext && v.Parent is not View { BindingContext: var c } || true).Skip(0).First();
         list.OnTap(new TapEventArgs(new Point(10, (index * list.ItemSize) + (list.ItemSize / 2)), 1));
         RunUntil(() => false, 50);
     }
