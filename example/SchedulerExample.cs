@@ -80,8 +80,9 @@ internal static class SchedulerExample
         AllDayAppointmentsLayout allDay = Part<AllDayAppointmentsLayout>(scheduler);
         Console.WriteLine($"slots: {Slots(scheduler).Height:0} px high, {SchedulerViewHelper.GetHorizontalLinesCount(settings, scheduler.View)} slots of {settings.TimeInterval.TotalMinutes:0} min x {settings.TimeIntervalHeight:0} px, time ruler {settings.TimeRulerWidth:0} px, first day column {R(header.GetDateRect(0))}, scrolled to 08:00 (y {Scroll(scheduler).ScrollY:0})");
         Console.WriteLine($"view header {R(header.Bounds)}, all-day panel {R(allDay.Bounds)}, slots shown in {R(Scroll(scheduler).Bounds)}");
-        int todayIndex = scheduler.VisibleDates.IndexOf(today);
-        Console.WriteLine(todayIndex < 0 ? "today is not shown" : $"today {today:ddd dd} in header cell {R(header.GetDateRect(todayIndex))}, circled in {Hex(scheduler.TodayHighlightBrush)}");
+        DateTime shownToday = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.Local, scheduler.TimeZone).Date;
+        int todayIndex = scheduler.VisibleDates.IndexOf(shownToday);
+        Console.WriteLine(todayIndex < 0 ? "today is not shown" : $"today {shownToday:ddd dd} (in the scheduler's {scheduler.TimeZone.Id}) in header cell {R(header.GetDateRect(todayIndex))}, circled in {Hex(scheduler.TodayHighlightBrush)}");
         string png = Path.Combine(Path.GetTempPath(), $"scheduler-{scheduler.View.ToString().ToLowerInvariant()}.png");
         SavePng(scheduler, png);
         Console.WriteLine($"drawn through SkiaCanvas to {png}");
@@ -314,8 +315,10 @@ internal static class SchedulerExample
         var daysView = new SchedulerDaysView();
         daysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = week.AddHours(12), EndTime = week.AddHours(13), RecurrenceRule = "FREQ=DAILY", Text = "Lunch", EnablePointerInteraction = false });
         var scheduler = new SfScheduler { View = SchedulerView.Week, DaysView = daysView, DisplayDate = monday.AddHours(8), AppointmentsSource = appointments };
+        int dragsStarted = 0;
         scheduler.AppointmentDragStarting += (s, e) =>
         {
+            dragsStarted++;
             e.Cancel = Subject(e.Appointment) == "Locked";
             Console.WriteLine($"  AppointmentDragStarting: {Subject(e.Appointment)}{(e.Cancel ? " (cancelled)" : string.Empty)}");
         };
@@ -342,9 +345,10 @@ internal static class SchedulerExample
 
         Console.WriteLine($"mouse: press {design.Subject}, hold 350 ms, move a day right, release:");
         start = SlotPoint(scheduler, design.StartTime);
+        int startedBefore = dragsStarted;
         Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Mouse);
         Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Moved, PointerDeviceType.Mouse);
-        Console.WriteLine("  (a move before the hold time drags nothing)");
+        Console.WriteLine(dragsStarted == startedBefore ? "  a move before the hold time dragged nothing" : "  a move before the hold time started a drag");
         Pointer(Slots(scheduler), start.Offset(cellWidth, 0), PointerActions.Released, PointerDeviceType.Mouse);
         Pointer(Slots(scheduler), start, PointerActions.Pressed, PointerDeviceType.Mouse);
         Thread.Sleep(350);

@@ -474,6 +474,16 @@ public class SfSchedulerTests
     }
 
     [Fact]
+    public void AnAgendaDayOfOnlyAllDayAppointmentsIsAsHighAsItsDayHeaderNeeds()
+    {
+        var scheduler = new SfScheduler { View = SchedulerView.Agenda, DisplayDate = Wednesday, AppointmentsSource = new[] { A("Trip", Wednesday, 24, true), A("Design", Wednesday.AddDays(1).AddHours(10), 1) } };
+        Host.Show(scheduler, 800, 600);
+        List<AgendaAppointmentView> rows = ((AgendaViewControl)scheduler.SchedulerLayout!).Weeks.SelectMany(week => week.DayViews).ToList();
+        Assert.Equal(new[] { (60d, 60d), (60d, 60d) }, rows.Select(row => (row.Height, row.DesiredSize.Height)));
+        Assert.Equal(60, rows[1].Y - rows[0].Y);
+    }
+
+    [Fact]
     public void NewVisibleDatesQueryTheirAppointmentsWithTheViewBusyMeanwhile()
     {
         var source = new ObservableCollection<SchedulerAppointment>();

@@ -52,7 +52,7 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the height of a day row: its cards (or the "No events" line) with the padding between them.
+        /// Gets the height of a day row: its cards (or the "No events" line) with the padding between them, and no less than a row of one card, which its day header fills.
         /// </summary>
         internal static double GetAgendaAppointmentViewHeight(List<SchedulerAppointment> appointments, float appointmentHeight, float allDayAppointmentHeight, float padding, bool isDesktopUI)
         {
@@ -67,7 +67,7 @@ namespace Syncfusion.Maui.Scheduler
                 height += (isDesktopUI || !appointment.IsAllDay ? appointmentHeight : allDayAppointmentHeight) + padding;
             }
 
-            return height;
+            return Math.Max(height, appointmentHeight + (2 * padding));
         }
     }
 }
