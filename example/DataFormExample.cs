@@ -1,5 +1,5 @@
-// The host part for SfDataForm: a form over a small account (a password, a number, a bool and a choice, and a
-// read-only id), edited through the editors as a user would (typing, focus, Tab, taps), validated, committed,
+// The host part for SfDataForm: a form over a small account (a password, a number, a bool, a choice, a name, a
+// multi-line note, a date and a time, and a read-only id), edited through the editors as a user would (typing, focus, Tab, taps), validated, committed,
 // grouped, laid out, styled and themed; it prints what the form then shows.
 using System.Collections.ObjectModel;
 using Syncfusion.Maui.Buttons;
@@ -26,6 +26,10 @@ internal static class DataFormExample
         Keys();
         StylesAndLayout();
         ReadOnlySourcesAndTheme();
+        TextDateAndTimeEditors();
+        RequiredName();
+        PickerFromProvider();
+        NewEditorsReadOnlyAndThemed();
         return 0;
     }
 
@@ -243,6 +247,91 @@ internal static class DataFormExample
         Console.WriteLine($"theme: from SfDataFormStyles, form background {form.BackgroundColor.ToArgbHex()}; password editor styled as {password.Style?.TargetType.Name} with {password.Style?.Setters.Count} setters, background {password.BackgroundColor?.ToArgbHex()}");
     }
 
+    /// <summary>Issue 23, job 1: the text, multi-line, date and time editors show the loaded values; edits reach the account per commit mode.</summary>
+    private static void TextDateAndTimeEditors()
+    {
+        var account = new Account();
+        SfDataForm form = Show(account);
+        Console.WriteLine("new editors: " + string.Join(", ", new[] { "Name", "Note", "BirthDate", "StartTime" }.Select(name => $"{name} {Describe(form.GetDataFormItem(name).DataFormEditorView)}")));
+        Entry name = Editor<Entry>(form, "Name");
+        DatePicker birthDate = Editor<DatePicker>(form, "BirthDate");
+        name.Focus();
+        name.Text = "Ann Lee";
+        string typed = account.Name;
+        birthDate.Focus();
+        string moved = account.Name;
+        birthDate.Date = new DateTime(1991, 2, 3);
+        string picked = $"{account.BirthDate:yyyy-MM-dd}";
+        birthDate.Unfocus();
+        Console.WriteLine($"LostFocus: typed \"Ann Lee\" -> account.Name \"{typed}\", after the focus moved to the date picker \"{moved}\"; picked 1991-02-03 -> account.BirthDate {picked}, after focus loss {account.BirthDate:yyyy-MM-dd}");
+
+        form.CommitMode = DataFormCommitMode.PropertyChanged;
+        Editor note = Editor<Editor>(form, "Note");
+        note.Focus();
+        note.Text = "Likes tea";
+        bool handled = SendKey(ItemView(form, "Note"), KeyboardKey.Enter);
+        note.Text += "\nand cake";
+        Editor<TimePicker>(form, "StartTime").Time = new TimeSpan(8, 30, 0);
+        Console.WriteLine($"PropertyChanged: Enter in the note handled by the form {handled}, focus stays {note.IsFocused}; typed two lines, picked 08:30 -> account \"{account.Note.Replace("\n", "\\n")}\", {account.StartTime:hh\\:mm}");
+
+        form.CommitMode = DataFormCommitMode.Manual;
+        name.Text = "Bo";
+        birthDate.Date = new DateTime(1992, 4, 5);
+        Console.Write($"Manual: typed \"Bo\", picked 1992-04-05 -> account \"{account.Name}\", {account.BirthDate:yyyy-MM-dd}; ");
+        form.Commit();
+        Console.WriteLine($"Commit() -> \"{account.Name}\", {account.BirthDate:yyyy-MM-dd}");
+    }
+
+    /// <summary>Issue 23, job 2: a required name left empty shows its error message under the editor; a valid one clears it.</summary>
+    private static void RequiredName()
+    {
+        SfDataForm form = Show(new Account());
+        Entry name = Editor<Entry>(form, "Name");
+        DataFormItem item = form.GetDataFormItem("Name");
+        name.Focus();
+        name.Text = string.Empty;
+        name.Unfocus();
+        Program.RunDispatcher();
+        string empty = $"valid {item.IsValid}, under the editor: \"{item.ErrorMessage}\" (item height {ItemView(form, "Name").Height})";
+        name.Focus();
+        name.Text = "Ann Lee";
+        name.Unfocus();
+        Program.RunDispatcher();
+        Console.WriteLine($"Name left empty: {empty}; typed \"Ann Lee\": valid {item.IsValid}, message \"{item.ErrorMessage}\" (item height {ItemView(form, "Name").Height})");
+    }
+
+    /// <summary>Issue 23, job 3: a picker registered for Plan takes its items from the provider and writes the pick back.</summary>
+    private static void PickerFromProvider()
+    {
+        var account = new Account();
+        SfDataForm form = Show(account, form =>
+        {
+            form.RegisterEditor("Plan", DataFormEditorType.Picker);
+            form.ItemsSourceProvider = new PlanProvider();
+        });
+        Picker plan = Editor<Picker>(form, "Plan");
+        string shown = Describe(plan);
+        plan.Focus();
+        plan.SelectedIndex = 1;
+        plan.Unfocus();
+        Console.WriteLine($"RegisterEditor(\"Plan\", Picker) with ItemsSourceProvider: {shown} (Plus is not offered); picked {plan.SelectedItem} -> account.Plan = {account.Plan}");
+    }
+
+    /// <summary>Issue 23, job 4: on a read-only form the new editors take no input; their styles come from SfDataFormStyles.</summary>
+    private static void NewEditorsReadOnlyAndThemed()
+    {
+        var form = new SfDataForm { DataObject = new Account() };
+        form.RegisterEditor("Plan", DataFormEditorType.Picker);
+        form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
+        Program.Show(form, 400, 600);
+        form.IsReadOnly = true;
+        DatePicker birthDate = Editor<DatePicker>(form, "BirthDate");
+        Console.WriteLine($"IsReadOnly: name read-only {Editor<Entry>(form, "Name").IsReadOnly}, note read-only {Editor<Editor>(form, "Note").IsReadOnly}, date, time and plan pickers enabled {birthDate.IsEnabled}, {Editor<TimePicker>(form, "StartTime").IsEnabled}, {Editor<Picker>(form, "Plan").IsEnabled}; the date picker takes focus {birthDate.Focus()}");
+        VisualState disabled = VisualStateManager.GetVisualStateGroups(birthDate).Single().States.Single();
+        string disabledLook = $"{disabled.Name}: {string.Join(", ", disabled.Setters.Select(setter => setter.Property!.PropertyName))}";
+        Console.WriteLine("theme: " + string.Join(", ", new[] { "Name", "Note", "BirthDate", "StartTime", "Plan" }.Select(name => form.GetDataFormItem(name).DataFormEditorView!).Select(view => $"{view.GetType().Name} style with {view.Style?.Setters.Count} setters, background {view.BackgroundColor?.ToArgbHex()}")) + $"; their disabled look ({disabledLook})");
+    }
+
     private static SfDataForm Show(object dataObject, Action<SfDataForm>? setup = null, double height = 600)
     {
         var form = new SfDataForm { DataObject = dataObject };
@@ -268,6 +357,10 @@ internal static class DataFormExample
         return editor switch
         {
             Entry entry => $"{(entry.IsPassword ? "password entry" : "entry")} \"{entry.Text}\"",
+            Editor multiline => $"editor \"{multiline.Text}\"",
+            DatePicker datePicker => $"date picker {datePicker.Date:yyyy-MM-dd}",
+            TimePicker timePicker => $"time picker {timePicker.Time:hh\\:mm}",
+            Picker picker => $"picker {picker.SelectedItem ?? "(none)"} of {string.Join("/", picker.ItemsSource!.Cast<object>())}",
             SfNumericEntry numeric => $"numeric entry {numeric.Text}{(numeric.IsEditable ? string.Empty : " (read-only)")}",
             SfCheckBox checkBox => $"check box {(checkBox.IsChecked == true ? "on" : "off")}",
             SfComboBox comboBox => $"combo box {comboBox.SelectedItem} of {string.Join("/", comboBox.ItemsSource!.Cast<object>())}",

@@ -1,5 +1,5 @@
 // The sample of the SfDataForm example, which the tests compile too: an account (a read-only id, a password, a
-// number, a bool and a choice), a note that does not tell of its changes, a converter, a source provider, a custom
+// number, a bool, a choice, a name, a multi-line note, a date and a time), a note that does not tell of its changes, a converter, a source provider, a custom
 // editor, and the host's ways to find a form's item views and to send them taps and keys.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -71,6 +71,10 @@ internal static class DataFormSample
         private int age = 30;
         private bool subscribe;
         private Plan plan = Plan.Plus;
+        private string name = "Ann";
+        private string note = "Met at the fair";
+        private DateTime birthDate = new DateTime(1990, 5, 17);
+        private TimeSpan startTime = new TimeSpan(9, 0, 0);
 
         public event PropertyChangedEventHandler? PropertyChanged;
 
@@ -91,6 +95,20 @@ internal static class DataFormSample
 
         [Display(Name = "Plan")]
         public Plan Plan { get => this.plan; set => this.Set(ref this.plan, value); }
+
+        [Display(Name = "Name", Prompt = "First and last name")]
+        [Required]
+        public string Name { get => this.name; set => this.Set(ref this.name, value); }
+
+        [Display(Name = "Note")]
+        [DataType(DataType.MultilineText)]
+        public string Note { get => this.note; set => this.Set(ref this.note, value); }
+
+        [Display(Name = "Birth date")]
+        public DateTime BirthDate { get => this.birthDate; set => this.Set(ref this.birthDate, value); }
+
+        [Display(Name = "Start time")]
+        public TimeSpan StartTime { get => this.startTime; set => this.Set(ref this.startTime, value); }
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string? name = null)
         {

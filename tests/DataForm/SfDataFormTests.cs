@@ -21,7 +21,7 @@ public class SfDataFormTests
 
     private static DataFormLayout Layout(SfDataForm form) => (DataFormLayout)form.Children.OfType<ScrollViewExt>().Single().Content!;
 
-    private static void Type(Entry entry, string text)
+    private static void Type(InputView entry, string text)
     {
         entry.Focus();
         entry.Text = text;
@@ -54,7 +54,7 @@ public class SfDataFormTests
     public void GeneratesOneItemPerPropertyWithTheEditorThatFitsIt()
     {
         var form = Show(new Account());
-        Assert.Equal(new[] { "Id", "Password", "Age", "Subscribe", "Plan" }, form.Items.Cast<DataFormItem>().Select(item => item.FieldName));
+        Assert.Equal(new[] { "Id", "Password", "Age", "Subscribe", "Plan", "Name", "Note", "BirthDate", "StartTime" }, form.Items.Cast<DataFormItem>().Select(item => item.FieldName));
         Assert.True(Editor<Entry>(form, "Password").IsPassword);
         Assert.Equal("6 to 20 characters", Editor<Entry>(form, "Password").Placeholder);
         Assert.Equal(30, Editor<SfNumericEntry>(form, "Age").Value);
@@ -64,7 +64,7 @@ public class SfDataFormTests
         Assert.Equal(new object[] { Plan.Basic, Plan.Plus, Plan.Pro }, plan.ItemsSource!.Cast<object>());
         Assert.Equal(Plan.Plus, plan.SelectedItem);
         Assert.Equal("Age", form.GetDataFormItem("Age").LabelView!.Text);
-        Assert.Equal(new[] { 0d, 56, 112, 168, 224 }, form.Items.Select(item => ItemView(form, ((DataFormItem)item).FieldName).Y));
+        Assert.Equal(new[] { 0d, 56, 112, 168, 224, 280, 336, 392, 448 }, form.Items.Select(item => ItemView(form, ((DataFormItem)item).FieldName).Y));
     }
 
     [Fact]
@@ -249,7 +249,7 @@ public class SfDataFormTests
             }
         });
         Assert.Null(form.GetDataFormItem("Id"));
-        Assert.Equal(4, form.Items.Count);
+        Assert.Equal(8, form.Items.Count);
         Assert.Equal("Age in years", form.GetDataFormItem("Age").LabelView!.Text);
     }
 
@@ -328,7 +328,7 @@ public class SfDataFormTests
         Assert.True(password.IsFocused);
         Key(ItemView(form, "Password"), KeyboardKey.Enter);
         Assert.True(age.IsFocused);
-        Assert.False(Key(ItemView(form, "Plan"), KeyboardKey.Tab));
+        Assert.False(Key(ItemView(form, "StartTime"), KeyboardKey.Tab));
     }
 
     [Fact]
@@ -456,5 +456,118 @@ public class SfDataFormTests
         Assert.Equal(Colors.Beige, password.BackgroundColor);
         VisualState disabled = VisualStateManager.GetVisualStateGroups(password).Single().States.Single();
         Assert.Equal(("Disabled", 2), (disabled.Name, disabled.Setters.Count));
+    }
+
+    [Fact]
+    public void TextMultilineDateAndTimeEditorsShowTheLoadedValuesAndWriteEditsBackPerCommitMode()
+    {
+        var account = new Account();
+        var form = Show(account);
+        Entry name = Editor<Entry>(form, "Name");
+        Editor note = Editor<Editor>(form, "Note");
+        DatePicker birthDate = Editor<DatePicker>(form, "BirthDate");
+        TimePicker startTime = Editor<TimePicker>(form, "StartTime");
+        Assert.Equal(("Ann", "First and last name", "Met at the fair"), (name.Text, name.Placeholder, note.Text));
+        Assert.Equal((new DateTime(1990, 5, 17), new TimeSpan(9, 0, 0)), (birthDate.Date, startTime.Time));
+
+        Type(name, "Ann Lee");
+        birthDate.Focus();
+        birthDate.Date = new DateTime(1991, 2, 3);
+        Assert.Equal(("Ann Lee", new DateTime(1990, 5, 17)), (account.Name, account.BirthDate));
+        birthDate.Unfocus();
+        Assert.Equal(new DateTime(1991, 2, 3), account.BirthDate);
+
+        form.CommitMode = DataFormCommitMode.PropertyChanged;
+        Type(note, "Likes tea");
+        Assert.False(Key(ItemView(form, "Note"), KeyboardKey.Enter));
+        Assert.True(note.IsFocused);
+        note.Text += "\nand cake";
+        startTime.Time = new TimeSpan(8, 30, 0);
+        Assert.Equal(("Likes tea\nand cake", new TimeSpan(8, 30, 0)), (account.Note, account.StartTime));
+
+        form.CommitMode = DataFormCommitMode.Manual;
+        name.Text = "Bo";
+        startTime.Time = new TimeSpan(7, 0, 0);
+        Assert.Equal(("Ann Lee", new TimeSpan(8, 30, 0)), (account.Name, account.StartTime));
+        form.Commit();
+        Assert.Equal(("Bo", new TimeSpan(7, 0, 0)), (account.Name, account.StartTime));
+    }
+
+    [Fact]
+    public void RequiredNameLeftEmptyShowsItsErrorAndAValidOneClearsIt()
+    {
+        var form = Show(new Account());
+        Entry name = Editor<Entry>(form, "Name");
+        DataFormItem item = form.GetDataFormItem("Name");
+        Type(name, string.Empty);
+        name.Unfocus();
+        Host.Run();
+        Assert.Equal((false, "The Name field is required."), (item.IsValid, item.ErrorMessage));
+        Assert.Equal(form.ErrorLabelTextStyle.TextColor, DrawnText(ItemView(form, "Name"), item.ErrorMessage!).Color);
+
+        Type(name, "Ann Lee");
+        name.Unfocus();
+        Host.Run();
+        Assert.Equal((true, string.Empty), (item.IsValid, item.ErrorMessage));
+        Assert.Equal(56, ItemView(form, "Name").Height);
+    }
+
+    [Fact]
+    public void RegisteredPickerTakesItsItemsFromTheProviderAndWritesThePickBack()
+    {
+        var account = new Account { Plan = Plan.Basic };
+        var form = Show(account, form =>
+        {
+            form.RegisterEditor("Plan", DataFormEditorType.Picker);
+            form.ItemsSourceProvider = new PlanProvider();
+        });
+        Picker plan = Editor<Picker>(form, "Plan");
+        Assert.Equal(new object[] { Plan.Basic, Plan.Pro }, plan.ItemsSource!.Cast<object>());
+        Assert.Equal(Plan.Basic, plan.SelectedItem);
+        plan.Focus();
+        plan.SelectedIndex = 1;
+        plan.Unfocus();
+        Assert.Equal(Plan.Pro, account.Plan);
+    }
+
+    [Fact]
+    public void ReadOnlyFormLocksTheNewEditorsWhichTakeTheirKeyedStylesFromTheTheme()
+    {
+        var form = new SfDataForm { DataObject = new Account() };
+        form.RegisterEditor("Plan", DataFormEditorType.Picker);
+        form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
+        Host.Show(form);
+        form.IsReadOnly = true;
+        Assert.True(Editor<Entry>(form, "Name").IsReadOnly);
+        Assert.True(Editor<Editor>(form, "Note").IsReadOnly);
+        foreach (View picker in new View[] { Editor<DatePicker>(form, "BirthDate"), Editor<TimePicker>(form, "StartTime"), Editor<Picker>(form, "Plan") })
+        {
+            Assert.False(picker.Focus());
+            Assert.Equal((picker.GetType(), Colors.Beige), (picker.Style!.TargetType, picker.BackgroundColor));
+            Assert.Equal("Disabled", VisualStateManager.GetVisualStateGroups(picker).Single().States.Single().Name);
+        }
+
+        form.IsReadOnly = false;
+        Assert.True(Editor<DatePicker>(form, "BirthDate").IsEnabled);
+    }
+
+    [Fact]
+    public void DateOnlyAndTimeOnlyPropertiesArePickedAndWrittenBackInTheirTypes()
+    {
+        var day = new Day();
+        var form = Show(day, form => form.CommitMode = DataFormCommitMode.PropertyChanged);
+        DatePicker date = Editor<DatePicker>(form, "Date");
+        TimePicker time = Editor<TimePicker>(form, "Time");
+        Assert.Equal((new DateTime(2024, 1, 2), new TimeSpan(10, 15, 0)), (date.Date, time.Time));
+        date.Date = new DateTime(2024, 3, 4);
+        time.Time = new TimeSpan(18, 45, 0);
+        Assert.Equal((new DateOnly(2024, 3, 4), new TimeOnly(18, 45)), (day.Date, day.Time));
+    }
+
+    private sealed class Day
+    {
+        public DateOnly Date { get; set; } = new DateOnly(2024, 1, 2);
+
+        public TimeOnly Time { get; set; } = new TimeOnly(10, 15);
     }
 }

@@ -491,6 +491,9 @@ namespace Syncfusion.Maui.DataForm
                 DataFormEditorType.ComboBox => new DataFormComboBoxItem(),
                 DataFormEditorType.AutoComplete => new DataFormAutoCompleteItem(),
                 DataFormEditorType.MultilineText => new DataFormMultilineItem(),
+                DataFormEditorType.Date => new DataFormDateItem(),
+                DataFormEditorType.Time => new DataFormTimeItem(),
+                DataFormEditorType.Picker => new DataFormPickerItem(),
                 _ => new DataFormTextItem(),
             };
         }
@@ -527,11 +530,21 @@ namespace Syncfusion.Maui.DataForm
                 return DataFormEditorType.ComboBox;
             }
 
+            if (type == typeof(DateTime) || type == typeof(DateOnly))
+            {
+                return DataFormEditorType.Date;
+            }
+
+            if (type == typeof(TimeSpan) || type == typeof(TimeOnly))
+            {
+                return DataFormEditorType.Time;
+            }
+
             return Type.GetTypeCode(type) is >= TypeCode.SByte and <= TypeCode.Decimal ? DataFormEditorType.Numeric : DataFormEditorType.Text;
         }
 
         /// <summary>
-        /// Creates the editor of an item's kind; none for text items, which this part has no editor for.
+        /// Creates the editor of an item's kind; none for an item of no kind (a plain <see cref="DataFormItem"/>).
         /// </summary>
         private IDataFormEditorBase? CreateEditor(DataFormItem item)
         {
@@ -542,6 +555,11 @@ namespace Syncfusion.Maui.DataForm
                 DataFormCheckBoxItem => new DataFormCheckBoxEditor(this.dataForm),
                 DataFormComboBoxItem => new DataFormComboBoxEditor(this.dataForm),
                 DataFormAutoCompleteItem => new DataFormAutoCompleteEditor(this.dataForm),
+                DataFormMultilineItem => new DataFormMultilineTextEditor(this.dataForm),
+                DataFormTextItem => new DataFormTextEditor(this.dataForm),
+                DataFormDateItem => new DataFormDateEditor(this.dataForm),
+                DataFormTimeItem => new DataFormTimeEditor(this.dataForm),
+                DataFormPickerItem => new DataFormPickerEditor(this.dataForm),
                 _ => null,
             };
         }

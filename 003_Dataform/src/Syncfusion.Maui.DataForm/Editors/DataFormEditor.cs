@@ -83,6 +83,33 @@ namespace Syncfusion.Maui.DataForm
         {
         }
 
+        /// <summary>
+        /// Validates and commits the value of an editor view that lost focus or whose value changed, when the validation
+        /// and commit modes of the form say so.
+        /// </summary>
+        internal void OnEditorValueChanged(DataFormItem? dataFormItem, TEditor view, bool lostFocus)
+        {
+            if (dataFormItem == null)
+            {
+                return;
+            }
+
+            if (this.DataFormInfo.ValidationMode == (lostFocus ? DataFormValidationMode.LostFocus : DataFormValidationMode.PropertyChanged))
+            {
+                this.OnValidateValue(dataFormItem, view);
+            }
+
+            if (this.DataFormInfo.CommitMode == (lostFocus ? DataFormCommitMode.LostFocus : DataFormCommitMode.PropertyChanged))
+            {
+                this.OnCommitValue(dataFormItem, view);
+            }
+
+            if (!lostFocus)
+            {
+                DataFormViewHelper.SetSemanticScreenReader(this.OnGetEditorValue(dataFormItem, view)?.ToString(), dataFormItem);
+            }
+        }
+
         View? IDataFormEditorBase.CreateEditorView(DataFormItem dataFormItem)
         {
             return this.OnCreateEditorView(dataFormItem);

@@ -6,12 +6,12 @@ namespace Syncfusion.Maui.DataForm
     public enum DataFormEditorType
     {
         /// <summary>
-        /// A one-line text editor (none of this part's editors; the item shows its label only).
+        /// A one-line text entry.
         /// </summary>
         Text,
 
         /// <summary>
-        /// A multi-line text editor (none of this part's editors; the item shows its label only).
+        /// A multi-line text editor.
         /// </summary>
         MultilineText,
 
@@ -39,5 +39,20 @@ namespace Syncfusion.Maui.DataForm
         /// An autocomplete.
         /// </summary>
         AutoComplete,
+
+        /// <summary>
+        /// A date picker.
+        /// </summary>
+        Date,
+
+        /// <summary>
+        /// A time picker.
+        /// </summary>
+        Time,
+
+        /// <summary>
+        /// A picker of one item from a list.
+        /// </summary>
+        Picker,
     }
 }

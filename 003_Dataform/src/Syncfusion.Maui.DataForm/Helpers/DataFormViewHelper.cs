@@ -74,12 +74,7 @@ namespace Syncfusion.Maui.DataForm
                 return;
             }
 
-            object? value = dataFormItem.GetValue();
-            if (dataFormItem.Converter != null && dataFormItem.PropertyInfo != null)
-            {
-                value = dataFormItem.Converter.Convert(value, dataFormItem.PropertyInfo.PropertyType, null, CultureInfo.CurrentUICulture);
-            }
-
+            object? value = GetEditorCellValue(dataFormItem);
             if (string.IsNullOrEmpty(dropDown.SelectedValuePath))
             {
                 dropDown.SelectedItem = itemsSource?.Cast<object>().FirstOrDefault(item => Equals(item, value)) ?? value;
@@ -87,6 +82,104 @@ namespace Syncfusion.Maui.DataForm
             else
             {
                 dropDown.SelectedValue = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the data object's value of an item as its editor shows it: through the item's converter.
+        /// </summary>
+        internal static object? GetEditorCellValue(DataFormItem dataFormItem)
+        {
+            object? value = dataFormItem.GetValue();
+            return dataFormItem.Converter != null && dataFormItem.PropertyInfo != null ? dataFormItem.Converter.Convert(value, dataFormItem.PropertyInfo.PropertyType, null, CultureInfo.CurrentUICulture) : value;
+        }
+
+        /// <summary>
+        /// Writes the value of an item's editor to the data object: back through the item's converter.
+        /// </summary>
+        internal static void CommitEditorValue(DataFormItem dataFormItem, object? value)
+        {
+            if (dataFormItem.Converter != null && dataFormItem.PropertyInfo != null)
+            {
+                value = dataFormItem.Converter.ConvertBack(value, dataFormItem.PropertyInfo.PropertyType, null, CultureInfo.CurrentUICulture);
+            }
+
+            dataFormItem.SetValue(value);
+        }
+
+        /// <summary>
+        /// Sets up the view of a text, multi-line text, date, time or picker editor: the theme's keyed style, the
+        /// placeholder (unless the text input layout shows it as helper text), the editor text style, the read-only
+        /// state, the height and what a screen reader reads.
+        /// </summary>
+        internal static void UpdateEditorSettings(DataFormItem dataFormItem, View view, string styleKey, string? text)
+        {
+            if (dataFormItem.DataFormInfo != null && dataFormItem.DataFormInfo.IsAppliedTheme)
+            {
+                view.SetDynamicResource(VisualElement.StyleProperty, styleKey);
+            }
+
+            BindableProperty? placeholder = GetTextStyleProperties(view).Placeholder;
+            if (placeholder != null && (GetLayoutType(dataFormItem) == DataFormLayoutType.Default || !GetShowHelperText(dataFormItem)))
+            {
+                view.SetValue(placeholder, dataFormItem.PlaceholderText);
+            }
+
+            UpdateEditorTextStyle(dataFormItem, view, "Empty");
+            UpdateEditorReadOnly(dataFormItem);
+            view.HeightRequest = GetEditorHeight(dataFormItem);
+            SetSemanticProperties(view, dataFormItem, text);
+        }
+
+        /// <summary>
+        /// Applies a changed editor text style property ("Empty" for all of them, with the placeholder colour) or the
+        /// item's placeholder colour to the view of a text, multi-line text, date, time or picker editor.
+        /// </summary>
+        internal static void UpdateEditorTextStyle(DataFormItem dataFormItem, View view, string propertyName)
+        {
+            DataFormTextStyle textStyle = GetEditorTextStyle(dataFormItem);
+            var properties = GetTextStyleProperties(view);
+            bool all = propertyName == "Empty";
+            if (all || propertyName == "TextColor")
+            {
+                view.SetValue(properties.TextColor, textStyle.TextColor);
+            }
+
+            if (all || propertyName == "FontSize")
+            {
+                view.SetValue(properties.FontSize, textStyle.FontSize);
+            }
+
+            if (all || propertyName == "FontFamily")
+            {
+                view.SetValue(properties.FontFamily, textStyle.FontFamily);
+            }
+
+            if (all || propertyName == "FontAttributes")
+            {
+                view.SetValue(properties.FontAttributes, textStyle.FontAttributes);
+            }
+
+            if (properties.PlaceholderColor != null && (propertyName == "PlaceholderColor" || (all && dataFormItem.PlaceholderColor != null)))
+            {
+                view.SetValue(properties.PlaceholderColor, dataFormItem.PlaceholderColor);
+            }
+        }
+
+        /// <summary>
+        /// Makes the view of a text, multi-line text, date, time or picker editor read-only as the item or the form is:
+        /// a text input takes no typing, a picker is disabled.
+        /// </summary>
+        internal static void UpdateEditorReadOnly(DataFormItem dataFormItem)
+        {
+            bool isReadOnly = GetItemReadOnly(dataFormItem);
+            if (dataFormItem.DataFormEditorView is InputView inputView)
+            {
+                inputView.IsReadOnly = isReadOnly;
+            }
+            else if (dataFormItem.DataFormEditorView != null)
+            {
+                dataFormItem.DataFormEditorView.IsEnabled = !isReadOnly;
             }
         }
 
@@ -489,6 +582,21 @@ namespace Syncfusion.Maui.DataForm
                 FontSize = style == null || style.FontSize < 0 ? defaultFontSize : style.FontSize,
                 FontFamily = style?.FontFamily ?? string.Empty,
                 FontAttributes = style?.FontAttributes ?? FontAttributes.None,
+            };
+        }
+
+        /// <summary>
+        /// Gets the text style properties of the view of a text, multi-line text, date, time or picker editor, and its
+        /// placeholder and placeholder colour (a picker's title; a date or time picker has none).
+        /// </summary>
+        private static (BindableProperty TextColor, BindableProperty FontSize, BindableProperty FontFamily, BindableProperty FontAttributes, BindableProperty? Placeholder, BindableProperty? PlaceholderColor) GetTextStyleProperties(View view)
+        {
+            return view switch
+            {
+                DatePicker => (DatePicker.TextColorProperty, DatePicker.FontSizeProperty, DatePicker.FontFamilyProperty, DatePicker.FontAttributesProperty, null, null),
+                TimePicker => (TimePicker.TextColorProperty, TimePicker.FontSizeProperty, TimePicker.FontFamilyProperty, TimePicker.FontAttributesProperty, null, null),
+                Picker => (Picker.TextColorProperty, Picker.FontSizeProperty, Picker.FontFamilyProperty, Picker.FontAttributesProperty, Picker.TitleProperty, Picker.TitleColorProperty),
+                _ => (InputView.TextColorProperty, InputView.FontSizeProperty, InputView.FontFamilyProperty, InputView.FontAttributesProperty, InputView.PlaceholderProperty, InputView.PlaceholderColorProperty),
             };
         }
 

@@ -1,7 +1,7 @@
 namespace Syncfusion.Maui.DataForm
 {
     /// <summary>
-    /// An item that edits text in one line (this part has no text editor: the item shows its label).
+    /// An item that edits text in one line, in an entry.
     /// </summary>
     public class DataFormTextItem : DataFormItem
     {

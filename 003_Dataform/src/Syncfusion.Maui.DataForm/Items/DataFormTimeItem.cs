@@ -1,0 +1,9 @@
+namespace Syncfusion.Maui.DataForm
+{
+    /// <summary>
+    /// An item that picks a time of day in a time picker.
+    /// </summary>
+    public class DataFormTimeItem : DataFormItem
+    {
+    }
+}
