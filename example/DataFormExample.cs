@@ -323,13 +323,14 @@ internal static class DataFormExample
         var form = new SfDataForm { DataObject = new Account() };
         form.RegisterEditor("Plan", DataFormEditorType.Picker);
         form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
+        form.Resources["SfDataFormDisabledEditorBackground"] = Colors.LightGray;
         Program.Show(form, 400, 600);
         form.IsReadOnly = true;
         DatePicker birthDate = Editor<DatePicker>(form, "BirthDate");
         Console.WriteLine($"IsReadOnly: name read-only {Editor<Entry>(form, "Name").IsReadOnly}, note read-only {Editor<Editor>(form, "Note").IsReadOnly}, date, time and plan pickers enabled {birthDate.IsEnabled}, {Editor<TimePicker>(form, "StartTime").IsEnabled}, {Editor<Picker>(form, "Plan").IsEnabled}; the date picker takes focus {birthDate.Focus()}");
-        VisualState disabled = VisualStateManager.GetVisualStateGroups(birthDate).Single().States.Single();
-        string disabledLook = $"{disabled.Name}: {string.Join(", ", disabled.Setters.Select(setter => setter.Property!.PropertyName))}";
-        Console.WriteLine("theme: " + string.Join(", ", new[] { "Name", "Note", "BirthDate", "StartTime", "Plan" }.Select(name => form.GetDataFormItem(name).DataFormEditorView!).Select(view => $"{view.GetType().Name} style with {view.Style?.Setters.Count} setters, background {view.BackgroundColor?.ToArgbHex()}")) + $"; their disabled look ({disabledLook})");
+        Console.WriteLine("theme, read-only: " + string.Join(", ", new[] { "Name", "Note", "BirthDate", "StartTime", "Plan" }.Select(name => form.GetDataFormItem(name).DataFormEditorView!).Select(view => $"{view.GetType().Name} style with {view.Style?.Setters.Count} setters, background {view.BackgroundColor?.ToArgbHex()}")) + " (the pickers disabled)");
+        form.IsReadOnly = false;
+        Console.WriteLine($"editable again: the date picker's background {birthDate.BackgroundColor?.ToArgbHex()}");
     }
 
     private static SfDataForm Show(object dataObject, Action<SfDataForm>? setup = null, double height = 600)

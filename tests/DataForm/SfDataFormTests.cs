@@ -536,6 +536,7 @@ public class SfDataFormTests
         var form = new SfDataForm { DataObject = new Account() };
         form.RegisterEditor("Plan", DataFormEditorType.Picker);
         form.Resources["SfDataFormNormalEditorBackground"] = Colors.Beige;
+        form.Resources["SfDataFormDisabledEditorBackground"] = Colors.LightGray;
         Host.Show(form);
         form.IsReadOnly = true;
         Assert.True(Editor<Entry>(form, "Name").IsReadOnly);
@@ -543,12 +544,11 @@ public class SfDataFormTests
         foreach (View picker in new View[] { Editor<DatePicker>(form, "BirthDate"), Editor<TimePicker>(form, "StartTime"), Editor<Picker>(form, "Plan") })
         {
             Assert.False(picker.Focus());
-            Assert.Equal((picker.GetType(), Colors.Beige), (picker.Style!.TargetType, picker.BackgroundColor));
-            Assert.Equal("Disabled", VisualStateManager.GetVisualStateGroups(picker).Single().States.Single().Name);
+            Assert.Equal((picker.GetType(), Colors.LightGray), (picker.Style!.TargetType, picker.BackgroundColor));
         }
 
         form.IsReadOnly = false;
-        Assert.True(Editor<DatePicker>(form, "BirthDate").IsEnabled);
+        Assert.Equal((true, Colors.Beige), (Editor<DatePicker>(form, "BirthDate").IsEnabled, Editor<DatePicker>(form, "BirthDate").BackgroundColor));
     }
 
     [Fact]

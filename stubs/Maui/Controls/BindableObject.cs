@@ -147,6 +147,12 @@ namespace Microsoft.Maui.Controls
             this.ApplyDynamicResource(property, key);
         }
 
+        /// <summary>Gets the key of the dynamic resource that a property follows, if any.</summary>
+        internal string? GetDynamicResourceKey(BindableProperty property)
+        {
+            return this.properties.TryGetValue(property, out PropertyContext? context) ? context.DynamicResourceKey : null;
+        }
+
         /// <summary>Applies the bindings again.</summary>
         protected void ApplyBindings()
         {

@@ -84,6 +84,19 @@ namespace Microsoft.Maui.Controls
 
         /// <summary>Gets or sets the key of a dynamic resource that gives the value.</summary>
         internal string? DynamicResourceKey { get; set; }
+
+        /// <summary>Sets the property of a target to the value, or makes it follow the dynamic resource.</summary>
+        internal void Apply(BindableObject target)
+        {
+            if (this.DynamicResourceKey != null)
+            {
+                target.SetDynamicResource(this.Property!, this.DynamicResourceKey);
+            }
+            else
+            {
+                target.SetValueCore(this.Property!, this.Value, false);
+            }
+        }
     }
 
     /// <summary>A set of property values for a type of element.</summary>
@@ -115,18 +128,9 @@ namespace Microsoft.Maui.Controls
             this.BasedOn?.Apply(target);
             foreach (Setter setter in this.Setters)
             {
-                if (setter.Property == null)
+                if (setter.Property != null)
                 {
-                    continue;
-                }
-
-                if (setter.DynamicResourceKey != null)
-                {
-                    target.SetDynamicResource(setter.Property, setter.DynamicResourceKey);
-                }
-                else
-                {
-                    target.SetValueCore(setter.Property, setter.Value, false);
+                    setter.Apply(target);
                 }
             }
         }
