@@ -235,7 +235,68 @@ internal static class SchedulerExample
         slotNode.OnClick!(slotNode);
         appointmentNode.OnClick!(appointmentNode);
         Console.WriteLine($"  SelectedAppointment {Subject(scheduler.SelectedAppointment)}");
+        RunHeader(appointments, day);
         return 0;
+    }
+
+    /// <summary>Shows the header bar of a Week view with allowed views: its title and buttons, the arrows, Today, the date picker's calendar, the views' drop-down, keyboard focus and right to left.</summary>
+    private static void RunHeader(ObservableCollection<SchedulerAppointment> appointments, DateTime day)
+    {
+        Application application = Application.Current!;
+        application.Resources["SfSchedulerNormalHeaderBackground"] = new SolidColorBrush(Colors.Lavender);
+        application.Resources["SfSchedulerNormalHeaderTextColor"] = Colors.Indigo;
+        application.Resources["SfSchedulerNormalHeaderFontSize"] = 16d;
+        var scheduler = new SfScheduler { View = SchedulerView.Week, DisplayDate = day.AddHours(8), AppointmentsSource = appointments, AllowedViews = SchedulerViews.Day | SchedulerViews.Week | SchedulerViews.WorkWeek | SchedulerViews.Agenda };
+        scheduler.ViewChanged += (s, e) => Console.WriteLine($"  ViewChanged: {e.OldView} -> {e.NewView}, {Dates(e.NewVisibleDates)}");
+        Program.Show(scheduler, 800, 600);
+        SchedulerHeaderLayout bar = scheduler.Children.OfType<SchedulerHeaderLayout>().Single();
+        Point Button(string name) => SchedulerHeaderLayout.GetShownRect(bar, bar.GetButtons().Single(button => button.Name == name).Rect).Center;
+        SchedulerTextStyle style = scheduler.HeaderView.TextStyle;
+        Console.WriteLine($"header bar {R(bar.Bounds)} over the view at {R(((View)scheduler.SchedulerLayout!).Bounds)}: title \"{bar.Title}\" in {style.TextColor.ToArgbHex()} at {style.FontSize} over {Hex(scheduler.HeaderView.Background)} (the app's palette for SfSchedulerStyles.xaml's keys); buttons {string.Join(", ", bar.GetButtons().Select(button => button.Name + " " + R(button.Rect)))}");
+        Console.WriteLine("tap Forward twice, Backward, then Today:");
+        Tap(bar, Button("Forward"));
+        Tap(bar, Button("Forward"));
+        Tap(bar, Button("Backward"));
+        Console.WriteLine($"  title \"{bar.Title}\"");
+        Tap(bar, Button("Today"));
+        Console.WriteLine($"  title \"{bar.Title}\", today {DateTime.Today:ddd dd} shown: {scheduler.VisibleDates.Contains(DateTime.Today)}");
+
+        Tap(bar, Button("DatePicker"));
+        Program.RunDispatcher();
+        CalendarViewDropDown calendar = scheduler.Children.OfType<CalendarViewDropDown>().Single();
+        Console.WriteLine($"tap the date picker: the calendar drop-down {R(calendar.Bounds)} shows {calendar.Month:MMMM yyyy}, the display date {scheduler.DisplayDate:ddd dd} marked at {R(calendar.GetDateRect(scheduler.DisplayDate))}");
+        Tap(calendar, calendar.NextMonthRect.Center);
+        DateTime picked = calendar.Month.AddDays(14);
+        string png = Path.Combine(Path.GetTempPath(), "scheduler-header.png");
+        SavePng(scheduler, png);
+        Console.WriteLine($"  tap its next month arrow: {calendar.Month:MMMM yyyy}, drawn through SkiaCanvas to {png}; pick {picked:ddd dd MMM}:");
+        Tap(calendar, calendar.GetDateRect(picked).Center);
+        Program.RunDispatcher();
+        Console.WriteLine($"  DisplayDate {Date(scheduler.DisplayDate)}, title \"{bar.Title}\", the drop-down closed: {!calendar.IsVisible}");
+
+        Tap(bar, Button("Views"));
+        Program.RunDispatcher();
+        AllowedViewsDropDown views = scheduler.Children.OfType<AllowedViewsDropDown>().Single();
+        Console.WriteLine($"tap the views button ({scheduler.View}): the drop-down {R(views.Bounds)} lists {string.Join(", ", views.Views)}; pick Day, then Week again:");
+        Tap(views, views.GetRowRect(views.Views.IndexOf(SchedulerViews.Day)).Center);
+        Console.WriteLine($"  the drop-down closed: {!views.IsVisible}");
+        Tap(bar, Button("Views"));
+        Tap(views, views.GetRowRect(views.Views.IndexOf(SchedulerViews.Week)).Center);
+        Program.RunDispatcher();
+
+        IKeyboardListener keys = bar.GetListeners<IKeyboardListener>().Single();
+        keys.OnKeyDown(new KeyEventArgs(KeyboardKey.Tab));
+        keys.OnKeyDown(new KeyEventArgs(KeyboardKey.Tab));
+        Console.WriteLine($"keys Tab, Tab: the focus on {bar.FocusedButton}; Enter:");
+        keys.OnKeyDown(new KeyEventArgs(KeyboardKey.Enter));
+        Key(scheduler, KeyboardKey.Down);
+        Console.WriteLine($"  a key in the time slots takes the focus from the header's buttons: {bar.FocusedButton ?? "none"}");
+
+        scheduler.FlowDirection = FlowDirection.RightToLeft;
+        Program.RunDispatcher();
+        Tap(bar, Button("DatePicker"));
+        Program.RunDispatcher();
+        Console.WriteLine($"right to left: buttons {string.Join(", ", bar.GetButtons().Select(button => button.Name + " " + R(SchedulerHeaderLayout.GetShownRect(bar, button.Rect))))}; the calendar drop-down at {R(calendar.Bounds)}");
     }
 
     /// <summary>Shows resources in the Day view: a column per resource and date, grouped by resource or by date, more resources than fit, and their changes.</summary>
@@ -299,6 +360,20 @@ internal static class SchedulerExample
         Console.WriteLine($"drag {design.Subject} from Ann's column to Cat's, 3 hours later:");
         Drag(scheduler, SlotPoint(scheduler, design.StartTime, 0), new Point(4 * Slots(scheduler).Width / 6, 150));
         Console.WriteLine($"  {Placed(scheduler, design)}, {Times(design)}");
+
+        // A time region template of Robert and Cat over resource columns wider than the view port, scrolled with them.
+        people.Add(new SchedulerResource { Name = "Dan", Id = 4, Background = new SolidColorBrush(Colors.Khaki) });
+        scheduler.DaysView.TimeRegionTemplate = new DataTemplate(() => new Label { Text = "Training" });
+        scheduler.DaysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = today.AddDays(1).AddHours(13), EndTime = today.AddDays(1).AddHours(15), ResourceIds = new ObservableCollection<object> { 2, 3 } });
+        scheduler.ResourceView.VisibleResourceCount = 1;
+        Program.RunDispatcher();
+        scroll = Scroll(scheduler);
+        SpecialTimeRegionTemplateView regions = Slots<SpecialTimeRegionTemplateView>(scheduler);
+        string Templates() => string.Join(", ", regions.Children.Select(view => $"{((SchedulerTimeRegion)view.BindingContext).ResourceIds![0]}: {R(view.Bounds)} ({view.Bounds.X - scroll.ScrollX:0} in the view port)"));
+        Console.WriteLine($"a {regions.Children[0].GetType().Name} template of a region of Robert and Cat on {today.AddDays(1):ddd} 13:00-15:00, Dan back, one resource shown at a time: columns {scroll.ContentSize.Width:0} px wide, the templates over them {R(regions.Bounds)}: {Templates()}");
+        scroll.ScrollToAsync(2 * scroll.Width, scroll.ScrollY, false);
+        Program.RunDispatcher();
+        Console.WriteLine($"  scrolled to x {scroll.ScrollX:0} (Cat's {today.AddDays(1):ddd} in view): {Templates()}; the day view hosts none: {Slots<DayView>(scheduler).Children.Count == 0}");
         return 0;
     }
 
@@ -383,6 +458,22 @@ internal static class SchedulerExample
         Drag(scheduler, SlotPoint(scheduler, wednesday.AddHours(9)), new Point(0, 350));
         SchedulerAppointment changed = appointments.Single(a => a.RecurrenceId != null);
         Console.WriteLine($"  a changed occurrence {changed.Subject} {Times(changed)} (RecurrenceId of the pattern: {Equals(changed.RecurrenceId, standup.Id)}), the pattern skips {string.Join(" ", standup.RecurrenceExceptionDates!.Select(d => d.ToString("ddd dd", CultureInfo.InvariantCulture)))}");
+
+        // All-day appointments: long pressed in the all-day panel, dragged to another day there, and from the panel into a time slot.
+        var offsite = new SchedulerAppointment { Subject = "Offsite", StartTime = monday, EndTime = monday, IsAllDay = true, Background = new SolidColorBrush(Colors.OliveDrab) };
+        appointments.Add(offsite);
+        Program.RunDispatcher();
+        AllDayAppointmentsLayout allDay = Part<AllDayAppointmentsLayout>(scheduler);
+        Rect offsiteRect = allDay.GetAppointmentRects(offsite).Single();
+        Console.WriteLine($"all-day {offsite.Subject} on {monday:ddd dd} at {R(offsiteRect)} in the all-day panel {R(allDay.Bounds)}: press it, long press, move two days right, release:");
+        AllDayDrag(scheduler, offsiteRect.Center, offsiteRect.Center.Offset(2 * cellWidth, 0));
+        offsiteRect = allDay.GetAppointmentRects(offsite).Single();
+        Console.WriteLine($"  {offsite.Subject} now on {offsite.StartTime:ddd dd}, all day {offsite.IsAllDay}, drawn in the panel at {R(offsiteRect)}");
+        DateTime slot = monday.AddDays(3).AddHours(15);
+        Point slotPoint = SlotPoint(scheduler, slot);
+        Console.WriteLine($"drag it from the panel down into the slot {slot:ddd HH:mm} (the slots scrolled to y {Scroll(scheduler).ScrollY:0}):");
+        AllDayDrag(scheduler, offsiteRect.Center, new Point(slotPoint.X, slotPoint.Y - Scroll(scheduler).ScrollY + allDay.Height));
+        Console.WriteLine($"  {offsite.Subject} now {Times(offsite)}, all day {offsite.IsAllDay}, drawn in the time slots at {string.Join(" ", Rects(scheduler, offsite).Select(R))}, none in the panel: {allDay.GetAppointmentRects(offsite).Count == 0}");
         return 0;
     }
 
@@ -459,6 +550,18 @@ internal static class SchedulerExample
         Program.RunDispatcher();
         Pointer(Slots(scheduler), start.Offset(offset.X, offset.Y), PointerActions.Moved, PointerDeviceType.Touch);
         Pointer(Slots(scheduler), start.Offset(offset.X, offset.Y), PointerActions.Released, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+    }
+
+    /// <summary>Drags an all-day appointment by touch: presses it in the all-day panel, long presses the day view there, moves by halves to a point of the panel (below it, over the time slots) and releases there.</summary>
+    private static void AllDayDrag(SfScheduler scheduler, Point start, Point end)
+    {
+        AllDayAppointmentsLayout allDay = Part<AllDayAppointmentsLayout>(scheduler);
+        Pointer(allDay, start, PointerActions.Pressed, PointerDeviceType.Touch);
+        LongPress(Control(scheduler), start.Offset(allDay.X, allDay.Y));
+        Pointer(allDay, new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2), PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(allDay, end, PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(allDay, end, PointerActions.Released, PointerDeviceType.Touch);
         Program.RunDispatcher();
     }
 

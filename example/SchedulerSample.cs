@@ -182,12 +182,14 @@ internal static class SchedulerSample
         canvas.RestoreState();
     }
 
-    /// <summary>Draws the children of a drawn view that it does not draw itself: the views that are not drawn, at any depth below drawn ones.</summary>
+    /// <summary>Draws the children of a drawn view that it does not draw itself: the views that are not drawn, at any depth below drawn ones, and again the drawn ones that stand over them.</summary>
     private static void RenderChildren(SfView view, ICanvas canvas)
     {
+        bool isCovered = false;
         foreach (View child in view.Children.Where(child => child.IsVisible))
         {
-            if (child is SfView nested)
+            isCovered |= child is not SfView;
+            if (child is SfView nested && !isCovered)
             {
                 canvas.SaveState();
                 canvas.Translate((float)child.X, (float)child.Y);

@@ -1,7 +1,8 @@
 // Stand-in for Syncfusion.Maui.Themes (the maker's theme library). A control key's values are the theme dictionary
 // that the first control of that key hands in (IParentThemeElement.GetThemeDictionary); every element that joins the
 // key (the control, its items, its settings) resolves its dynamic resources and implicit style from them, after its
-// own, its parents' and the application's resources, and each control hears OnControlThemeChanged. The maker's
+// own, its parents' and the application's resources (a settings element, which is not visual, takes its implicit style
+// when it joins), and each control hears OnControlThemeChanged. The maker's
 // palettes (the values of the keys that the dictionaries' styles name) are not here: the app gives them.
 namespace Syncfusion.Maui.Themes
 {
@@ -67,6 +68,12 @@ namespace Syncfusion.Maui.Themes
         {
             element.ThemeResources = theme;
             element.ApplyDynamicResources();
+
+            // A visual element looks its implicit style up itself; a settings element takes the style of its type from its resources and the theme here.
+            if (element is not VisualElement && element.TryGetResource(element.GetType().FullName!, out object? style) && style is Style implicitStyle)
+            {
+                implicitStyle.Apply(element);
+            }
         }
     }
 }

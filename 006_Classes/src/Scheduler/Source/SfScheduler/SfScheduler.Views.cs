@@ -72,6 +72,7 @@ namespace Syncfusion.Maui.Scheduler
                 ((IScheduler)this).UpdateVisibleAppointment();
             }
 
+            ((IHeader)this).UpdateHeaderDisplayDate(visibleDates[visibleDates.Count / 2]);
             var args = new SchedulerViewChangedEventArgs(previousVisibleDate, visibleDates, previousScheduleView, this.View);
             this.ViewChanged?.Invoke(this, args);
             ((IAppointmentViewInfo)this).TriggerViewChangedCommand(args);
@@ -133,68 +134,105 @@ namespace Syncfusion.Maui.Scheduler
             {
                 this.View = view.Value;
             }
+
+            if (this.allowedViewsDropDown != null)
+            {
+                this.allowedViewsDropDown.IsVisible = false;
+            }
         }
 
         /// <summary>
-        /// Opens the allowed views drop-down; the header bar has no view here, so there is nothing to open.
+        /// Opens the allowed views drop-down below its button (closing the calendar drop-down), or closes it when it is open.
         /// </summary>
         void IHeader.OpenAllowedViews()
         {
+            bool isOpen = this.allowedViewsDropDown?.IsVisible == true;
+            ((IHeader)this).CloseCalendarView();
+            ((IHeader)this).AddAllowedViewsDropDown();
+            this.allowedViewsDropDown!.IsVisible = !isOpen;
         }
 
         /// <summary>
-        /// Adds the allowed views drop-down; the header bar has no view here.
+        /// Adds the allowed views drop-down, hidden until it opens, over the view (again, to stand over a view added since).
         /// </summary>
         void IHeader.AddAllowedViewsDropDown()
         {
+            this.allowedViewsDropDown ??= new AllowedViewsDropDown(this) { IsVisible = false };
+            this.Remove(this.allowedViewsDropDown);
+            this.Add(this.allowedViewsDropDown);
         }
 
         /// <summary>
-        /// Updates the allowed views drop-down; the header bar has no view here.
+        /// Takes the allowed views again into the drop-down and the header bar, which shows its views button while views are allowed.
         /// </summary>
         void IHeader.UpdateAllowedViewDropDown()
         {
+            this.allowedViewsDropDown?.UpdateViews();
+            this.headerLayout.InvalidateDrawable();
         }
 
         /// <summary>
-        /// Adds the date picker drop-down; the header bar has no view here.
+        /// Adds the date picker's calendar drop-down, hidden until it opens, over the view (again, to stand over a view added since).
         /// </summary>
         void IHeader.AddCalendarViewDropDown()
         {
+            this.calendarViewDropDown ??= new CalendarViewDropDown(this) { IsVisible = false };
+            this.Remove(this.calendarViewDropDown);
+            this.Add(this.calendarViewDropDown);
         }
 
         /// <summary>
-        /// Closes the date picker; the header bar has no view here.
+        /// Closes the date picker's calendar drop-down.
         /// </summary>
         void IHeader.CloseCalendarView()
         {
+            if (this.calendarViewDropDown != null)
+            {
+                this.calendarViewDropDown.IsVisible = false;
+            }
         }
 
         /// <summary>
-        /// Opens the date picker; the header bar has no view here.
+        /// Opens the date picker's calendar drop-down below its button at the month of the display date (closing the allowed views drop-down), or closes it when it is open.
         /// </summary>
         void IHeader.OpenCalendarView()
         {
+            bool isOpen = this.calendarViewDropDown?.IsVisible == true;
+            if (this.allowedViewsDropDown != null)
+            {
+                this.allowedViewsDropDown.IsVisible = false;
+            }
+
+            ((IHeader)this).AddCalendarViewDropDown();
+            this.calendarViewDropDown!.UpdateDisplayDate(this.DisplayDate);
+            this.calendarViewDropDown.IsVisible = !isOpen;
         }
 
         /// <summary>
-        /// Acts on a date picked in the date picker; the header bar has no view here.
+        /// Shows the date picked in the calendar drop-down (at the display date's time) and closes the drop-down.
         /// </summary>
         void IHeader.CalendarViewDateChanged()
         {
+            if (this.calendarViewDropDown?.SelectedDate is DateTime date)
+            {
+                this.DisplayDate = date.Add(this.DisplayDate.TimeOfDay);
+            }
+
+            ((IHeader)this).CloseCalendarView();
         }
 
         /// <summary>
-        /// Shows a date in the header bar's title; the header bar has no view here.
+        /// Shows a date in the header bar's title.
         /// </summary>
         void IHeader.UpdateHeaderDisplayDate(DateTime date)
         {
+            this.headerLayout.UpdateDisplayDate(date);
         }
 
         /// <inheritdoc/>
         void ISchedulerKeyListener.RemoveHeaderButtonFocus()
         {
-            // The header bar has no view here, so no button has focus.
+            this.headerLayout.RemoveButtonFocus();
         }
 
         #endregion
@@ -673,6 +711,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <inheritdoc/>
         void ISchedulerKeyListener.ProcessKeyDown(KeyEventArgs args)
         {
+            ((ISchedulerKeyListener)this).RemoveHeaderButtonFocus();
             if (this.schedulerLayout == null || this.visibleDates.Count == 0 || (args.Key != KeyboardKey.Left && args.Key != KeyboardKey.Right && args.Key != KeyboardKey.Up && args.Key != KeyboardKey.Down))
             {
                 return;
@@ -848,10 +887,39 @@ namespace Syncfusion.Maui.Scheduler
 
         #region Layout
 
-        /// <inheritdoc/>
+        /// <summary>
+        /// Measures the header bar at its height, the view below it, and the drop-downs and the other views (busy indicator, drag preview) over the whole scheduler.
+        /// </summary>
+        protected override Size MeasureContent(double widthConstraint, double heightConstraint)
+        {
+            double headerHeight = SchedulerHeaderLayout.HeaderHeight;
+            Size size = Size.Zero;
+            foreach (View child in this.Children)
+            {
+                bool isView = child == this.schedulerLayout as View;
+                Size childSize = child.Measure(widthConstraint, child == this.headerLayout ? headerHeight : isView ? Math.Max(0, heightConstraint - headerHeight) : heightConstraint);
+                size = new Size(Math.Max(size.Width, childSize.Width), Math.Max(size.Height, childSize.Height + (isView ? headerHeight : 0)));
+            }
+
+            return size;
+        }
+
+        /// <summary>
+        /// Arranges the header bar at the top, the view below it, the drop-downs below their buttons and the other views over the whole scheduler.
+        /// </summary>
         protected override Size ArrangeContent(Rect bounds)
         {
-            Size size = base.ArrangeContent(bounds);
+            double headerHeight = SchedulerHeaderLayout.HeaderHeight;
+            foreach (View child in this.Children)
+            {
+                child.Arrange(child == this.headerLayout ? new Rect(0, 0, bounds.Width, headerHeight)
+                    : child == this.schedulerLayout as View ? new Rect(0, headerHeight, bounds.Width, Math.Max(0, bounds.Height - headerHeight))
+                    : child == this.calendarViewDropDown ? this.headerLayout.GetDropDownRect("DatePicker", CalendarViewDropDown.DropDownSize)
+                    : child == this.allowedViewsDropDown ? this.headerLayout.GetDropDownRect("Views", child.DesiredSize)
+                    : bounds);
+            }
+
+            Size size = bounds.Size;
             if (this.isAppointmentSelectionPending && this.schedulerLayout != null && bounds.Width > 0)
             {
                 this.isAppointmentSelectionPending = false;

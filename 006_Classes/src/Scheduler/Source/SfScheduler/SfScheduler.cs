@@ -161,7 +161,7 @@ namespace Syncfusion.Maui.Scheduler
         /// Identifies the <see cref="AllowedViews"/> bindable property.
         /// </summary>
         public static readonly BindableProperty AllowedViewsProperty =
-            BindableProperty.Create(nameof(AllowedViews), typeof(SchedulerViews), typeof(SfScheduler), SchedulerViews.Default);
+            BindableProperty.Create(nameof(AllowedViews), typeof(SchedulerViews), typeof(SfScheduler), SchedulerViews.Default, propertyChanged: (bindable, oldValue, newValue) => ((IHeader)bindable).UpdateAllowedViewDropDown());
 
         /// <summary>
         /// Identifies the <see cref="CalendarType"/> bindable property.
@@ -363,6 +363,21 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private bool isVirtualizationNeeded;
 
+        /// <summary>
+        /// The header bar above the view.
+        /// </summary>
+        private SchedulerHeaderLayout headerLayout;
+
+        /// <summary>
+        /// The date picker's calendar drop-down, created when it first opens.
+        /// </summary>
+        private CalendarViewDropDown? calendarViewDropDown;
+
+        /// <summary>
+        /// The allowed views' drop-down, created when it first opens.
+        /// </summary>
+        private AllowedViewsDropDown? allowedViewsDropDown;
+
         #endregion
 
         #region Constructor
@@ -380,6 +395,8 @@ namespace Syncfusion.Maui.Scheduler
             this.Loaded += this.OnLoaded;
             this.Unloaded += this.OnUnloaded;
             this.visibleDates = this.GetVisibleDates(this.DisplayDate);
+            this.headerLayout = new SchedulerHeaderLayout(this, this.visibleDates[this.visibleDates.Count / 2]);
+            this.Add(this.headerLayout);
             this.CreateSchedulerLayout();
         }
 

@@ -1,7 +1,9 @@
+using Syncfusion.Maui.Themes;
+
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Represents the settings of the header bar above the view.
+    /// Represents the settings of the header bar above the view; its style comes from the scheduler's theme.
     /// </summary>
     public class SchedulerHeaderView : Element
     {
@@ -17,7 +19,20 @@ namespace Syncfusion.Maui.Scheduler
         /// Identifies the <see cref="TextStyle"/> bindable property.
         /// </summary>
         public static readonly BindableProperty TextStyleProperty =
-            BindableProperty.Create(nameof(TextStyle), typeof(SchedulerTextStyle), typeof(SchedulerHeaderView), null, defaultValueCreator: (bindable) => new SchedulerTextStyle { TextColor = Color.FromArgb("#1C1B1F"), FontSize = 15 });
+            BindableProperty.Create(nameof(TextStyle), typeof(SchedulerTextStyle), typeof(SchedulerHeaderView), null, propertyChanged: OnTextStyleChanged, defaultValueCreator: (bindable) => new SchedulerTextStyle { TextColor = Color.FromArgb("#1C1B1F"), FontSize = 15 });
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SchedulerHeaderView"/> class.
+        /// </summary>
+        public SchedulerHeaderView()
+        {
+            ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
+            this.TextStyle.Parent = this;
+        }
 
         #endregion
 
@@ -39,6 +54,21 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (SchedulerTextStyle)this.GetValue(TextStyleProperty); }
             set { this.SetValue(TextStyleProperty, value); }
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Parents a new text style to the header settings, so that its dynamic resources resolve through them.
+        /// </summary>
+        private static void OnTextStyleChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (newValue is Element textStyle)
+            {
+                textStyle.Parent = (Element)bindable;
+            }
         }
 
         #endregion

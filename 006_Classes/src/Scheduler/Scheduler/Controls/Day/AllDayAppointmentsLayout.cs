@@ -1,14 +1,16 @@
 using System.Globalization;
 using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.Graphics.Internals;
 
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
     /// The all-day panel of the day views: all-day and spanned appointments in rows across their dates (in their resources' columns beside resource columns),
-    /// a "+N" line and an expander when more rows stand than fit, and the selection of an all-day cell or appointment.
+    /// a "+N" line and an expander when more rows stand than fit, and the selection of an all-day cell or appointment. A long-pressed (or held) appointment is dragged
+    /// to another date of the panel or to a time slot below it.
     /// </summary>
-    internal class AllDayAppointmentsLayout : SfView
+    internal class AllDayAppointmentsLayout : SfView, ITouchListener
     {
         #region Fields
 
@@ -87,6 +89,16 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private double? animatedHeight;
 
+        /// <summary>
+        /// The appointment pressed (it is dragged once held), with its rectangle, its resource's index and the point and time of the press.
+        /// </summary>
+        private (SchedulerAppointment Appointment, Rect Rect, int Resource, Point Point, DateTime Time)? pressed;
+
+        /// <summary>
+        /// The vertical scroll offset of the time slots below the panel.
+        /// </summary>
+        private double verticalOffset;
+
         #endregion
 
         #region Constructor
@@ -113,6 +125,7 @@ namespace Syncfusion.Maui.Scheduler
             this.selectionView = new SelectionView(schedulerViewInfo, visibleDates, null) { InputTransparent = true };
             this.Add(this.selectionView);
             this.UpdateVisibleAppointments(appointments ?? new List<SchedulerAppointment>());
+            this.AddTouchListener(this);
         }
 
         #endregion
@@ -294,17 +307,42 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Lets a long-pressed appointment be dragged; appointments are not dragged in this panel yet, so nothing starts.
+        /// Starts dragging the pressed appointment, once held (a long press, or a mouse button held).
         /// </summary>
         internal void EnableAppointmentDragging()
         {
+            if (this.pressed != null && !AppointmentsViewHelper.IsAppointmentDragging(this.schedulerViewInfo.DragAndDropController))
+            {
+                var (appointment, rect, resource, point, _) = this.pressed.Value;
+                this.schedulerViewInfo.DragAndDropController.StartDrag(this.schedulerViewInfo, this, appointment, rect, point, resource < 0 ? null : this.schedulerViewInfo.SchedulerResources[resource]);
+            }
         }
 
         /// <summary>
-        /// Receives the scroll offsets of the time slots; the panel stays while they scroll.
+        /// Receives the scroll offsets of the time slots; the panel stays while they scroll, and a drag from it into them drops at their scrolled time.
         /// </summary>
         internal void SetScrollOffset(double verticalOffset, double horizontalOffset)
         {
+            this.verticalOffset = verticalOffset;
+        }
+
+        /// <summary>
+        /// Gets where an appointment dragged from the panel drops at a point, and whether it drops as an all-day one: in the panel on the date of the column under the point
+        /// (at the appointment's time of day, all-day as it was), below it at the start of the time slot under the point, as the time slots work it out, as a timed one.
+        /// </summary>
+        internal (DateTime Time, SchedulerResource? Resource, bool IsAllDay) GetDropPosition(SchedulerAppointment appointment, Point point)
+        {
+            if (point.Y < this.Height)
+            {
+                (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, Math.Max(0, this.GetColumn(point.X)), this.visibleDates.Count);
+                return (this.visibleDates[dateIndex].Date + appointment.ActualStartTime.TimeOfDay, resourceIndex < 0 ? null : this.schedulerViewInfo.SchedulerResources[resourceIndex], appointment.IsAllDay);
+            }
+
+            // The time slots start at the panel's bottom and beside the time ruler.
+            Point slotPoint = new Point(point.X - (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth), point.Y - this.Height + this.verticalOffset);
+            (DateTime time, SchedulerResource? resource) = this.schedulerViewInfo.GetPositionToDateTime(Rect.Zero, Point.Zero, slotPoint);
+            double timeInterval = SchedulerViewHelper.GetTimeInterval(this.schedulerViewInfo.DaysView);
+            return (time.Date.AddMinutes(Math.Floor(time.TimeOfDay.TotalMinutes / timeInterval) * timeInterval), resource, false);
         }
 
         /// <summary>
@@ -329,6 +367,48 @@ namespace Syncfusion.Maui.Scheduler
         internal List<Rect> GetAppointmentRects(SchedulerAppointment appointment)
         {
             return this.GetShownEntries().Where(entry => AppointmentsViewHelper.IsSameAppointment(entry.Appointment, appointment)).SelectMany(this.GetEntryRects).ToList();
+        }
+
+        #endregion
+
+        #region Interface Implementation
+
+        /// <summary>
+        /// Follows the pointer of a drag from the panel: a press notes the appointment under it, which a long press or a mouse move after the hold time drags
+        /// (a touch move before it pans, and drags nothing); a move drags it, a release drops it.
+        /// </summary>
+        void ITouchListener.OnTouch(PointerEventArgs e)
+        {
+            DragAndDropController controller = this.schedulerViewInfo.DragAndDropController;
+            if (e.Action == PointerActions.Pressed)
+            {
+                var entry = this.GetShownEntries().LastOrDefault(item => this.GetEntryRects(item).Any(rect => rect.Contains(e.TouchPoint)));
+                this.pressed = entry.Appointment == null ? null : (entry.Appointment, this.GetEntryRects(entry).First(rect => rect.Contains(e.TouchPoint)), entry.Resource, e.TouchPoint, DateTime.Now);
+            }
+            else if (e.Action == PointerActions.Moved && !AppointmentsViewHelper.IsAppointmentDragging(controller))
+            {
+                if (e.PointerDeviceType != PointerDeviceType.Mouse)
+                {
+                    this.pressed = null;
+                }
+                else if (this.pressed != null && (DateTime.Now - this.pressed.Value.Time).TotalMilliseconds >= SchedulerDateTimeHelper.GetDragDropHoldTimeMilliseconds())
+                {
+                    this.EnableAppointmentDragging();
+                    controller.Drag(this.schedulerViewInfo, e.TouchPoint, 0);
+                }
+            }
+            else if (e.Action == PointerActions.Moved)
+            {
+                controller.Drag(this.schedulerViewInfo, e.TouchPoint, 0);
+            }
+            else if (e.Action == PointerActions.Released || e.Action == PointerActions.Cancelled)
+            {
+                this.pressed = null;
+                if (AppointmentsViewHelper.IsAppointmentDragging(controller))
+                {
+                    controller.Drop(this.schedulerViewInfo, e.TouchPoint, 0);
+                }
+            }
         }
 
         #endregion

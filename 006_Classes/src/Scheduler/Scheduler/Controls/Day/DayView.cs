@@ -107,14 +107,15 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Updates the visible special time regions, and their template views when there is a template.
+        /// Updates the visible special time regions, and their template views when there is a template (while the resource columns are wider than the view port,
+        /// the <see cref="SpecialTimeRegionTemplateView"/> over them hosts those).
         /// </summary>
         internal void UpdateVisibleTimeRegions(List<SchedulerTimeRegion>? visibleTimeRegions)
         {
             this.visibleTimeRegions = visibleTimeRegions;
             this.RemoveTimeRegionTemplateViews();
             DataTemplate? template = this.schedulerViewInfo.DaysView.TimeRegionTemplate;
-            if (template != null && visibleTimeRegions != null)
+            if (template != null && visibleTimeRegions != null && !this.schedulerViewInfo.IsVirtualizationNeeded)
             {
                 foreach (SchedulerTimeRegion timeRegion in visibleTimeRegions)
                 {

@@ -5,7 +5,8 @@ namespace Syncfusion.Maui.Scheduler
     /// <summary>
     /// Drags an appointment of the day views: it asks whether the drag may start, shows the appointment's preview where the pointer takes it,
     /// reports the time and resource under it, scrolls or moves to the next or previous dates at the edges, and on the drop moves the appointment
-    /// (a recurring one's occurrence becomes a changed occurrence), unless the drop is cancelled or falls on a disabled date or in a blocked time region.
+    /// (a recurring one's occurrence becomes a changed occurrence; an all-day one dropped into a time slot a timed one), unless the drop is cancelled
+    /// or falls on a disabled date or in a blocked time region.
     /// </summary>
     internal class DragAndDropController
     {
@@ -99,10 +100,12 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             Point draggingPoint = new Point(location.X - horizontalOffset, location.Y);
-            (DateTime time, SchedulerResource? targetResource) = schedulerViewInfo.GetPositionToDateTime(this.appointmentViewInfo.AppointmentViewRect, this.dragStartPoint, draggingPoint);
+            (DateTime time, SchedulerResource? targetResource, _) = this.GetDropPosition(schedulerViewInfo, draggingPoint);
             schedulerViewInfo.RaiseAppointmentDragOverEvent(new AppointmentDragOverEventArgs { Appointment = this.DraggingAppointment.DataItem ?? this.DraggingAppointment, DraggingTime = time, SourceResource = this.sourceResource, TargetResource = targetResource });
             this.UpdatePreview(schedulerViewInfo, location);
-            AutoScrollPosition position = schedulerViewInfo.GetAutoScrollPosition(this.appointmentViewInfo, this.dragStartPoint, draggingPoint);
+
+            // The time slots scroll, or show other dates, at their edges; the all-day panel has none.
+            AutoScrollPosition position = this.sourceView is AllDayAppointmentsLayout ? AutoScrollPosition.None : schedulerViewInfo.GetAutoScrollPosition(this.appointmentViewInfo, this.dragStartPoint, draggingPoint);
             bool isSwipe = position == AutoScrollPosition.LeftSwipe || position == AutoScrollPosition.RightSwipe;
             if (position != AutoScrollPosition.None && (!isSwipe || position != this.autoScrollPosition))
             {
@@ -128,10 +131,12 @@ namespace Syncfusion.Maui.Scheduler
                 return false;
             }
 
-            (DateTime dropTime, SchedulerResource? targetResource) = schedulerViewInfo.GetPositionToDateTime(this.appointmentViewInfo.AppointmentViewRect, this.dragStartPoint, new Point(location.X - horizontalOffset, location.Y));
+            (DateTime dropTime, SchedulerResource? targetResource, bool isAllDay) = this.GetDropPosition(schedulerViewInfo, new Point(location.X - horizontalOffset, location.Y));
             SchedulerResource? sourceResource = this.sourceResource;
             this.EndDrag(schedulerViewInfo);
-            TimeSpan duration = appointment.ActualEndTime - appointment.ActualStartTime;
+
+            // An all-day appointment dropped into a time slot takes the slot's length.
+            TimeSpan duration = appointment.IsAllDay && !isAllDay ? TimeSpan.FromMinutes(SchedulerViewHelper.GetTimeInterval(schedulerViewInfo.DaysView)) : appointment.ActualEndTime - appointment.ActualStartTime;
             List<SchedulerTimeRegion>? timeRegions = TimeRegionHelper.GetVisbleTimeRegions(schedulerViewInfo.DaysView, new List<DateTime> { dropTime.Date }, schedulerViewInfo.FirstDayOfWeek, false);
             if (schedulerViewInfo.GetDisabledDates().Contains(dropTime.Date) || SchedulerViewHelper.IsInMinMaxDateRange(schedulerViewInfo.MinimumDateTime, schedulerViewInfo.MaximumDateTime, dropTime, false)
                 || (timeRegions != null && TimeRegionHelper.IsDroppingInsideTimeRegion(timeRegions, dropTime, dropTime + duration)))
@@ -148,7 +153,7 @@ namespace Syncfusion.Maui.Scheduler
 
             if (appointment.AppointmentType == SchedulerAppointmentType.Occurrence)
             {
-                schedulerViewInfo.AddChangedOcurrenceAppointment(appointment, dropTime, appointment.IsAllDay);
+                schedulerViewInfo.AddChangedOcurrenceAppointment(appointment, dropTime, isAllDay);
                 return true;
             }
 
@@ -160,6 +165,7 @@ namespace Syncfusion.Maui.Scheduler
                 SchedulerAppointmentMapping mapping = schedulerViewInfo.AppointmentMapping;
                 AppointmentPropertyInfo.Get(schedulerViewInfo.PropertyInfoCache, appointment.DataItem, mapping.StartTime)?.Accessor.SetValue(appointment.DataItem, startTime);
                 AppointmentPropertyInfo.Get(schedulerViewInfo.PropertyInfoCache, appointment.DataItem, mapping.EndTime)?.Accessor.SetValue(appointment.DataItem, endTime);
+                AppointmentPropertyInfo.Get(schedulerViewInfo.PropertyInfoCache, appointment.DataItem, mapping.IsAllDay)?.Accessor.SetValue(appointment.DataItem, isAllDay);
                 return true;
             }
 
@@ -168,6 +174,7 @@ namespace Syncfusion.Maui.Scheduler
                 appointment.ResourceIds = new ObservableCollection<object>((appointment.ResourceIds ?? new ObservableCollection<object>()).Where(id => !Equals(id, sourceResource.Id) && !Equals(id, targetResource.Id)).Append(targetResource.Id));
             }
 
+            appointment.IsAllDay = isAllDay;
             appointment.StartTime = startTime;
             appointment.EndTime = endTime;
             return true;
@@ -191,6 +198,20 @@ namespace Syncfusion.Maui.Scheduler
             this.DraggingAppointment = null;
             this.appointmentViewInfo = null;
             this.sourceView = null;
+        }
+
+        /// <summary>
+        /// Gets where the dragged appointment drops at a point of the source view, and whether as an all-day one: the all-day panel works it out for a drag from it, the scheduler's view for the others.
+        /// </summary>
+        private (DateTime Time, SchedulerResource? Resource, bool IsAllDay) GetDropPosition(ISchedulerViewInfo schedulerViewInfo, Point point)
+        {
+            if (this.sourceView is AllDayAppointmentsLayout allDayAppointmentsLayout)
+            {
+                return allDayAppointmentsLayout.GetDropPosition(this.DraggingAppointment!, point);
+            }
+
+            (DateTime time, SchedulerResource? resource) = schedulerViewInfo.GetPositionToDateTime(this.appointmentViewInfo!.AppointmentViewRect, this.dragStartPoint, point);
+            return (time, resource, this.DraggingAppointment!.IsAllDay);
         }
 
         /// <summary>
