@@ -67,6 +67,12 @@ namespace Syncfusion.Maui.Themes
         {
             element.ThemeResources = theme;
             element.ApplyDynamicResources();
+
+            // An element that is not a visual element (a settings element) has no implicit style of its own: it takes its type's style from the theme.
+            if (element is not VisualElement && theme.TryGetValue(element.GetType().FullName!, out object? style) && style is Style implicitStyle)
+            {
+                implicitStyle.Apply(element);
+            }
         }
     }
 }

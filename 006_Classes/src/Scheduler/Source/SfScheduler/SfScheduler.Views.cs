@@ -882,7 +882,8 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the dates a view shows for a date: the days from the date in the Day view, the week of the date in the Week view (its working days in WorkWeek), the month of the date in the Agenda view.
+        /// Gets the dates a view shows for a date: the days from the date in the Day view, the week of the date in the Week view (its working days in WorkWeek), the month of the date in the Agenda view,
+        /// and in the Month view the six weeks of the date's month (or its number of visible weeks from the date's week).
         /// </summary>
         internal List<DateTime> GetVisibleDates(DateTime date, SchedulerView? schedulerView = null)
         {
@@ -892,6 +893,14 @@ namespace Syncfusion.Maui.Scheduler
             if (view == SchedulerView.Agenda)
             {
                 return Enumerable.Range(0, DateTime.DaysInMonth(date.Year, date.Month)).Select(day => new DateTime(date.Year, date.Month, 1).AddDays(day)).ToList();
+            }
+
+            if (view == SchedulerView.Month)
+            {
+                int weeks = SchedulerViewHelper.GetNumberOfVisibleWeeks(this.MonthView);
+                DateTime first = weeks == 6 ? new DateTime(date.Year, date.Month, 1) : date;
+                first = first.AddDays(-(((int)first.DayOfWeek - (int)this.FirstDayOfWeek + 7) % 7));
+                return Enumerable.Range(0, weeks * 7).Select(day => first.AddDays(day)).ToList();
             }
 
             if (view == SchedulerView.Day || view == SchedulerView.TimelineDay)
@@ -939,6 +948,16 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
+            if (this.View == SchedulerView.Month)
+            {
+                var monthViewControl = new MonthViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate);
+                this.schedulerLayout = monthViewControl;
+                this.Add(monthViewControl);
+                ((INotifySchedulerLayout)monthViewControl).UpdateLayoutInteraction(this.ShowBusyIndicator);
+                this.isAppointmentSelectionPending = this.SelectedAppointment != null;
+                return;
+            }
+
             if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View))
             {
                 return;
@@ -982,6 +1001,15 @@ namespace Syncfusion.Maui.Scheduler
             int days = this.View == SchedulerView.Day || this.View == SchedulerView.TimelineDay ? this.visibleDates.Count : 7;
             DateTime target = this.View == SchedulerView.Agenda ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
             days = this.View == SchedulerView.Agenda ? DateTime.DaysInMonth(target.Year, target.Month) : days;
+
+            // The Month view moves by a month when it shows six weeks, else by its weeks.
+            if (this.View == SchedulerView.Month)
+            {
+                DateTime month = this.visibleDates[this.visibleDates.Count / 2];
+                bool isMonth = SchedulerViewHelper.GetNumberOfVisibleWeeks(this.MonthView) == 6;
+                target = isMonth ? new DateTime(month.Year, month.Month, 1).AddMonths(direction) : this.visibleDates[0].AddDays(direction * this.visibleDates.Count);
+                days = isMonth ? DateTime.DaysInMonth(target.Year, target.Month) : this.visibleDates.Count;
+            }
 
             // The next dates start no later than the maximum date and the previous ones end no earlier than the minimum date.
             if (target.Date <= this.MaximumDateTime.Date && target.Date.AddDays(days - 1) >= this.MinimumDateTime.Date && !this.GetVisibleDates(target).SequenceEqual(this.visibleDates))
@@ -1177,6 +1205,10 @@ namespace Syncfusion.Maui.Scheduler
 
                 resourceView.SchedulerPropertyChanged += scheduler.OnResourceViewPropertyChanged;
                 scheduler.UpdateResources();
+            }
+            else if (newValue is SchedulerMonthView monthView)
+            {
+                scheduler.ObserveMonthView(oldValue as SchedulerMonthView, monthView);
             }
             else if (newValue is SchedulerAgendaView agendaView)
             {

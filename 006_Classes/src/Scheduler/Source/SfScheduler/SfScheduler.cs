@@ -377,6 +377,7 @@ namespace Syncfusion.Maui.Scheduler
             OnSettingsChanged(this, null!, this.DaysView);
             OnSettingsChanged(this, null!, this.ResourceView);
             OnSettingsChanged(this, null!, this.AgendaView);
+            OnSettingsChanged(this, null!, this.MonthView);
             this.Loaded += this.OnLoaded;
             this.Unloaded += this.OnUnloaded;
             this.visibleDates = this.GetVisibleDates(this.DisplayDate);
@@ -442,7 +443,7 @@ namespace Syncfusion.Maui.Scheduler
         #region Properties
 
         /// <summary>
-        /// Gets or sets the view: Day, Week, WorkWeek and Agenda show here (Month and the timeline views have no view in this build).
+        /// Gets or sets the view: Day, Week, WorkWeek, Month and Agenda show here (the timeline views have no view in this build).
         /// </summary>
         public SchedulerView View
         {

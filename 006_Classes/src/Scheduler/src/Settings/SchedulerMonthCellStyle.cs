@@ -1,9 +1,11 @@
+using Syncfusion.Maui.Themes;
+
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
     /// Represents the look of the month cells.
     /// </summary>
-    public class SchedulerMonthCellStyle : Element
+    public class SchedulerMonthCellStyle : Element, IThemeElement
     {
         #region Bindable Properties
 
@@ -35,19 +37,31 @@ namespace Syncfusion.Maui.Scheduler
         /// Identifies the <see cref="TextStyle"/> bindable property.
         /// </summary>
         public static readonly BindableProperty TextStyleProperty =
-            BindableProperty.Create(nameof(TextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, defaultValueCreator: (bindable) => new SchedulerTextStyle());
+            BindableProperty.Create(nameof(TextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, propertyChanged: OnTextStyleChanged, defaultValueCreator: (bindable) => new SchedulerTextStyle());
 
         /// <summary>
         /// Identifies the <see cref="LeadingMonthTextStyle"/> bindable property.
         /// </summary>
         public static readonly BindableProperty LeadingMonthTextStyleProperty =
-            BindableProperty.Create(nameof(LeadingMonthTextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, defaultValueCreator: (bindable) => new SchedulerTextStyle());
+            BindableProperty.Create(nameof(LeadingMonthTextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, propertyChanged: OnTextStyleChanged, defaultValueCreator: (bindable) => new SchedulerTextStyle());
 
         /// <summary>
         /// Identifies the <see cref="TrailingMonthTextStyle"/> bindable property.
         /// </summary>
         public static readonly BindableProperty TrailingMonthTextStyleProperty =
-            BindableProperty.Create(nameof(TrailingMonthTextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, defaultValueCreator: (bindable) => new SchedulerTextStyle());
+            BindableProperty.Create(nameof(TrailingMonthTextStyle), typeof(SchedulerTextStyle), typeof(SchedulerMonthCellStyle), null, propertyChanged: OnTextStyleChanged, defaultValueCreator: (bindable) => new SchedulerTextStyle());
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SchedulerMonthCellStyle"/> class, which takes its style from the scheduler's theme.
+        /// </summary>
+        public SchedulerMonthCellStyle()
+        {
+            ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
+        }
 
         #endregion
 
@@ -114,6 +128,35 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (SchedulerTextStyle)this.GetValue(TrailingMonthTextStyleProperty); }
             set { this.SetValue(TrailingMonthTextStyleProperty, value); }
+        }
+
+        #endregion
+
+        #region Interface Implementation
+
+        /// <inheritdoc/>
+        void IThemeElement.OnControlThemeChanged(string oldTheme, string newTheme)
+        {
+        }
+
+        /// <inheritdoc/>
+        void IThemeElement.OnCommonThemeChanged(string oldTheme, string newTheme)
+        {
+        }
+
+        #endregion
+
+        #region Property Changed
+
+        /// <summary>
+        /// Parents a new text style to the cell style, so that its dynamic resources resolve again through the scheduler.
+        /// </summary>
+        private static void OnTextStyleChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (newValue is Element textStyle)
+            {
+                textStyle.Parent = (Element)bindable;
+            }
         }
 
         #endregion

@@ -31,6 +31,36 @@ namespace Syncfusion.Maui.Scheduler
         public static readonly BindableProperty ShowLeadingAndTrailingDatesProperty =
             BindableProperty.Create(nameof(ShowLeadingAndTrailingDates), typeof(bool), typeof(SchedulerMonthView), true);
 
+        /// <summary>
+        /// Identifies the <see cref="AppointmentDisplayMode"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty AppointmentDisplayModeProperty =
+            BindableProperty.Create(nameof(AppointmentDisplayMode), typeof(SchedulerMonthAppointmentDisplayMode), typeof(SchedulerMonthView), SchedulerMonthAppointmentDisplayMode.Text);
+
+        /// <summary>
+        /// Identifies the <see cref="AppointmentIndicatorCount"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty AppointmentIndicatorCountProperty =
+            BindableProperty.Create(nameof(AppointmentIndicatorCount), typeof(int), typeof(SchedulerMonthView), 1);
+
+        /// <summary>
+        /// Identifies the <see cref="CellStyle"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty CellStyleProperty =
+            BindableProperty.Create(nameof(CellStyle), typeof(SchedulerMonthCellStyle), typeof(SchedulerMonthView), null, propertyChanged: OnCellStyleChanged, defaultValueCreator: (bindable) => new SchedulerMonthCellStyle { Parent = (Element)bindable });
+
+        /// <summary>
+        /// Identifies the <see cref="CellTemplate"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty CellTemplateProperty =
+            BindableProperty.Create(nameof(CellTemplate), typeof(DataTemplate), typeof(SchedulerMonthView), null);
+
+        /// <summary>
+        /// Identifies the <see cref="ViewHeaderTemplate"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty ViewHeaderTemplateProperty =
+            BindableProperty.Create(nameof(ViewHeaderTemplate), typeof(DataTemplate), typeof(SchedulerMonthView), null);
+
         #endregion
 
         #region Properties
@@ -69,6 +99,66 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (bool)this.GetValue(ShowLeadingAndTrailingDatesProperty); }
             set { this.SetValue(ShowLeadingAndTrailingDatesProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets how the month cells show their appointments: as text, as indicators, or not at all.
+        /// </summary>
+        public SchedulerMonthAppointmentDisplayMode AppointmentDisplayMode
+        {
+            get { return (SchedulerMonthAppointmentDisplayMode)this.GetValue(AppointmentDisplayModeProperty); }
+            set { this.SetValue(AppointmentDisplayModeProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the most indicators a month cell shows in the indicator mode.
+        /// </summary>
+        public int AppointmentIndicatorCount
+        {
+            get { return (int)this.GetValue(AppointmentIndicatorCountProperty); }
+            set { this.SetValue(AppointmentIndicatorCountProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the look of the month cells.
+        /// </summary>
+        public SchedulerMonthCellStyle CellStyle
+        {
+            get { return (SchedulerMonthCellStyle)this.GetValue(CellStyleProperty); }
+            set { this.SetValue(CellStyleProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the template of the month cells; its binding context is the cell's date.
+        /// </summary>
+        public DataTemplate? CellTemplate
+        {
+            get { return (DataTemplate?)this.GetValue(CellTemplateProperty); }
+            set { this.SetValue(CellTemplateProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the template of the view header's days; its binding context is the date of the first week in the day's column.
+        /// </summary>
+        public DataTemplate? ViewHeaderTemplate
+        {
+            get { return (DataTemplate?)this.GetValue(ViewHeaderTemplateProperty); }
+            set { this.SetValue(ViewHeaderTemplateProperty, value); }
+        }
+
+        #endregion
+
+        #region Property Changed
+
+        /// <summary>
+        /// Parents a new cell style to the settings, so that its dynamic resources resolve through the scheduler.
+        /// </summary>
+        private static void OnCellStyleChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (newValue is Element cellStyle)
+            {
+                cellStyle.Parent = (Element)bindable;
+            }
         }
 
         #endregion

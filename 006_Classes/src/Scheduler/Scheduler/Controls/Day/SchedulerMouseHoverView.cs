@@ -148,7 +148,11 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
-            if (this.headerDate != null)
+            if (this.schedulerViewInfo.View == SchedulerView.Month && this.appointmentRects == null && (this.headerDate ?? this.hoverDate) is DateTime monthDate)
+            {
+                rects.Add(MonthView.GetCellRect(this.schedulerViewInfo, this.visibleDates, monthDate, this.Width, this.Height, this.headerDate != null));
+            }
+            else if (this.headerDate != null)
             {
                 int index = this.visibleDates.FindIndex(date => date.Date == this.headerDate.Value.Date);
                 rects.Add(SchedulerViewHelper.GetViewHeaderCellRect(this.schedulerViewInfo, this.visibleDates.Count, index, this.Width, this.Height));
