@@ -177,22 +177,30 @@ internal static class ImageEditorExample
 
         Console.WriteLine("7. select, move, resize, double-tap, style, order and delete (on a rectangle, a circle and a text):");
         editor.ClearAnnotations();
+        object? selected = null;
+        editor.AnnotationSelected += (s, e) => selected = e.AnnotationId;
+        AnnotationView Selected() => Annotations(editor).Single(view => view.AnnotationId.Equals(selected));
         editor.AddShape(AnnotationShape.Rectangle);
-        editor.AddShape(AnnotationShape.Circle, new ImageEditorShapeSettings { Color = Colors.Green });
-        editor.AddText("Hi");
-        editor.SaveEdit();
-        Settle();
         layer = Layer(editor)!;
         AnnotationView rectangle = Annotations(editor)[0];
+        editor.AddShape(AnnotationShape.Circle, new ImageEditorShapeSettings { Color = Colors.Green });
+        DragAside(layer, Annotations(editor)[1], rectangle, -1);
+        editor.AddText("Hi");
         text = (TextView)Annotations(editor)[2];
+        DragAside(layer, text, rectangle, 1);
+        editor.SaveEdit();
+        Settle();
+        Console.WriteLine($"  added, the circle and the text dragged aside: {string.Join(", ", Annotations(editor).Select(view => $"{view.AnnotationShape} {Fraction(view.Box)}"))}");
         Rect box = Actual(layer, rectangle.Box);
-        Point corner = new Point(box.Left + 14, box.Top + 14);
-        Drag(layer, corner, corner);
-        Drag(layer, corner, new Point(corner.X + 15, corner.Y + 10), new Point(corner.X + 30, corner.Y + 20));
-        Console.WriteLine($"  rectangle selected by a tap near its corner (outside the circle) and dragged by (30, 20): {Fraction(rectangle.Box)}, items {string.Join(" ", ShownItems(editor))}");
-        box = Actual(layer, rectangle.Box);
-        Drag(layer, new Point(box.Right, box.Bottom), new Point(box.Right + 20, box.Bottom + 20), new Point(box.Right + 40, box.Bottom + 40));
-        Console.WriteLine($"  resized by its corner: {Fraction(rectangle.Box)}");
+        Drag(layer, box.Center, box.Center);
+        Console.WriteLine($"  a tap on the rectangle's centre selects: {Selected().AnnotationShape} {Fraction(Selected().Box)}, items {string.Join(" ", ShownItems(editor))}");
+        Point to = box.Center.Offset(box.Width / 3, box.Height / 3);
+        Drag(layer, box.Center, box.Center.Offset(box.Width / 6, box.Height / 6), to, to);
+        Console.WriteLine($"  dragged by a third of its size: {Selected().AnnotationShape} {Fraction(Selected().Box)}");
+        box = Actual(layer, Selected().Box);
+        to = new Point(box.Right + (box.Width / 3), box.Bottom + (box.Height / 3));
+        Drag(layer, new Point(box.Right, box.Bottom), new Point(box.Right + (box.Width / 6), box.Bottom + (box.Height / 6)), to, to);
+        Console.WriteLine($"  resized by its corner: {Selected().AnnotationShape} {Fraction(Selected().Box)}");
         Tap(editor, "ShapeStrokeColor");
         Tap(editor, "Color", 3);
         Tap(editor, "ShapeFill");
@@ -202,8 +210,8 @@ internal static class ImageEditorExample
         Tap(editor, "ShapeStrokeThickness");
         ((SliderToolBarItem)Item(editor, "ShapeStrokeThicknessSlider")!.View!).Slider.Value = 8;
         Settle();
-        var shapeSettings = (ImageEditorShapeSettings)rectangle.Settings;
-        Console.WriteLine($"  colour {shapeSettings.Color.ToArgbHex()}, filled {shapeSettings.IsFilled}, thickness {shapeSettings.StrokeThickness}, opacity {shapeSettings.Opacity}");
+        var shapeSettings = (ImageEditorShapeSettings)Selected().Settings;
+        Console.WriteLine($"  {Selected().AnnotationShape} restyled: colour {shapeSettings.Color.ToArgbHex()}, filled {shapeSettings.IsFilled}, thickness {shapeSettings.StrokeThickness}, opacity {shapeSettings.Opacity}");
         Tap(editor, "SaveEdit");
         ((IDoubleTapGestureListener)layer).OnDoubleTap(new TapEventArgs(Actual(layer, text.Box).Center, 2));
         Console.WriteLine($"  double tap on the text: its editor shown {text.Content.IsVisible}, focused {text.Content.IsFocused}");
@@ -372,6 +380,18 @@ internal static class ImageEditorExample
     private static Point Offset(SfImageEditor editor, Point point) => new Point(point.X + editor.ImageLayout.X, point.Y + editor.ImageLayout.Y);
 
     private static Rect Actual(AnnotationsLayout layer, Rect fraction) => new Rect(fraction.X * layer.Width, fraction.Y * layer.Height, fraction.Width * layer.Width, fraction.Height * layer.Height);
+
+    private static void DragAside(AnnotationsLayout layer, AnnotationView view, AnnotationView other, int direction)
+    {
+        // A just-added annotation, dragged along the picture's longer side until 30 pixels part it from the other.
+        Settle();
+        Rect box = Actual(layer, view.Box);
+        Rect from = Actual(layer, other.Box);
+        bool wide = layer.Width >= layer.Height;
+        double distance = direction * (((wide ? box.Width + from.Width : box.Height + from.Height) / 2) + 30);
+        Point to = box.Center.Offset(wide ? distance : 0, wide ? 0 : distance);
+        Drag(layer, box.Center, new Point((box.Center.X + to.X) / 2, (box.Center.Y + to.Y) / 2), to, to);
+    }
 
     private static string Fraction(Rect box) => $"({box.X:0.00}, {box.Y:0.00}, {box.Width:0.00}, {box.Height:0.00})";
 
