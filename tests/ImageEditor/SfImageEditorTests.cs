@@ -11,10 +11,10 @@ public class SfImageEditorTests
 {
     private static readonly SKColor Red = new SKColor(255, 0, 0), Green = new SKColor(0, 255, 0), Blue = new SKColor(0, 0, 255), White = new SKColor(255, 255, 255);
 
-    /// <summary>Writes a picture: red, green / blue, white quarters.</summary>
-    private static string Picture(int width = 120, int height = 80)
+    /// <summary>Writes a picture: red, green / blue, white quarters; an opaque one is saved as RGB, with no alpha.</summary>
+    private static string Picture(int width = 120, int height = 80, bool isOpaque = false)
     {
-        using var bitmap = new SKBitmap(width, height);
+        using var bitmap = new SKBitmap(width, height, isOpaque);
         using (var canvas = new SKCanvas(bitmap))
         {
             foreach ((SKColor color, int x, int y) in new[] { (Red, 0, 0), (Green, 1, 0), (Blue, 0, 1), (White, 1, 1) })
@@ -23,7 +23,7 @@ public class SfImageEditorTests
             }
         }
 
-        string file = Path.Combine(Path.GetTempPath(), $"quarters{width}x{height}.png");
+        string file = Path.Combine(Path.GetTempPath(), $"quarters{width}x{height}{(isOpaque ? "rgb" : string.Empty)}.png");
         File.WriteAllBytes(file, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
         return file;
     }
@@ -159,6 +159,33 @@ public class SfImageEditorTests
         editor.Redo();
         Host.Run();
         Assert.Equal(new SKColor(64, 64, 255), Image(editor)!.GetPixels()!.GetPixel(10, 70));
+    }
+
+    [Fact]
+    public void OpacityOnAnOpaquePictureLowersTheAlphaAlone_InThePreviewAndTheSavedPicture()
+    {
+        var editor = new SfImageEditor { Source = ImageSource.FromFile(Picture(isOpaque: true)) };
+        Host.Show(editor, 600, 500);
+        Tap(editor, "Effects");
+        Tap(editor, "Opacity");
+        Slide(editor, "EffectsSlider", 0.5);
+        Assert.Equal(new SKColor(0, 0, 255, 128), Image(editor)!.GetPixels()!.GetPixel(10, 70));
+        Tap(editor, "SaveEdit");
+        using SKBitmap saved = Edited(editor);
+        Assert.Equal(new SKColor(0, 0, 255, 128), saved.GetPixel(10, 70));
+    }
+
+    [Fact]
+    public void ASourceThatIsNoPictureShowsNoPicture_AndRaisesNoImageLoaded()
+    {
+        SfImageEditor editor = Show();
+        int loaded = 0;
+        editor.ImageLoaded += (s, e) => loaded++;
+        string file = Path.Combine(Path.GetTempPath(), "notapicture.png");
+        File.WriteAllText(file, "not a picture");
+        editor.Source = ImageSource.FromFile(file);
+        Host.Run();
+        Assert.Equal((0, Size.Zero), (loaded, Image(editor)!.PixelSize));
     }
 
     [Fact]

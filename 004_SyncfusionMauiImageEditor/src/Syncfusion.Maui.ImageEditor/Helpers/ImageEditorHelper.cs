@@ -84,7 +84,8 @@ namespace Syncfusion.Maui.ImageEditor
         internal static SKBitmap? Decode(Stream stream)
         {
             byte[] bytes = GetImageStreamAsBytes(stream);
-            return bytes.Length == 0 ? null : SKBitmap.Decode(bytes)?.Copy(SKColorType.Rgba8888);
+            using SKCodec? codec = bytes.Length == 0 ? null : SKCodec.Create(new MemoryStream(bytes));
+            return codec == null ? null : SKBitmap.Decode(codec)?.Copy(SKColorType.Rgba8888);
         }
 
         /// <summary>
@@ -200,7 +201,7 @@ namespace Syncfusion.Maui.ImageEditor
                 }
                 else
                 {
-                    next = result.Copy();
+                    next = new SKBitmap(result.Info.WithAlphaType(SKAlphaType.Unpremul));
                     next.Pixels = result.Pixels.Select(pixel => ApplyColorEffect(pixel, effect, value)).ToArray();
                 }
 

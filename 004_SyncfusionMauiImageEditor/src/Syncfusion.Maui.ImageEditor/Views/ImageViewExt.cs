@@ -244,9 +244,12 @@ namespace Syncfusion.Maui.ImageEditor
                 this.SourceFileType = codec?.EncodedFormat == SKEncodedImageFormat.Jpeg ? ImageFileType.Jpeg : ImageFileType.Png;
             }
 
-            SKBitmap? decoded = bytes.Length == 0 ? null : SKBitmap.Decode(bytes)?.Copy(SKColorType.Rgba8888);
+            SKBitmap? decoded = ImageEditorHelper.Decode(new MemoryStream(bytes));
             this.SetPixels(decoded);
-            this.Dispatcher.Dispatch(() => this.ImageLoaded?.Invoke(this, EventArgs.Empty));
+            if (decoded != null)
+            {
+                this.Dispatcher.Dispatch(() => this.ImageLoaded?.Invoke(this, EventArgs.Empty));
+            }
         }
 
         /// <summary>Shows pixels unturned, with no effect edit.</summary>
