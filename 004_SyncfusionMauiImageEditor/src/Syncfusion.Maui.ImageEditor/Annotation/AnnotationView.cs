@@ -120,6 +120,7 @@ namespace Syncfusion.Maui.ImageEditor
                     this.lastPoint = point;
                     return this.pressedHandle < 0 && !this.isMoving;
                 case PointerActions.Moved:
+                    Rect before = this.Box;
                     if (this.pressedHandle < 0 && !this.isMoving && this.ContainsTouchPoint(point))
                     {
                         // The press that selected the annotation went to the layer: the drag moves it from here on.
@@ -137,7 +138,7 @@ namespace Syncfusion.Maui.ImageEditor
                         this.Box = this.Box.Offset((point.X - this.lastPoint.X) / size.Width, (point.Y - this.lastPoint.Y) / size.Height);
                     }
 
-                    this.IsChanged |= this.pressedHandle >= 0 || this.isMoving;
+                    this.IsChanged |= this.Box != before;
                     this.lastPoint = point;
                     this.OnBoxChanged();
                     return false;
