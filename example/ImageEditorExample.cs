@@ -24,9 +24,19 @@ internal static class ImageEditorExample
 
         string folder = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "imageeditor");
         var editor = new SfImageEditor { Source = ImageSource.FromFile(args[0]) };
-        editor.ImageLoaded += (s, e) => Console.WriteLine($"  ImageLoaded: {Image(editor)?.PixelSize}");
+        bool loaded = false;
+        editor.ImageLoaded += (s, e) =>
+        {
+            loaded = true;
+            Console.WriteLine($"  ImageLoaded: {Image(editor)?.PixelSize}");
+        };
         editor.AnnotationSelected += (s, e) => Console.WriteLine($"  AnnotationSelected: id {e.AnnotationId}, {e.AnnotationSettings.GetType().Name}");
         Program.Show(editor, 800, 600);
+        if (!loaded)
+        {
+            Console.WriteLine($"{args[0]} does not decode as a picture: the editor shows none and raised no ImageLoaded");
+            return 1;
+        }
 
         Console.WriteLine("1. show, clear and change the source:");
         PrintLayout(editor);
