@@ -31,7 +31,7 @@ internal static class Program
                 return PdfViewerExample.Run(rest);
             default:
                 Console.Error.WriteLine("usage: dotnet run --project example -- <part> [input]");
-                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder], scheduler [day|week|workweek|resources|drag|agenda], pdfviewer <file.pdf> [password|annotations|forms|toolbars|search [text]]");
+                Console.Error.WriteLine("parts: progressbar [vertical|horizontal], pdftoimage <file.pdf> [password], toolbar [horizontal|vertical], treeview, dataform, imageeditor <picture> [out-folder], scheduler [day|week|workweek|resources|drag|agenda|timeline [day|week|workweek|month]], pdfviewer <file.pdf> [password|annotations|forms|toolbars|search [text]]");
                 return 2;
         }
     }

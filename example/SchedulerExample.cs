@@ -25,6 +25,8 @@ internal static class SchedulerExample
                 return RunDrag();
             case "agenda":
                 return RunAgenda();
+            case "timeline":
+                return SchedulerTimelineExample.Run(args.Skip(1).ToArray());
         }
 
         SchedulerView view = args.Length > 0 && args[0] == "day" ? SchedulerView.Day : args.Length > 0 && args[0] == "workweek" ? SchedulerView.WorkWeek : SchedulerView.Week;
@@ -463,7 +465,7 @@ internal static class SchedulerExample
     }
 
     /// <summary>Gets the times of an appointment.</summary>
-    private static string Times(SchedulerAppointment appointment) => $"{Date(appointment.StartTime)}-{appointment.EndTime:HH:mm}";
+    internal static string Times(SchedulerAppointment appointment) => $"{Date(appointment.StartTime)}-{appointment.EndTime:HH:mm}";
 
     /// <summary>Gets the rectangles that an appointment shows in.</summary>
     private static List<Rect> Rects(SfScheduler scheduler, SchedulerAppointment appointment)
@@ -504,7 +506,7 @@ internal static class SchedulerExample
     }
 
     /// <summary>Draws the scheduler on a SkiaSharp surface and saves it as a PNG.</summary>
-    private static void SavePng(SfScheduler scheduler, string path)
+    internal static void SavePng(SfScheduler scheduler, string path)
     {
         using var surface = SKSurface.Create(new SKImageInfo((int)scheduler.Width, (int)scheduler.Height));
         surface.Canvas.Clear(SKColors.White);
@@ -514,15 +516,15 @@ internal static class SchedulerExample
         data.SaveTo(file);
     }
 
-    private static string R(Rect rect) => FormattableString.Invariant($"({rect.X:0},{rect.Y:0} {rect.Width:0}x{rect.Height:0})");
+    internal static string R(Rect rect) => FormattableString.Invariant($"({rect.X:0},{rect.Y:0} {rect.Width:0}x{rect.Height:0})");
 
-    private static string Date(DateTime? date) => date?.ToString("ddd dd HH:mm", CultureInfo.InvariantCulture) ?? "none";
+    internal static string Date(DateTime? date) => date?.ToString("ddd dd HH:mm", CultureInfo.InvariantCulture) ?? "none";
 
-    private static string Dates(List<DateTime> dates) => string.Join(" ", dates.Select(date => date.ToString("ddd dd", CultureInfo.InvariantCulture)));
+    internal static string Dates(List<DateTime> dates) => string.Join(" ", dates.Select(date => date.ToString("ddd dd", CultureInfo.InvariantCulture)));
 
-    private static string Hex(Brush? brush) => (brush as SolidColorBrush)?.Color?.ToArgbHex() ?? "none";
+    internal static string Hex(Brush? brush) => (brush as SolidColorBrush)?.Color?.ToArgbHex() ?? "none";
 
-    private static string Subject(object? appointment) => (appointment as SchedulerAppointment)?.Subject ?? (appointment as Meeting)?.Title ?? "none";
+    internal static string Subject(object? appointment) => (appointment as SchedulerAppointment)?.Subject ?? (appointment as Meeting)?.Title ?? "none";
 
-    private static string Subjects(IEnumerable<object>? appointments) => appointments == null ? string.Empty : " [" + string.Join(", ", appointments.Select(Subject)) + "]";
+    internal static string Subjects(IEnumerable<object>? appointments) => appointments == null ? string.Empty : " [" + string.Join(", ", appointments.Select(Subject)) + "]";
 }

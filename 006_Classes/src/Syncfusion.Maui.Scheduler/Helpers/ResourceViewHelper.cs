@@ -61,6 +61,36 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the resource of the row at a vertical position of the timeline views, or null.
+        /// </summary>
+        internal static SchedulerResource? GetTimelineResource(ISchedulerViewInfo schedulerViewInfo, double yPosition)
+        {
+            for (int index = 0; CanShowResourceView(schedulerViewInfo) && index < schedulerViewInfo.SchedulerResources.Count; index++)
+            {
+                double height = 0;
+                double top = GetTimelineResourceStartYPosition(schedulerViewInfo, index, ref height);
+                if (yPosition >= top && yPosition < top + height)
+                {
+                    return schedulerViewInfo.SchedulerResources[index];
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Draws a resource's header cell: its background and its name in its foreground (or the resource view's text style).
+        /// </summary>
+        internal static void DrawResourceHeader(ICanvas canvas, SchedulerResourceView resourceView, SchedulerResource resource, Rect rect)
+        {
+            canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(resource.Background);
+            canvas.FillRectangle(rect);
+            Color foreground = SchedulerViewHelper.BrushToColorConverter(resource.Foreground);
+            var textStyle = new SchedulerTextStyle { TextColor = foreground.Alpha > 0 ? foreground : resourceView.TextStyle.TextColor, FontSize = SchedulerViewHelper.GetFontSize(resourceView.TextStyle), FontAttributes = resourceView.TextStyle.FontAttributes, FontFamily = resourceView.TextStyle.FontFamily };
+            SchedulerViewHelper.DrawText(canvas, SchedulerViewHelper.TrimText(resource.Name, rect.Width - 4, (float)textStyle.FontSize, textStyle), textStyle, rect, HorizontalAlignment.Center, VerticalAlignment.Center);
+        }
+
+        /// <summary>
         /// Gets the height of the resource header row of the day views, or of all resource rows of the timeline views.
         /// </summary>
         internal static double GetTimelineResourceTotalHeight(ISchedulerViewInfo schedulerViewInfo)

@@ -58,7 +58,10 @@ namespace Syncfusion.Maui.Scheduler
         /// <inheritdoc/>
         void ISchedulerViewInfo.UpdateTimelineView(bool canUpdate)
         {
-            // The timeline views have no view here; there is nothing to update.
+            if (canUpdate && SchedulerViewHelper.IsTimelineView(this.View))
+            {
+                this.CreateSchedulerLayout();
+            }
         }
 
         /// <inheritdoc/>
@@ -554,10 +557,10 @@ namespace Syncfusion.Maui.Scheduler
                 this.isSelectionFromView = false;
             }
 
-            if (isTapped && tapCount == 1 && element == SchedulerElement.ViewHeader && selectedDate != null && this.AllowViewNavigation && this.View != SchedulerView.Day)
+            if (isTapped && tapCount == 1 && element == SchedulerElement.ViewHeader && selectedDate != null && this.AllowViewNavigation && this.View != SchedulerView.Day && this.View != SchedulerView.TimelineDay)
             {
                 this.DisplayDate = selectedDate.Value;
-                this.View = SchedulerView.Day;
+                this.View = SchedulerViewHelper.IsTimelineView(this.View) ? SchedulerView.TimelineDay : SchedulerView.Day;
             }
         }
 
@@ -889,7 +892,7 @@ namespace Syncfusion.Maui.Scheduler
             SchedulerView view = schedulerView ?? this.View;
             date = (date < this.MinimumDateTime ? this.MinimumDateTime : date > this.MaximumDateTime ? this.MaximumDateTime : date).Date;
             int numberOfVisibleDays = this.DaysView.NumberOfVisibleDays;
-            if (view == SchedulerView.Agenda)
+            if (view == SchedulerView.Agenda || view == SchedulerView.TimelineMonth)
             {
                 return Enumerable.Range(0, DateTime.DaysInMonth(date.Year, date.Month)).Select(day => new DateTime(date.Year, date.Month, 1).AddDays(day)).ToList();
             }
@@ -939,15 +942,18 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View))
+            if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View) && !SchedulerViewHelper.IsTimelineView(this.View))
             {
                 return;
             }
 
             TimeRegionHelper.UpdateTimeRegions(this.TimeZone, this.DaysView.TimeRegions);
+            TimeRegionHelper.UpdateTimeRegions(this.TimeZone, this.TimelineView.TimeRegions);
             this.isVirtualizationNeeded = false;
-            var dayViewControl = new DayViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate);
-            this.schedulerLayout = dayViewControl;
+            SchedulerLayout dayViewControl = SchedulerViewHelper.IsTimelineView(this.View)
+                ? new TimelineViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate)
+                : new DayViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate);
+            this.schedulerLayout = (INotifySchedulerLayout)dayViewControl;
             this.Add(dayViewControl);
             ((INotifyTimeSlotLayout)dayViewControl).UpdateScrollPosition(this.DisplayDate);
             ((INotifySchedulerLayout)dayViewControl).UpdateLayoutInteraction(this.ShowBusyIndicator);
@@ -980,8 +986,8 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             int days = this.View == SchedulerView.Day || this.View == SchedulerView.TimelineDay ? this.visibleDates.Count : 7;
-            DateTime target = this.View == SchedulerView.Agenda ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
-            days = this.View == SchedulerView.Agenda ? DateTime.DaysInMonth(target.Year, target.Month) : days;
+            DateTime target = this.View == SchedulerView.Agenda || this.View == SchedulerView.TimelineMonth ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
+            days = this.View == SchedulerView.Agenda || this.View == SchedulerView.TimelineMonth ? DateTime.DaysInMonth(target.Year, target.Month) : days;
 
             // The next dates start no later than the maximum date and the previous ones end no earlier than the minimum date.
             if (target.Date <= this.MaximumDateTime.Date && target.Date.AddDays(days - 1) >= this.MinimumDateTime.Date && !this.GetVisibleDates(target).SequenceEqual(this.visibleDates))
@@ -1137,6 +1143,7 @@ namespace Syncfusion.Maui.Scheduler
         {
             var scheduler = (SfScheduler)bindable;
             TimeRegionHelper.UpdateTimeRegions(scheduler.TimeZone, scheduler.DaysView.TimeRegions);
+            TimeRegionHelper.UpdateTimeRegions(scheduler.TimeZone, scheduler.TimelineView.TimeRegions);
             scheduler.UpdateAppointments();
             (scheduler.schedulerLayout as INotifyTimeSlotLayout)?.UpdateTimeRegions();
         }
@@ -1177,6 +1184,16 @@ namespace Syncfusion.Maui.Scheduler
 
                 resourceView.SchedulerPropertyChanged += scheduler.OnResourceViewPropertyChanged;
                 scheduler.UpdateResources();
+            }
+            else if (newValue is SchedulerTimelineView timelineView)
+            {
+                if (oldValue is SchedulerTimelineView oldTimelineView)
+                {
+                    oldTimelineView.PropertyChanged -= scheduler.OnTimelineViewPropertyChanged;
+                }
+
+                timelineView.PropertyChanged += scheduler.OnTimelineViewPropertyChanged;
+                ((ISchedulerViewInfo)scheduler).UpdateTimelineView(oldValue != null);
             }
             else if (newValue is SchedulerAgendaView agendaView)
             {
@@ -1354,6 +1371,10 @@ namespace Syncfusion.Maui.Scheduler
                 dayViewControl.ResourceViewInvalidateDrawView();
                 this.schedulerLayout.InvalidateDrawView();
             }
+            else if (this.schedulerLayout is TimelineViewControl)
+            {
+                this.schedulerLayout.InvalidateLayout();
+            }
         }
 
         /// <summary>
@@ -1397,6 +1418,14 @@ namespace Syncfusion.Maui.Scheduler
                     this.CreateSchedulerLayout();
                     break;
             }
+        }
+
+        /// <summary>
+        /// Shows the timeline view again after a change of its settings.
+        /// </summary>
+        private void OnTimelineViewPropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            ((ISchedulerViewInfo)this).UpdateTimelineView(true);
         }
 
         /// <summary>

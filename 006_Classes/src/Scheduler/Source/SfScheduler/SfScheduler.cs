@@ -11,7 +11,8 @@ namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
     /// <t>SfScheduler</t> shows appointments in the Day, Week and WorkWeek views: a time ruler and time slots for each visible date (and resource),
-    /// the view header, the all-day panel, special time regions and the current time; and in the Agenda view, a row of cards for each day.
+    /// the view header, the all-day panel, special time regions and the current time; along a time axis in the timeline views, a row for each resource;
+    /// and in the Agenda view, a row of cards for each day.
     /// It selects slots and appointments by tap and key, drags appointments, loads appointments on demand,
     /// and raises the tap, selection, view, drag, query and reminder events with their commands.
     /// </summary>
@@ -375,6 +376,7 @@ namespace Syncfusion.Maui.Scheduler
             this.DrawingOrder = DrawingOrder.BelowContent;
             ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
             OnSettingsChanged(this, null!, this.DaysView);
+            OnSettingsChanged(this, null!, this.TimelineView);
             OnSettingsChanged(this, null!, this.ResourceView);
             OnSettingsChanged(this, null!, this.AgendaView);
             this.Loaded += this.OnLoaded;
@@ -442,7 +444,7 @@ namespace Syncfusion.Maui.Scheduler
         #region Properties
 
         /// <summary>
-        /// Gets or sets the view: Day, Week, WorkWeek and Agenda show here (Month and the timeline views have no view in this build).
+        /// Gets or sets the view: Day, Week, WorkWeek, the timeline views and Agenda show here (Month has no view in this build).
         /// </summary>
         public SchedulerView View
         {

@@ -3,7 +3,7 @@ using Syncfusion.Maui.Core;
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Draws the line that marks the current time across today's column of the day views.
+    /// Draws the line that marks the current time across today's column of the day views, or down the time slots of the timeline views.
     /// </summary>
     internal class CurrentTimeIndicatorView : SfView
     {
@@ -109,12 +109,20 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
+            SchedulerTimeSlotView timeSlotView = this.GetTimeSlotView();
             DateTime now = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.Local, this.schedulerViewInfo.TimeZone);
             int dateIndex = this.visibleDates.FindIndex(date => date.Date == now.Date);
-            double minutes = now.TimeOfDay.TotalMinutes - (daysView.StartHour * 60);
-            if (dateIndex < 0 || minutes < 0 || now.TimeOfDay.TotalHours > daysView.EndHour)
+            double minutes = now.TimeOfDay.TotalMinutes - (timeSlotView.StartHour * 60);
+            if (dateIndex < 0 || minutes < 0 || now.TimeOfDay.TotalHours > timeSlotView.EndHour)
             {
                 return null;
+            }
+
+            if (timeSlotView != daysView)
+            {
+                // The timeline views: a line down the time slots at the current time.
+                double position = TimelineView.GetTimePosition(this.schedulerViewInfo, this.visibleDates, this.timeSlotCount, this.totalDayViewWidth, now);
+                return new RectF((float)((this.schedulerViewInfo.IsRTLLayout ? this.totalDayViewWidth - position : position) - Math.Max(0, this.scrollOffset - (this.Width / 3))), 0, 0, (float)this.Height);
             }
 
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
@@ -140,15 +148,27 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            Color color = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.DaysView.CurrentTimeIndicatorBrush);
+            Color color = SchedulerViewHelper.BrushToColorConverter(this.GetTimeSlotView().CurrentTimeIndicatorBrush);
             float circleX = this.schedulerViewInfo.IsRTLLayout ? line.Value.Right : line.Value.Left;
             canvas.SaveState();
             canvas.StrokeColor = color;
             canvas.StrokeSize = 2;
-            canvas.DrawLine(line.Value.Left, line.Value.Top, line.Value.Right, line.Value.Top);
+            canvas.DrawLine(line.Value.Left, line.Value.Top, line.Value.Right, line.Value.Bottom);
             canvas.FillColor = color;
             canvas.FillCircle(circleX, line.Value.Top, 5);
             canvas.RestoreState();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Gets the settings of the view's time slots: the timeline views' or the day views'.
+        /// </summary>
+        private SchedulerTimeSlotView GetTimeSlotView()
+        {
+            return SchedulerViewHelper.IsTimelineView(this.schedulerViewInfo.View) ? this.schedulerViewInfo.TimelineView : this.schedulerViewInfo.DaysView;
         }
 
         #endregion

@@ -6,6 +6,7 @@ namespace Syncfusion.Maui.Scheduler
     /// <summary>
     /// Lays out and draws the timed appointments of the day views in their slots; appointments that overlap share the width of their day (or resource column).
     /// While the resource columns are wider than the view port, only the appointments of the columns about the view port are laid out. A held appointment is dragged.
+    /// The timeline views show their appointments through it too, in rows along the time axis (<see cref="TimelineViewLayout.GetAppointmentRects"/>).
     /// </summary>
     internal class DayAppointmentsView : SfView
     {
@@ -418,6 +419,11 @@ namespace Syncfusion.Maui.Scheduler
 
             width = Math.Max(0, width);
             height = Math.Max(0, height);
+            if (SchedulerViewHelper.IsTimelineView(this.schedulerViewInfo.View))
+            {
+                this.appointmentRects.AddRange(TimelineViewLayout.GetAppointmentRects(this.schedulerViewInfo, this.visibleDates, this.timeSlotCount, this.appointments, width));
+                return;
+            }
 
             SchedulerDaysView daysView = this.schedulerViewInfo.DaysView;
             bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo);

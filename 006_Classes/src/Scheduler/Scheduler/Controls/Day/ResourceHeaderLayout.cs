@@ -446,12 +446,8 @@ namespace Syncfusion.Maui.Scheduler
             canvas.StrokeSize = 1;
             foreach ((SchedulerResource resource, Rect rect) in this.GetResourceCells())
             {
-                canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(resource.Background);
-                canvas.FillRectangle(rect);
+                ResourceViewHelper.DrawResourceHeader(canvas, resourceView, resource, rect);
                 canvas.DrawLine((float)rect.Right, (float)rect.Top, (float)rect.Right, (float)rect.Bottom);
-                Color foreground = SchedulerViewHelper.BrushToColorConverter(resource.Foreground);
-                var textStyle = new SchedulerTextStyle { TextColor = foreground.Alpha > 0 ? foreground : resourceView.TextStyle.TextColor, FontSize = SchedulerViewHelper.GetFontSize(resourceView.TextStyle), FontAttributes = resourceView.TextStyle.FontAttributes, FontFamily = resourceView.TextStyle.FontFamily };
-                SchedulerViewHelper.DrawText(canvas, SchedulerViewHelper.TrimText(resource.Name, rect.Width - 4, (float)textStyle.FontSize, textStyle), textStyle, rect, HorizontalAlignment.Center, VerticalAlignment.Center);
             }
 
             canvas.RestoreState();

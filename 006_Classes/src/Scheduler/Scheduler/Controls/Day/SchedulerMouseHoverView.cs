@@ -157,6 +157,10 @@ namespace Syncfusion.Maui.Scheduler
             {
                 rects.AddRange(this.appointmentRects);
             }
+            else if (this.hoverDate != null && SchedulerViewHelper.IsTimelineView(this.schedulerViewInfo.View))
+            {
+                rects.Add(TimelineView.GetSlotRect(this.schedulerViewInfo, this.visibleDates, this.timeSlotCount, this.Width, this.hoverDate.Value, this.resourceId, this.Height));
+            }
             else if (this.hoverDate != null)
             {
                 SelectionHelper.CellSelectionStartXPosition(new RectF(0, 0, (float)this.Width, (float)this.Height), this.schedulerViewInfo, this.visibleDates, this.hoverDate, this.resourceId, out float cellWidth, out float startX, isRTL);
