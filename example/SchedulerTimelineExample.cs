@@ -190,13 +190,16 @@ internal static class SchedulerTimelineExample
         double shift = isMonth ? body.SlotWidth * 2 : Body(team).SlotWidth * 3;
         Console.WriteLine($"drag {build.Subject} from Ann's row to Cat's, {(isMonth ? "two days" : "three hours")} later:");
         Point start = Rects(team, build)[0].Center;
-        Point end = new Point(start.X + shift, At(team, slot, 2).Y);
-        Pointer(Body(team), start, PointerActions.Pressed, PointerDeviceType.Touch);
-        LongPress(Body(team), start);
-        Pointer(Body(team), end, PointerActions.Moved, PointerDeviceType.Touch);
-        Pointer(Body(team), end, PointerActions.Released, PointerDeviceType.Touch);
-        Program.RunDispatcher();
+        Drag(team, start, new Point(start.X + shift, At(team, slot, 2).Y));
         Console.WriteLine($"  {build.Subject} now {Date(build.StartTime)}-{build.EndTime:HH:mm} [{string.Join(" ", build.ResourceIds!)}] at {Placed(team, build)}");
+        if (!isMonth)
+        {
+            scheduler.AppointmentDrop += (s, e) => Console.WriteLine($"  AppointmentDrop: {Subject(e.Appointment)} at {Date(e.DropTime)}");
+            Console.WriteLine($"drag {design.Subject} two hours later, over the lunch region:");
+            start = Rects(scheduler, design)[0].Center;
+            Drag(scheduler, start, start.Offset(2 * body.SlotWidth, 0));
+            Console.WriteLine($"  refused: {design.Subject} still {Date(design.StartTime)}-{design.EndTime:HH:mm}");
+        }
 
         scheduler.FlowDirection = FlowDirection.RightToLeft;
         team.FlowDirection = FlowDirection.RightToLeft;
@@ -257,6 +260,16 @@ internal static class SchedulerTimelineExample
 
     /// <summary>Gets where an appointment shows.</summary>
     private static string Placed(SfScheduler scheduler, SchedulerAppointment appointment) => Rects(scheduler, appointment) is { Count: > 0 } rects ? string.Join(" ", rects.Select(R)) : "nowhere";
+
+    /// <summary>Drags by touch: presses a point, holds it (a long press), moves to another point and releases there.</summary>
+    private static void Drag(SfScheduler scheduler, Point start, Point end)
+    {
+        Pointer(Body(scheduler), start, PointerActions.Pressed, PointerDeviceType.Touch);
+        LongPress(Body(scheduler), start);
+        Pointer(Body(scheduler), end, PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(Body(scheduler), end, PointerActions.Released, PointerDeviceType.Touch);
+        Program.RunDispatcher();
+    }
 
     /// <summary>Sends a key to the time slots, which have the keyboard focus.</summary>
     private static void Key(SfScheduler scheduler, KeyboardKey key) => Body(scheduler).GetListeners<IKeyboardListener>().Single().OnKeyDown(new KeyEventArgs(key));

@@ -62,11 +62,28 @@ namespace Syncfusion.Maui.Themes
             (element as IParentThemeElement)?.OnControlThemeChanged(string.Empty, controlKey);
         }
 
-        /// <summary>Makes an element resolve its dynamic resources from a theme's values.</summary>
+        /// <summary>Makes an element resolve its dynamic resources from a theme's values; an element that is not visual (a control's settings) takes the theme's
+        /// implicit style for its type here (a visual element looks its own up), under the values set on it.</summary>
         private static void Join(Element element, ResourceDictionary theme)
         {
             element.ThemeResources = theme;
             element.ApplyDynamicResources();
+            if (element is VisualElement || !theme.TryGetValue(element.GetType().FullName!, out object? value) || value is not Style style)
+            {
+                return;
+            }
+
+            foreach (Setter setter in style.Setters.Where(setter => setter.Property != null && !element.IsSet(setter.Property)))
+            {
+                if (setter.DynamicResourceKey != null)
+                {
+                    element.SetDynamicResource(setter.Property!, setter.DynamicResourceKey);
+                }
+                else
+                {
+                    element.SetValueCore(setter.Property!, setter.Value, false);
+                }
+            }
         }
     }
 }

@@ -1,9 +1,11 @@
+using Syncfusion.Maui.Themes;
+
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Represents the settings of the timeline views.
+    /// Represents the settings of the timeline views; they take the style of <see cref="SfSchedulerStyles"/> through the scheduler's theme.
     /// </summary>
-    public class SchedulerTimelineView : SchedulerTimeSlotView
+    public class SchedulerTimelineView : SchedulerTimeSlotView, IThemeElement
     {
         #region Bindable Properties
 
@@ -12,6 +14,19 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         public static readonly BindableProperty TimeIntervalWidthProperty =
             BindableProperty.Create(nameof(TimeIntervalWidth), typeof(double), typeof(SchedulerTimelineView), 50d);
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SchedulerTimelineView"/> class.
+        /// </summary>
+        public SchedulerTimelineView()
+        {
+            ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
+            this.TimeRulerTextStyle.Parent = this;
+        }
 
         #endregion
 
@@ -24,6 +39,24 @@ namespace Syncfusion.Maui.Scheduler
         {
             get { return (double)this.GetValue(TimeIntervalWidthProperty); }
             set { this.SetValue(TimeIntervalWidthProperty, value); }
+        }
+
+        #endregion
+
+        #region Interface Implementation
+
+        /// <summary>
+        /// Receives a change of the control's theme; the style's dynamic resources follow it.
+        /// </summary>
+        void IThemeElement.OnControlThemeChanged(string oldTheme, string newTheme)
+        {
+        }
+
+        /// <summary>
+        /// Receives a change of the common theme.
+        /// </summary>
+        void IThemeElement.OnCommonThemeChanged(string oldTheme, string newTheme)
+        {
         }
 
         #endregion

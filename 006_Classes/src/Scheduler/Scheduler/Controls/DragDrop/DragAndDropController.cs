@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Drags an appointment of the day views: it asks whether the drag may start, shows the appointment's preview where the pointer takes it,
+    /// Drags an appointment of the day and timeline views: it asks whether the drag may start, shows the appointment's preview where the pointer takes it,
     /// reports the time and resource under it, scrolls or moves to the next or previous dates at the edges, and on the drop moves the appointment
     /// (a recurring one's occurrence becomes a changed occurrence), unless the drop is cancelled or falls on a disabled date or in a blocked time region.
     /// </summary>
@@ -132,7 +132,8 @@ namespace Syncfusion.Maui.Scheduler
             SchedulerResource? sourceResource = this.sourceResource;
             this.EndDrag(schedulerViewInfo);
             TimeSpan duration = appointment.ActualEndTime - appointment.ActualStartTime;
-            List<SchedulerTimeRegion>? timeRegions = TimeRegionHelper.GetVisbleTimeRegions(schedulerViewInfo.DaysView, new List<DateTime> { dropTime.Date }, schedulerViewInfo.FirstDayOfWeek, false);
+            bool isTimelineView = SchedulerViewHelper.IsTimelineView(schedulerViewInfo.View);
+            List<SchedulerTimeRegion>? timeRegions = TimeRegionHelper.GetVisbleTimeRegions(isTimelineView ? schedulerViewInfo.TimelineView : schedulerViewInfo.DaysView, new List<DateTime> { dropTime.Date }, schedulerViewInfo.FirstDayOfWeek, isTimelineView);
             if (schedulerViewInfo.GetDisabledDates().Contains(dropTime.Date) || SchedulerViewHelper.IsInMinMaxDateRange(schedulerViewInfo.MinimumDateTime, schedulerViewInfo.MaximumDateTime, dropTime, false)
                 || (timeRegions != null && TimeRegionHelper.IsDroppingInsideTimeRegion(timeRegions, dropTime, dropTime + duration)))
             {

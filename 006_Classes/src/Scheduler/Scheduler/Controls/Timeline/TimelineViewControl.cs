@@ -336,8 +336,8 @@ namespace Syncfusion.Maui.Scheduler
             double totalWidth = this.timelineViewLayout.TotalTimelineWidth;
             double offset = slotWidth > 0 ? Math.Round((draggingPoint.X + this.scrollView.ScrollX - dragStartPoint.X) / slotWidth) * slotWidth : 0;
             double start = this.SchedulerViewInfo.IsRTLLayout ? appViewRect.Right - 1 : appViewRect.X + 1;
-            DateTime? from = this.timelineViewLayout.GetSelectedDateTime(new Point(Math.Clamp(start, 1, totalWidth - 1), 0), null);
-            DateTime? to = this.timelineViewLayout.GetSelectedDateTime(new Point(Math.Clamp(start + offset, 1, totalWidth - 1), 0), null);
+            DateTime? from = SelectionHelper.GetTimelineSelectedDateTime(Math.Clamp(start, 1, totalWidth - 1), 0, this.SchedulerViewInfo.TimelineView, this.timelineViewLayout.TimeSlotCount, this.VisibleDates, slotWidth, this.SchedulerViewInfo.IsRTLLayout);
+            DateTime? to = SelectionHelper.GetTimelineSelectedDateTime(Math.Clamp(start + offset, 1, totalWidth - 1), 0, this.SchedulerViewInfo.TimelineView, this.timelineViewLayout.TimeSlotCount, this.VisibleDates, slotWidth, this.SchedulerViewInfo.IsRTLLayout);
             if (appointment == null || from == null || to == null)
             {
                 return (appointment?.ActualStartTime ?? this.SchedulerViewInfo.DisplayDate, resource);

@@ -536,7 +536,7 @@ namespace Syncfusion.Maui.Scheduler
             foreach (IView child in this.Children)
             {
                 bool isPlacedAboutViewPort = child == this.timelineView || child == this.selectionView || child == this.currentTimeIndicatorView;
-                child.Arrange(isPlacedAboutViewPort ? new Rect(startX, 0, childWidth, bounds.Height) : new Rect(0, 0, bounds.Width, bounds.Height));
+                child.Arrange(isPlacedAboutViewPort ? new Rect(startX, 0, childWidth, bounds.Height) : new Rect(0, 0, this.TotalTimelineWidth, bounds.Height));
             }
 
             return bounds.Size;
