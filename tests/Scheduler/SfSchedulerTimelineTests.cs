@@ -143,6 +143,9 @@ public class SfSchedulerTimelineTests
         Assert.Equal(Rects(scheduler, design), selection.GetSelectedAppointmentRects());
         Tap(Timeline(scheduler), new Point(300, 10));
         Assert.Equal(new[] { "tap SchedulerCell 12 14 ", "double SchedulerCell 12 15", "long SchedulerCell 12 16", "tap Appointment 12 10 1", "tap ViewHeader 12 00 " }, events);
+        scheduler.AllowViewNavigation = true;
+        Tap(Timeline(scheduler), new Point(750, 10));
+        Assert.Equal((SchedulerView.TimelineDay, Wednesday.AddDays(1)), (scheduler.View, scheduler.VisibleDates.Single()));
     }
 
     [Fact]

@@ -790,7 +790,7 @@ namespace Syncfusion.Maui.Scheduler
         Dictionary<object, int> IResourceViewInfo.ResourceAppointmentsCountInfo => this.resourceAppointmentsCountInfo;
 
         /// <summary>
-        /// Scrolls the resource rows of the timeline views; the timeline views have no view here.
+        /// Scrolls the resource rows of the timeline views; the timeline view keeps its resource header in step with its rows itself.
         /// </summary>
         void IResourceViewInfo.UpdateResourceScrollChange(double verticalOffset, bool isHeaderScrolled)
         {
