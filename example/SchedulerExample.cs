@@ -27,6 +27,8 @@ internal static class SchedulerExample
                 return RunAgenda();
             case "month":
                 return SchedulerMonthExample.Run();
+            case "timeline":
+                return SchedulerTimelineExample.Run(args.Skip(1).ToArray());
         }
 
         SchedulerView view = args.Length > 0 && args[0] == "day" ? SchedulerView.Day : args.Length > 0 && args[0] == "workweek" ? SchedulerView.WorkWeek : SchedulerView.Week;
@@ -572,7 +574,7 @@ internal static class SchedulerExample
     }
 
     /// <summary>Gets the times of an appointment.</summary>
-    private static string Times(SchedulerAppointment appointment) => $"{Date(appointment.StartTime)}-{appointment.EndTime:HH:mm}";
+    internal static string Times(SchedulerAppointment appointment) => $"{Date(appointment.StartTime)}-{appointment.EndTime:HH:mm}";
 
     /// <summary>Gets the rectangles that an appointment shows in.</summary>
     private static List<Rect> Rects(SfScheduler scheduler, SchedulerAppointment appointment)
@@ -625,13 +627,13 @@ internal static class SchedulerExample
 
     internal static string R(Rect rect) => FormattableString.Invariant($"({rect.X:0},{rect.Y:0} {rect.Width:0}x{rect.Height:0})");
 
-    private static string Date(DateTime? date) => date?.ToString("ddd dd HH:mm", CultureInfo.InvariantCulture) ?? "none";
+    internal static string Date(DateTime? date) => date?.ToString("ddd dd HH:mm", CultureInfo.InvariantCulture) ?? "none";
 
     internal static string Dates(List<DateTime> dates) => string.Join(" ", dates.Select(date => date.ToString("ddd dd", CultureInfo.InvariantCulture)));
 
     internal static string Hex(Brush? brush) => (brush as SolidColorBrush)?.Color?.ToArgbHex() ?? "none";
 
-    private static string Subject(object? appointment) => (appointment as SchedulerAppointment)?.Subject ?? (appointment as Meeting)?.Title ?? "none";
+    internal static string Subject(object? appointment) => (appointment as SchedulerAppointment)?.Subject ?? (appointment as Meeting)?.Title ?? "none";
 
     internal static string Subjects(IEnumerable<object>? appointments) => appointments == null ? string.Empty : " [" + string.Join(", ", appointments.Select(Subject)) + "]";
 }

@@ -63,16 +63,20 @@ namespace Syncfusion.Maui.Themes
             (element as IParentThemeElement)?.OnControlThemeChanged(string.Empty, controlKey);
         }
 
-        /// <summary>Makes an element resolve its dynamic resources from a theme's values.</summary>
+        /// <summary>Makes an element resolve its dynamic resources from a theme's values; an element that is not visual (a control's settings) takes the theme's
+        /// implicit style for its type here (a visual element looks its own up), under the values set on it.</summary>
         private static void Join(Element element, ResourceDictionary theme)
         {
             element.ThemeResources = theme;
             element.ApplyDynamicResources();
 
-            // A visual element looks its implicit style up itself; a settings element takes the style of its type from its resources and the theme here.
+            // A visual element looks its implicit style up itself; a settings element takes the style of its type from its resources and the theme here, under the values set on it.
             if (element is not VisualElement && element.TryGetResource(element.GetType().FullName!, out object? style) && style is Style implicitStyle)
             {
-                implicitStyle.Apply(element);
+                foreach (Setter setter in implicitStyle.Setters.Where(setter => setter.Property != null && !element.IsSet(setter.Property)))
+                {
+                    setter.Apply(element);
+                }
             }
         }
     }

@@ -58,7 +58,10 @@ namespace Syncfusion.Maui.Scheduler
         /// <inheritdoc/>
         void ISchedulerViewInfo.UpdateTimelineView(bool canUpdate)
         {
-            // The timeline views have no view here; there is nothing to update.
+            if (canUpdate && SchedulerViewHelper.IsTimelineView(this.View))
+            {
+                this.CreateSchedulerLayout();
+            }
         }
 
         /// <inheritdoc/>
@@ -592,10 +595,10 @@ namespace Syncfusion.Maui.Scheduler
                 this.isSelectionFromView = false;
             }
 
-            if (isTapped && tapCount == 1 && element == SchedulerElement.ViewHeader && selectedDate != null && this.AllowViewNavigation && this.View != SchedulerView.Day)
+            if (isTapped && tapCount == 1 && element == SchedulerElement.ViewHeader && selectedDate != null && this.AllowViewNavigation && this.View != SchedulerView.Day && this.View != SchedulerView.TimelineDay)
             {
                 this.DisplayDate = selectedDate.Value;
-                this.View = SchedulerView.Day;
+                this.View = SchedulerViewHelper.IsTimelineView(this.View) ? SchedulerView.TimelineDay : SchedulerView.Day;
             }
         }
 
@@ -826,7 +829,7 @@ namespace Syncfusion.Maui.Scheduler
         Dictionary<object, int> IResourceViewInfo.ResourceAppointmentsCountInfo => this.resourceAppointmentsCountInfo;
 
         /// <summary>
-        /// Scrolls the resource rows of the timeline views; the timeline views have no view here.
+        /// Scrolls the resource rows of the timeline views; the timeline view keeps its resource header in step with its rows itself.
         /// </summary>
         void IResourceViewInfo.UpdateResourceScrollChange(double verticalOffset, bool isHeaderScrolled)
         {
@@ -958,7 +961,7 @@ namespace Syncfusion.Maui.Scheduler
             SchedulerView view = schedulerView ?? this.View;
             date = (date < this.MinimumDateTime ? this.MinimumDateTime : date > this.MaximumDateTime ? this.MaximumDateTime : date).Date;
             int numberOfVisibleDays = this.DaysView.NumberOfVisibleDays;
-            if (view == SchedulerView.Agenda)
+            if (view == SchedulerView.Agenda || view == SchedulerView.TimelineMonth)
             {
                 return Enumerable.Range(0, DateTime.DaysInMonth(date.Year, date.Month)).Select(day => new DateTime(date.Year, date.Month, 1).AddDays(day)).ToList();
             }
@@ -1026,15 +1029,18 @@ namespace Syncfusion.Maui.Scheduler
                 return;
             }
 
-            if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View))
+            if (!SchedulerViewHelper.IsVerticalTimeSlotView(this.View) && !SchedulerViewHelper.IsTimelineView(this.View))
             {
                 return;
             }
 
             TimeRegionHelper.UpdateTimeRegions(this.TimeZone, this.DaysView.TimeRegions);
+            TimeRegionHelper.UpdateTimeRegions(this.TimeZone, this.TimelineView.TimeRegions);
             this.isVirtualizationNeeded = false;
-            var dayViewControl = new DayViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate);
-            this.schedulerLayout = dayViewControl;
+            SchedulerLayout dayViewControl = SchedulerViewHelper.IsTimelineView(this.View)
+                ? new TimelineViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate)
+                : new DayViewControl(this, this.visibleDates, this.GetDisabledDates(), ((ISchedulerViewInfo)this).GetVisibleAppointments(this.visibleDates), this.SelectedDate);
+            this.schedulerLayout = (INotifySchedulerLayout)dayViewControl;
             this.Add(dayViewControl);
             ((INotifyTimeSlotLayout)dayViewControl).UpdateScrollPosition(this.DisplayDate);
             ((INotifySchedulerLayout)dayViewControl).UpdateLayoutInteraction(this.ShowBusyIndicator);
@@ -1067,8 +1073,8 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             int days = this.View == SchedulerView.Day || this.View == SchedulerView.TimelineDay ? this.visibleDates.Count : 7;
-            DateTime target = this.View == SchedulerView.Agenda ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
-            days = this.View == SchedulerView.Agenda ? DateTime.DaysInMonth(target.Year, target.Month) : days;
+            DateTime target = this.View == SchedulerView.Agenda || this.View == SchedulerView.TimelineMonth ? this.visibleDates[0].AddMonths(direction) : this.visibleDates[0].Date.AddDays(direction * days).Add(this.DisplayDate.TimeOfDay);
+            days = this.View == SchedulerView.Agenda || this.View == SchedulerView.TimelineMonth ? DateTime.DaysInMonth(target.Year, target.Month) : days;
 
             // The Month view moves by a month when it shows six weeks, else by its weeks.
             if (this.View == SchedulerView.Month)
@@ -1233,6 +1239,7 @@ namespace Syncfusion.Maui.Scheduler
         {
             var scheduler = (SfScheduler)bindable;
             TimeRegionHelper.UpdateTimeRegions(scheduler.TimeZone, scheduler.DaysView.TimeRegions);
+            TimeRegionHelper.UpdateTimeRegions(scheduler.TimeZone, scheduler.TimelineView.TimeRegions);
             scheduler.UpdateAppointments();
             (scheduler.schedulerLayout as INotifyTimeSlotLayout)?.UpdateTimeRegions();
         }
@@ -1277,6 +1284,16 @@ namespace Syncfusion.Maui.Scheduler
             else if (newValue is SchedulerMonthView monthView)
             {
                 scheduler.ObserveMonthView(oldValue as SchedulerMonthView, monthView);
+            }
+            else if (newValue is SchedulerTimelineView timelineView)
+            {
+                if (oldValue is SchedulerTimelineView oldTimelineView)
+                {
+                    oldTimelineView.PropertyChanged -= scheduler.OnTimelineViewPropertyChanged;
+                }
+
+                timelineView.PropertyChanged += scheduler.OnTimelineViewPropertyChanged;
+                ((ISchedulerViewInfo)scheduler).UpdateTimelineView(oldValue != null);
             }
             else if (newValue is SchedulerAgendaView agendaView)
             {
@@ -1454,6 +1471,10 @@ namespace Syncfusion.Maui.Scheduler
                 dayViewControl.ResourceViewInvalidateDrawView();
                 this.schedulerLayout.InvalidateDrawView();
             }
+            else if (this.schedulerLayout is TimelineViewControl)
+            {
+                this.schedulerLayout.InvalidateLayout();
+            }
         }
 
         /// <summary>
@@ -1497,6 +1518,14 @@ namespace Syncfusion.Maui.Scheduler
                     this.CreateSchedulerLayout();
                     break;
             }
+        }
+
+        /// <summary>
+        /// Shows the timeline view again after a change of its settings.
+        /// </summary>
+        private void OnTimelineViewPropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            ((ISchedulerViewInfo)this).UpdateTimelineView(true);
         }
 
         /// <summary>
