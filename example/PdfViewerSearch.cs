@@ -90,7 +90,7 @@ internal static partial class PdfViewerExample
         Console.WriteLine("13. select and copy");
         viewer.TextSelectionChanged += (s, e) => Console.WriteLine($"  TextSelectionChanged: \"{e.SelectedText.Trim().ReplaceLineEndings(" | ")}\" on page {e.PageNumber}, {e.SelectedTextLineBounds.Count} line(s)");
         Rect word = first.Bounds;
-        Point target = new Point(word.X + 150, word.Bottom + (word.Height * 0.6));
+        Point target = new Point(word.X + 300, word.Bottom + (word.Height * 0.6));
         Step(viewer, $"GoToPage({first.Page}), the first match in view", () =>
         {
             viewer.GoToPage(first.Page);

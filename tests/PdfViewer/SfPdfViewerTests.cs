@@ -126,6 +126,17 @@ namespace Tests
             Assert.Equal(this.viewer.ScrollView.ViewportHeight / 1200, this.viewer.ZoomFactor, 3);
         });
 
+        /// <summary>Fit to width zooms the page to the viewer's whole width.</summary>
+        [Fact]
+        public void ZoomMode_FitToWidth_FitsThePageToTheViewerWidth() => this.OnUiThread(() =>
+        {
+            this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
+
+            this.viewer.ZoomMode = ZoomMode.FitToWidth;
+
+            Assert.Equal(400 / 300.0, this.viewer.ZoomFactor, 3);
+        });
+
         /// <summary>The page moves go where asked; a page out of range is refused; Ctrl+Down goes to the last page.</summary>
         [Fact]
         public void GoToPage_MovesWithinTheDocument() => this.OnUiThread(() =>

@@ -1,7 +1,7 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Controls.Grid: children in the cells of columns and rows (absolute, auto or
 // star sizes), spanning cells, with spacing between them. Without row definitions the grid is one row as tall as its
-// tallest child; star rows take their children's height in the measure and share the space left in the arrange. A change
-// of a definition, or of a child's cell, lays the grid out again.
+// tallest child; star rows take their children's height in the measure and share the space left in the arrange (all of it
+// when their children's heights don't fit). A change of a definition, or of a child's cell, lays the grid out again.
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
@@ -195,6 +195,13 @@ namespace Microsoft.Maui.Controls
             }
 
             double left = available - heights.Sum() - (this.RowSpacing * (rows.Count - 1));
+            if (left < 0)
+            {
+                // Star rows that don't fit at their children's heights share what the other rows leave.
+                left += Enumerable.Range(0, rows.Count).Where(index => rows[index].IsStar).Sum(index => heights[index]);
+                heights = heights.Select((height, index) => rows[index].IsStar ? 0 : height).ToArray();
+            }
+
             for (int index = 0; index < rows.Count && left > 0 && stars > 0; index++)
             {
                 heights[index] += rows[index].IsStar ? left * rows[index].Value / stars : 0;

@@ -131,13 +131,13 @@ namespace Syncfusion.Maui.Core
             return new Size(width, height);
         }
 
-        /// <summary>Arranges the content; by default every child at its absolute layout bounds, or over the bounds within the padding when it has none.</summary>
+        /// <summary>Arranges the content; by default every child at its absolute layout bounds, or over the bounds within the padding when it has none or only an automatic size at the origin.</summary>
         protected virtual Size ArrangeContent(Rect bounds)
         {
             Rect inner = new Rect(bounds.X + this.Padding.Left, bounds.Y + this.Padding.Top, Math.Max(0, bounds.Width - this.Padding.HorizontalThickness), Math.Max(0, bounds.Height - this.Padding.VerticalThickness));
             foreach (View child in this.children)
             {
-                child.Arrange(child.IsSet(AbsoluteLayout.LayoutBoundsProperty) ? AbsoluteLayout.GetChildBounds(child, bounds) : inner);
+                child.Arrange(child.IsSet(AbsoluteLayout.LayoutBoundsProperty) && AbsoluteLayout.GetLayoutBounds(child) != new Rect(0, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize) ? AbsoluteLayout.GetChildBounds(child, bounds) : inner);
             }
 
             return bounds.Size;
