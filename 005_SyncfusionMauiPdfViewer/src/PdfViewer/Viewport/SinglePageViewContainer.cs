@@ -371,20 +371,23 @@ namespace Syncfusion.Maui.PdfViewer
             base.Dispose();
         }
 
-        /// <summary>Swipes to the next or previous page when the current page is not wider than the view.</summary>
+        /// <summary>Swipes to the next or previous page when the current page is not wider than the view, or is scrolled to its edge on the side the swipe leaves.</summary>
         void ITouchListener.OnTouch(Core.Internals.PointerEventArgs e)
         {
             SinglePageScrollView current = this.Pages[1];
-            bool canSwipe = !current.ExtentSize.HasValue || current.ExtentSize.Value.Width <= current.ViewportWidth + 1;
+            bool wider = current.ExtentSize.HasValue && current.ExtentSize.Value.Width > current.ViewportWidth + 1;
+            bool canSwipeToNext = !wider || current.ScrollX >= current.ExtentSize!.Value.Width - current.ViewportWidth - 1;
+            bool canSwipeToPrevious = !wider || current.ScrollX <= 1;
             switch (e.Action)
             {
                 case PointerActions.Pressed:
-                    this.swipeStart = canSwipe ? e.TouchPoint : null;
+                    this.swipeStart = canSwipeToNext || canSwipeToPrevious ? e.TouchPoint : null;
                     break;
                 case PointerActions.Moved:
                     if (this.swipeStart.HasValue)
                     {
-                        this.TranslationX = e.TouchPoint.X - this.swipeStart.Value.X;
+                        double moving = e.TouchPoint.X - this.swipeStart.Value.X;
+                        this.TranslationX = (moving < 0 ? canSwipeToNext : canSwipeToPrevious) ? moving : 0;
                     }
 
                     break;
@@ -393,11 +396,11 @@ namespace Syncfusion.Maui.PdfViewer
                     {
                         double moved = e.TouchPoint.X - this.swipeStart.Value.X;
                         this.swipeStart = null;
-                        if (moved < -this.viewWidth * SwipeThreshold)
+                        if (moved < -this.viewWidth * SwipeThreshold && canSwipeToNext)
                         {
                             _ = this.GoToNextPage((float)this.TranslationX);
                         }
-                        else if (moved > this.viewWidth * SwipeThreshold)
+                        else if (moved > this.viewWidth * SwipeThreshold && canSwipeToPrevious)
                         {
                             _ = this.GoToPreviousPage((float)this.TranslationX);
                         }
