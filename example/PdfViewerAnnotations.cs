@@ -75,10 +75,10 @@ internal static partial class PdfViewerExample
         viewer.AnnotationSettings.Ink.TouchScreenInputMode = TouchScreenInputMode.FingerAndStylus;
         Console.WriteLine("2. eraser");
         viewer.AnnotationSettings.InkEraser.Thickness = 10;
-        Erase(viewer, new PointF(340, 490), new PointF(340, 570));
+        Erase(viewer, new PointF(340, 500), new PointF(340, 580));
         Console.WriteLine($"  ink: {Strokes(ink)}");
         viewer.AnnotationSettings.InkEraser.Thickness = 60;
-        Erase(viewer, new PointF(300, 480), new PointF(380, 580));
+        Erase(viewer, new PointF(300, 560), new PointF(380, 560));
         Console.WriteLine($"  ink left: {viewer.Annotations.Contains(ink)}");
         Act(viewer, "AnnotationMode = None", () => viewer.AnnotationMode = AnnotationMode.None);
 
@@ -354,6 +354,7 @@ internal static partial class PdfViewerExample
             Console.WriteLine($"   {Describe(annotation)}");
         }
 
+        Console.WriteLine($"  inks: {string.Join("; ", viewer.Annotations.OfType<InkAnnotation>().Select(Strokes))}");
         Console.WriteLine($"  views on page 1: {AnnotationViews(viewer, 1).Count()}");
         Load(viewer, "the document again", () => viewer.LoadDocument(new MemoryStream(bytes)));
 
@@ -379,10 +380,10 @@ internal static partial class PdfViewerExample
         return new PointF(handle.X / (float)AnnotationConstants.PageSizeMultiplier, handle.Y / (float)AnnotationConstants.PageSizeMultiplier);
     }
 
-    /// <summary>Tells the strokes and points of an ink.</summary>
+    /// <summary>Tells the strokes and points of an ink, and the points of each stroke.</summary>
     private static string Strokes(InkAnnotation ink)
     {
-        return $"{ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(stroke => stroke.Count) / 2} points";
+        return $"{ink.PointsCollection.Count} strokes, {ink.PointsCollection.Sum(stroke => stroke.Count) / 2} points: {string.Join(" | ", ink.PointsCollection.Select(stroke => string.Join(" ", stroke.Chunk(2).Select(point => $"({point[0]:0},{point[1]:0})"))))}";
     }
 
     /// <summary>Counts the annotations of JSON annotation data.</summary>

@@ -88,6 +88,28 @@ namespace Tests
             Assert.Equal(5, ink.PointsCollection.Single().Count / 2);
         });
 
+        /// <summary>Erasing the end of an ink leaves the other points where they stood when the eraser is put away, also in the document saved after.</summary>
+        [Fact]
+        public void InkEraser_EndOfAnInk_KeepsThePointsLeftWhereTheyStood() => this.OnUiThread(() =>
+        {
+            this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
+            var ink = new InkAnnotation(new List<List<float>> { new List<float> { 20, 50, 60, 70, 100, 90 } }, 1);
+            this.viewer.AddAnnotation(ink);
+            this.viewer.AnnotationSettings.InkEraser.Thickness = 10;
+
+            this.Erase(new PointF(20, 50));
+            this.viewer.AnnotationMode = AnnotationMode.None;
+            Host.Run();
+            MemoryStream saved = new MemoryStream();
+            this.viewer.SaveDocument(saved);
+            List<float> shown = ink.PointsCollection.Single();
+            this.Load(() => this.viewer.LoadDocument(new MemoryStream(saved.ToArray())));
+            RunUntil(() => this.viewer.Annotations.Count == 1);
+
+            Assert.Equal(new float[] { 60, 70, 100, 90 }, shown);
+            Assert.Equal(new double[] { 60, 70, 100, 90 }, this.viewer.Annotations.OfType<InkAnnotation>().Single().PointsCollection.Single().Select(value => Math.Round(value, 1)));
+        });
+
         /// <summary>A tap in the free text mode adds free text whose editor takes the typed text.</summary>
         [Fact]
         public void FreeText_TappedAndTyped_HoldsTheText() => this.OnUiThread(() =>

@@ -25,7 +25,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         #region Properties
 
-        /// <summary>Gets or sets the strokes; each holds x and y of its points in turn.</summary>
+        /// <summary>Gets or sets the strokes; each holds x and y of its points in turn. Setting them tells of the new strokes and of the bounds around them.</summary>
         public List<List<float>> PointsCollection
         {
             get => this.pointsCollection;
@@ -34,9 +34,11 @@ namespace Syncfusion.Maui.PdfViewer
                 if (this.pointsCollection != value && !this.OnPropertyChanging(nameof(this.PointsCollection)))
                 {
                     var oldValue = this.pointsCollection;
+                    var oldBounds = this.BoundingBox;
                     this.pointsCollection = value;
                     this.UpdateBounds();
                     this.OnPropertyChanged(nameof(this.PointsCollection), oldValue, value);
+                    this.OnPropertyChanged(nameof(this.BoundingBox), oldBounds, this.BoundingBox);
                 }
             }
         }
