@@ -106,6 +106,29 @@ internal static class PdfViewerForms
             Console.WriteLine($"  {Values(viewer)}");
         }
 
+        Step(viewer, "ImportFormData(Json) of data naming a field the form lacks", () =>
+        {
+            try
+            {
+                viewer.ImportFormData(new MemoryStream("{ \"Nickname\": \"Al\" }"u8.ToArray()), DataFormat.Json);
+            }
+            catch (InvalidDataException e)
+            {
+                Console.WriteLine($"  {e.GetType().Name}: {e.Message}");
+            }
+        });
+        viewer.FormFieldValueChanged += valueChanged;
+        TextInputView typed = FindAll<TextInputView>(WidgetView(viewer, "Name")).Single();
+        Step(viewer, "then type \"Jane\" into Name", () =>
+        {
+            typed.Focus();
+            typed.Text = "Jane";
+            typed.Unfocus();
+        });
+        viewer.FormFieldValueChanged -= valueChanged;
+        Step(viewer, "UndoCommand", () => viewer.UndoCommand.Execute(null));
+        Console.WriteLine($"  {Values(viewer)}");
+
         MemoryStream saved = new MemoryStream();
         Step(viewer, "SaveDocument, then load what it wrote", () => viewer.SaveDocument(saved));
         Load(viewer, saved.ToArray());

@@ -180,6 +180,24 @@ namespace Tests
             Assert.StartsWith("Al|info@example.com|hidden note|False|", Values(this.viewer));
         });
 
+        /// <summary>After an import that fails, typing into a field still raises FormFieldValueChanged and records an undo step.</summary>
+        [Fact]
+        public void ImportFormData_AfterBadData_EditsStillRaiseTheEventAndUndo() => this.OnUiThread(() =>
+        {
+            List<string> changes = new List<string>();
+            this.viewer.FormFieldValueChanged += (s, e) => changes.Add($"{e.FormField.Name} {e.OldValue} -> {e.NewValue}");
+            Entry name = FindAll<Entry>(WidgetView(this.viewer, "Name")).Single();
+            Assert.Throws<InvalidDataException>(() => this.viewer.ImportFormData(new MemoryStream("{ \"Nickname\": \"Al\" }"u8.ToArray()), DataFormat.Json));
+
+            name.Focus();
+            name.Text = "Ann";
+            name.Unfocus();
+            this.viewer.UndoCommand.Execute(null);
+
+            Assert.Equal(new[] { "Name  -> Ann", "Name Ann -> " }, changes);
+            Assert.Equal(string.Empty, ((TextFormField)this.Field("Name")).Text);
+        });
+
         /// <summary>Taps on a read-only or hidden field change nothing.</summary>
         [Fact]
         public void ReadOnlyAndHiddenFields_TakeNoTaps() => this.OnUiThread(() =>

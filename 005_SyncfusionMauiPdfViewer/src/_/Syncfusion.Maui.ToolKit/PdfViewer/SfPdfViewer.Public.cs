@@ -207,10 +207,15 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     // Unsubscribing the event to avoid command stack for multiple values
                     annotationsLoader.FormFieldPropertyChanged -= AnnotationsLoader_FormFieldPropertyChanged;
+                    try
+                    {
                     annotationsLoader.ImportFormData(stream, dataFormat, continueImportOnError, cancellationToken);
-
+                    }
+                    finally
+                    {
                     // Subscribing the event again to handle outside interactions with the field
                     annotationsLoader.FormFieldPropertyChanged += AnnotationsLoader_FormFieldPropertyChanged;
+                    }
                 }
 
                 foreach (var change in formFieldChanges)
