@@ -118,22 +118,40 @@ internal static partial class PdfViewerExample
         Console.WriteLine("5. outline and bookmarks");
         Tap(viewer, primary, "Outline");
         OutlineView outline = viewer.OutlineView!;
-        SfListView list = FindAll<SfListView>(outline).First();
-        Console.WriteLine($"  panel shown {outline.Parent != null}; {Outline(list)}");
-        BookmarkPaneBindingContext parent = list.ItemsSource!.Cast<BookmarkPaneBindingContext>().First(b => b.HasChildren);
-        Expand(list, parent);
-        Console.WriteLine($" expand \"{parent.Title}\": {Outline(list)}");
-        Expand(list, parent);
-        Console.WriteLine($" collapse \"{parent.Title}\": {Outline(list)}");
-        Expand(list, parent);
-        BookmarkPaneBindingContext child = parent.Children!.Last();
-        list.OnTap(new TapEventArgs(ItemViewOf(list, child).Bounds.Center, 1));
-        RunUntil(() => false, 300);
-        Console.WriteLine($" tap \"{child.Title}\" (page {child.PageIndex + 1}): page {viewer.PageNumber}, offset {viewer.VerticalOffset:0}, panel shown {outline.Parent != null}, IsOutlineViewVisible {viewer.IsOutlineViewVisible}");
-        OutlineElement element = viewer.DocumentOutline[2];
-        viewer.GoToOutlineElement(element);
-        RunUntil(() => false, 300);
-        Console.WriteLine($" GoToOutlineElement(DocumentOutline[2] of {viewer.DocumentOutline.Count}, page {element.PageIndex + 1}): page {viewer.PageNumber}");
+        SfListView? list = FindAll<SfListView>(outline).FirstOrDefault(l => l.ItemsSource is IEnumerable<BookmarkPaneBindingContext>);
+        Console.WriteLine($"  panel shown {outline.Parent != null}; {(list != null ? Outline(list) : "no outline")}");
+        BookmarkPaneBindingContext[] entries = list?.ItemsSource!.Cast<BookmarkPaneBindingContext>().ToArray() ?? Array.Empty<BookmarkPaneBindingContext>();
+        BookmarkPaneBindingContext? parent = entries.FirstOrDefault(b => b.HasChildren);
+        if (parent != null)
+        {
+            Expand(list!, parent);
+            Console.WriteLine($" expand \"{parent.Title}\": {Outline(list!)}");
+            Expand(list!, parent);
+            Console.WriteLine($" collapse \"{parent.Title}\": {Outline(list!)}");
+            Expand(list!, parent);
+        }
+        else
+        {
+            Console.WriteLine(entries.Length == 0 ? "  the PDF has no outline: no entry to expand, tap or go to" : "  no outline entry has nested entries: none to expand");
+        }
+
+        BookmarkPaneBindingContext? child = parent?.Children!.Last() ?? entries.LastOrDefault();
+        if (child != null)
+        {
+            list!.OnTap(new TapEventArgs(ItemViewOf(list, child).Bounds.Center, 1));
+            RunUntil(() => false, 300);
+            Console.WriteLine($" tap \"{child.Title}\" (page {child.PageIndex + 1}): page {viewer.PageNumber}, offset {viewer.VerticalOffset:0}, panel shown {outline.Parent != null}, IsOutlineViewVisible {viewer.IsOutlineViewVisible}");
+        }
+
+        int index = Math.Min(2, viewer.DocumentOutline.Count - 1);
+        if (index >= 0)
+        {
+            OutlineElement element = viewer.DocumentOutline[index];
+            viewer.GoToOutlineElement(element);
+            RunUntil(() => false, 300);
+            Console.WriteLine($" GoToOutlineElement(DocumentOutline[{index}] of {viewer.DocumentOutline.Count}, page {element.PageIndex + 1}): page {viewer.PageNumber}");
+        }
+
         viewer.IsOutlineViewVisible = true;
         RunUntil(() => false, 300);
         Button add = FindAll<Button>(outline).First(b => b.AutomationId == "CustomBookmarksAddButton");
@@ -141,9 +159,10 @@ internal static partial class PdfViewerExample
         RunUntil(() => false, 300);
         SfListView custom = FindAll<SfListView>(outline).Single(l => l.ItemsSource is IEnumerable<CustomBookmarkBindingContext>);
         Console.WriteLine($" add bookmark on page {viewer.PageNumber}: {Bookmarks(custom)}; add button shown {add.IsVisible}");
-        viewer.GoToPage(12);
+        int other = viewer.PageNumber == viewer.PageCount ? 1 : viewer.PageCount;
+        viewer.GoToPage(other);
         RunUntil(() => false, 300);
-        Console.WriteLine($" GoToPage(12): add button shown {add.IsVisible}");
+        Console.WriteLine($" GoToPage({other}): add button shown {add.IsVisible}");
         add.SendClicked();
         RunUntil(() => false, 300);
         Console.WriteLine($" add bookmark on page {viewer.PageNumber}: {Bookmarks(custom)}");
@@ -178,7 +197,7 @@ internal static partial class PdfViewerExample
         Windows.Graphics.Printing.PrintManager.OutputFolder = folder;
         viewer.Window!.Handler = new Microsoft.Maui.Handlers.WindowHandler(viewer.Window, new Microsoft.UI.Xaml.Window());
         View print = viewer.TopToolbarDesktop!.Print!;
-        Print(print, "tap PrimaryToolbar/Print", folder, () => Tap(viewer, primary, "Print"));
+        Print(print, "tap PrimaryToolbar/Print", folder, () => TapToolbarItem(primary, "Print"));
         Print(print, "PrintDocument()", folder, viewer.PrintDocument);
         viewer.PrintSettings.PrintQuality = PrintQuality.Low;
         Print(print, "PrintDocumentCommand at PrintQuality.Low", folder, () => viewer.PrintDocumentCommand.Execute(null));
@@ -285,7 +304,7 @@ internal static partial class PdfViewerExample
         phone.Window!.Handler = new Microsoft.Maui.Handlers.WindowHandler(phone.Window, new Microsoft.UI.Xaml.Window());
         Tap(phone, top, "MoreItem");
         View mobilePrint = ItemView(phone.MoreOptionToolbarViewMobile!, "Print")!;
-        Print(mobilePrint, "tap MoreOptionToolbar/Print", folder, () => Tap(phone, phone.MoreOptionToolbarViewMobile!, "Print"));
+        Print(mobilePrint, "tap MoreOptionToolbar/Print", folder, () => TapToolbarItem(phone.MoreOptionToolbarViewMobile!, "Print"));
         var taps = new (Func<PdfToolbar> Toolbar, string Item)[]
         {
             (() => bottom, "Ink"), (() => bottom, "FreeText"), (() => bottom, "Eraser"), (() => bottom, "StickyNote"),
