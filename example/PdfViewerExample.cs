@@ -133,6 +133,16 @@ internal static partial class PdfViewerExample
         Console.WriteLine("9. page layout");
         Step(viewer, "PageLayoutMode = Single", () => viewer.PageLayoutMode = PageLayoutMode.Single);
         Step(viewer, "swipe left", () => Swipe(viewer, -300));
+        SinglePageScrollView shown = viewer.SinglePageViewContainer!.Pages[1];
+        if (shown.ExtentSize?.Width > shown.ViewportWidth + 1)
+        {
+            Step(viewer, $"page {shown.ExtentSize?.Width:0} px wide in {shown.ViewportWidth:0}: scrolled to its right edge, swipe left", () =>
+            {
+                shown.ScrollTo(shown.ExtentSize!.Value.Width - shown.ViewportWidth, shown.ScrollY, false);
+                Swipe(viewer, -300);
+            });
+        }
+
         Step(viewer, "swipe right", () => Swipe(viewer, 300));
         Step(viewer, "GoToPage(2)", () => viewer.GoToPage(2));
         Step(viewer, "PageLayoutMode = Continuous", () => viewer.PageLayoutMode = PageLayoutMode.Continuous);
