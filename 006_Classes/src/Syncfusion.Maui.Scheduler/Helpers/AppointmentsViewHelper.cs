@@ -66,6 +66,24 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Draws an appointment's box: its background inside its border, and the border when it has a width; gives the rectangle inside the border.
+        /// </summary>
+        internal static RectF DrawAppointmentBox(ICanvas canvas, RectF rect, float padding, SchedulerAppointment appointment, SchedulerAppointmentBorderStyle appointmentBorderStyle)
+        {
+            CalculateBorderRectAndRadius(ref rect, padding, appointment.Stroke, appointmentBorderStyle, out RectF strokeRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor);
+            canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(appointment.Background);
+            canvas.FillRoundedRectangle(rect.X, rect.Y, rect.Width, rect.Height, topLeft, topRight, bottomLeft, bottomRight);
+            if (strokeThickness > 0)
+            {
+                canvas.StrokeColor = strokeColor;
+                canvas.StrokeSize = strokeThickness;
+                canvas.DrawRoundedRectangle(strokeRect.X, strokeRect.Y, strokeRect.Width, strokeRect.Height, topLeft, topRight, bottomLeft, bottomRight);
+            }
+
+            return rect;
+        }
+
+        /// <summary>
         /// Draws the arrows of an appointment that runs on past its rectangle: at the right, left, top or bottom edge.
         /// </summary>
         internal static void DrawSpanAppointmentIcon(ICanvas canvas, Rect rect, SchedulerTextStyle textStyle, bool drawRightArrow, bool drawLeftArrow, bool drawTopArrow, bool drawBottomArrow)

@@ -1,10 +1,18 @@
 namespace Syncfusion.Maui.Scheduler
 {
     /// <summary>
-    /// Times of the scheduler's interactions.
+    /// Times and dates of the scheduler's interactions and views.
     /// </summary>
     internal static class SchedulerDateTimeHelper
     {
+        /// <summary>
+        /// Gets the first date of the week of a date, the week starting on the given day.
+        /// </summary>
+        internal static DateTime GetWeekStartDate(DateTime date, DayOfWeek firstDayOfWeek)
+        {
+            return date.AddDays(-(((int)date.DayOfWeek - (int)firstDayOfWeek + 7) % 7));
+        }
+
         /// <summary>
         /// Gets how long a mouse button is held on an appointment before a move drags it.
         /// </summary>

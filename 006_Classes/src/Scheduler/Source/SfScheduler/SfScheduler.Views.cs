@@ -969,8 +969,7 @@ namespace Syncfusion.Maui.Scheduler
             if (view == SchedulerView.Month)
             {
                 int weeks = SchedulerViewHelper.GetNumberOfVisibleWeeks(this.MonthView);
-                DateTime first = weeks == 6 ? new DateTime(date.Year, date.Month, 1) : date;
-                first = first.AddDays(-(((int)first.DayOfWeek - (int)this.FirstDayOfWeek + 7) % 7));
+                DateTime first = SchedulerDateTimeHelper.GetWeekStartDate(weeks == 6 ? new DateTime(date.Year, date.Month, 1) : date, this.FirstDayOfWeek);
                 return Enumerable.Range(0, weeks * 7).Select(day => first.AddDays(day)).ToList();
             }
 
@@ -979,7 +978,7 @@ namespace Syncfusion.Maui.Scheduler
                 return Enumerable.Range(0, numberOfVisibleDays > 0 ? numberOfVisibleDays : 1).Select(day => date.AddDays(day)).ToList();
             }
 
-            DateTime weekStart = date.AddDays(-(((int)date.DayOfWeek - (int)this.FirstDayOfWeek + 7) % 7));
+            DateTime weekStart = SchedulerDateTimeHelper.GetWeekStartDate(date, this.FirstDayOfWeek);
             IEnumerable<DateTime> week = Enumerable.Range(0, 7).Select(day => weekStart.AddDays(day));
             if (view == SchedulerView.WorkWeek || view == SchedulerView.TimelineWorkWeek)
             {

@@ -274,7 +274,7 @@ namespace Syncfusion.Maui.Scheduler
         {
             this.weeksLayout.Clear();
             DateTime displayDate = this.agendaViewInfo.DisplayDate.Date;
-            foreach (IGrouping<DateTime, DateTime> week in this.VisibleDates.GroupBy(date => date.AddDays(-(((int)date.DayOfWeek - (int)this.agendaViewInfo.FirstDayOfWeek + 7) % 7)).Date))
+            foreach (IGrouping<DateTime, DateTime> week in this.VisibleDates.GroupBy(date => SchedulerDateTimeHelper.GetWeekStartDate(date, this.agendaViewInfo.FirstDayOfWeek).Date))
             {
                 var days = new List<(DateTime Date, List<SchedulerAppointment> Appointments)>();
                 foreach (DateTime date in week)

@@ -330,16 +330,7 @@ namespace Syncfusion.Maui.Scheduler
             canvas.Translate(-(float)this.GetStartX(), 0);
             foreach ((SchedulerAppointment appointment, Rect rect, _) in this.appointmentRects)
             {
-                RectF fillRect = rect;
-                AppointmentsViewHelper.CalculateBorderRectAndRadius(ref fillRect, (float)SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View), appointment.Stroke, this.schedulerViewInfo.AppointmentBorderStyle, out RectF strokeRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor);
-                canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(appointment.Background);
-                canvas.FillRoundedRectangle(fillRect.X, fillRect.Y, fillRect.Width, fillRect.Height, topLeft, topRight, bottomLeft, bottomRight);
-                if (strokeThickness > 0)
-                {
-                    canvas.StrokeColor = strokeColor;
-                    canvas.StrokeSize = strokeThickness;
-                    canvas.DrawRoundedRectangle(strokeRect.X, strokeRect.Y, strokeRect.Width, strokeRect.Height, topLeft, topRight, bottomLeft, bottomRight);
-                }
+                RectF fillRect = AppointmentsViewHelper.DrawAppointmentBox(canvas, rect, (float)SchedulerViewHelper.GetCellPadding(this.schedulerViewInfo.View), appointment, this.schedulerViewInfo.AppointmentBorderStyle);
 
                 SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
                 textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(appointment.Background, appointment.TextColor);

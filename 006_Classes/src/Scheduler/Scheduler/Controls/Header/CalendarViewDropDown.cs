@@ -193,7 +193,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private DateTime GetFirstDate()
         {
-            return this.Month.AddDays(-(((int)this.Month.DayOfWeek - (int)this.headerInfo.FirstDayOfWeek + 7) % 7));
+            return SchedulerDateTimeHelper.GetWeekStartDate(this.Month, this.headerInfo.FirstDayOfWeek);
         }
 
         #endregion

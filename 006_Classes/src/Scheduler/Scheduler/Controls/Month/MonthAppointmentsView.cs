@@ -160,16 +160,7 @@ namespace Syncfusion.Maui.Scheduler
             SchedulerTextStyle appointmentTextStyle = this.schedulerViewInfo.AppointmentTextStyle;
             foreach ((SchedulerAppointment appointment, int startIndex, int endIndex, int row) entry in this.GetShownEntries())
             {
-                RectF fillRect = this.GetEntryRect(entry);
-                AppointmentsViewHelper.CalculateBorderRectAndRadius(ref fillRect, (float)Spacing, entry.appointment.Stroke, this.schedulerViewInfo.AppointmentBorderStyle, out RectF strokeRect, out float topLeft, out float topRight, out float bottomLeft, out float bottomRight, out float strokeThickness, out Color strokeColor);
-                canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(entry.appointment.Background);
-                canvas.FillRoundedRectangle(fillRect.X, fillRect.Y, fillRect.Width, fillRect.Height, topLeft, topRight, bottomLeft, bottomRight);
-                if (strokeThickness > 0)
-                {
-                    canvas.StrokeColor = strokeColor;
-                    canvas.StrokeSize = strokeThickness;
-                    canvas.DrawRoundedRectangle(strokeRect.X, strokeRect.Y, strokeRect.Width, strokeRect.Height, topLeft, topRight, bottomLeft, bottomRight);
-                }
+                RectF fillRect = AppointmentsViewHelper.DrawAppointmentBox(canvas, this.GetEntryRect(entry), (float)Spacing, entry.appointment, this.schedulerViewInfo.AppointmentBorderStyle);
 
                 SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
                 textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(entry.appointment.Background, entry.appointment.TextColor);
