@@ -564,6 +564,38 @@ public class SfDataFormTests
         Assert.Equal((new DateOnly(2024, 3, 4), new TimeOnly(18, 45)), (day.Date, day.Time));
     }
 
+    [Fact]
+    public void NullDatesAndTimesStayNullWhenTheFocusPassesThroughUntilOneIsPicked()
+    {
+        var booking = new Booking();
+        var form = Show(booking);
+        DatePicker arrival = Editor<DatePicker>(form, "Arrival");
+        TimePicker checkIn = Editor<TimePicker>(form, "CheckIn");
+        arrival.Focus();
+        Key(ItemView(form, "Arrival"), KeyboardKey.Tab);
+        Assert.True(checkIn.IsFocused);
+        checkIn.Unfocus();
+        Assert.Equal((null, null), (booking.Arrival, booking.CheckIn));
+
+        checkIn.Focus();
+        checkIn.Time = TimeSpan.Zero;
+        checkIn.Unfocus();
+        Assert.Equal((null, TimeOnly.MinValue), (booking.Arrival, booking.CheckIn));
+
+        booking.CheckIn = null;
+        form.UpdateEditor("CheckIn");
+        checkIn.Focus();
+        checkIn.Unfocus();
+        Assert.Null(booking.CheckIn);
+    }
+
+    private sealed class Booking
+    {
+        public DateTime? Arrival { get; set; }
+
+        public TimeOnly? CheckIn { get; set; }
+    }
+
     private sealed class Day
     {
         public DateOnly Date { get; set; } = new DateOnly(2024, 1, 2);

@@ -57,10 +57,15 @@ namespace Syncfusion.Maui.DataForm
         }
 
         /// <summary>
-        /// Gets the picked date: a <see cref="DateOnly"/> for a <see cref="DateOnly"/> property.
+        /// Gets the picked date: a <see cref="DateOnly"/> for a <see cref="DateOnly"/> property, null while none was shown or picked.
         /// </summary>
         internal override object? OnGetEditorValue(DataFormItem dataFormItem, DatePicker view)
         {
+            if (!view.IsSet(DatePicker.DateProperty))
+            {
+                return null;
+            }
+
             Type? type = dataFormItem.PropertyInfo?.PropertyType;
             return type != null && (Nullable.GetUnderlyingType(type) ?? type) == typeof(DateOnly) ? DateOnly.FromDateTime(view.Date) : view.Date;
         }
@@ -79,7 +84,7 @@ namespace Syncfusion.Maui.DataForm
         }
 
         /// <summary>
-        /// Shows a <see cref="DateTime"/> or <see cref="DateOnly"/> value; the picker keeps its date for any other.
+        /// Shows a <see cref="DateTime"/> or <see cref="DateOnly"/> value, clears the picker for null; the picker keeps its date for any other.
         /// </summary>
         internal override void OnUpdateEditorView(DataFormItem dataFormItem, DatePicker view, object? cellvalue)
         {
@@ -90,6 +95,10 @@ namespace Syncfusion.Maui.DataForm
             else if (cellvalue is DateOnly dateOnly)
             {
                 view.Date = dateOnly.ToDateTime(TimeOnly.MinValue);
+            }
+            else if (cellvalue == null)
+            {
+                view.ClearValue(DatePicker.DateProperty);
             }
         }
 

@@ -57,10 +57,15 @@ namespace Syncfusion.Maui.DataForm
         }
 
         /// <summary>
-        /// Gets the picked time: a <see cref="TimeOnly"/> for a <see cref="TimeOnly"/> property.
+        /// Gets the picked time: a <see cref="TimeOnly"/> for a <see cref="TimeOnly"/> property, null while none was shown or picked.
         /// </summary>
         internal override object? OnGetEditorValue(DataFormItem dataFormItem, TimePicker view)
         {
+            if (!view.IsSet(TimePicker.TimeProperty))
+            {
+                return null;
+            }
+
             Type? type = dataFormItem.PropertyInfo?.PropertyType;
             return type != null && (Nullable.GetUnderlyingType(type) ?? type) == typeof(TimeOnly) ? TimeOnly.FromTimeSpan(view.Time) : view.Time;
         }
@@ -79,7 +84,7 @@ namespace Syncfusion.Maui.DataForm
         }
 
         /// <summary>
-        /// Shows a <see cref="TimeSpan"/> or <see cref="TimeOnly"/> value; the picker keeps its time for any other.
+        /// Shows a <see cref="TimeSpan"/> or <see cref="TimeOnly"/> value, clears the picker for null; the picker keeps its time for any other.
         /// </summary>
         internal override void OnUpdateEditorView(DataFormItem dataFormItem, TimePicker view, object? cellvalue)
         {
@@ -90,6 +95,10 @@ namespace Syncfusion.Maui.DataForm
             else if (cellvalue is TimeOnly timeOnly)
             {
                 view.Time = timeOnly.ToTimeSpan();
+            }
+            else if (cellvalue == null)
+            {
+                view.ClearValue(TimePicker.TimeProperty);
             }
         }
 
