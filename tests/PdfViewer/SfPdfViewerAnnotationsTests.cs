@@ -110,6 +110,32 @@ namespace Tests
             Assert.Equal(new double[] { 60, 70, 100, 90 }, this.viewer.Annotations.OfType<InkAnnotation>().Single().PointsCollection.Single().Select(value => Math.Round(value, 1)));
         });
 
+        /// <summary>Zooming in and back keeps an ink's points where they stand; a resize by its handles moves them into the new bounds.</summary>
+        [Fact]
+        public void Ink_ZoomedAndBack_KeepsItsPoints_AResizeMovesThem() => this.OnUiThread(() =>
+        {
+            this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
+            var ink = new InkAnnotation(new List<List<float>> { new List<float> { 20, 50, 60, 70, 100, 90 } }, 1);
+            this.viewer.AddAnnotation(ink);
+            this.Container(1);
+
+            foreach (double zoom in new[] { 2d, 1d, 2d, 1d })
+            {
+                this.viewer.ZoomFactor = zoom;
+                Host.Run();
+            }
+
+            List<float> zoomed = ink.PointsCollection.Single().ToList();
+            this.TapLayer(new PointF(60, 70));
+            InteractiveGraphicsView view = this.Views(1).Single();
+            PointF corner = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)view.Width - (2 * InteractiveGraphicsView.HandleRadius), (float)view.Height - (2 * InteractiveGraphicsView.HandleRadius)))[4];
+            corner = new PointF(corner.X / (float)AnnotationConstants.PageSizeMultiplier, corner.Y / (float)AnnotationConstants.PageSizeMultiplier);
+            this.DragLayer(corner, new PointF(corner.X + 80, corner.Y + 40));
+
+            Assert.Equal(new float[] { 20, 50, 60, 70, 100, 90 }, zoomed);
+            Assert.Equal(new double[] { 21, 51, 100, 90, 179, 129 }, ink.PointsCollection.Single().Select(value => Math.Round(value)));
+        });
+
         /// <summary>A tap in the free text mode adds free text whose editor takes the typed text.</summary>
         [Fact]
         public void FreeText_TappedAndTyped_HoldsTheText() => this.OnUiThread(() =>

@@ -392,7 +392,9 @@ namespace Syncfusion.Maui.Core.Annotations
             Rect shown = this.dragHandle < 0 ? this.Move(start, dx, dy) : this.Resize(view, start, dx, dy);
             Rect bounds = new Rect(shown.X, shown.Y, shown.Width / scale, shown.Height / scale);
             AbsoluteLayout.SetLayoutBounds(view, bounds);
+            view.IsResizing = this.dragHandle >= 0;
             view.Arrange(bounds);
+            view.IsResizing = false;
             view.InvalidateDrawable();
         }
 

@@ -73,6 +73,9 @@ namespace Syncfusion.Maui.Core.Annotations
         /// <summary>Gets or sets a value indicating whether the container has the view selected.</summary>
         internal bool IsSelected { get; set; }
 
+        /// <summary>Gets or sets a value indicating whether the container is resizing the view by one of its handles.</summary>
+        internal bool IsResizing { get; set; }
+
         #endregion
 
         #region Methods

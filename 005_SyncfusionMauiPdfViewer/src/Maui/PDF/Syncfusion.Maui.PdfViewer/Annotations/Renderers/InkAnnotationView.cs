@@ -146,7 +146,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 if (this.Annotation is InkAnnotation ink && ink.State == InkState.Dry)
                 {
-                    if (ink.CanTransformPoints)
+                    if (ink.CanTransformPoints && this.IsResizing)
                     {
                         int selectionBorderMargin = AnnotationConstants.SelectionBorderMargin;
                         double pageMultiplier = AnnotationConstants.PageSizeMultiplier;
