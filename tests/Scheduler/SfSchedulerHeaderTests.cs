@@ -140,6 +140,39 @@ public class SfSchedulerHeaderTests
     }
 
     [Fact]
+    public void WithResourcesALongPressedAllDayAppointmentDropsIntoTheScrolledTimeSlotUnderIt()
+    {
+        var offsite = new SchedulerAppointment { Subject = "Offsite", StartTime = Wednesday, EndTime = Wednesday.AddDays(1), IsAllDay = true, ResourceIds = new ObservableCollection<object> { 1 } };
+        var scheduler = new SfScheduler
+        {
+            View = SchedulerView.Day,
+            DaysView = new SchedulerDaysView { NumberOfVisibleDays = 3 },
+            DisplayDate = Wednesday,
+            AppointmentsSource = new ObservableCollection<SchedulerAppointment> { offsite },
+            ResourceView = new SchedulerResourceView { Resources = new ObservableCollection<SchedulerResource> { new SchedulerResource { Name = "Ann", Id = 1 }, new SchedulerResource { Name = "Bob", Id = 2 } } },
+        };
+        Host.Show(scheduler, 800, 600);
+        var events = new List<string>();
+        scheduler.AppointmentDragStarting += (s, e) => events.Add("starting");
+        scheduler.AppointmentDrop += (s, e) => events.Add($"drop {e.DropTime:dd HH:mm} {e.TargetResource?.Name}");
+        Scroll(scheduler).ScrollToAsync(0, 400, false);
+        Host.Run();
+        ResourceHeaderLayout header = Control(scheduler).Children.OfType<Grid>().Select(grid => ((ScrollView)grid.Children[0]).Content).OfType<ResourceHeaderLayout>().Single();
+        AllDayAppointmentsLayout allDay = header.Children.OfType<AllDayAppointmentsLayout>().Single();
+        Point start = allDay.GetAppointmentRects(offsite).Single().Center;
+        Point slot = SlotPoint(scheduler, Wednesday.AddHours(10), 0);
+
+        Pointer(allDay, start, PointerActions.Pressed, PointerDeviceType.Touch);
+        LongPress(header, start.Offset(allDay.X, allDay.Y));
+        Pointer(allDay, new Point(slot.X, slot.Y - 400 + allDay.Height), PointerActions.Moved, PointerDeviceType.Touch);
+        Pointer(allDay, new Point(slot.X, slot.Y - 400 + allDay.Height), PointerActions.Released, PointerDeviceType.Touch);
+        Host.Run();
+
+        Assert.Equal(new[] { "starting", "drop 12 10:00 Ann" }, events);
+        Assert.Equal((Wednesday.AddHours(10), false), (offsite.StartTime, offsite.IsAllDay));
+    }
+
+    [Fact]
     public void TimeRegionTemplatesStandOverTheirResourcesColumnsWhileTheColumnsAreWiderThanTheViewPort()
     {
         var daysView = new SchedulerDaysView { NumberOfVisibleDays = 2, TimeRegionTemplate = new DataTemplate(() => new Label()) };

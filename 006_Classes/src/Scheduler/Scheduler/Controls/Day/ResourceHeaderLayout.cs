@@ -8,7 +8,7 @@ namespace Syncfusion.Maui.Scheduler
     /// The header of the day views when they show a column per resource: the row of resource names, the view header and the all-day row of the columns,
     /// over the whole width of the columns (it scrolls with them). Grouped by resource, the names stand above the dates; grouped by date, below them.
     /// </summary>
-    internal class ResourceHeaderLayout : SfView, ITapGestureListener
+    internal class ResourceHeaderLayout : SfView, ITapGestureListener, ILongPressGestureListener
     {
         #region Fields
 
@@ -286,10 +286,11 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Receives the scroll offsets of the time slots; the header stays while they scroll vertically.
+        /// Receives the scroll offsets of the time slots; the header stays while they scroll vertically, and hands them on to its all-day row, whose drops into the slots read them.
         /// </summary>
         internal void SetScrollOffset(double verticalOffset, double horizontalOffset)
         {
+            this.allDayAppointmentsLayout?.SetScrollOffset(verticalOffset, horizontalOffset);
         }
 
         /// <summary>
@@ -412,6 +413,14 @@ namespace Syncfusion.Maui.Scheduler
             {
                 this.schedulerViewInfo.TriggerSchedulerInteractionEvent(true, e.TapCount, date, SchedulerElement.ViewHeader, selectedResource: this.schedulerViewInfo.SchedulerResources[resourceIndex]);
             }
+        }
+
+        /// <summary>
+        /// Acts on a long press: an all-day appointment pressed in the all-day row is dragged.
+        /// </summary>
+        void ILongPressGestureListener.OnLongPress(LongPressEventArgs e)
+        {
+            this.allDayAppointmentsLayout?.EnableAppointmentDragging();
         }
 
         #endregion
