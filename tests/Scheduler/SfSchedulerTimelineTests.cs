@@ -122,6 +122,23 @@ public class SfSchedulerTimelineTests
     }
 
     [Fact]
+    public void ATimeRegionAddedWhileATimelineViewShowsIsDrawnAndRefusesTaps()
+    {
+        SfScheduler scheduler = Show(SchedulerView.TimelineWeek);
+        int taps = 0;
+        scheduler.Tapped += (s, e) => taps++;
+        scheduler.TimelineView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = Wednesday.AddHours(12), EndTime = Wednesday.AddHours(13), EnablePointerInteraction = false, Background = new SolidColorBrush(Colors.Gray) });
+        Host.Run();
+        TimelineView slots = Body<TimelineView>(scheduler);
+        var (canvas, recorder) = RecordingCanvas.Create();
+        slots.Draw(canvas, new RectF(0, 0, (float)slots.Width, (float)slots.Height));
+        Tap(Body(scheduler), At(Wednesday.AddHours(12)));
+
+        Assert.Single(recorder.Calls, call => call.Name == "FillRectangle" && Equals(call.Fill, Colors.Gray));
+        Assert.Equal((0, (DateTime?)null), (taps, scheduler.SelectedDate));
+    }
+
+    [Fact]
     public void TapsDoubleTapsLongPressesAndHeaderTapsRaiseTheirEventsAndSelect()
     {
         SchedulerAppointment design = A("Design", Wednesday.AddHours(10), 2);

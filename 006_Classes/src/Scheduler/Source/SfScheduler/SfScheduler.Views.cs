@@ -1292,6 +1292,7 @@ namespace Syncfusion.Maui.Scheduler
                 }
 
                 timelineView.PropertyChanged += scheduler.OnTimelineViewPropertyChanged;
+                scheduler.ObserveTimeRegions();
                 ((ISchedulerViewInfo)scheduler).UpdateTimelineView(oldValue != null);
             }
             else if (newValue is SchedulerAgendaView agendaView)
@@ -1520,15 +1521,20 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Shows the timeline view again after a change of its settings.
+        /// Shows the timeline view again after a change of its settings, and follows its new time regions.
         /// </summary>
         private void OnTimelineViewPropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
+            if (e.PropertyName == nameof(SchedulerTimelineView.TimeRegions))
+            {
+                this.ObserveTimeRegions();
+            }
+
             ((ISchedulerViewInfo)this).UpdateTimelineView(true);
         }
 
         /// <summary>
-        /// Follows the collection changes of the days view's time regions.
+        /// Follows the collection changes of the days view's and the timeline view's time regions.
         /// </summary>
         private void ObserveTimeRegions()
         {
@@ -1537,10 +1543,21 @@ namespace Syncfusion.Maui.Scheduler
                 this.observedTimeRegions.CollectionChanged -= this.OnTimeRegionsCollectionChanged;
             }
 
+            if (this.observedTimelineTimeRegions != null)
+            {
+                this.observedTimelineTimeRegions.CollectionChanged -= this.OnTimeRegionsCollectionChanged;
+            }
+
             this.observedTimeRegions = this.DaysView.TimeRegions;
+            this.observedTimelineTimeRegions = this.TimelineView.TimeRegions;
             if (this.observedTimeRegions != null)
             {
                 this.observedTimeRegions.CollectionChanged += this.OnTimeRegionsCollectionChanged;
+            }
+
+            if (this.observedTimelineTimeRegions != null)
+            {
+                this.observedTimelineTimeRegions.CollectionChanged += this.OnTimeRegionsCollectionChanged;
             }
         }
 

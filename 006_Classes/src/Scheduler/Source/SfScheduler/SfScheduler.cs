@@ -330,6 +330,11 @@ namespace Syncfusion.Maui.Scheduler
         private ObservableCollection<SchedulerTimeRegion>? observedTimeRegions;
 
         /// <summary>
+        /// The timeline view's time regions whose collection changes are followed.
+        /// </summary>
+        private ObservableCollection<SchedulerTimeRegion>? observedTimelineTimeRegions;
+
+        /// <summary>
         /// The days view whose property changes are followed.
         /// </summary>
         private SchedulerDaysView? observedDaysView;
