@@ -165,6 +165,24 @@ namespace Syncfusion.Maui.Scheduler
             BindableProperty.Create(nameof(AllowedViews), typeof(SchedulerViews), typeof(SfScheduler), SchedulerViews.Default, propertyChanged: (bindable, oldValue, newValue) => ((IHeader)bindable).UpdateAllowedViewDropDown());
 
         /// <summary>
+        /// Identifies the <see cref="ShowNavigationArrows"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty ShowNavigationArrowsProperty =
+            BindableProperty.Create(nameof(ShowNavigationArrows), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+
+        /// <summary>
+        /// Identifies the <see cref="ShowDatePickerButton"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty ShowDatePickerButtonProperty =
+            BindableProperty.Create(nameof(ShowDatePickerButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+
+        /// <summary>
+        /// Identifies the <see cref="ShowTodayButton"/> bindable property.
+        /// </summary>
+        public static readonly BindableProperty ShowTodayButtonProperty =
+            BindableProperty.Create(nameof(ShowTodayButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+
+        /// <summary>
         /// Identifies the <see cref="CalendarType"/> bindable property.
         /// </summary>
         public static readonly BindableProperty CalendarTypeProperty =
@@ -829,17 +847,29 @@ namespace Syncfusion.Maui.Scheduler
         /// <summary>
         /// Gets or sets a value indicating whether the header bar shows its navigation arrows.
         /// </summary>
-        public bool ShowNavigationArrows { get; set; } = true;
+        public bool ShowNavigationArrows
+        {
+            get { return (bool)this.GetValue(ShowNavigationArrowsProperty); }
+            set { this.SetValue(ShowNavigationArrowsProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets a value indicating whether the header bar shows its date picker button.
         /// </summary>
-        public bool ShowDatePickerButton { get; set; } = true;
+        public bool ShowDatePickerButton
+        {
+            get { return (bool)this.GetValue(ShowDatePickerButtonProperty); }
+            set { this.SetValue(ShowDatePickerButtonProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets a value indicating whether the header bar shows its today button.
         /// </summary>
-        public bool ShowTodayButton { get; set; } = true;
+        public bool ShowTodayButton
+        {
+            get { return (bool)this.GetValue(ShowTodayButtonProperty); }
+            set { this.SetValue(ShowTodayButtonProperty, value); }
+        }
 
         #endregion
 
