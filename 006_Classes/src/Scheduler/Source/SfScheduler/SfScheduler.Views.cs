@@ -1312,6 +1312,14 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Draws the header bar again after one of its buttons was shown or hidden.
+        /// </summary>
+        private static void OnHeaderButtonsChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((SfScheduler)bindable).headerLayout.InvalidateDrawable();
+        }
+
+        /// <summary>
         /// Draws the view again after a look changed.
         /// </summary>
         private static void OnLookChanged(BindableObject bindable, object oldValue, object newValue)

@@ -168,19 +168,19 @@ namespace Syncfusion.Maui.Scheduler
         /// Identifies the <see cref="ShowNavigationArrows"/> bindable property.
         /// </summary>
         public static readonly BindableProperty ShowNavigationArrowsProperty =
-            BindableProperty.Create(nameof(ShowNavigationArrows), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+            BindableProperty.Create(nameof(ShowNavigationArrows), typeof(bool), typeof(SfScheduler), true, propertyChanged: OnHeaderButtonsChanged);
 
         /// <summary>
         /// Identifies the <see cref="ShowDatePickerButton"/> bindable property.
         /// </summary>
         public static readonly BindableProperty ShowDatePickerButtonProperty =
-            BindableProperty.Create(nameof(ShowDatePickerButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+            BindableProperty.Create(nameof(ShowDatePickerButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: OnHeaderButtonsChanged);
 
         /// <summary>
         /// Identifies the <see cref="ShowTodayButton"/> bindable property.
         /// </summary>
         public static readonly BindableProperty ShowTodayButtonProperty =
-            BindableProperty.Create(nameof(ShowTodayButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: (bindable, oldValue, newValue) => ((SfScheduler)bindable).headerLayout.InvalidateDrawable());
+            BindableProperty.Create(nameof(ShowTodayButton), typeof(bool), typeof(SfScheduler), true, propertyChanged: OnHeaderButtonsChanged);
 
         /// <summary>
         /// Identifies the <see cref="CalendarType"/> bindable property.
