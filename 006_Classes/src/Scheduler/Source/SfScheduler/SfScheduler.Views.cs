@@ -1546,26 +1546,24 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private void ObserveTimeRegions()
         {
-            if (this.observedTimeRegions != null)
+            this.ObserveTimeRegions(ref this.observedTimeRegions, this.DaysView.TimeRegions);
+            this.ObserveTimeRegions(ref this.observedTimelineTimeRegions, this.TimelineView.TimeRegions);
+        }
+
+        /// <summary>
+        /// Follows the collection changes of a view's time regions in place of the ones it followed before.
+        /// </summary>
+        private void ObserveTimeRegions(ref ObservableCollection<SchedulerTimeRegion>? observedTimeRegions, ObservableCollection<SchedulerTimeRegion>? timeRegions)
+        {
+            if (observedTimeRegions != null)
             {
-                this.observedTimeRegions.CollectionChanged -= this.OnTimeRegionsCollectionChanged;
+                observedTimeRegions.CollectionChanged -= this.OnTimeRegionsCollectionChanged;
             }
 
-            if (this.observedTimelineTimeRegions != null)
+            observedTimeRegions = timeRegions;
+            if (observedTimeRegions != null)
             {
-                this.observedTimelineTimeRegions.CollectionChanged -= this.OnTimeRegionsCollectionChanged;
-            }
-
-            this.observedTimeRegions = this.DaysView.TimeRegions;
-            this.observedTimelineTimeRegions = this.TimelineView.TimeRegions;
-            if (this.observedTimeRegions != null)
-            {
-                this.observedTimeRegions.CollectionChanged += this.OnTimeRegionsCollectionChanged;
-            }
-
-            if (this.observedTimelineTimeRegions != null)
-            {
-                this.observedTimelineTimeRegions.CollectionChanged += this.OnTimeRegionsCollectionChanged;
+                observedTimeRegions.CollectionChanged += this.OnTimeRegionsCollectionChanged;
             }
         }
 
