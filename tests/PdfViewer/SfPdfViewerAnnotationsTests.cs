@@ -136,6 +136,34 @@ namespace Tests
             Assert.Equal(new double[] { 21, 51, 100, 90, 179, 129 }, ink.PointsCollection.Single().Select(value => Math.Round(value)));
         });
 
+        /// <summary>An ink draws at its own size on the page at every zoom, whether it was added at zoom 1 or drawn zoomed in.</summary>
+        [Fact]
+        public void Ink_DrawsAtItsOwnSizeOnThePageAtEveryZoom() => this.OnUiThread(() =>
+        {
+            this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
+            this.viewer.AddAnnotation(new InkAnnotation(new List<List<float>> { new List<float> { 20, 50, 60, 90, 100, 50, 140, 90 } }, 1));
+            this.Container(1);
+            this.viewer.ZoomFactor = 2;
+            Host.Run();
+            this.Draw(AnnotationMode.Ink, PointerDeviceType.Touch, new PointF(100, 300), new PointF(300, 400));
+            this.viewer.AnnotationMode = AnnotationMode.None;
+            List<string> sizes = new List<string>();
+            foreach (double zoom in new[] { 2d, 1d, 4d })
+            {
+                this.viewer.ZoomFactor = zoom;
+                Host.Run();
+                foreach (InteractiveGraphicsView view in this.Views(1))
+                {
+                    var (canvas, recorder) = RecordingCanvas.Create();
+                    view.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
+                    RectF drawn = ((PathF)recorder.Calls.Single(call => call.Name == "DrawPath").Args[0]!).Bounds;
+                    sizes.Add($"{Math.Round(drawn.Width * view.Scale / AnnotationConstants.PageSizeMultiplier)} x {Math.Round(drawn.Height * view.Scale / AnnotationConstants.PageSizeMultiplier)}");
+                }
+            }
+
+            Assert.Equal(new[] { "120 x 40", "200 x 100", "120 x 40", "200 x 100", "120 x 40", "200 x 100" }, sizes);
+        });
+
         /// <summary>A tap in the free text mode adds free text whose editor takes the typed text.</summary>
         [Fact]
         public void FreeText_TappedAndTyped_HoldsTheText() => this.OnUiThread(() =>

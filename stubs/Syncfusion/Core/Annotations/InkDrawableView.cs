@@ -1,11 +1,21 @@
 // Stand-in for the maker's annotation engine (Syncfusion.Maui.Core.Annotations): the view that draws an ink annotation.
 // Its strokes are in container units for the bounds it had when they were set (InitialBounds); it draws them moved and
-// scaled to its present bounds.
+// scaled to its present bounds, as they show in the container (the layout size times Scale, which is 1 / zoom factor).
 namespace Syncfusion.Maui.Core.Annotations
 {
     /// <summary>A view that draws the strokes of an ink annotation.</summary>
     public class InkDrawableView : InteractiveGraphicsView
     {
+        #region Fields
+
+        /// <summary>The layout bounds that the strokes belong to.</summary>
+        private Rect initialBounds;
+
+        /// <summary>The view's scale (1 / zoom factor) when the strokes' bounds were set, which takes the zoom out of their layout size.</summary>
+        private double initialScale = 1;
+
+        #endregion
+
         #region Constructor
 
         /// <summary>Initializes a new instance of the <see cref="InkDrawableView"/> class.</summary>
@@ -24,8 +34,16 @@ namespace Syncfusion.Maui.Core.Annotations
         /// <summary>Gets or sets the strokes, each a list of x and y values in container units.</summary>
         internal List<List<float>> PointsCollection { get; set; } = new List<List<float>>();
 
-        /// <summary>Gets or sets the layout bounds that the strokes belong to.</summary>
-        internal Rect InitialBounds { get; set; }
+        /// <summary>Gets or sets the layout bounds that the strokes belong to, at the view's scale when they are set.</summary>
+        internal Rect InitialBounds
+        {
+            get => this.initialBounds;
+            set
+            {
+                this.initialBounds = value;
+                this.initialScale = this.Scale;
+            }
+        }
 
         #endregion
 
@@ -42,9 +60,11 @@ namespace Syncfusion.Maui.Core.Annotations
         /// <summary>Gets where a stroke point shows in the container now.</summary>
         internal PointF ToContainerPoint(float x, float y)
         {
-            Rect initial = this.InitialBounds.Width > 0 && this.InitialBounds.Height > 0 ? this.InitialBounds : this.Bounds;
-            double scaleX = initial.Width > 0 ? this.Width / initial.Width : 1;
-            double scaleY = initial.Height > 0 ? this.Height / initial.Height : 1;
+            bool hasInitial = this.InitialBounds.Width > 0 && this.InitialBounds.Height > 0;
+            Rect initial = hasInitial ? this.InitialBounds : this.Bounds;
+            double zoomChange = hasInitial ? this.Scale / this.initialScale : 1;
+            double scaleX = initial.Width > 0 ? this.Width * zoomChange / initial.Width : 1;
+            double scaleY = initial.Height > 0 ? this.Height * zoomChange / initial.Height : 1;
             return new PointF((float)(this.X + ((x - initial.X) * scaleX)), (float)(this.Y + ((y - initial.Y) * scaleY)));
         }
 
