@@ -149,18 +149,18 @@ public class SfSchedulerHeaderTests
             DaysView = new SchedulerDaysView { NumberOfVisibleDays = 3 },
             DisplayDate = Wednesday,
             AppointmentsSource = new ObservableCollection<SchedulerAppointment> { offsite },
-            ResourceView = new SchedulerResourceView { Resources = new ObservableCollection<SchedulerResource> { new SchedulerResource { Name = "Ann", Id = 1 }, new SchedulerResource { Name = "Bob", Id = 2 } } },
+            ResourceView = new SchedulerResourceView { Resources = new ObservableCollection<SchedulerResource> { new SchedulerResource { Name = "Ann", Id = 1 }, new SchedulerResource { Name = "Bob", Id = 2 } }, VisibleResourceCount = 1 },
         };
         Host.Show(scheduler, 800, 600);
         var events = new List<string>();
         scheduler.AppointmentDragStarting += (s, e) => events.Add("starting");
         scheduler.AppointmentDrop += (s, e) => events.Add($"drop {e.DropTime:dd HH:mm} {e.TargetResource?.Name}");
-        Scroll(scheduler).ScrollToAsync(0, 400, false);
+        Scroll(scheduler).ScrollToAsync(500, 400, false);
         Host.Run();
         ResourceHeaderLayout header = Control(scheduler).Children.OfType<Grid>().Select(grid => ((ScrollView)grid.Children[0]).Content).OfType<ResourceHeaderLayout>().Single();
         AllDayAppointmentsLayout allDay = header.Children.OfType<AllDayAppointmentsLayout>().Single();
         Point start = allDay.GetAppointmentRects(offsite).Single().Center;
-        Point slot = SlotPoint(scheduler, Wednesday.AddHours(10), 0);
+        Point slot = SlotPoint(scheduler, Wednesday.AddDays(2).AddHours(10), 0);
 
         Pointer(allDay, start, PointerActions.Pressed, PointerDeviceType.Touch);
         LongPress(header, start.Offset(allDay.X, allDay.Y));
@@ -168,8 +168,8 @@ public class SfSchedulerHeaderTests
         Pointer(allDay, new Point(slot.X, slot.Y - 400 + allDay.Height), PointerActions.Released, PointerDeviceType.Touch);
         Host.Run();
 
-        Assert.Equal(new[] { "starting", "drop 12 10:00 Ann" }, events);
-        Assert.Equal((Wednesday.AddHours(10), false), (offsite.StartTime, offsite.IsAllDay));
+        Assert.Equal(new[] { "starting", "drop 14 10:00 Ann" }, events);
+        Assert.Equal((Wednesday.AddDays(2).AddHours(10), false), (offsite.StartTime, offsite.IsAllDay));
     }
 
     [Fact]

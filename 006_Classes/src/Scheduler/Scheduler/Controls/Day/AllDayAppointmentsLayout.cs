@@ -99,6 +99,11 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private double verticalOffset;
 
+        /// <summary>
+        /// The horizontal scroll offset of the time slots below the panel, which scrolls with them beside resource columns.
+        /// </summary>
+        private double horizontalOffset;
+
         #endregion
 
         #region Constructor
@@ -324,6 +329,7 @@ namespace Syncfusion.Maui.Scheduler
         internal void SetScrollOffset(double verticalOffset, double horizontalOffset)
         {
             this.verticalOffset = verticalOffset;
+            this.horizontalOffset = horizontalOffset;
         }
 
         /// <summary>
@@ -338,8 +344,8 @@ namespace Syncfusion.Maui.Scheduler
                 return (this.visibleDates[dateIndex].Date + appointment.ActualStartTime.TimeOfDay, resourceIndex < 0 ? null : this.schedulerViewInfo.SchedulerResources[resourceIndex], appointment.IsAllDay);
             }
 
-            // The time slots start at the panel's bottom and beside the time ruler.
-            Point slotPoint = new Point(point.X - (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth), point.Y - this.Height + this.verticalOffset);
+            // The time slots start at the panel's bottom and beside the time ruler; they add their own horizontal scroll offset.
+            Point slotPoint = new Point(point.X - (this.schedulerViewInfo.IsRTLLayout ? 0 : this.viewHeaderWidth) - this.horizontalOffset, point.Y - this.Height + this.verticalOffset);
             (DateTime time, SchedulerResource? resource) = this.schedulerViewInfo.GetPositionToDateTime(Rect.Zero, Point.Zero, slotPoint);
             double timeInterval = SchedulerViewHelper.GetTimeInterval(this.schedulerViewInfo.DaysView);
             return (time.Date.AddMinutes(Math.Floor(time.TimeOfDay.TotalMinutes / timeInterval) * timeInterval), resource, false);
