@@ -110,7 +110,7 @@ namespace Tests
             Assert.Equal(new double[] { 60, 70, 100, 90 }, this.viewer.Annotations.OfType<InkAnnotation>().Single().PointsCollection.Single().Select(value => Math.Round(value, 1)));
         });
 
-        /// <summary>Zooming in and back keeps an ink's points where they stand; a resize by its handles moves them into the new bounds.</summary>
+        /// <summary>Zooming in and back keeps an ink's points where they stand; a resize by its handles, zoomed in, moves them into the new bounds and draws them there at every zoom.</summary>
         [Fact]
         public void Ink_ZoomedAndBack_KeepsItsPoints_AResizeMovesThem() => this.OnUiThread(() =>
         {
@@ -119,7 +119,7 @@ namespace Tests
             this.viewer.AddAnnotation(ink);
             this.Container(1);
 
-            foreach (double zoom in new[] { 2d, 1d, 2d, 1d })
+            foreach (double zoom in new[] { 2d, 1d, 2d })
             {
                 this.viewer.ZoomFactor = zoom;
                 Host.Run();
@@ -128,12 +128,16 @@ namespace Tests
             List<float> zoomed = ink.PointsCollection.Single().ToList();
             this.TapLayer(new PointF(60, 70));
             InteractiveGraphicsView view = this.Views(1).Single();
-            PointF corner = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)view.Width - (2 * InteractiveGraphicsView.HandleRadius), (float)view.Height - (2 * InteractiveGraphicsView.HandleRadius)))[4];
+            PointF corner = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)(view.Width * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius), (float)(view.Height * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius)))[4];
             corner = new PointF(corner.X / (float)AnnotationConstants.PageSizeMultiplier, corner.Y / (float)AnnotationConstants.PageSizeMultiplier);
             this.DragLayer(corner, new PointF(corner.X + 80, corner.Y + 40));
+            string drawn = DrawnSize(view);
+            this.viewer.ZoomFactor = 1;
+            Host.Run();
 
             Assert.Equal(new float[] { 20, 50, 60, 70, 100, 90 }, zoomed);
             Assert.Equal(new double[] { 21, 51, 100, 90, 179, 129 }, ink.PointsCollection.Single().Select(value => Math.Round(value)));
+            Assert.Equal(new[] { "158 x 78", "158 x 78" }, new[] { drawn, DrawnSize(view) });
         });
 
         /// <summary>An ink draws at its own size on the page at every zoom, whether it was added at zoom 1 or drawn zoomed in.</summary>
@@ -152,13 +156,7 @@ namespace Tests
             {
                 this.viewer.ZoomFactor = zoom;
                 Host.Run();
-                foreach (InteractiveGraphicsView view in this.Views(1))
-                {
-                    var (canvas, recorder) = RecordingCanvas.Create();
-                    view.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
-                    RectF drawn = ((PathF)recorder.Calls.Single(call => call.Name == "DrawPath").Args[0]!).Bounds;
-                    sizes.Add($"{Math.Round(drawn.Width * view.Scale / AnnotationConstants.PageSizeMultiplier)} x {Math.Round(drawn.Height * view.Scale / AnnotationConstants.PageSizeMultiplier)}");
-                }
+                sizes.AddRange(this.Views(1).Select(DrawnSize));
             }
 
             Assert.Equal(new[] { "120 x 40", "200 x 100", "120 x 40", "200 x 100", "120 x 40", "200 x 100" }, sizes);
@@ -437,6 +435,15 @@ namespace Tests
         private static Point Layer(PointF point)
         {
             return new Point(point.X * AnnotationConstants.PageSizeMultiplier, point.Y * AnnotationConstants.PageSizeMultiplier);
+        }
+
+        /// <summary>Gets the size on the page, in PDF points, of the strokes that an ink view draws.</summary>
+        private static string DrawnSize(InteractiveGraphicsView view)
+        {
+            var (canvas, recorder) = RecordingCanvas.Create();
+            view.Draw(canvas, new RectF(0, 0, (float)view.Width, (float)view.Height));
+            RectF drawn = ((PathF)recorder.Calls.Single(call => call.Name == "DrawPath").Args[0]!).Bounds;
+            return $"{Math.Round(drawn.Width * view.Scale / AnnotationConstants.PageSizeMultiplier)} x {Math.Round(drawn.Height * view.Scale / AnnotationConstants.PageSizeMultiplier)}";
         }
 
         /// <summary>Draws a drag through points of page 1 on the canvas of an annotation mode.</summary>

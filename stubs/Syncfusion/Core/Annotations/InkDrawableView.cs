@@ -11,7 +11,7 @@ namespace Syncfusion.Maui.Core.Annotations
         /// <summary>The layout bounds that the strokes belong to.</summary>
         private Rect initialBounds;
 
-        /// <summary>The view's scale (1 / zoom factor) when the strokes' bounds were set, which takes the zoom out of their layout size.</summary>
+        /// <summary>The view's scale (1 / zoom factor) when the strokes' bounds were set, which takes the zoom out of their layout size; 1 for strokes set during a resize, which are for the unscaled layout size.</summary>
         private double initialScale = 1;
 
         #endregion
@@ -41,7 +41,7 @@ namespace Syncfusion.Maui.Core.Annotations
             set
             {
                 this.initialBounds = value;
-                this.initialScale = this.Scale;
+                this.initialScale = this.IsResizing ? 1 : this.Scale;
             }
         }
 
