@@ -128,7 +128,8 @@ namespace Tests
             List<float> zoomed = ink.PointsCollection.Single().ToList();
             this.TapLayer(new PointF(60, 70));
             InteractiveGraphicsView view = this.Views(1).Single();
-            PointF corner = InteractiveGraphicsView.GetHandlePoints(new RectF((float)view.X + InteractiveGraphicsView.HandleRadius, (float)view.Y + InteractiveGraphicsView.HandleRadius, (float)(view.Width * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius), (float)(view.Height * view.Scale) - (2 * InteractiveGraphicsView.HandleRadius)))[4];
+            Rect shown = this.Container(1).GetAnnotationBounds(view);
+            PointF corner = InteractiveGraphicsView.GetHandlePoints(new RectF((float)shown.X + InteractiveGraphicsView.HandleRadius, (float)shown.Y + InteractiveGraphicsView.HandleRadius, (float)shown.Width - (2 * InteractiveGraphicsView.HandleRadius), (float)shown.Height - (2 * InteractiveGraphicsView.HandleRadius)))[4];
             corner = new PointF(corner.X / (float)AnnotationConstants.PageSizeMultiplier, corner.Y / (float)AnnotationConstants.PageSizeMultiplier);
             this.DragLayer(corner, new PointF(corner.X + 80, corner.Y + 40));
             string drawn = DrawnSize(view);
