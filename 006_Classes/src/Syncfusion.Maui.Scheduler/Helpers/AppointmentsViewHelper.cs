@@ -24,6 +24,15 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the colour of an appointment's selection border: the selected appointment background, or a darker shade of the appointment's own.
+        /// </summary>
+        internal static Color GetSelectionColor(ISchedulerViewInfo schedulerViewInfo, SchedulerAppointment appointment)
+        {
+            Brush? background = schedulerViewInfo.SelectedAppointmentBackground;
+            return background == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : SchedulerViewHelper.BrushToColorConverter(background);
+        }
+
+        /// <summary>
         /// Gets the text that a screen reader reads for an appointment: its subject and times.
         /// </summary>
         internal static string GetAppointmentText(SchedulerAppointment appointment, CalendarType calendarType)

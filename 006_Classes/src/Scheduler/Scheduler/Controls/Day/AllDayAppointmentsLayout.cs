@@ -230,7 +230,7 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             this.schedulerViewInfo.TriggerSchedulerInteractionEvent(false, 0, null, SchedulerElement.Appointment, new List<object> { appointment }, selectedResource: selectedResource);
-            this.selectionView.UpdateSelection(null, rects, this.GetSelectionColor(appointment), true);
+            this.selectionView.UpdateSelection(null, rects, AppointmentsViewHelper.GetSelectionColor(this.schedulerViewInfo, appointment), true);
             return true;
         }
 
@@ -266,14 +266,14 @@ namespace Syncfusion.Maui.Scheduler
             (int dateIndex, int resourceIndex) = ResourceViewHelper.GetColumnDateAndResourceIndex(this.schedulerViewInfo, column, this.visibleDates.Count);
             DateTime date = this.visibleDates[dateIndex];
             SchedulerResource? resource = resourceIndex < 0 ? null : this.schedulerViewInfo.SchedulerResources[resourceIndex];
-            SchedulerAppointment? appointment = this.GetShownEntries().LastOrDefault(entry => this.GetEntryRects(entry).Any(rect => rect.Contains(point))).Appointment;
+            SchedulerAppointment? appointment = this.GetAppointmentAt(point)?.Appointment;
             if (appointment != null)
             {
                 this.daysViewInteraction.ClearTimeSlotSelection();
                 this.schedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.Appointment, new List<object> { appointment }, selectedResource: resource);
                 if (isTapped)
                 {
-                    this.selectionView.UpdateSelection(null, this.GetAppointmentRects(appointment), this.GetSelectionColor(appointment), true);
+                    this.selectionView.UpdateSelection(null, this.GetAppointmentRects(appointment), AppointmentsViewHelper.GetSelectionColor(this.schedulerViewInfo, appointment), true);
                 }
 
                 return;
@@ -388,8 +388,8 @@ namespace Syncfusion.Maui.Scheduler
             DragAndDropController controller = this.schedulerViewInfo.DragAndDropController;
             if (e.Action == PointerActions.Pressed)
             {
-                var entry = this.GetShownEntries().LastOrDefault(item => this.GetEntryRects(item).Any(rect => rect.Contains(e.TouchPoint)));
-                this.pressed = entry.Appointment == null ? null : (entry.Appointment, this.GetEntryRects(entry).First(rect => rect.Contains(e.TouchPoint)), entry.Resource, e.TouchPoint, DateTime.Now);
+                var hit = this.GetAppointmentAt(e.TouchPoint);
+                this.pressed = hit == null ? null : (hit.Value.Appointment, hit.Value.Rect, hit.Value.Resource, e.TouchPoint, DateTime.Now);
             }
             else if (e.Action == PointerActions.Moved && !AppointmentsViewHelper.IsAppointmentDragging(controller))
             {
@@ -628,12 +628,11 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Gets the colour of an appointment's selection border.
+        /// Gets the appointment shown at a point, with its rectangle there and its resource's index; null when none is.
         /// </summary>
-        private Color GetSelectionColor(SchedulerAppointment appointment)
+        private (SchedulerAppointment Appointment, Rect Rect, int Resource)? GetAppointmentAt(Point point)
         {
-            Brush? background = this.schedulerViewInfo.SelectedAppointmentBackground;
-            return background == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : SchedulerViewHelper.BrushToColorConverter(background);
+            return this.GetShownEntries().SelectMany(entry => this.GetEntryRects(entry).Select(rect => ((SchedulerAppointment Appointment, Rect Rect, int Resource)?)(entry.Appointment, rect, entry.Resource))).LastOrDefault(item => item!.Value.Rect.Contains(point));
         }
 
         /// <summary>

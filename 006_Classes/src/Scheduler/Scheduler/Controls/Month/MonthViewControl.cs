@@ -154,7 +154,7 @@ namespace Syncfusion.Maui.Scheduler
                 return false;
             }
 
-            this.selectionView.UpdateSelection(null, rects, this.GetSelectionColor(appointment));
+            this.selectionView.UpdateSelection(null, rects, AppointmentsViewHelper.GetSelectionColor(this.SchedulerViewInfo, appointment));
             return true;
         }
 
@@ -446,7 +446,7 @@ namespace Syncfusion.Maui.Scheduler
                 this.SchedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.Appointment, new List<object> { appointment });
                 if (isTapped)
                 {
-                    this.selectionView.UpdateSelection(null, rects, this.GetSelectionColor(appointment));
+                    this.selectionView.UpdateSelection(null, rects, AppointmentsViewHelper.GetSelectionColor(this.SchedulerViewInfo, appointment));
                 }
 
                 return;
@@ -537,15 +537,6 @@ namespace Syncfusion.Maui.Scheduler
         private bool IsAppointmentTextMode()
         {
             return this.SchedulerViewInfo.MonthView.AppointmentDisplayMode == SchedulerMonthAppointmentDisplayMode.Text;
-        }
-
-        /// <summary>
-        /// Gets the colour of an appointment's selection border.
-        /// </summary>
-        private Color GetSelectionColor(SchedulerAppointment appointment)
-        {
-            Brush? background = this.SchedulerViewInfo.SelectedAppointmentBackground;
-            return background == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : SchedulerViewHelper.BrushToColorConverter(background);
         }
 
         #endregion

@@ -569,8 +569,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private void ShowAppointmentSelection(SchedulerAppointment appointment, List<Rect> rects)
         {
-            Brush? background = this.schedulerViewInfo.SelectedAppointmentBackground;
-            this.selectionView.UpdateSelection(null, rects, background == null ? SelectionHelper.GetAppointmentSelectionColor(appointment.Background) : SchedulerViewHelper.BrushToColorConverter(background));
+            this.selectionView.UpdateSelection(null, rects, AppointmentsViewHelper.GetSelectionColor(this.schedulerViewInfo, appointment));
         }
 
         /// <summary>
