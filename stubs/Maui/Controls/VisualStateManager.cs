@@ -9,8 +9,8 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty VisualStateGroupsProperty = BindableProperty.CreateAttached("VisualStateGroups", typeof(VisualStateGroupList), typeof(VisualStateManager), null, propertyChanged: (bindable, oldValue, newValue) => GoToCommonState((VisualElement)bindable));
 
-        /// <summary>The values (or resource keys) that the setters of an element's current state replaced.</summary>
-        private static readonly ConditionalWeakTable<VisualElement, Dictionary<BindableProperty, (object? Value, string? Key)>> Replaced = new ConditionalWeakTable<VisualElement, Dictionary<BindableProperty, (object? Value, string? Key)>>();
+        /// <summary>The values (or resource keys) that the setters of an element's current state replaced, as setters that put them back.</summary>
+        private static readonly ConditionalWeakTable<VisualElement, List<Setter>> Replaced = new ConditionalWeakTable<VisualElement, List<Setter>>();
 
         public static VisualStateGroupList GetVisualStateGroups(VisualElement visualElement) => (VisualStateGroupList)visualElement.GetValue(VisualStateGroupsProperty);
 
@@ -19,20 +19,10 @@ namespace Microsoft.Maui.Controls
         /// <summary>Puts an element into the common state that its IsEnabled gives (Normal or Disabled), as the platform does: the values the last state's setters replaced come back, then the new state's setters apply.</summary>
         internal static void GoToCommonState(VisualElement element)
         {
-            if (Replaced.TryGetValue(element, out Dictionary<BindableProperty, (object? Value, string? Key)>? replaced))
+            if (Replaced.TryGetValue(element, out List<Setter>? replaced))
             {
                 Replaced.Remove(element);
-                foreach (KeyValuePair<BindableProperty, (object? Value, string? Key)> pair in replaced)
-                {
-                    if (pair.Value.Key != null)
-                    {
-                        element.SetDynamicResource(pair.Key, pair.Value.Key);
-                    }
-                    else
-                    {
-                        element.SetValueCore(pair.Key, pair.Value.Value, false);
-                    }
-                }
+                replaced.ForEach(setter => setter.Apply(element));
             }
 
             string name = element.IsEnabled ? "Normal" : "Disabled";
@@ -42,10 +32,10 @@ namespace Microsoft.Maui.Controls
                 return;
             }
 
-            replaced = new Dictionary<BindableProperty, (object? Value, string? Key)>();
+            replaced = new List<Setter>();
             foreach (Setter setter in state.Setters.Where(setter => setter.Property != null))
             {
-                replaced[setter.Property!] = (element.GetValue(setter.Property!), element.GetDynamicResourceKey(setter.Property!));
+                replaced.Add(new Setter { Property = setter.Property, Value = element.GetValue(setter.Property!), DynamicResourceKey = element.GetDynamicResourceKey(setter.Property!) });
                 setter.Apply(element);
             }
 
