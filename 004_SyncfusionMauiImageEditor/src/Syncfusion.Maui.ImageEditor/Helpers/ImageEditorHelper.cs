@@ -85,6 +85,16 @@ namespace Syncfusion.Maui.ImageEditor
         {
             byte[] bytes = GetImageStreamAsBytes(stream);
             using SKCodec? codec = bytes.Length == 0 ? null : SKCodec.Create(new MemoryStream(bytes));
+            return Decode(codec);
+        }
+
+        /// <summary>
+        /// Decodes an image through its codec; null without one (no image).
+        /// </summary>
+        /// <param name="codec">The codec of the image's bytes.</param>
+        /// <returns>The pixels.</returns>
+        internal static SKBitmap? Decode(SKCodec? codec)
+        {
             return codec == null ? null : SKBitmap.Decode(codec)?.Copy(SKColorType.Rgba8888);
         }
 

@@ -239,12 +239,13 @@ namespace Syncfusion.Maui.ImageEditor
                 _ => Array.Empty<byte>(),
             };
 
+            SKBitmap? decoded;
             using (SKCodec? codec = bytes.Length == 0 ? null : SKCodec.Create(new MemoryStream(bytes)))
             {
                 this.SourceFileType = codec?.EncodedFormat == SKEncodedImageFormat.Jpeg ? ImageFileType.Jpeg : ImageFileType.Png;
+                decoded = ImageEditorHelper.Decode(codec);
             }
 
-            SKBitmap? decoded = ImageEditorHelper.Decode(new MemoryStream(bytes));
             this.SetPixels(decoded);
             if (decoded != null)
             {
