@@ -33,6 +33,33 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets the last date an appointment shows on: an end at midnight ends on the day before.
+        /// </summary>
+        internal static DateTime GetLastDate(SchedulerAppointment appointment)
+        {
+            return (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
+        }
+
+        /// <summary>
+        /// Places a segment in the first row that is free for it (or in a new row below the others), notes its end as that row's end, and gives the row.
+        /// </summary>
+        internal static int PlaceInRow<T>(List<T> rowEnds, T end, Predicate<T> isFree)
+        {
+            int row = rowEnds.FindIndex(isFree);
+            if (row < 0)
+            {
+                row = rowEnds.Count;
+                rowEnds.Add(end);
+            }
+            else
+            {
+                rowEnds[row] = end;
+            }
+
+            return row;
+        }
+
+        /// <summary>
         /// Gets the text that a screen reader reads for an appointment: its subject and times.
         /// </summary>
         internal static string GetAppointmentText(SchedulerAppointment appointment, CalendarType calendarType)

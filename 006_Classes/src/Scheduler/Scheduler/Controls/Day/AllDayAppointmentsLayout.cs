@@ -466,7 +466,7 @@ namespace Syncfusion.Maui.Scheduler
                 SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
                 textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(entry.appointment.Background, entry.appointment.TextColor);
                 bool startsBefore = entry.appointment.ActualStartTime.Date < this.visibleDates[entry.startIndex].Date;
-                bool endsAfter = (entry.appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero ? entry.appointment.ActualEndTime.AddDays(-1) : entry.appointment.ActualEndTime).Date > this.visibleDates[entry.endIndex].Date;
+                bool endsAfter = AppointmentsViewHelper.GetLastDate(entry.appointment) > this.visibleDates[entry.endIndex].Date;
                 AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, rect, textStyle, isRTL ? startsBefore : endsAfter, isRTL ? endsAfter : startsBefore, false, false);
                 double arrowWidth = SchedulerViewHelper.GetSpanIconWidth(textStyle.FontSize);
                 Rect textRect = new Rect(rect.X + arrowWidth, rect.Y, Math.Max(0, rect.Width - (2 * arrowWidth)), rect.Height);
@@ -654,7 +654,7 @@ namespace Syncfusion.Maui.Scheduler
                         continue;
                     }
 
-                    DateTime lastDate = (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
+                    DateTime lastDate = AppointmentsViewHelper.GetLastDate(appointment);
                     int startIndex = this.visibleDates.FindIndex(date => date.Date >= appointment.ActualStartTime.Date);
                     int endIndex = this.visibleDates.FindLastIndex(date => date.Date <= lastDate);
                     if (startIndex < 0 || endIndex < startIndex)
@@ -662,17 +662,7 @@ namespace Syncfusion.Maui.Scheduler
                         continue;
                     }
 
-                    int row = rowEnds.FindIndex(end => end < startIndex);
-                    if (row < 0)
-                    {
-                        row = rowEnds.Count;
-                        rowEnds.Add(endIndex);
-                    }
-                    else
-                    {
-                        rowEnds[row] = endIndex;
-                    }
-
+                    int row = AppointmentsViewHelper.PlaceInRow(rowEnds, endIndex, end => end < startIndex);
                     this.entries.Add((appointment, startIndex, endIndex, row, resourceIndex));
                 }
 

@@ -67,7 +67,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <summary>
         /// Gets the name of the button that has the keyboard focus, or null.
         /// </summary>
-        internal string? FocusedButton => this.focusedIndex >= 0 && this.focusedIndex < this.GetButtons().Count ? this.GetButtons()[this.focusedIndex].Name : null;
+        internal string? FocusedButton => this.GetButtons().ElementAtOrDefault(this.focusedIndex).Name;
 
         #endregion
 

@@ -165,7 +165,7 @@ namespace Syncfusion.Maui.Scheduler
                 SchedulerTextStyle textStyle = AppointmentsViewHelper.GetAppointmentTextStyle(appointmentTextStyle, appointmentTextStyle.FontSize, false);
                 textStyle.TextColor = AppointmentHelper.GetAppointmentForeground(entry.appointment.Background, entry.appointment.TextColor);
                 bool startsBefore = entry.appointment.ActualStartTime.Date < this.visibleDates[entry.startIndex];
-                bool endsAfter = GetLastDate(entry.appointment) > this.visibleDates[entry.endIndex];
+                bool endsAfter = AppointmentsViewHelper.GetLastDate(entry.appointment) > this.visibleDates[entry.endIndex];
                 AppointmentsViewHelper.DrawSpanAppointmentIcon(canvas, fillRect, textStyle, isRTL ? startsBefore : endsAfter, isRTL ? endsAfter : startsBefore, false, false);
                 double arrowWidth = startsBefore || endsAfter ? SchedulerViewHelper.GetSpanIconWidth(textStyle.FontSize) : 2;
                 double iconWidth = 0;
@@ -194,14 +194,6 @@ namespace Syncfusion.Maui.Scheduler
         #endregion
 
         #region Private Methods
-
-        /// <summary>
-        /// Gets the last date an appointment shows on: an end at midnight ends on the day before.
-        /// </summary>
-        private static DateTime GetLastDate(SchedulerAppointment appointment)
-        {
-            return (appointment.ActualEndTime.TimeOfDay == TimeSpan.Zero && appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime.AddDays(-1) : appointment.ActualEndTime).Date;
-        }
 
         /// <summary>
         /// Gets the number of rows that fit below a cell's day number.
@@ -269,13 +261,13 @@ namespace Syncfusion.Maui.Scheduler
         private void LayoutRows()
         {
             this.entries.Clear();
-            IEnumerable<SchedulerAppointment> ordered = this.appointments.OrderBy(appointment => appointment.ActualStartTime.Date).ThenByDescending(appointment => GetLastDate(appointment)).ThenByDescending(appointment => appointment.IsAllDay).ThenBy(appointment => appointment.ActualStartTime).ToList();
+            IEnumerable<SchedulerAppointment> ordered = this.appointments.OrderBy(appointment => appointment.ActualStartTime.Date).ThenByDescending(appointment => AppointmentsViewHelper.GetLastDate(appointment)).ThenByDescending(appointment => appointment.IsAllDay).ThenBy(appointment => appointment.ActualStartTime).ToList();
             for (int week = 0; week < this.visibleDates.Count / 7; week++)
             {
                 var rowEnds = new List<int>();
                 foreach (SchedulerAppointment appointment in ordered)
                 {
-                    DateTime lastDate = GetLastDate(appointment);
+                    DateTime lastDate = AppointmentsViewHelper.GetLastDate(appointment);
                     int startIndex = Enumerable.Range(week * 7, 7).FirstOrDefault(index => this.visibleDates[index] >= appointment.ActualStartTime.Date && !MonthView.IsHidden(this.schedulerViewInfo, this.visibleDates, this.visibleDates[index]), -1);
                     int endIndex = Enumerable.Range(week * 7, 7).LastOrDefault(index => this.visibleDates[index] <= lastDate && !MonthView.IsHidden(this.schedulerViewInfo, this.visibleDates, this.visibleDates[index]), -1);
                     if (startIndex < 0 || endIndex < startIndex)
@@ -283,17 +275,7 @@ namespace Syncfusion.Maui.Scheduler
                         continue;
                     }
 
-                    int row = rowEnds.FindIndex(end => end < startIndex);
-                    if (row < 0)
-                    {
-                        row = rowEnds.Count;
-                        rowEnds.Add(endIndex);
-                    }
-                    else
-                    {
-                        rowEnds[row] = endIndex;
-                    }
-
+                    int row = AppointmentsViewHelper.PlaceInRow(rowEnds, endIndex, end => end < startIndex);
                     this.entries.Add((appointment, startIndex, endIndex, row));
                 }
             }

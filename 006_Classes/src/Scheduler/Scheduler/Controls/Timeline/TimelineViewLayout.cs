@@ -266,17 +266,7 @@ namespace Syncfusion.Maui.Scheduler
                 var rowEnds = new List<double>();
                 foreach ((SchedulerAppointment appointment, double start, double end) in segments)
                 {
-                    int row = rowEnds.FindIndex(rowEnd => rowEnd <= start);
-                    if (row < 0)
-                    {
-                        row = rowEnds.Count;
-                        rowEnds.Add(end);
-                    }
-                    else
-                    {
-                        rowEnds[row] = end;
-                    }
-
+                    int row = AppointmentsViewHelper.PlaceInRow(rowEnds, end, rowEnd => rowEnd <= start);
                     rows.Add((appointment, resourceIndex, start, end, row));
                 }
             }
