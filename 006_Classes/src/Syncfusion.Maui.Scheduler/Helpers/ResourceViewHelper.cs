@@ -22,6 +22,14 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets a value indicating whether an appointment is of the resource with an id.
+        /// </summary>
+        internal static bool IsResourceAppointment(SchedulerAppointment appointment, object? id)
+        {
+            return appointment.ResourceIds != null && appointment.ResourceIds.Any(resourceId => Equals(resourceId, id));
+        }
+
+        /// <summary>
         /// Gets the resource of the column at a horizontal position, when the day views show a column per resource.
         /// </summary>
         internal static SchedulerResource? GetSelectedHorizontalResourceView(ISchedulerViewInfo schedulerViewInfo, double xPosition, double width)

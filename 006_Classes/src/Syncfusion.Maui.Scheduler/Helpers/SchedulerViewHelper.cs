@@ -152,6 +152,14 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
+        /// Gets where the time slots' views start within the columns: a third of their width (a view port) before the scroll offset, and not before 0.
+        /// </summary>
+        internal static double GetViewPortStart(double scrollOffset, double width)
+        {
+            return Math.Max(0, scrollOffset - (width / 3));
+        }
+
+        /// <summary>
         /// Invalidates the measure of a view.
         /// </summary>
         internal static void InvalidateMeasure(IView view)

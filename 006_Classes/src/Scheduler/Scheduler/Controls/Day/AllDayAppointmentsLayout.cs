@@ -649,7 +649,7 @@ namespace Syncfusion.Maui.Scheduler
                 var rowEnds = new List<int>();
                 foreach (SchedulerAppointment appointment in this.appointments.OrderBy(appointment => appointment.ActualStartTime).ThenByDescending(appointment => appointment.ActualEndTime - appointment.ActualStartTime))
                 {
-                    if (resourceIndex >= 0 && (appointment.ResourceIds == null || !appointment.ResourceIds.Any(id => Equals(id, resources[resourceIndex].Id))))
+                    if (resourceIndex >= 0 && !ResourceViewHelper.IsResourceAppointment(appointment, resources[resourceIndex].Id))
                     {
                         continue;
                     }

@@ -122,7 +122,7 @@ namespace Syncfusion.Maui.Scheduler
             {
                 // The timeline views: a line down the time slots at the current time.
                 double position = TimelineView.GetTimePosition(this.schedulerViewInfo, this.visibleDates, this.timeSlotCount, this.totalDayViewWidth, now);
-                return new RectF((float)((this.schedulerViewInfo.IsRTLLayout ? this.totalDayViewWidth - position : position) - Math.Max(0, this.scrollOffset - (this.Width / 3))), 0, 0, (float)this.Height);
+                return new RectF((float)((this.schedulerViewInfo.IsRTLLayout ? this.totalDayViewWidth - position : position) - SchedulerViewHelper.GetViewPortStart(this.scrollOffset, this.Width)), 0, 0, (float)this.Height);
             }
 
             bool isRTL = this.schedulerViewInfo.IsRTLLayout;
@@ -131,7 +131,7 @@ namespace Syncfusion.Maui.Scheduler
             float cellWidth = (width - rulerWidth) / this.visibleDates.Count;
             float slotHeight = SchedulerViewHelper.GetTimeIntervalSize(daysView.TimeIntervalHeight, this.schedulerViewInfo.View, this.Height, this.timeSlotCount);
             float x = (isRTL ? 0 : rulerWidth) + ((isRTL ? this.visibleDates.Count - 1 - dateIndex : dateIndex) * cellWidth);
-            float startX = this.schedulerViewInfo.IsVirtualizationNeeded ? (float)Math.Max(0, this.scrollOffset - (this.Width / 3)) : 0;
+            float startX = this.schedulerViewInfo.IsVirtualizationNeeded ? (float)SchedulerViewHelper.GetViewPortStart(this.scrollOffset, this.Width) : 0;
             return new RectF(x - startX, (float)(minutes / SchedulerViewHelper.GetTimeInterval(daysView) * slotHeight), cellWidth, 0);
         }
 

@@ -386,7 +386,7 @@ namespace Syncfusion.Maui.Scheduler
         /// </summary>
         private double GetStartX()
         {
-            return this.schedulerViewInfo.IsVirtualizationNeeded ? Math.Max(0, this.scrollOffset - (this.Width / 3)) : 0;
+            return this.schedulerViewInfo.IsVirtualizationNeeded ? SchedulerViewHelper.GetViewPortStart(this.scrollOffset, this.Width) : 0;
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace Syncfusion.Maui.Scheduler
                     DateTime end = appointment.ActualEndTime > appointment.ActualStartTime ? appointment.ActualEndTime : appointment.ActualStartTime.AddMinutes(timeInterval / 2);
                     DateTime start = appointment.ActualStartTime < dayStart ? dayStart : appointment.ActualStartTime;
                     end = end > dayEnd ? dayEnd : end;
-                    if (end > start && (resource == null || (appointment.ResourceIds != null && appointment.ResourceIds.Any(id => Equals(id, resource.Id)))))
+                    if (end > start && (resource == null || ResourceViewHelper.IsResourceAppointment(appointment, resource.Id)))
                     {
                         segments.Add((appointment, start, end));
                     }

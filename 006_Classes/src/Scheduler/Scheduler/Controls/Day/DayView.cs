@@ -221,7 +221,7 @@ namespace Syncfusion.Maui.Scheduler
             int columnCount = this.visibleDates.Count * resourceCount;
             float cellWidth = (width - rulerWidth) / columnCount;
             float gridX = isRTL ? 0 : rulerWidth;
-            float startX = this.schedulerViewInfo.IsVirtualizationNeeded ? (float)Math.Max(0, this.scrollOffset - (this.Width / 3)) : 0;
+            float startX = this.schedulerViewInfo.IsVirtualizationNeeded ? (float)SchedulerViewHelper.GetViewPortStart(this.scrollOffset, this.Width) : 0;
 
             canvas.SaveState();
             canvas.Translate(-startX, 0);

@@ -194,7 +194,7 @@ namespace Syncfusion.Maui.Scheduler
             float height = (float)this.Height;
             float slotWidth = width / columnCount;
             float dayWidth = width / this.visibleDates.Count;
-            float startX = (float)Math.Max(0, this.scrollOffset - (this.Width / 3));
+            float startX = (float)SchedulerViewHelper.GetViewPortStart(this.scrollOffset, this.Width);
             canvas.SaveState();
             if (this.schedulerViewInfo.View != SchedulerView.TimelineMonth && this.visibleTimeRegions != null)
             {

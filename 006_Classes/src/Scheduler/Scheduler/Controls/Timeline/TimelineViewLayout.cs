@@ -241,7 +241,7 @@ namespace Syncfusion.Maui.Scheduler
                 var segments = new List<(SchedulerAppointment Appointment, double Start, double End)>();
                 foreach (SchedulerAppointment appointment in appointments)
                 {
-                    if (resourceIndex >= 0 && (appointment.ResourceIds == null || !appointment.ResourceIds.Any(id => Equals(id, resourceId))))
+                    if (resourceIndex >= 0 && !ResourceViewHelper.IsResourceAppointment(appointment, resourceId))
                     {
                         continue;
                     }
@@ -522,7 +522,7 @@ namespace Syncfusion.Maui.Scheduler
         internal override Size LayoutArrangeChildren(Rect bounds)
         {
             double childWidth = SchedulerViewHelper.GetViewPortWidth(this.viewPortWidth);
-            double startX = Math.Max(0, this.scrollXOffset - (childWidth / 3));
+            double startX = SchedulerViewHelper.GetViewPortStart(this.scrollXOffset, childWidth);
             foreach (IView child in this.Children)
             {
                 bool isPlacedAboutViewPort = child == this.timelineView || child == this.selectionView || child == this.currentTimeIndicatorView;
