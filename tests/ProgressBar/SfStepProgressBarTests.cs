@@ -290,5 +290,15 @@ public class SfStepProgressBarTests
         Host.Run();
         Assert.Equal(2, Steps(bar).Count);
         Assert.Null(Steps(bar)[1].ProgressBar);
+
+        bar.StepProgressBarMapping = new StepProgressBarItemMapping { PrimaryTextMapping = "Name" };
+        bar.ItemsSource = new[] { new { Name = "Ordered" } };
+        Host.Run();
+        Assert.Equal(new[] { "Ordered" }, Steps(bar).Select(step => step.StepProgressBarItem.PrimaryText));
+        bar.ItemsSource = null;
+        bar.ActiveStepIndex = 1;
+        bar.ActiveStepProgressValue = 40;
+        Host.Run();
+        Assert.Empty(Steps(bar));
     }
 }

@@ -797,11 +797,18 @@ namespace Syncfusion.Maui.ProgressBar
                 }
             }
 
-            if (newStepProgressBarItem == null || !sfStepProgressBar.IsLoaded)
+            if (!sfStepProgressBar.IsLoaded)
             {
                 return;
             }
             sfStepProgressBar.ResetStepProgressBarItem(newStepProgressBarItem);
+            if (newStepProgressBarItem == null && sfStepProgressBar.ItemsSource != null)
+            {
+                sfStepProgressBar.AddChildren();
+                sfStepProgressBar.Dispatcher.Dispatch(sfStepProgressBar.AnimateProgress);
+            }
+
+            sfStepProgressBar.InvalidateMeasure();
         }
 
         private void OnStepProgressBarItemPropertyChanged(object? sender, StepProgressBarPropertyChangedEventArgs e)
@@ -954,6 +961,11 @@ namespace Syncfusion.Maui.ProgressBar
             }
 
             int activeStepIndex = sfStepProgressBar.GetValidActiveStepIndex();
+            if (activeStepIndex <= 0)
+            {
+                return;
+            }
+
             sfStepProgressBar.stepViews[activeStepIndex - 1].UpdateProgressValue(sfStepProgressBar.GetActiveStepProgressValue());
         }
 
