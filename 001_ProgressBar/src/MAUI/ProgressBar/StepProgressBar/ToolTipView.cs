@@ -99,6 +99,7 @@ namespace Syncfusion.Maui.ProgressBar
         {
             this.ownerBounds = ownerBounds;
             this.targetRect = targetRect;
+            this.AbortAnimation("ToolTipFade");
             this.UpdateToolTipBounds();
             this.IsVisible = true;
             this.Opacity = animate ? 0 : 1;
@@ -133,7 +134,13 @@ namespace Syncfusion.Maui.ProgressBar
                 return;
             }
 
-            this.Animate("ToolTipFade", value => this.Opacity = 1 - value, 16, 150, finished: (value, cancelled) => this.IsVisible = false);
+            this.Animate("ToolTipFade", value => this.Opacity = 1 - value, 16, 150, finished: (value, cancelled) =>
+            {
+                if (!cancelled)
+                {
+                    this.IsVisible = false;
+                }
+            });
         }
 
         /// <summary>
