@@ -82,6 +82,10 @@ public class SfDataFormTests
         Host.Run();
         Assert.Equal(Plan.Plus, Editor<SfComboBox>(form, "Plan").SelectedItem);
         Assert.Equal(112, ItemView(form, "Plan").Y);
+
+        form.Items.Add(new DataFormNumericItem { FieldName = "Name" });
+        Host.Run();
+        Assert.Null(Editor<SfNumericEntry>(form, "Name").Value);
     }
 
     [Fact]

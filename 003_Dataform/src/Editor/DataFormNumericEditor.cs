@@ -94,7 +94,7 @@ namespace Syncfusion.Maui.DataForm
                 }
                 else if (cellValue is string stringValue)
                 {
-                    view.Value = double.Parse(stringValue, System.Globalization.CultureInfo.CurrentUICulture);
+                    view.Value = double.TryParse(stringValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.CurrentUICulture, out double parsedValue) ? parsedValue : null;
                 }
             }
         }
