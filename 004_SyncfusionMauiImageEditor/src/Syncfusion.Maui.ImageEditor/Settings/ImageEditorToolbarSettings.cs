@@ -115,7 +115,7 @@ namespace Syncfusion.Maui.ImageEditor
         /// <summary>Passes a change of the text style on under the style property's name.</summary>
         private void OnTextStylePropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            this.OnPropertyChanged(e.PropertyName);
+            this.OnPropertyChanged(nameof(this.TextStyle));
         }
 
         #endregion
