@@ -340,11 +340,12 @@ public class SfImageEditorTests
         editor.AddShape(AnnotationShape.Pen);
         Drag(Layer(editor)!, new Point(10, 10), new Point(20, 30), new Point(40, 20));
         editor.SaveEdit();
-        using var stream = new MemoryStream();
+        var stream = new MemoryStream();
         editor.SaveAnnotations(stream);
 
         SfImageEditor loaded = Show();
         loaded.LoadAnnotations(stream);
+        stream.Dispose();
         Host.Run();
         string Describe(AnnotationView view) => view switch
         {
@@ -452,6 +453,11 @@ public class SfImageEditorTests
         Point centre = new Point(editor.ImageLayout.X + 60, editor.ImageLayout.Y + 40);
         Drag(editor, centre, new Point(centre.X - 10, centre.Y + 5), new Point(centre.X - 30, centre.Y + 30), new Point(centre.X - 30, centre.Y + 30));
         Assert.Equal(new Rect(0, 12.5, 120, 67.5), editor.CropSelection);
+
+        editor.Crop(ImageCropType.Square);
+        Point wide = new Point(editor.ImageLayout.X + 120, editor.ImageLayout.Y + 80);
+        Drag(editor, new Point(editor.ImageLayout.X + 100, editor.ImageLayout.Y + 80), wide, wide);
+        Assert.Equal(new Rect(20, 0, 80, 80), editor.CropSelection!.Value, new RectComparer());
     }
 
     [Theory]

@@ -477,7 +477,10 @@ namespace Syncfusion.Maui.ImageEditor
         /// <param name="stream">The stream.</param>
         public void LoadAnnotations(Stream stream)
         {
-            this.Dispatcher.Dispatch(() => this.imageLayout.DeserializeData(stream));
+            var copy = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(copy);
+            this.Dispatcher.Dispatch(() => this.imageLayout.DeserializeData(copy));
         }
 
         #endregion
@@ -582,10 +585,17 @@ namespace Syncfusion.Maui.ImageEditor
         /// <inheritdoc/>
         async void IToolbarActions.ShowImagePicker()
         {
-            FileResult? file = await MediaPicker.PickPhotoAsync();
-            if (file != null)
+            try
             {
-                this.Source = ImageSource.FromFile(file.FullPath);
+                FileResult? file = await MediaPicker.PickPhotoAsync();
+                if (file != null)
+                {
+                    this.Source = ImageSource.FromFile(file.FullPath);
+                }
+            }
+            catch (Exception)
+            {
+                // The picker could not open or pick: the image stays as it is.
             }
         }
 
@@ -973,8 +983,9 @@ namespace Syncfusion.Maui.ImageEditor
             double height = Math.Max(MinimumCropFraction, Math.Abs(y - fixedCorner.Y));
             if (this.cropAspect > 0)
             {
-                // Keep the ratio in pixels: the height follows the width.
-                height = width * size.Width / this.cropAspect / size.Height;
+                // Keep the ratio in pixels: the height follows the width, which shrinks when the height would not fit.
+                height = Math.Min(1, width * size.Width / this.cropAspect / size.Height);
+                width = height * this.cropAspect * size.Height / size.Width;
             }
 
             double left = x < fixedCorner.X ? fixedCorner.X - width : fixedCorner.X;
