@@ -13,6 +13,9 @@ namespace Syncfusion.Maui.ImageEditor
         /// <summary>Whether the parts stand in a row.</summary>
         private readonly bool isHorizontal;
 
+        /// <summary>The total length of the parts when their separators were last shown.</summary>
+        private double alongWithSeparators;
+
         #endregion
 
         #region Constructor
@@ -44,8 +47,14 @@ namespace Syncfusion.Maui.ImageEditor
             }
 
             double available = this.isHorizontal ? widthConstraint : heightConstraint;
-            bool fits = along <= available;
-            foreach (SfToolbarItem separator in parts.SelectMany(part => part.Items.OfType<SfToolbarItem>()).Where(item => item.Name == "Separator" && item.View != null))
+            List<SfToolbarItem> separators = parts.SelectMany(part => part.Items.OfType<SfToolbarItem>()).Where(item => item.Name == "Separator" && item.View != null).ToList();
+            if (separators.All(item => item.View!.IsVisible))
+            {
+                this.alongWithSeparators = along;
+            }
+
+            bool fits = this.alongWithSeparators <= available;
+            foreach (SfToolbarItem separator in separators)
             {
                 separator.View!.IsVisible = fits;
             }
