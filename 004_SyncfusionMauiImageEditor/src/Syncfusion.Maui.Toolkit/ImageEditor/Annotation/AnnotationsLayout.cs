@@ -114,9 +114,10 @@ namespace Syncfusion.Maui.ImageEditor
             }
             else
             {
+                Point rawPoints = ImageHelper.GetActualTouchPoint(e.TapPoint, imageEditor.IsRTL, imageEditor.ImageRenderedSize.Width);
                 foreach (IAnnotationView? child in this.Children.Reverse().OfType<IAnnotationView>())
                 {
-                    if (child.AnnotationShape != AnnotationShape.Pen && child.ContainsTouchPoint(e.TapPoint))
+                    if (child.AnnotationShape != AnnotationShape.Pen && child.ContainsTouchPoint(rawPoints))
                     {
                         SetSelectedView(child, false, false);
                         child.OnDoubleTap();
