@@ -166,6 +166,27 @@ namespace Syncfusion.Maui.PdfViewer
         {
             this.SetDynamicResource(PageCountLabelBackgroundColorProperty, "SfPdfViewerPageCountLabelBackgroundColor");
             this.SetDynamicResource(PageCountLabelTextColorProperty, "SfPdfViewerPageCountLabelTextColor");
+            this.BackgroundColor = PageCountLabelBackgroundColor;
+            if (this.pageNumberLabel != null)
+            {
+                this.pageNumberLabel.TextColor = PageCountLabelTextColor;
+            }
+
+            if (this.pageCountLabel != null)
+            {
+                this.pageCountLabel.TextColor = PageCountLabelTextColor;
+            }
+
+            if (this.pageDialogGrid != null)
+            {
+                foreach (var child in this.pageDialogGrid.Children)
+                {
+                    if (child is BoxView separator)
+                    {
+                        separator.BackgroundColor = PageCountLabelTextColor;
+                    }
+                }
+            }
         }
 
         /// <summary>
