@@ -99,6 +99,11 @@ namespace Syncfusion.Maui.PdfViewer
             var imageStream = await m_pageContentProvider.ConvertAsync(pageIndex, size, (float)(zoomFactor * DeviceDensity), cancellationToken);
 
             ValidateResult(imageStream, cancellationToken);
+            if (cancellationToken.IsCancellationRequested)
+            {
+                imageStream?.Dispose();
+                return null;
+            }
 
             return imageStream;
         }
@@ -121,6 +126,11 @@ namespace Syncfusion.Maui.PdfViewer
             var imageStream = await m_pageContentProvider.ConvertAsync(pageIndex, region, (float)zoomFactor, cancellationToken);
 
             ValidateResult(imageStream, cancellationToken);
+            if (cancellationToken.IsCancellationRequested)
+            {
+                imageStream?.Dispose();
+                return null;
+            }
 
             return imageStream;
         }
