@@ -440,12 +440,14 @@ namespace Syncfusion.Maui.PdfViewer
                             pageText.TryAdd(pageNumber, textLineCollection);
                             if (tokenSource.IsCancellationRequested)
                             {
+                                pageText.TryRemove(pageNumber, out _);
                                 tokenSource.Dispose();
                                 return;
                             }
                             document?.Pages[pageNumber - 1].ExtractText(out textLineCollection);
                             if (tokenSource.IsCancellationRequested)
                             {
+                                pageText.TryRemove(pageNumber, out _);
                                 tokenSource.Dispose();
                                 return;
                             }
