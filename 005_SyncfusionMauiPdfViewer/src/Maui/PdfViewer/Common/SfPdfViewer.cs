@@ -337,6 +337,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     case PointerActions.Pressed:
                         eraserPressed = true;
+                        LastTouchPoint = actualPoint;
                         if (eraserPointer != null)
                         {                            
                             if (this.ScrollView != null)
