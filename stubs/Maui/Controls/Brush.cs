@@ -64,6 +64,8 @@ namespace Microsoft.Maui.Controls
 
         public static ImageSource FromStream(Func<Stream> stream) => new StreamImageSource { Stream = token => Task.FromResult(stream()) };
 
+        public static ImageSource FromStream(Func<CancellationToken, Task<Stream>> stream) => new StreamImageSource { Stream = stream };
+
         public static implicit operator ImageSource(string source) => FromFile(source);
     }
 

@@ -618,7 +618,7 @@ namespace Syncfusion.Maui.PdfViewer
                     stream.Position = 0;
                     stampImage.ImageStream = stream;
                     Stream streamFromScreenshot = await screen.OpenReadAsync();
-                    stampImage.Source = ImageSource.FromStream(() => streamFromScreenshot);
+                    stampImage.Source = ImageSource.FromStream(_ => screen.OpenReadAsync());
                     stampImage.HeightRequest = 50;
                     stampImage.Aspect = Aspect.AspectFit;
                     stampImage.HorizontalOptions = LayoutOptions.Start;
