@@ -626,7 +626,7 @@ namespace Syncfusion.Maui.PdfViewer
                                 if (DocumentView != null && ScrollView != null && DocumentView.Height * ZoomFactor < ScrollView.Height)
                                 {
                                     var documentVerticalPadding = (ScrollView.Height - (DocumentView.Height * ZoomFactor)) / 2;
-                                    pageBound.Y += documentVerticalPadding;
+                                    pageBound.Y = (pageBound.Y * ZoomFactor) + documentVerticalPadding;
                                 }
                                 else
                                 {
