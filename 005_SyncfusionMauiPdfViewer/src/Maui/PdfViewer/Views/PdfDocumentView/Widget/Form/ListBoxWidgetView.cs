@@ -169,7 +169,8 @@ namespace Syncfusion.Maui.PdfViewer
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            Initialize();
+            if (!Children.Contains(scrollView))
+                Initialize();
         }
 
         /// <inheritdoc/>
@@ -235,7 +236,7 @@ namespace Syncfusion.Maui.PdfViewer
                 isShiftKeyPressed = true;
             else if (IsInEditMode)
             {
-                if (args.Key == Maui.Core.Internals.KeyboardKey.Up)
+                if (args.Key == Maui.Core.Internals.KeyboardKey.Down)
                 {
                     if (listBoxField != null && listBoxField.SelectedItems.Count > 0)
                     {
@@ -277,7 +278,7 @@ namespace Syncfusion.Maui.PdfViewer
                         }
                     }
                 }
-                else if (args.Key == Maui.Core.Internals.KeyboardKey.Down)
+                else if (args.Key == Maui.Core.Internals.KeyboardKey.Up)
                 {
                     if (listBoxField != null && listBoxField.SelectedItems.Count > 0)
                     {
