@@ -97,23 +97,38 @@ namespace Syncfusion.Maui.PdfViewer
             if (isPrintStarted)
                 return;
 
-            m_scaleFactor = scaleFactor;
+            try
+            {
+                m_scaleFactor = scaleFactor;
 
-            m_onPrintTaskcompleted = onPrintTaskCompleted;
+                m_onPrintTaskcompleted = onPrintTaskCompleted;
 
-            // Create a PdfToImageConverter instance
-            m_pageContentProvider = new PdfToImageConverter.PdfToImageConverter(inputDocumentStream);
+                // Create a PdfToImageConverter instance
+                m_pageContentProvider = new PdfToImageConverter.PdfToImageConverter(inputDocumentStream);
 
-            // Get the active window handle and cast it into nint type
-            activeWindow = WinRT.Interop.WindowNative.GetWindowHandle(window);
+                // Get the active window handle and cast it into nint type
+                activeWindow = WinRT.Interop.WindowNative.GetWindowHandle(window);
 
-            this.pageCount = totalPageCount;
+                this.pageCount = totalPageCount;
 
-            // Register for the print
-            RegisterForPrint();
+                // Register for the print
+                RegisterForPrint();
 
-            // Show the printer UI
-            await PrintManagerInterop.ShowPrintUIForWindowAsync(activeWindow);
+                // Show the printer UI
+                await PrintManagerInterop.ShowPrintUIForWindowAsync(activeWindow);
+            }
+            catch
+            {
+                isPrintStarted = false;
+                if (printManager != null)
+                {
+                    printManager.PrintTaskRequested -= new TypedEventHandler<PrintManager, PrintTaskRequestedEventArgs>(PrintTaskRequested);
+                    printManager = null;
+                }
+                m_pageContentProvider?.Dispose();
+                m_pageContentProvider = null;
+                onPrintTaskCompleted?.Invoke();
+            }
         }
 
         /// <summary>
