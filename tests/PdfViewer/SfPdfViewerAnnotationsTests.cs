@@ -36,6 +36,23 @@ namespace Tests
             Assert.Empty(this.viewer.Annotations);
         });
 
+        /// <summary>A polyline given fewer points and a polygon given more, within the same bounds, show their new points.</summary>
+        [Fact]
+        public void PolylineAndPolygon_PointsReplaced_ShowTheNewPoints() => this.OnUiThread(() =>
+        {
+            this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400, 400)));
+            var polyline = new PolylineAnnotation(new List<PointF> { new(70, 100), new(90, 140), new(110, 100) }, 1);
+            var polygon = new PolygonAnnotation(new List<PointF> { new(10, 100), new(60, 100), new(35, 140) }, 1);
+            this.viewer.AddAnnotation(polyline);
+            this.viewer.AddAnnotation(polygon);
+            List<ShapeDrawableView> views = this.Views(1).OfType<ShapeDrawableView>().ToList();
+
+            polyline.Points = new List<PointF> { new(70, 100), new(110, 140) };
+            polygon.Points = new List<PointF> { new(10, 100), new(60, 100), new(60, 140), new(10, 140) };
+
+            Assert.Equal(new[] { 2, 4 }, views.Select(view => view.PolylinePoints?.Count ?? 0).Order());
+        });
+
         /// <summary>A drag in the square mode draws a square over the dragged span, with the square settings.</summary>
         [Fact]
         public void AnnotationMode_Square_DrawsTheDraggedSquare() => this.OnUiThread(() =>

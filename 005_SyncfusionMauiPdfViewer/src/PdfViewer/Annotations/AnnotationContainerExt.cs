@@ -946,7 +946,7 @@ namespace Syncfusion.Maui.PdfViewer
                     var shapeView = view as ShapeDrawableView;
                     if (shapeView != null && shapeView.PolylinePoints != null)
                     {
-                        for (int i = 0; i < shapeView.PolylinePoints.Count; i++)
+                        for (int i = 0; i < polylineAnno.Points.Count; i++)
                             points.Add(new PointF((float)polylineAnno.Points[i].X * pageSizeMultiplier, (float)polylineAnno.Points[i].Y * pageSizeMultiplier));
                         shapeView.PolylinePoints = points;
                     }
@@ -964,7 +964,7 @@ namespace Syncfusion.Maui.PdfViewer
                         var shapeView = view as ShapeDrawableView;
                         if (shapeView != null && shapeView.PolylinePoints != null)
                         {
-                            for (int i = 0; i < shapeView.PolylinePoints.Count; i++)
+                            for (int i = 0; i < polygonAnno.Points.Count; i++)
                                 points.Add(new PointF((float)polygonAnno.Points[i].X * pageSizeMultiplier, (float)polygonAnno.Points[i].Y * pageSizeMultiplier));
                             shapeView.PolylinePoints = points;
                         }
