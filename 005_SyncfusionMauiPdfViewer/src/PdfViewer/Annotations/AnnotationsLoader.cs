@@ -634,9 +634,12 @@ namespace Syncfusion.Maui.PdfViewer
             this.FormWidgets?.Clear();
             this.UnconfirmedInks?.Clear();
             this.CustomBookmarks?.Clear();
-            this.removedAnnotations.Clear();
-            this.sources.Clear();
-            this.changedAnnotations.Clear();
+            lock (this.sources)
+            {
+                this.removedAnnotations.Clear();
+                this.sources.Clear();
+                this.changedAnnotations.Clear();
+            }
             this.pageViews.Clear();
             this.IsPolylineOrPolygonStarted = false;
         }
