@@ -4,9 +4,9 @@ namespace Microsoft.Maui.Controls.Shapes
     /// <summary>A shape drawn along a path.</summary>
     public class Path : Shape
     {
-        public static readonly BindableProperty DataProperty = BindableProperty.Create(nameof(Data), typeof(PathF), typeof(Path), null);
+        public static readonly BindableProperty DataProperty = BindableProperty.Create(nameof(Data), typeof(Geometry), typeof(Path), null);
 
-        /// <summary>Gets or sets the path.</summary>
-        public PathF? Data { get => (PathF?)this.GetValue(DataProperty); set => this.SetValue(DataProperty, value); }
+        /// <summary>Gets or sets the geometry.</summary>
+        public Geometry? Data { get => (Geometry?)this.GetValue(DataProperty); set => this.SetValue(DataProperty, value); }
     }
 }
