@@ -115,7 +115,7 @@ namespace Syncfusion.Maui.PdfViewer
             var scrollOffsetY = viewportManager.VerticalOffset;
             if (pageBounds != null && pageBounds.ContainsKey(currentPageIndex) && pageLayoutMode == PageLayoutMode.Single)
             {
-                scrollOffsetY = pageBounds[currentPageIndex].Y;
+                scrollOffsetY += pageBounds[currentPageIndex].Y * viewportManager.ZoomFactor;
             }
             var topCropHeight = scrollOffsetY / viewportManager.ZoomFactor;
             var y = (clientPoint.Y / viewportManager.ZoomFactor) + topCropHeight;
