@@ -53,6 +53,7 @@ namespace Syncfusion.Maui.PdfViewer
                 Color color = Color.FromArgb(StampColors[i]);
                 Button button = new Button { BackgroundColor = color, WidthRequest = 32, HeightRequest = 32, CornerRadius = 16 };
                 button.Clicked += (sender, e) => this.SetStampColor(color);
+                colors.ColumnDefinitions.Add(new ColumnDefinition(GridLength.Auto));
                 colors.Add(button, i, 0);
             }
 
