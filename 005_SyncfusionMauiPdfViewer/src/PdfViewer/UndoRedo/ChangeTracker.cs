@@ -44,7 +44,8 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (this.UndoStack.Count > 0)
             {
-                IChangeCommand command = this.UndoStack.Pop();
+                IChangeCommand command = this.UndoStack.Peek();
+                this.Update(() => this.UndoStack.Pop());
                 this.Run(command.Undo);
                 this.Update(() => this.RedoStack.Push(command));
             }
@@ -55,7 +56,8 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (this.RedoStack.Count > 0)
             {
-                IChangeCommand command = this.RedoStack.Pop();
+                IChangeCommand command = this.RedoStack.Peek();
+                this.Update(() => this.RedoStack.Pop());
                 this.Run(command.Redo);
                 this.Update(() => this.UndoStack.Push(command));
             }
