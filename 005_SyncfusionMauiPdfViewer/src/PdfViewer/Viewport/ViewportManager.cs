@@ -160,6 +160,7 @@ namespace Syncfusion.Maui.PdfViewer
                 return;
             }
 
+            this.CurrentPageNumber = pageIndex + 1;
             Rect page = this.PagesBoundsInfo[pageIndex];
             double pageLeft = this.IsSinglePageView ? 0 : page.X;
             double pageTop = this.IsSinglePageView ? 0 : page.Y;
