@@ -43,6 +43,7 @@ namespace Syncfusion.Maui.PdfViewer
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = global::Microsoft.Maui.TextAlignment.Center
             };
+            double appliedWidth = 0;
             matchCaseLabel.SizeChanged += (sender, e) =>
             {
                 var buttonCount = matchCaseLabel.Width
@@ -54,12 +55,20 @@ namespace Syncfusion.Maui.PdfViewer
                 if (pdfviewer.MatchCaseToolbarLayoutMobile != null)
                 {
                     var margin = pdfviewer.MatchCaseToolbarLayoutMobile.Margin;
-                    pdfviewer.MatchCaseToolbarLayoutMobile.Margin = new Thickness(margin.Left - buttonCount, margin.Top, margin.Right, margin.Bottom);
+                    pdfviewer.MatchCaseToolbarLayoutMobile.Margin = new Thickness(margin.Left + appliedWidth - buttonCount, margin.Top, margin.Right, margin.Bottom);
+                    appliedWidth = buttonCount;
                 }
             };
 
             this.HeightRequest = 56;
             Background = this.MatchcaseToolbarBackgroundColor;
+            this.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(MatchcaseLabelTextColor))
+                    matchCaseLabel.TextColor = this.MatchcaseLabelTextColor;
+                else if (e.PropertyName == nameof(MatchcaseToolbarBackgroundColor))
+                    Background = this.MatchcaseToolbarBackgroundColor;
+            };
             this.Orientation = StackOrientation.Horizontal;
 
             this.Children.Add(matchCaseCheckBox);
