@@ -613,7 +613,6 @@ namespace Syncfusion.Maui.PdfViewer
                 this.DocumentView.AssignDocumentManager(this.m_documentManager);
                 this.DocumentView.AssignViewportManager(this.m_viewportManager);
                 this.DocumentView.AssignTextInfoManager(this.m_textInfoManager);
-                this.annotationsLoader!.FreeTextAnnotationDoubleTapped += this.AnnotationsLoader_FreeTextAnnotationDoubleTapped;
             }
 
             this.CheckAnnotationsLoaderReady();

@@ -267,6 +267,7 @@ namespace Syncfusion.Maui.PdfViewer
                 annotationsLoader.FormFieldTapped += AnnotationsLoader_FormFieldTapped;
                 
                 annotationsLoader.StickyNoteDoubleTapped += AnnotationsLoader_StickyNoteDoubleTapped;
+                annotationsLoader.FreeTextAnnotationDoubleTapped += AnnotationsLoader_FreeTextAnnotationDoubleTapped;
                 annotationsLoader.StickyNoteSelected += AnnotationsLoader_StickyNoteSelected;
                 annotationsLoader.StickyNotePointerEntered += AnnotationsLoader_StickyNotePointerEntered;
                 annotationsLoader.StickyNotePointerExited += AnnotationsLoader_StickyNotePointerExited;
@@ -637,7 +638,7 @@ namespace Syncfusion.Maui.PdfViewer
             if (toast != null)
             {
                 toast.HorizontalOptions = layoutOptions;
-                toast.Opacity = 0.2;
+                toast.Opacity = 1;
             }
 
             await Task.Delay(3000);
