@@ -195,7 +195,7 @@ namespace Syncfusion.Maui.PdfViewer
                     {
                         double viewportOverflow = currentViewEnd - maxContentEnd;
                         double newScrollY = yOffset - viewportOverflow;
-                        await ScrollToAsync(ScrollX, newScrollY, false);
+                        await ScrollToAsync(xOffset, newScrollY, false);
                     }
                     else
                         await ScrollToAsync(xOffset, yOffset, false);
