@@ -807,7 +807,7 @@ namespace Syncfusion.Maui.PdfViewer
                 this.selectedMoreMenu.NormalBackgroundColor = this.BookmarkMoreIconNormalBackgroundColor;
                 this.selectedMoreMenu = null;
             }
-            if (this.currentRenameEntry != null)
+            if (this.currentRenameEntry != null && this.currentRenameEntry.BindingContext is CustomBookmarkBindingContext { IsAllowEdit: true })
             {
                 this.UpdateRenameText(this.currentRenameEntry.Text);
             }
@@ -959,7 +959,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="editedText">The new text for the bookmark.</param>
         private void UpdateRenameText(string editedText)
         {
-            if (this.customBookmarksElements != null)
+            if (this.customBookmarksElements != null && selectedCutomBookmarkIndex > -1 && selectedCutomBookmarkIndex < this.customBookmarksElements.Count)
             {
                 if (editedText == "")
                 {
