@@ -91,6 +91,8 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         private void Initialize()
         {
+            if (this.listBorder != null)
+                this.Children.Remove(this.listBorder);
             this.stackLayout = new VerticalStackLayout();
             if (this.comboBoxField != null)
             {
@@ -142,7 +144,7 @@ namespace Syncfusion.Maui.PdfViewer
                 }
 
                 this.listBorder.HeightRequest = listViewHeight;
-                this.listBorder.IsVisible= false;
+                this.listBorder.IsVisible= this.isInEditMode;
                 this.Children.Add(this.listBorder);
             }
             HighlightSelectedItem();
