@@ -38,7 +38,10 @@ namespace Syncfusion.Maui.PdfViewer
         {
             base.OnSizeAllocated(width, height);
             Padding = (float)(Widget.BorderWidth * AnnotationConstants.PageSizeMultiplier);
-            Initialize();
+            if (textInputView == null)
+                Initialize();
+            else
+                textInputView.HeightRequest = Height;
         }
 
         /// <inheritdoc/>
