@@ -437,7 +437,7 @@ namespace Syncfusion.Maui.PdfViewer
                 else
                 {
                     SinglePageScrollView? scrollView = GetCurrentSinglePageView(PageNumber);
-                    scrollView?.ScrollByAsync(horizontalOffset, verticalOffset, false);
+                    scrollView?.ScrollToAsync(horizontalOffset, verticalOffset, false);
                 }
             }
             else
