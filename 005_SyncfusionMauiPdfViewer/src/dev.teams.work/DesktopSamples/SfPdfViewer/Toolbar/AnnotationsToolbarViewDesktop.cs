@@ -1410,7 +1410,7 @@ namespace Syncfusion.Maui.PdfViewer
                     newItem.Alignment = ToolbarItemAlignment.Leading;
                     items.Insert(i, newItem);
                 }
-                else if (i < centerCount)
+                else if (i < leadingCount + centerCount)
                 {
                     newItem.Alignment = ToolbarItemAlignment.Center;
                     items.Insert(i, newItem);
@@ -1418,7 +1418,7 @@ namespace Syncfusion.Maui.PdfViewer
                 else
                 {
                     newItem.Alignment = ToolbarItemAlignment.Trailing;
-                    items.Insert(i, newItem);
+                    items.Insert(System.Math.Min(i, items.Count), newItem);
                 }
             }
             else
