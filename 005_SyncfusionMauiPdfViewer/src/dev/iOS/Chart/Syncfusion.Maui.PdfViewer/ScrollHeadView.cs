@@ -79,6 +79,7 @@ namespace Syncfusion.Maui.PdfViewer
         private void InitializeComponent()
         {
             contentBorder.Stroke = ScrollHeadBorderColor;
+            contentBorder.Background = ScrollHeadBackgroundColor;
             Padding = new Thickness(0);
             contentBorder.Shadow = new Shadow()
             {
