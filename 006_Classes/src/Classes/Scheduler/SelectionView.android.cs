@@ -382,7 +382,9 @@ namespace Syncfusion.Maui.Scheduler
                 }
                 else
                 {
-                    selectionTemplateView.IsVisible = true;
+                    Remove(selectionTemplateView);
+                    selectionTemplateView = null;
+                    CreateSelectionTemplateView();
                 }
             }
             else if (selectionTemplateView is not null)
