@@ -53,6 +53,11 @@ namespace Syncfusion.Maui.Scheduler
         private readonly List<View> templateViews = new List<View>();
 
         /// <summary>
+        /// The appointments the template views were made for, in the order of <see cref="templateViews"/>.
+        /// </summary>
+        private readonly List<SchedulerAppointment> templateAppointments = new List<SchedulerAppointment>();
+
+        /// <summary>
         /// The visible dates.
         /// </summary>
         private List<DateTime>? visibleDates;
@@ -284,6 +289,7 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             this.templateViews.Clear();
+            this.templateAppointments.Clear();
         }
 
         #endregion
@@ -294,6 +300,7 @@ namespace Syncfusion.Maui.Scheduler
         protected override Size MeasureContent(double widthConstraint, double heightConstraint)
         {
             this.LayoutAppointments(widthConstraint, heightConstraint);
+            this.UpdateTemplateViewsForLayout();
             for (int index = 0; index < this.templateViews.Count; index++)
             {
                 this.templateViews[index].Measure(this.appointmentRects[index].Rect.Width, this.appointmentRects[index].Rect.Height);
@@ -306,6 +313,7 @@ namespace Syncfusion.Maui.Scheduler
         protected override Size ArrangeContent(Rect bounds)
         {
             this.LayoutAppointments(bounds.Width, bounds.Height);
+            this.UpdateTemplateViewsForLayout();
             double startX = this.GetStartX();
             for (int index = 0; index < this.templateViews.Count; index++)
             {
@@ -517,7 +525,19 @@ namespace Syncfusion.Maui.Scheduler
             {
                 View view = SchedulerViewHelper.CreateTemplateView(template, appointment.DataItem ?? appointment, this.schedulerViewInfo.IsRTLLayout);
                 this.templateViews.Add(view);
+                this.templateAppointments.Add(appointment);
                 this.Add(view);
+            }
+        }
+
+        /// <summary>
+        /// Makes the template views again when the laid out appointments differ from the ones they were made for.
+        /// </summary>
+        private void UpdateTemplateViewsForLayout()
+        {
+            if (this.schedulerViewInfo.DaysView.AppointmentTemplate != null && !this.templateAppointments.SequenceEqual(this.appointmentRects.Select(entry => entry.Appointment)))
+            {
+                this.UpdateTemplateViews();
             }
         }
 
