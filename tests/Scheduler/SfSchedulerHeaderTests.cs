@@ -173,6 +173,18 @@ public class SfSchedulerHeaderTests
     }
 
     [Fact]
+    public void TimeRegionTemplatesStandOverTheirResourcesColumnsWhileTheColumnsFitTheViewPort()
+    {
+        var daysView = new SchedulerDaysView { NumberOfVisibleDays = 2, TimeRegionTemplate = new DataTemplate(() => new Label()) };
+        daysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = Wednesday.AddHours(13), EndTime = Wednesday.AddHours(15), ResourceIds = new ObservableCollection<object> { 2 } });
+        daysView.TimeRegions.Add(new SchedulerTimeRegion { StartTime = Wednesday.AddDays(1).AddHours(9), EndTime = Wednesday.AddDays(1).AddHours(10), ResourceIds = new ObservableCollection<object> { 1, 2 } });
+        var resources = new ObservableCollection<SchedulerResource>(Enumerable.Range(1, 2).Select(id => new SchedulerResource { Name = "R" + id, Id = id }));
+        var scheduler = new SfScheduler { View = SchedulerView.Day, DaysView = daysView, DisplayDate = Wednesday.AddHours(8), ResourceView = new SchedulerResourceView { Resources = resources } };
+        Host.Show(scheduler, 800, 600);
+        Assert.Equal(new[] { new Rect(187.5, 450, 187.5, 50), new Rect(375, 650, 187.5, 100), new Rect(562.5, 450, 187.5, 50) }, Slots<DayView>(scheduler).Children.Select(view => ((View)view).Bounds).OrderBy(rect => rect.X));
+    }
+
+    [Fact]
     public void TimeRegionTemplatesStandOverTheirResourcesColumnsWhileTheColumnsAreWiderThanTheViewPort()
     {
         var daysView = new SchedulerDaysView { NumberOfVisibleDays = 2, TimeRegionTemplate = new DataTemplate(() => new Label()) };

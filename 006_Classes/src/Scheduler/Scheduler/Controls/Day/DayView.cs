@@ -117,7 +117,7 @@ namespace Syncfusion.Maui.Scheduler
             DataTemplate? template = this.schedulerViewInfo.DaysView.TimeRegionTemplate;
             if (template != null && visibleTimeRegions != null && !this.schedulerViewInfo.IsVirtualizationNeeded)
             {
-                foreach (SchedulerTimeRegion timeRegion in visibleTimeRegions)
+                foreach (SchedulerTimeRegion timeRegion in SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo) ? TimeRegionHelper.GetTemplateResourceTimeRegions(visibleTimeRegions, true, this.schedulerViewInfo.SchedulerResources)! : visibleTimeRegions)
                 {
                     View view = SchedulerViewHelper.CreateTemplateView(template, timeRegion, this.schedulerViewInfo.IsRTLLayout);
                     this.timeRegionViews[view] = timeRegion;
@@ -320,10 +320,14 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             int dateIndex = this.visibleDates.FindIndex(date => date.Date == timeRegion.ActualStartTime.Date);
-            float rulerWidth = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo) ? 0 : (float)this.schedulerViewInfo.DaysView.TimeRulerWidth;
-            float cellWidth = (float)((width - rulerWidth) / this.visibleDates.Count);
+            bool isResourceView = SchedulerViewHelper.IsHorizontalResourceViewDesktop(this.schedulerViewInfo);
+            int resourceCount = isResourceView ? this.schedulerViewInfo.SchedulerResources.Count : 1;
+            int columnCount = this.visibleDates.Count * resourceCount;
+            int columnIndex = isResourceView ? SchedulerViewHelper.GetHorizontalResourceDateIndex(this.schedulerViewInfo, Math.Max(0, dateIndex), this.visibleDates.Count, resourceCount, ResourceViewHelper.GetResourceIndex(this.schedulerViewInfo.SchedulerResources, timeRegion.ResourceIds![0])) : Math.Max(0, dateIndex);
+            float rulerWidth = isResourceView ? 0 : (float)this.schedulerViewInfo.DaysView.TimeRulerWidth;
+            float cellWidth = (float)((width - rulerWidth) / columnCount);
             float slotHeight = SchedulerViewHelper.GetTimeIntervalSize(this.schedulerViewInfo.DaysView.TimeIntervalHeight, this.schedulerViewInfo.View, height, this.timeSlotCount);
-            TimeRegionHelper.GetDayTimeRegionStartXPosition(this.schedulerViewInfo.DaysView, slotHeight, cellWidth, this.schedulerViewInfo.IsRTLLayout, rulerWidth, timeRegion, out float top, out float bottom, Math.Max(0, dateIndex), this.visibleDates.Count, out float left);
+            TimeRegionHelper.GetDayTimeRegionStartXPosition(this.schedulerViewInfo.DaysView, slotHeight, cellWidth, this.schedulerViewInfo.IsRTLLayout, rulerWidth, timeRegion, out float top, out float bottom, columnIndex, columnCount, out float left);
             return new Rect(left, top, cellWidth, Math.Max(0, bottom - top));
         }
 
