@@ -274,6 +274,11 @@ namespace Syncfusion.Maui.Scheduler
             double viewHeaderHeight = SchedulerViewHelper.GetViewHeaderHeight(this.SchedulerViewInfo.View, SchedulerViewInfo.DaysView.ViewHeaderSettings.Height);
             double viewHoverMargin = isSingleDayView && viewHeaderHeight < allDayLayoutHeight ? allDayLayoutHeight : viewHeaderHeight;
 
+            if (e.PointerDeviceType == PointerDeviceType.Mouse && e.Action == PointerActions.Pressed)
+            {
+                this.isHoldingTriggered = false;
+            }
+
             if (e.TouchPoint.Y > viewHoverMargin)
             {
                 this.hoverView.UpdateViewHeaderHover(-1, null, null, false, 0);
