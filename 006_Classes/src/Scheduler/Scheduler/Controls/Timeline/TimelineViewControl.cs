@@ -555,7 +555,7 @@ namespace Syncfusion.Maui.Scheduler
             }
 
             Point point = new Point(interactionPoint.X - headerBounds.X + this.headerScrollView.ScrollX, interactionPoint.Y);
-            DateTime? date = SelectionHelper.GetTimelineSelectedDate(this.SchedulerViewInfo, this.VisibleDates, this.timelineViewLayout.TimeSlotCount, point, headerBounds.Width);
+            DateTime? date = SelectionHelper.GetTimelineSelectedDate(this.SchedulerViewInfo, this.VisibleDates, this.timelineViewLayout.TimeSlotCount, point, this.timelineViewLayout.TotalTimelineWidth);
             if (date != null && SelectionHelper.CanSelectViewHeader(date.Value, this.DisabledDates, this.SchedulerViewInfo.MinimumDateTime, this.SchedulerViewInfo.MaximumDateTime, this.SchedulerViewInfo.View))
             {
                 this.SchedulerViewInfo.TriggerSchedulerInteractionEvent(isTapped, tapCount, date, SchedulerElement.ViewHeader);
