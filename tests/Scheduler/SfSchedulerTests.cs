@@ -501,6 +501,14 @@ public class SfSchedulerTests
         Assert.Equal(new[] { "16-22 busy True True input False False", "command 7" }, queries);
         Assert.Equal((false, false, true), (scheduler.ShowBusyIndicator, scheduler.Children.OfType<Syncfusion.Maui.Core.BusyIndicator>().Single().IsVisible, Control(scheduler).IsEnabled));
         Assert.Single(Rects(scheduler, source.Single()));
+
+        SfScheduler month = Show(SchedulerView.Week);
+        var monthQueries = new List<string>();
+        month.QueryAppointments += (s, e) => monthQueries.Add($"{e.VisibleDates[0]:dd MMM}-{e.VisibleDates[^1]:dd MMM} busy indicator on top {month.Children.Last() is Syncfusion.Maui.Core.BusyIndicator}");
+        month.Forward();
+        month.View = SchedulerView.Month;
+        Host.Run();
+        Assert.Equal(new[] { "16 Mar-22 Mar busy indicator on top True", "23 Feb-05 Apr busy indicator on top True" }, monthQueries);
     }
 
     [Fact]

@@ -1126,7 +1126,8 @@ namespace Syncfusion.Maui.Scheduler
         {
             if (this.visibleDates.Count > 0 && ((IAppointmentViewInfo)this).CanRaiseQueryAppointments())
             {
-                ((IAppointmentViewInfo)this).TriggerQueryAppointments(this.visibleDates[0]);
+                bool isMonth = this.View == SchedulerView.Month && SchedulerViewHelper.GetNumberOfVisibleWeeks(this.MonthView) == 6;
+                ((IAppointmentViewInfo)this).TriggerQueryAppointments(isMonth ? this.visibleDates[this.visibleDates.Count / 2] : this.visibleDates[0]);
             }
         }
 
@@ -1358,9 +1359,10 @@ namespace Syncfusion.Maui.Scheduler
             var scheduler = (SfScheduler)bindable;
             bool isBusy = (bool)newValue;
             scheduler.schedulerLayout?.UpdateLayoutInteraction(isBusy);
-            if (scheduler.busyIndicator == null && isBusy)
+            if (isBusy)
             {
-                scheduler.busyIndicator = new BusyIndicator();
+                scheduler.busyIndicator ??= new BusyIndicator();
+                scheduler.Remove(scheduler.busyIndicator);
                 scheduler.Add(scheduler.busyIndicator);
             }
 
