@@ -61,6 +61,9 @@ namespace Syncfusion.Maui.Scheduler
         public SchedulerMonthCellStyle()
         {
             ThemeElement.InitializeThemeResources(this, "SfSchedulerTheme");
+            this.TextStyle.Parent = this;
+            this.LeadingMonthTextStyle.Parent = this;
+            this.TrailingMonthTextStyle.Parent = this;
         }
 
         #endregion
