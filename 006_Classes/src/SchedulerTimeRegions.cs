@@ -503,7 +503,7 @@ namespace Syncfusion.Maui.Scheduler
                     }
                     else
                     {
-                        timeRegions.Add(CloneTimeRegion(visibleTimeRegion, visibleTimeRegion.StartTime, visibleTimeRegion.EndTime, resourceId));
+                        timeRegions.Add(CloneTimeRegion(visibleTimeRegion, visibleTimeRegion.ActualStartTime, visibleTimeRegion.ActualEndTime, resourceId));
                     }
                 }
             }
