@@ -98,6 +98,11 @@ namespace Syncfusion.Maui.Scheduler
                 return null;
             }
 
+            if (text.EndsWith("Z", StringComparison.OrdinalIgnoreCase))
+            {
+                return DateTime.SpecifyKind(until, DateTimeKind.Utc).ToLocalTime();
+            }
+
             return until.TimeOfDay == TimeSpan.Zero ? until.Date.AddDays(1).AddTicks(-1) : until;
         }
 
