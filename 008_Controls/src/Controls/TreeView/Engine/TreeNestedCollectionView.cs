@@ -21,6 +21,11 @@ namespace Syncfusion.TreeView.Engine
         /// </summary>
         private readonly Dictionary<TreeViewNodeCollection, (INotifyCollectionChanged Source, NotifyCollectionChangedEventHandler Handler)> wiredSources = new Dictionary<TreeViewNodeCollection, (INotifyCollectionChanged, NotifyCollectionChangedEventHandler)>();
 
+        /// <summary>
+        /// The data item that each node follows, with its property-change handler.
+        /// </summary>
+        private readonly Dictionary<TreeViewNode, (INotifyPropertyChanged Item, PropertyChangedEventHandler Handler)> wiredItems = new Dictionary<TreeViewNode, (INotifyPropertyChanged, PropertyChangedEventHandler)>();
+
         #endregion
 
         #region Constructor
@@ -70,6 +75,35 @@ namespace Syncfusion.TreeView.Engine
             }
 
             this.wiredSources.Clear();
+
+            foreach ((INotifyPropertyChanged item, PropertyChangedEventHandler handler) in this.wiredItems.Values)
+            {
+                item.PropertyChanged -= handler;
+            }
+
+            this.wiredItems.Clear();
+        }
+
+        /// <summary>
+        /// Stops a node and the nodes below it from following their data items and child collections.
+        /// </summary>
+        /// <param name="node">The node.</param>
+        private void UnwireItem(TreeViewNode node)
+        {
+            if (this.wiredItems.Remove(node, out var wired))
+            {
+                wired.Item.PropertyChanged -= wired.Handler;
+            }
+
+            if (this.wiredSources.Remove(node.ChildNodes, out var wiredSource))
+            {
+                wiredSource.Source.CollectionChanged -= wiredSource.Handler;
+            }
+
+            foreach (TreeViewNode child in node.ChildNodes)
+            {
+                this.UnwireItem(child);
+            }
         }
 
         /// <summary>
@@ -89,14 +123,21 @@ namespace Syncfusion.TreeView.Engine
             this.Populate(node.ChildNodes, this.GetChildSource(item, childPropertyName, node));
             if (item is INotifyPropertyChanged notifier)
             {
-                notifier.PropertyChanged += (sender, e) =>
+                PropertyChangedEventHandler handler = (sender, e) =>
                 {
                     if (e.PropertyName == childPropertyName)
                     {
+                        foreach (TreeViewNode child in node.ChildNodes)
+                        {
+                            this.UnwireItem(child);
+                        }
+
                         node.ChildNodes.Clear();
                         this.Populate(node.ChildNodes, this.GetChildSource(item, childPropertyName, node));
                     }
                 };
+                notifier.PropertyChanged += handler;
+                this.wiredItems[node] = (notifier, handler);
             }
 
             return node;
@@ -175,6 +216,7 @@ namespace Syncfusion.TreeView.Engine
                         TreeViewNode? node = e.OldStartingIndex >= 0 && e.OldStartingIndex < nodes.Count && Equals(nodes[e.OldStartingIndex].Content, item) ? nodes[e.OldStartingIndex] : nodes.FirstOrDefault(candidate => Equals(candidate.Content, item));
                         if (node != null)
                         {
+                            this.UnwireItem(node);
                             nodes.Remove(node);
                         }
                     }
@@ -184,6 +226,11 @@ namespace Syncfusion.TreeView.Engine
                     nodes.Move(e.OldStartingIndex, e.NewStartingIndex);
                     break;
                 default:
+                    foreach (TreeViewNode child in nodes)
+                    {
+                        this.UnwireItem(child);
+                    }
+
                     nodes.Clear();
                     this.Populate(nodes, source);
                     break;
