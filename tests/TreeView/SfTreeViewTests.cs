@@ -266,6 +266,13 @@ public class SfTreeViewTests
         Assert.Equal(1, sent.Level);
         Assert.Equal(new[] { "Inbox", "Spam" }, Rows(tree).Select(Text));
         Assert.Empty(tree.Children.OfType<DragView>());
+
+        Hold(tree, 60);
+        Assert.Single(tree.Children.OfType<DragView>());
+        Touch(tree, PointerActions.Cancelled, 20);
+        Host.Run();
+        Assert.Empty(tree.Children.OfType<DragView>());
+        Assert.False(tree.DragAndDropController!.IsInDragging);
     }
 
     [Fact]

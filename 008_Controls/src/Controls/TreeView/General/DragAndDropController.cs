@@ -120,6 +120,10 @@ namespace Syncfusion.Maui.TreeView
                 case Microsoft.Maui.GestureStatus.Completed:
                     this.ProcessDragEnded();
                     break;
+
+                case Microsoft.Maui.GestureStatus.Canceled:
+                    this.ResetDragging();
+                    break;
             }
         }
 
