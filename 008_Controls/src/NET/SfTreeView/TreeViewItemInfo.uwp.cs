@@ -159,7 +159,7 @@ namespace Syncfusion.Maui.TreeView
 
         internal void UpdateSemanticProperties()
         {
-            if (this.TreeView.ExpanderTemplate == null && this.TreeNodeView != null)
+            if (this.TreeView != null && this.TreeView.ExpanderTemplate == null && this.TreeNodeView != null)
             {
                 SemanticProperties.SetDescription(this.TreeNodeView.ExpanderView, $"{this.TreeView.SemanticDescription} Item{ItemIndex.ToString()} Expander");
                 if(Node.IsExpanded)
