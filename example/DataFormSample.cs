@@ -154,7 +154,7 @@ internal static class DataFormSample
 
         public View CreateEditorView(DataFormItem dataFormItem) => new Entry { Text = this.note.Stars.ToString(CultureInfo.InvariantCulture) };
 
-        public void CommitValue(DataFormItem dataFormItem) => this.note.Stars = int.Parse(((Entry)dataFormItem.DataFormEditorView!).Text, CultureInfo.InvariantCulture);
+        public void CommitValue(DataFormItem dataFormItem) => this.note.Stars = int.TryParse(((Entry)dataFormItem.DataFormEditorView!).Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int stars) ? stars : this.note.Stars;
 
         public void UpdateReadOnly(DataFormItem dataFormItem) => ((Entry)dataFormItem.DataFormEditorView!).IsReadOnly = dataFormItem.IsReadOnly;
     }
