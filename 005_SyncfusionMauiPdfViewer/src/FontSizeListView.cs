@@ -287,7 +287,7 @@ namespace Syncfusion.Maui.PdfViewer
                     newItem.Alignment = ToolbarItemAlignment.Start;
                     existingItems.Insert(i, newItem);
                 }
-                else if (i < centerCount)
+                else if (i < leftCount + centerCount)
                 {
                     newItem.Alignment = ToolbarItemAlignment.Center;
                     existingItems.Insert(i, newItem);

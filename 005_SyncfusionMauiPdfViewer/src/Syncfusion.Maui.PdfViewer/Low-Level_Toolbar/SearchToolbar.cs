@@ -683,7 +683,7 @@ namespace Syncfusion.Maui.PdfViewer
 					newItem.Alignment = ToolbarItemAlignment.Start;
 					items.Insert(index, newItem);
 				}
-				else if (index < centerCount)
+				else if (index < leadingCount + centerCount)
 				{
 					newItem.Alignment = ToolbarItemAlignment.Default;
 					items.Insert(index, newItem);

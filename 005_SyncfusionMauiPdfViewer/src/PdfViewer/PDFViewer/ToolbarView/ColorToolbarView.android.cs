@@ -560,7 +560,7 @@ namespace Syncfusion.Maui.PdfViewer
                     newItem.Alignment = ToolbarItemAlignment.Leading;
                     existingItems.Insert(i, newItem);
                 }
-                else if (i < centerCount)
+                else if (i < leadingCount + centerCount)
                 {
                     newItem.Alignment = ToolbarItemAlignment.Center;
                     existingItems.Insert(i, newItem);
