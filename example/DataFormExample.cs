@@ -33,7 +33,7 @@ internal static class DataFormExample
         return 0;
     }
 
-    /// <summary>Job 1 and 7: the generated form, a handler changing and dropping items, and hand-made items.</summary>
+    /// <summary>The generated form, a handler changing and dropping items, and hand-made items.</summary>
     private static void Generate()
     {
         var account = new Account();
@@ -65,7 +65,7 @@ internal static class DataFormExample
         Console.WriteLine($"hand-made items: {string.Join(", ", Items(form).Select(item => $"{item.LabelView!.Text} {Describe(item.DataFormEditorView)}"))}; typed 480 months -> account.Age = {account.Age}");
     }
 
-    /// <summary>Job 2 and 4: edits reach the object on focus loss, at once, or on Commit.</summary>
+    /// <summary>Edits reach the object on focus loss, at once, or on Commit.</summary>
     private static void EditAndCommit()
     {
         var account = new Account();
@@ -89,7 +89,7 @@ internal static class DataFormExample
         Console.WriteLine($"Commit() -> {account.Subscribe}, {account.Plan}");
     }
 
-    /// <summary>Job 3: validation on focus loss, Validate, Validate(names) and the events, with the messages under the editors.</summary>
+    /// <summary>Validation on focus loss, Validate, Validate(names) and the events, with the messages under the editors.</summary>
     private static void Validate()
     {
         var account = new Account();
@@ -107,7 +107,7 @@ internal static class DataFormExample
         Console.WriteLine($"Validate() = {form.Validate()}");
     }
 
-    /// <summary>Job 5: the editors follow the object's changes, and UpdateEditor.</summary>
+    /// <summary>The editors follow the object's changes, and UpdateEditor.</summary>
     private static void Refresh()
     {
         var account = new Account();
@@ -123,7 +123,7 @@ internal static class DataFormExample
         Console.WriteLine($"silent change of a note: {before}, after UpdateEditor(\"Stars\") {Editor<SfNumericEntry>(form, "Stars").Value}");
     }
 
-    /// <summary>Job 6: editors registered for a type, a name, and a custom editor.</summary>
+    /// <summary>Editors registered for a type, a name, and a custom editor.</summary>
     private static void Register()
     {
         SfDataForm form = Show(new Account(), form => form.RegisterEditor(typeof(Plan), DataFormEditorType.AutoComplete));
@@ -139,7 +139,7 @@ internal static class DataFormExample
         Console.WriteLine($"RegisterEditor: Plan (by type) {Describe(form.GetDataFormItem("Plan").DataFormEditorView)}, Title (by name) {Describe(noteForm.GetDataFormItem("Title").DataFormEditorView)}, Stars (custom) Entry; typed 5, Commit() -> note.Stars = {note.Stars}");
     }
 
-    /// <summary>Job 8 and 9: groups by name, lookups, scrolling, expand and collapse, hover and the header template.</summary>
+    /// <summary>Groups by name, lookups, scrolling, expand and collapse, hover and the header template.</summary>
     private static void GroupsAndScroll()
     {
         Action<SfDataForm> grouped = form => form.GenerateDataFormItem += (sender, e) => e.DataFormItem!.GroupName = e.DataFormItem.FieldName is "Subscribe" or "Plan" ? "Preferences" : "Login";
@@ -178,7 +178,7 @@ internal static class DataFormExample
         Console.WriteLine($"GroupHeaderTemplate: header shows \"{((SfView)Header(templated, "Login")).Children.OfType<Label>().Single().Text}\"");
     }
 
-    /// <summary>Job 10: Tab, Shift+Tab and Enter move between editors, and a tap focuses an item's editor.</summary>
+    /// <summary>Tab, Shift+Tab and Enter move between editors, and a tap focuses an item's editor.</summary>
     private static void Keys()
     {
         var account = new Account();
@@ -196,7 +196,7 @@ internal static class DataFormExample
         Console.WriteLine($"keys: {string.Join(", ", moves)}; account.Password = \"{account.Password}\" (committed on focus loss)");
     }
 
-    /// <summary>Job 11 and 12: text styles, columns, the label position and widths, and the text input layout.</summary>
+    /// <summary>Text styles, columns, the label position and widths, and the text input layout.</summary>
     private static void StylesAndLayout()
     {
         SfDataForm form = Show(new Account());
@@ -226,7 +226,7 @@ internal static class DataFormExample
         Console.WriteLine($"TextInputLayout: Password hint \"{layout.Hint}\", helper \"{layout.HelperText}\", {before} -> {layout.ContainerType}, height {layout.Height:0.#}");
     }
 
-    /// <summary>Job 13, 14 and 15: the read-only form, the drop-down items from the provider and the item, and the theme.</summary>
+    /// <summary>The read-only form, the drop-down items from the provider and the item, and the theme.</summary>
     private static void ReadOnlySourcesAndTheme()
     {
         SfDataForm form = Show(new Account());
@@ -247,7 +247,7 @@ internal static class DataFormExample
         Console.WriteLine($"theme: from SfDataFormStyles, form background {form.BackgroundColor.ToArgbHex()}; password editor styled as {password.Style?.TargetType.Name} with {password.Style?.Setters.Count} setters, background {password.BackgroundColor?.ToArgbHex()}");
     }
 
-    /// <summary>Issue 23, job 1: the text, multi-line, date and time editors show the loaded values; edits reach the account per commit mode.</summary>
+    /// <summary>The text, multi-line, date and time editors show the loaded values; edits reach the account per commit mode.</summary>
     private static void TextDateAndTimeEditors()
     {
         var account = new Account();
@@ -282,7 +282,7 @@ internal static class DataFormExample
         Console.WriteLine($"Commit() -> \"{account.Name}\", {account.BirthDate:yyyy-MM-dd}");
     }
 
-    /// <summary>Issue 23, job 2: a required name left empty shows its error message under the editor; a valid one clears it.</summary>
+    /// <summary>A required name left empty shows its error message under the editor; a valid one clears it.</summary>
     private static void RequiredName()
     {
         SfDataForm form = Show(new Account());
@@ -300,7 +300,7 @@ internal static class DataFormExample
         Console.WriteLine($"Name left empty: {empty}; typed \"Ann Lee\": valid {item.IsValid}, message \"{item.ErrorMessage}\" (item height {ItemView(form, "Name").Height})");
     }
 
-    /// <summary>Issue 23, job 3: a picker registered for Plan takes its items from the provider and writes the pick back.</summary>
+    /// <summary>A picker registered for Plan takes its items from the provider and writes the pick back.</summary>
     private static void PickerFromProvider()
     {
         var account = new Account();
@@ -317,7 +317,7 @@ internal static class DataFormExample
         Console.WriteLine($"RegisterEditor(\"Plan\", Picker) with ItemsSourceProvider: {shown} (Plus is not offered); picked {plan.SelectedItem} -> account.Plan = {account.Plan}");
     }
 
-    /// <summary>Issue 23, job 4: on a read-only form the new editors take no input; their styles come from SfDataFormStyles.</summary>
+    /// <summary>On a read-only form the new editors take no input; their styles come from SfDataFormStyles.</summary>
     private static void NewEditorsReadOnlyAndThemed()
     {
         var form = new SfDataForm { DataObject = new Account() };

@@ -9,7 +9,7 @@ using PdfToolbarItem = Syncfusion.Maui.PdfViewer.ToolbarItem;
 
 namespace Tests
 {
-    /// <content>The toolbars, the outline and printing (issue 17), through the viewer's own toolbars as a user taps them.</content>
+    /// <content>The toolbars, the outline and printing, through the viewer's own toolbars as a user taps them.</content>
     public partial class SfPdfViewerTests
     {
         #region Jobs
