@@ -181,7 +181,7 @@ namespace Syncfusion.Maui.Scheduler
             }
             else if (schedulerView == SchedulerView.TimelineMonth)
             {
-                return !SchedulerViewHelper.IsInMinMaxDateRange(minDate, maxDate, selectedDate, true);
+                return !SchedulerViewHelper.IsOutsideMinMaxDateRange(minDate, maxDate, selectedDate, true);
             }
             else if (selectedDate.Date == minDate.Date)
             {
@@ -193,7 +193,7 @@ namespace Syncfusion.Maui.Scheduler
             }
             else
             {
-                return !SchedulerViewHelper.IsInMinMaxDateRange(minDate, maxDate, selectedDate, isDate: false);
+                return !SchedulerViewHelper.IsOutsideMinMaxDateRange(minDate, maxDate, selectedDate, isDate: false);
             }
         }
 
@@ -205,17 +205,17 @@ namespace Syncfusion.Maui.Scheduler
             }
             else if (schedulerView == SchedulerView.TimelineMonth || selectedDate.Date == minDate.Date)
             {
-                return !SchedulerViewHelper.IsInMinMaxDateRange(minDate, maxDate, selectedDate, isDate: true);
+                return !SchedulerViewHelper.IsOutsideMinMaxDateRange(minDate, maxDate, selectedDate, isDate: true);
             }
             else
             {
-                return !SchedulerViewHelper.IsInMinMaxDateRange(minDate, maxDate, selectedDate, isDate: false);
+                return !SchedulerViewHelper.IsOutsideMinMaxDateRange(minDate, maxDate, selectedDate, isDate: false);
             }
         }
 
         internal static bool CanSelectMonthCell(DateTime selectedDate, List<DateTime> visibleDates, List<DateTime> disabledDates, DateTime minDate, DateTime maxDate, SchedulerMonthView monthViewSettings)
         {
-            return !disabledDates.Contains(selectedDate.Date) && !SchedulerViewHelper.IsInMinMaxDateRange(minDate, maxDate, selectedDate, true) && !(!SchedulerViewHelper.ShowLeadingAndTrailingDates(monthViewSettings) && (visibleDates.Contains(selectedDate.Date) && !(selectedDate.Month == visibleDates[visibleDates.Count / 2].Month)));
+            return !disabledDates.Contains(selectedDate.Date) && !SchedulerViewHelper.IsOutsideMinMaxDateRange(minDate, maxDate, selectedDate, true) && !(!SchedulerViewHelper.ShowLeadingAndTrailingDates(monthViewSettings) && (visibleDates.Contains(selectedDate.Date) && !(selectedDate.Month == visibleDates[visibleDates.Count / 2].Month)));
         }
 
         internal static void DrawSelectionView(ICanvas canvas, RectF dirtyRect, DateTime? dateTime, Color appointmentSelectionColor, List<Rect> selectedAppointmentRects, List<DateTime> visibleDates, ISchedulerViewInfo schedulerViewInfo, int timeSlotCount, bool isAppointmentInteracted = true, bool isSlotSelection = false, object? selectedResourceId = null, double scrollOffset = 0, double totalViewWidth = 0)

@@ -230,7 +230,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <summary>
         /// Gets a value indicating whether a date (or a slot starting at a time) lies outside the minimum and maximum dates.
         /// </summary>
-        internal static bool IsInMinMaxDateRange(DateTime minDate, DateTime maxDate, DateTime date, bool isDate)
+        internal static bool IsOutsideMinMaxDateRange(DateTime minDate, DateTime maxDate, DateTime date, bool isDate)
         {
             if (isDate)
             {

@@ -179,7 +179,7 @@ namespace Syncfusion.Maui.Scheduler
             canvas.FillRectangle(dirtyRect);
             foreach ((DateTime date, Rect cell) in this.GetCells())
             {
-                bool isDisabled = this.disabledDates.Contains(date.Date) || SchedulerViewHelper.IsInMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
+                bool isDisabled = this.disabledDates.Contains(date.Date) || SchedulerViewHelper.IsOutsideMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
                 SchedulerTextStyle dayStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DayTextStyle;
                 SchedulerTextStyle dateStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DateTextStyle;
                 double dayHeight = cell.Height * 0.4;

@@ -139,7 +139,7 @@ namespace Syncfusion.Maui.Scheduler
             TimeSpan duration = appointment.IsAllDay && !isAllDay ? TimeSpan.FromMinutes(SchedulerViewHelper.GetTimeInterval(schedulerViewInfo.DaysView)) : appointment.ActualEndTime - appointment.ActualStartTime;
             bool isTimelineView = SchedulerViewHelper.IsTimelineView(schedulerViewInfo.View);
             List<SchedulerTimeRegion>? timeRegions = TimeRegionHelper.GetVisbleTimeRegions(isTimelineView ? schedulerViewInfo.TimelineView : schedulerViewInfo.DaysView, new List<DateTime> { dropTime.Date }, schedulerViewInfo.FirstDayOfWeek, isTimelineView);
-            if (schedulerViewInfo.GetDisabledDates().Contains(dropTime.Date) || SchedulerViewHelper.IsInMinMaxDateRange(schedulerViewInfo.MinimumDateTime, schedulerViewInfo.MaximumDateTime, dropTime, false)
+            if (schedulerViewInfo.GetDisabledDates().Contains(dropTime.Date) || SchedulerViewHelper.IsOutsideMinMaxDateRange(schedulerViewInfo.MinimumDateTime, schedulerViewInfo.MaximumDateTime, dropTime, false)
                 || (timeRegions != null && TimeRegionHelper.IsDroppingInsideTimeRegion(timeRegions, dropTime, dropTime + duration)))
             {
                 return false;

@@ -90,7 +90,7 @@ namespace Syncfusion.Maui.Scheduler
             DateTime date = this.GetFirstDate();
             for (int index = 0; index < 42; index++, date = date.AddDays(1))
             {
-                if (this.GetDateRect(date).Contains(e.TapPoint) && !SchedulerViewHelper.IsInMinMaxDateRange(this.headerInfo.MinimumDateTime, this.headerInfo.MaximumDateTime, date, true))
+                if (this.GetDateRect(date).Contains(e.TapPoint) && !SchedulerViewHelper.IsOutsideMinMaxDateRange(this.headerInfo.MinimumDateTime, this.headerInfo.MaximumDateTime, date, true))
                 {
                     this.SelectedDate = date;
                     this.headerInfo.CalendarViewDateChanged();
@@ -169,7 +169,7 @@ namespace Syncfusion.Maui.Scheduler
                     SchedulerViewHelper.DrawText(canvas, culture.DateTimeFormat.GetShortestDayName(date.DayOfWeek), otherStyle, new Rect(rect.X, RowHeight, rect.Width, RowHeight), HorizontalAlignment.Center, VerticalAlignment.Center);
                 }
 
-                bool isOther = date.Month != this.Month.Month || SchedulerViewHelper.IsInMinMaxDateRange(this.headerInfo.MinimumDateTime, this.headerInfo.MaximumDateTime, date, true);
+                bool isOther = date.Month != this.Month.Month || SchedulerViewHelper.IsOutsideMinMaxDateRange(this.headerInfo.MinimumDateTime, this.headerInfo.MaximumDateTime, date, true);
                 SchedulerTextStyle style = isOther ? otherStyle : dateStyle;
                 if (date == this.displayDate)
                 {

@@ -204,7 +204,7 @@ namespace Syncfusion.Maui.Scheduler
                     continue;
                 }
 
-                bool isDisabled = this.disabledDates.Contains(date) || SchedulerViewHelper.IsInMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
+                bool isDisabled = this.disabledDates.Contains(date) || SchedulerViewHelper.IsOutsideMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
                 if (isDisabled)
                 {
                     canvas.FillColor = SchedulerViewHelper.BrushToColorConverter(this.schedulerViewInfo.DisabledDateBackground);

@@ -158,7 +158,7 @@ namespace Syncfusion.Maui.Scheduler
             {
                 DateTime date = this.visibleDates[index];
                 Rect cell = this.GetDateRect(index);
-                bool isDisabled = this.disabledDates.Contains(date.Date) || SchedulerViewHelper.IsInMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
+                bool isDisabled = this.disabledDates.Contains(date.Date) || SchedulerViewHelper.IsOutsideMinMaxDateRange(this.schedulerViewInfo.MinimumDateTime, this.schedulerViewInfo.MaximumDateTime, date, true);
                 SchedulerTextStyle dayStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DayTextStyle;
                 SchedulerTextStyle dateStyle = isDisabled ? this.schedulerViewInfo.DisabledDateTextStyle : settings.DateTextStyle;
                 if (date.Date == today)
