@@ -112,7 +112,7 @@ namespace Syncfusion.Maui.Scheduler
         /// <summary>
         /// Gets the rectangles of the appointment at a point, with the appointment.
         /// </summary>
-        /// <param name="point">The point, in this view's coordinates.</param>
+        /// <param name="point">The point, in the coordinates of all the columns, as the rectangles are (the time slots' layout less the time ruler).</param>
         /// <param name="appointment">The appointment at the point, or null.</param>
         /// <param name="index">The index of a resource column to look in, or -1 for all.</param>
         /// <returns>The appointment's rectangles, or null when no appointment is at the point.</returns>
@@ -157,7 +157,7 @@ namespace Syncfusion.Maui.Scheduler
         }
 
         /// <summary>
-        /// Follows the pointer of an appointment drag (in this view's coordinates): a press notes the appointment under it, a move after the hold time
+        /// Follows the pointer of an appointment drag (in the coordinates of all the columns): a press notes the appointment under it, a move after the hold time
         /// (or after a long press) drags it, a release drops it. The point in the scheduler's coordinates is not needed: the drag works out its own.
         /// </summary>
         internal void OnTouch(Point location, Point newLocation, GestureStatus status)
