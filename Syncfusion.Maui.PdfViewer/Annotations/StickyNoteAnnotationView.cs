@@ -57,22 +57,8 @@ namespace Syncfusion.Maui.PdfViewer
             shape.LineTo(0, size);
             shape.Close();
             Grid grid = new Grid { Opacity = annotation.Opacity < 0 ? 1 : annotation.Opacity, AutomationId = "StickyNote" + annotation.Icon };
-            grid.Children.Add(new Path { Data = ToGeometry(shape), Fill = annotation.Color, Stroke = Colors.Black, StrokeThickness = 1 });
+            grid.Children.Add(new Path { Data = shape.ToGeometry(isClosed: true), Fill = annotation.Color, Stroke = Colors.Black, StrokeThickness = 1 });
             return grid;
-        }
-
-        /// <summary>Builds a closed geometry of straight segments through the points of the given path.</summary>
-        private static Geometry ToGeometry(PathF path)
-        {
-            PathFigure figure = new PathFigure { StartPoint = new Point(path[0].X, path[0].Y), IsClosed = true };
-            for (int i = 1; i < path.Count; i++)
-            {
-                figure.Segments.Add(new LineSegment(new Point(path[i].X, path[i].Y)));
-            }
-
-            PathGeometry geometry = new PathGeometry();
-            geometry.Figures.Add(figure);
-            return geometry;
         }
 
         #endregion

@@ -74,7 +74,7 @@ namespace Syncfusion.Maui.PdfViewer
                         mark = new Path { BackgroundColor = annotation.Color.MultiplyAlpha(annotation.Opacity * 0.3f) };
                         break;
                     case SquigglyAnnotation:
-                        mark = new Path { Stroke = color, StrokeThickness = zoom, Data = ToGeometry(CreateSquiggle(place.Width, place.Height * 0.15)) };
+                        mark = new Path { Stroke = color, StrokeThickness = zoom, Data = CreateSquiggle(place.Width, place.Height * 0.15).ToGeometry() };
                         place = new Rect(place.X, place.Bottom - (place.Height * 0.15), place.Width, place.Height * 0.15);
                         break;
                     default:
@@ -97,22 +97,6 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 path.StrokeThickness = Math.Max(1, AnnotationConstants.ZoomFactor);
             }
-        }
-
-        /// <summary>Turns a graphics path of straight lines into a shape geometry.</summary>
-        private static Geometry ToGeometry(PathF path)
-        {
-            PathFigure figure = new PathFigure { StartPoint = new Point(path.FirstPoint.X, path.FirstPoint.Y) };
-            PolyLineSegment segment = new PolyLineSegment();
-            foreach (PointF point in path.Points.Skip(1))
-            {
-                segment.Points.Add(new Point(point.X, point.Y));
-            }
-
-            figure.Segments.Add(segment);
-            PathGeometry geometry = new PathGeometry();
-            geometry.Figures.Add(figure);
-            return geometry;
         }
 
         /// <summary>Creates a zigzag across the width, as high as given.</summary>

@@ -10,5 +10,21 @@ namespace Syncfusion.Maui.PdfViewer
             SemanticProperties.SetHint(view, hint);
             SemanticProperties.SetHeadingLevel(view, headingLevel);
         }
+
+        /// <summary>Turns a graphics path of straight lines into a shape geometry, closed back to its first point if asked.</summary>
+        internal static Microsoft.Maui.Controls.Shapes.Geometry ToGeometry(this PathF path, bool isClosed = false)
+        {
+            var segment = new Microsoft.Maui.Controls.Shapes.PolyLineSegment();
+            foreach (PointF point in path.Points.Skip(1))
+            {
+                segment.Points.Add(new Point(point.X, point.Y));
+            }
+
+            var figure = new Microsoft.Maui.Controls.Shapes.PathFigure { StartPoint = new Point(path.FirstPoint.X, path.FirstPoint.Y), IsClosed = isClosed };
+            figure.Segments.Add(segment);
+            var geometry = new Microsoft.Maui.Controls.Shapes.PathGeometry();
+            geometry.Figures.Add(figure);
+            return geometry;
+        }
     }
 }
