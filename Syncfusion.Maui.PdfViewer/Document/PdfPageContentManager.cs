@@ -98,14 +98,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             var imageStream = await m_pageContentProvider.ConvertAsync(pageIndex, size, (float)(zoomFactor * DeviceDensity), cancellationToken);
 
-            ValidateResult(imageStream, cancellationToken);
-            if (cancellationToken.IsCancellationRequested)
-            {
-                imageStream?.Dispose();
-                return null;
-            }
-
-            return imageStream;
+            return ValidateResult(imageStream, cancellationToken);
         }
 
         /// <summary>
@@ -125,14 +118,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             var imageStream = await m_pageContentProvider.ConvertAsync(pageIndex, region, (float)zoomFactor, cancellationToken);
 
-            ValidateResult(imageStream, cancellationToken);
-            if (cancellationToken.IsCancellationRequested)
-            {
-                imageStream?.Dispose();
-                return null;
-            }
-
-            return imageStream;
+            return ValidateResult(imageStream, cancellationToken);
         }
 
         /// <summary>
@@ -157,7 +143,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         #region Private Methods
 
-        void ValidateResult(Stream? result, CancellationToken cancellationToken = default)
+        Stream? ValidateResult(Stream? result, CancellationToken cancellationToken = default)
         {
             if (result != null)
             {
@@ -168,6 +154,8 @@ namespace Syncfusion.Maui.PdfViewer
                     result = null;
                 }
             }
+
+            return result;
         }
         
         #endregion
