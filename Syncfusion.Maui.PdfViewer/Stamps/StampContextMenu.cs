@@ -248,9 +248,9 @@ namespace Syncfusion.Maui.PdfViewer
                         pdfViewer.OnCustomStampModalViewAppearing(eventArgs);
                         if (!pdfViewer.CustomStampViewDialog.IsAddedInView)
                         {
-                            pdfViewer.CustomStampViewDialog.IsAddedInView = true;
                             if (!eventArgs.Cancel)
                             {
+                                pdfViewer.CustomStampViewDialog.IsAddedInView = true;
                                 pdfViewer.Children.Add(pdfViewer.CustomStampViewDialog);
                                 pdfViewer.CustomStampViewDialog.IsVisible = true;
                             }

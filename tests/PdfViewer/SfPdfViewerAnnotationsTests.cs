@@ -375,18 +375,26 @@ namespace Tests
             Assert.Single(this.viewer.Annotations);
         });
 
-        /// <summary>A handler that cancels the custom stamp modal view keeps the create stamp dialog from showing.</summary>
+        /// <summary>A handler that cancels the custom stamp modal view keeps the create stamp dialog from showing; a later opening that it lets pass shows it.</summary>
         [Fact]
         public void ModalView_Cancelled_IsNotShown() => this.OnUiThread(() =>
         {
             this.Load(() => this.viewer.LoadDocument(PdfToImageConverterTests.MakePdf(null, 400)));
-            this.viewer.CustomStampModalViewAppearing += (s, e) => e.Cancel = true;
+            bool cancel = true;
+            this.viewer.CustomStampModalViewAppearing += (s, e) => e.Cancel = cancel;
 
             Tap(this.viewer.Toolbars.GetByName("PrimaryToolbar")!, "Annotations");
             Tap(this.viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
             Tap(this.viewer.StampContextMenu!, "Create Stamps");
 
             Assert.False(this.viewer.CustomStampViewDialog!.IsVisible && this.viewer.CustomStampViewDialog.Parent != null);
+
+            // An opening that is not cancelled shows the dialog after all.
+            cancel = false;
+            Tap(this.viewer.Toolbars.GetByName("AnnotationsToolbar")!, "Stamps");
+            Tap(this.viewer.StampContextMenu!, "Create Stamps");
+
+            Assert.True(this.viewer.CustomStampViewDialog.IsVisible && this.viewer.CustomStampViewDialog.Parent != null);
         }, 800);
 
         #endregion
