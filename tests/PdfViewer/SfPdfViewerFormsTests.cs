@@ -1,4 +1,5 @@
 using Microsoft.Maui.ApplicationModel;
+using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
 using static Example.PdfFormsSample;
 
@@ -52,6 +53,26 @@ namespace Tests
 
             Assert.Equal(new[] { "Name focus True", "Name  -> Ann", "Name focus False", "Agree False -> True", "Size M -> S", "Country Japan -> India" }, events);
             Assert.Equal(704, this.viewer.VerticalOffset ?? 0, 0);
+        });
+
+        /// <summary>In the multi-select list, a tap with Ctrl held adds an item and one with the right Shift held selects the range up to it.</summary>
+        [Fact]
+        public void ListBox_CtrlAndShiftTaps_AddAndExtendTheSelection() => this.OnUiThread(() =>
+        {
+            ListBoxFormField colors = (ListBoxFormField)this.Field("Colors");
+            void TapWith(KeyboardKey key, double item)
+            {
+                this.viewer.GetListeners<IKeyboardListener>().ToList().ForEach(listener => listener.OnPreviewKeyDown(new KeyEventArgs(key)));
+                Tap(this.viewer, 1, new Point(140, 280 + (item * FormConstants.DefaultItemHeight)));
+                this.viewer.GetListeners<IKeyboardListener>().ToList().ForEach(listener => listener.OnKeyUp(new KeyEventArgs(key)));
+            }
+
+            Tap(this.viewer, 1, new Point(140, 280 + (2.2 * FormConstants.DefaultItemHeight)));
+            TapWith(KeyboardKey.Ctrl, 0.2);
+            Assert.Equal(new[] { "Blue", "Red" }, colors.SelectedItems);
+            TapWith(KeyboardKey.Ctrl, 0.2);
+            TapWith(KeyboardKey.RightShift, 0.2);
+            Assert.Equal(new[] { "Red", "Green", "Blue" }, colors.SelectedItems);
         });
 
         /// <summary>Undo takes back a widget restyled from code and a field edit, which the view shows; redo does them again.</summary>

@@ -220,9 +220,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void ListBoxField_KeyUp(object? sender, Syncfusion.Maui.Core.Internals.KeyEventArgs args)
         {
-            if (args.Key == Maui.Core.Internals.KeyboardKey.WindowsLeft || args.Key == Maui.Core.Internals.KeyboardKey.WindowsRight)
+            if (args.Key == Maui.Core.Internals.KeyboardKey.WindowsLeft || args.Key == Maui.Core.Internals.KeyboardKey.WindowsRight || args.Key == Maui.Core.Internals.KeyboardKey.Ctrl)
                 isCtrlOrCmdKeyPressed = false;
-            else if (args.Key == Maui.Core.Internals.KeyboardKey.LeftShift)
+            else if (args.Key == Maui.Core.Internals.KeyboardKey.LeftShift || args.Key == Maui.Core.Internals.KeyboardKey.RightShift)
                 isShiftKeyPressed = false;
         }
 
@@ -230,9 +230,9 @@ namespace Syncfusion.Maui.PdfViewer
         {
             ListBoxFormField? listBoxField = GetListBoxField();
 
-            if (args.Key == Maui.Core.Internals.KeyboardKey.WindowsLeft || args.Key == Maui.Core.Internals.KeyboardKey.WindowsRight)
+            if (args.Key == Maui.Core.Internals.KeyboardKey.WindowsLeft || args.Key == Maui.Core.Internals.KeyboardKey.WindowsRight || args.Key == Maui.Core.Internals.KeyboardKey.Ctrl)
                 isCtrlOrCmdKeyPressed = true;
-            else if (args.Key == Maui.Core.Internals.KeyboardKey.LeftShift)
+            else if (args.Key == Maui.Core.Internals.KeyboardKey.LeftShift || args.Key == Maui.Core.Internals.KeyboardKey.RightShift)
                 isShiftKeyPressed = true;
             else if (IsInEditMode)
             {

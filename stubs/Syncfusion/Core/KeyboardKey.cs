@@ -61,6 +61,12 @@ namespace Syncfusion.Maui.Core.Internals
         /// <summary>The left Shift key.</summary>
         LeftShift,
 
+        /// <summary>The right Shift key.</summary>
+        RightShift,
+
+        /// <summary>The Ctrl key.</summary>
+        Ctrl,
+
         /// <summary>The left Windows key.</summary>
         WindowsLeft,
 
