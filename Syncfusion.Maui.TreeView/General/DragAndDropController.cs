@@ -957,6 +957,13 @@ namespace Syncfusion.Maui.TreeView
                 parentNode = treeViewNode;
             }
 
+            // A dynamic parent without a child collection takes no children (none can be made for it), so the dragged nodes stay where they are.
+            if (dropPosition == DropPosition.DropAsChild && target != null && Syncfusion.TreeView.Engine.DynamicHelper.CheckIsDynamicObject(target.GetType())
+                && SfTreeViewHelper.GetSourceListCollection(GetCollection(treeViewNode, hierarchyPropertyDescriptors != null && hierarchyPropertyDescriptors.Count > 0, view!)) == null)
+            {
+                return;
+            }
+
             this.ProcessDragSourceOnDrop(sourceTreeView, treeViewNodes);
 
             IList? sourceCollection = null;

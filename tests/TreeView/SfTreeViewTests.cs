@@ -294,6 +294,14 @@ public class SfTreeViewTests
         Assert.Same(music, Assert.Single(folders[0].Items));
         Assert.Equal(new[] { "Docs", "Pictures" }, Rows(tree).Select(Text));
         Assert.Equal(Collapsed, Glyph(Rows(tree)[0]));
+
+        // A dynamic item without a child collection takes no child: the dragged item stays in its list.
+        var items = new ObservableCollection<System.Dynamic.ExpandoObject>(Enumerable.Range(0, 3).Select(_ => new System.Dynamic.ExpandoObject()));
+        var dynamicTree = new SfTreeView { ItemsSource = items, ChildPropertyName = "Items", DragStartMode = TreeViewDragStartMode.OnHold };
+        Host.Show(dynamicTree);
+        Hold(dynamicTree, 100);
+        Drop(dynamicTree, 20);
+        Assert.Equal(3, items.Count);
     }
 
     [Fact]
