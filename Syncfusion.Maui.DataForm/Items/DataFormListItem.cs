@@ -71,6 +71,12 @@ namespace Syncfusion.Maui.DataForm
             {
                 autoCompleteEditor.RefreshItemSource(item.DataFormEditorView, newValue as IEnumerable);
             }
+            else if (item.DataFormEditorBase is DataFormPickerEditor pickerEditor && item.DataFormEditorView is Picker picker)
+            {
+                object? value = DataFormViewHelper.GetEditorCellValue(item);
+                picker.ItemsSource = (newValue as IEnumerable)?.Cast<object>().ToList();
+                pickerEditor.OnUpdateEditorView(item, picker, value);
+            }
         }
 
         #endregion

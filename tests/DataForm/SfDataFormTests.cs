@@ -532,6 +532,10 @@ public class SfDataFormTests
         plan.SelectedIndex = 1;
         plan.Unfocus();
         Assert.Equal(Plan.Pro, account.Plan);
+
+        ((DataFormListItem)form.GetDataFormItem("Plan")!).ItemsSource = new[] { Plan.Plus, Plan.Pro };
+        Assert.Equal(new object[] { Plan.Plus, Plan.Pro }, plan.ItemsSource!.Cast<object>());
+        Assert.Equal(Plan.Pro, plan.SelectedItem);
     }
 
     [Fact]
