@@ -957,9 +957,11 @@ namespace Syncfusion.Maui.TreeView
                 parentNode = treeViewNode;
             }
 
+            bool hasHierarchyDescriptors = hierarchyPropertyDescriptors != null && hierarchyPropertyDescriptors!.Count > 0;
+
             // A dynamic parent without a child collection takes no children (none can be made for it), so the dragged nodes stay where they are.
             if (dropPosition == DropPosition.DropAsChild && target != null && Syncfusion.TreeView.Engine.DynamicHelper.CheckIsDynamicObject(target.GetType())
-                && SfTreeViewHelper.GetSourceListCollection(GetCollection(treeViewNode, hierarchyPropertyDescriptors != null && hierarchyPropertyDescriptors.Count > 0, view!)) == null)
+                && SfTreeViewHelper.GetSourceListCollection(GetCollection(treeViewNode, hasHierarchyDescriptors, view!)) == null)
             {
                 return;
             }
@@ -970,7 +972,6 @@ namespace Syncfusion.Maui.TreeView
             try
             {
                 IEnumerable? collection = null;
-                bool hasHierarchyDescriptors = hierarchyPropertyDescriptors != null && hierarchyPropertyDescriptors!.Count > 0;
                 if (dropPosition == DropPosition.DropBelow || dropPosition == DropPosition.DropAbove)
                 {
                     if (treeViewNode.ParentNode != null)
